@@ -20,7 +20,7 @@ public class SR3MGameController : VSSGameController {
 			Magazin.isReloadOnDetach = true;
 			Magazin.reloadBullets (30);
 		} else {
-			if (gameMode != GameController.GameMode.analyzing && gameMode != GameController.GameMode.tutorial_attach) {
+			if (gameMode != GameController.GameMode.attaching && gameMode != GameController.GameMode.tutorial_attach) {
 				BulletEmmiter.OnZatvor ();
 			}
 			Magazin.isReloadOnDetach = false;

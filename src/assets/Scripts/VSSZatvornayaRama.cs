@@ -138,7 +138,7 @@ public class VSSZatvornayaRama : DetailController
         }
         else if (state == State.attached_blocked)
         {
-            if (BulletEmmiterObj.state == BulletEmmiter.State.empty)
+            if (BulletEmmiterObj.state == BulletEmmiter.State.magazin)
             {
                 if (getLocalRelativePosition(BulletPos.position, BulletOutOfMagazinPos.position).x < 0)
                 {

@@ -117,7 +117,7 @@ namespace Assets.Scripts
             state = State.attached_rotate;
             moveBoundsObj = predetachedBounds;
             ZashyolkaObj.Open();
-            if (BulletEmmiterObj.state == BulletEmmiter.State.shot)
+            if (BulletEmmiterObj.state == BulletEmmiter.State.magazin)
             {
                 BulletEmmiterObj.Unload();
             }

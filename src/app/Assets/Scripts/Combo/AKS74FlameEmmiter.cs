@@ -13,7 +13,7 @@ namespace Assets.Scripts {
 		private void FireFlameBegin () {
 			SmokeEmmiterObj2.GetComponent<Renderer>().enabled = true;
 			SmokeEmmiterObj.GetComponent<Renderer>().enabled = true;
-			if (SilencerObj.state == AKS74DTK.State.no) {
+			if (SilencerObj.state == AKS74DTK.State.detached) {
 				base.gameObject.GetComponent<Renderer>().enabled = true;
 				LightObj.SetActive (true);
 			}
@@ -31,18 +31,18 @@ namespace Assets.Scripts {
 		
 		public override void Fire () {
 			FireFlameBegin ();
-			if (DTKObj.state == AKS74DTK.State.no) {
-				if (SilencerObj.state == AKS74DTK.State.no) {
+			if (DTKObj.state == AKS74DTK.State.detached) {
+				if (SilencerObj.state == AKS74DTK.State.detached) {
 					GetComponent<AudioSource>().clip = NoDulnikFire;
 				}
 			}
-			if (DTKObj.state == AKS74DTK.State.yes) {
-				if (SilencerObj.state == AKS74DTK.State.no) {
+			if (DTKObj.state == AKS74DTK.State.attached) {
+				if (SilencerObj.state == AKS74DTK.State.detached) {
 					GetComponent<AudioSource> ().clip = DulnikFire;
 				}
 			}
-			if (DTKObj.state == AKS74DTK.State.no) {
-				if (SilencerObj.state == AKS74DTK.State.yes) {
+			if (DTKObj.state == AKS74DTK.State.detached) {
+				if (SilencerObj.state == AKS74DTK.State.attached) {
 					GetComponent<AudioSource> ().clip = SilentFire;
 				}
 			}
