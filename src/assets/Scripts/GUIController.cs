@@ -127,7 +127,7 @@ public class GUIController : MonoBehaviour {
 
 				ResultsController.Normative norm = ResultsController.getNormative(PrefsController.currentWeapon);
 			
-				if(game.gameMode == GameController.GameMode.assembling){
+				if(game.gameMode == GameController.GameMode.attaching){
 					int points = ResultsController.calcPtResult(result, PrefsController.currentWeapon, ResultsController.ResultType.assembling);
 					ResultsController.MedalType medal = ResultsController.calcMedalResult(points, PrefsController.currentWeapon, ResultsController.ResultType.assembling);
 				
@@ -237,7 +237,7 @@ public class GUIController : MonoBehaviour {
         inGameBlackMenu.SetActive (false);
         
         textTimer.gameObject.SetActive (
-			(game.gameMode == GameController.GameMode.assembling)
+			(game.gameMode == GameController.GameMode.attaching)
 		 || (game.gameMode == GameController.GameMode.detaching)
 		 || (game.gameMode == GameController.GameMode.detaching_attaching1)
 		 || (game.gameMode == GameController.GameMode.detaching_attaching2));

@@ -59,12 +59,12 @@ public class MultiTouchController : MonoBehaviour {
 			if (Input.GetButtonDown("Fire1")) {
 				if (
 					(this.game.gameState == GameController.GameState.playing)
-					|| (this.game.gameState == GameController.GameState.not_started)
+					|| (this.game.gameState == GameController.GameState.waiting_start)
 				) {
 					ray_to_touch =
 						Camera.main.ScreenPointToRay(Input.mousePosition);
 					if (Physics.Raycast(ray_to_touch, out hit, 20f, 1 << 8)) {
-						if (this.game.gameState == GameController.GameState.not_started) {
+						if (this.game.gameState == GameController.GameState.waiting_start) {
 							this.game.gameState = GameController.GameState.playing;
 						}
 						touchedDetail_1 = hit.collider.gameObject;
@@ -120,12 +120,12 @@ public class MultiTouchController : MonoBehaviour {
 				if (Input.GetTouch(0).phase == TouchPhase.Began) {
 					if (
 						(this.game.gameState == GameController.GameState.playing)
-						|| (this.game.gameState == GameController.GameState.not_started)
+						|| (this.game.gameState == GameController.GameState.waiting_start)
 					) {
 						ray_to_touch = 
 							Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 						if (Physics.Raycast(ray_to_touch, out hit, 20f, 1 << 8)) {
-							if (this.game.gameState == GameController.GameState.not_started) {
+							if (this.game.gameState == GameController.GameState.waiting_start) {
 								this.game.gameState = GameController.GameState.playing;
 							}
 							touchedDetail_1 = hit.collider.gameObject;
@@ -143,12 +143,12 @@ public class MultiTouchController : MonoBehaviour {
 				if (Input.GetTouch(1).phase == TouchPhase.Began) {
 					if (
 						(this.game.gameState == GameController.GameState.playing)
-						|| (this.game.gameState == GameController.GameState.not_started)
+						|| (this.game.gameState == GameController.GameState.waiting_start)
 					) {
 						ray_to_touch =
 							Camera.main.ScreenPointToRay (Input.GetTouch (1).position);
 						if (Physics.Raycast(ray_to_touch, out hit, 20f, 1 << 8)) {
-							if (this.game.gameState == GameController.GameState.not_started) {
+							if (this.game.gameState == GameController.GameState.waiting_start) {
 								this.game.gameState = GameController.GameState.playing;
 							}
 							if (hit.collider.gameObject == touchedDetail_1) {

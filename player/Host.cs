@@ -1,0 +1,265 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Assets.Scripts;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace WeaponFieldStrip.Player
+{
+    /// <summary>Does Unity's part: builds each scene as its saved scene would hand it over, and runs its frames.</summary>
+    public static class Host
+    {
+        /// <summary>Weapon (a PrefsController.CurrentWeapon name) to its game controller and tutorial controller classes.</summary>
+        public static readonly Dictionary<string, (string controller, string tutorial)> Weapons = new Dictionary<string, (string, string)>
+        {
+            ["ak"] = ("AKGameController", "AKTutorialAnimationController"),
+            ["vss"] = ("VSSGameController", "VSSTutorialAnimationController"),
+            ["aks74"] = ("AKS74GameController", "AKTutorialAnimationController"),
+            ["sr3m"] = ("SR3MGameController", "SR3MTutorialAnimationController"),
+            ["aks74u"] = ("AKS74UGameController", "AKTutorialAnimationController"),
+            ["m4a1"] = ("m4a1GameController", "m4a1TutorAnimationCtrl"),
+            ["aps"] = ("APSGameController", "APSTutorialAnimationController"),
+            ["apb"] = ("APBGameController", "APBTutorialAnimationController"),
+            ["pm"] = ("PMGameController", "PMTutorAnimCtrl"),
+            ["glock17"] = ("Glock17GameController", "Glock17TutorAnimCtrl"),
+            ["m1911a1"] = ("m1911GameCtrl", "m1911AnimCtrl"),
+            ["tt"] = ("ttGameCtrl", "ttAnimCtrl"),
+            ["pp19"] = ("pp19GameCtrl", "pp19TutorCtrl"),
+            ["aug"] = ("augGameCtrl", "augTutorCtrl"),
+        };
+
+        /// <summary>Elements given to each array field of a scene object.</summary>
+        public const int ArraySize = 32;
+        public const float FrameTime = 0.02f;
+
+        public static GameController Game { get; private set; }
+        public static MainMenuCtrl Menu { get; private set; }
+        public static Camera MainCamera { get; private set; }
+
+        static readonly List<Component> made = new List<Component>();
+        static readonly Queue<Component> toFill = new Queue<Component>();
+
+        static Host()
+        {
+            SceneManager.sceneLoaded += (scene, mode) => BuildScene(scene.name);
+        }
+
+        public static Type GameType(string name)
+        {
+            return typeof(GameController).Assembly.GetType("Assets.Scripts." + name);
+        }
+
+        /// <summary>Starts the program: the Init scene, run until the main menu is up.</summary>
+        public static void Boot()
+        {
+            Engine.Reset();
+            Game = null;
+            Menu = null;
+            BuildScene("Init");
+            for (int i = 0; i < 10 && !Menu; i++) Frames(1);
+            Frames(1);
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) Engine.Step(FrameTime);
+        }
+
+        /// <summary>Does what the menu's buttons do: chooses the weapon, starts it in the mode; returns the weapon's
+        /// game controller, or null when its classes are not in the build yet.</summary>
+        public static GameController StartWeapon(string weapon, string mode)
+        {
+            if (!Weapons.TryGetValue(weapon, out var classes)) throw new ArgumentException("no weapon " + weapon);
+            if (GameType(classes.controller) == null) return null;
+            Menu.ChooseWeapon((int)Enum.Parse(typeof(PrefsController.CurrentWeapon), weapon));
+            Menu.StartGame((int)Enum.Parse(typeof(MainMenuCtrl.GameStartMode), mode));
+            Frames(2);
+            return Game;
+        }
+
+        static void BuildScene(string name)
+        {
+            made.Clear();
+            Game = null;
+            Menu = null;
+            if (name.Equals("Init", StringComparison.OrdinalIgnoreCase))
+            {
+                Init init = new GameObject("Init").AddComponent<Init>();
+                init.image = new GameObject("Image").AddComponent<Image>();
+                init.spriteAds = new Sprite { name = "spriteAds" };
+                init.spriteNoads = new Sprite { name = "spriteNoads" };
+            }
+            else if (name.Equals("MainMenu", StringComparison.OrdinalIgnoreCase))
+            {
+                Menu = new GameObject("MainMenu").AddComponent<MainMenuCtrl>();
+            }
+            else if (Weapons.TryGetValue(name, out var classes) && GameType(classes.controller) != null)
+            {
+                BuildWeapon(GameType(classes.controller), GameType(classes.tutorial));
+            }
+        }
+
+        static void BuildWeapon(Type controller, Type tutorial)
+        {
+            GameObject cameraObj = new GameObject("Main Camera") { tag = "MainCamera" };
+            cameraObj.transform.position = new Vector3(0, 10, 0);
+            cameraObj.transform.rotation = Quaternion.Euler(90, 0, 0);
+            MainCamera = cameraObj.AddComponent<Camera>();
+            made.Add(cameraObj.AddComponent<CameraController>());
+
+            GameObject gameObj = new GameObject("GameController");
+            Game = (GameController)gameObj.AddComponent(controller);
+            gameObj.AddComponent<AudioSource>();
+            made.Add(Game);
+            made.Add(new GameObject("GUIController").AddComponent<GUIController>());
+            made.Add(new GameObject("MultiTouchController").AddComponent<MultiTouchController>());
+            if (tutorial != null)
+            {
+                GameObject tutorObj = new GameObject("TutorialAnimation");
+                tutorObj.AddComponent<Animation>();
+                made.Add(tutorObj.AddComponent(tutorial));
+            }
+            foreach (Component c in made.ToList()) toFill.Enqueue(c);
+            while (toFill.Count > 0) Fill(toFill.Dequeue());
+        }
+
+        // every public field that holds a GameObject, a Transform, a component or an asset gets its own
+        static void Fill(Component owner)
+        {
+            List<FieldInfo> fields = new List<FieldInfo>();
+            for (Type t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                fields.AddRange(t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly));
+            }
+            foreach (FieldInfo f in fields)
+            {
+                if (f.GetValue(owner) is object value && !(value is UnityEngine.Object o && !o)) continue;
+                bool own = owner is GameController && f.DeclaringType != typeof(GameController);
+                if (f.FieldType.IsArray)
+                {
+                    Type element = f.FieldType.GetElementType();
+                    if (!typeof(UnityEngine.Object).IsAssignableFrom(element)) continue;
+                    Array array = Array.CreateInstance(element, ArraySize);
+                    for (int i = 0; i < ArraySize; i++) array.SetValue(Make(element, f.Name + i, true), i);
+                    f.SetValue(owner, array);
+                }
+                else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(owner, Make(f.FieldType, f.Name, own));
+                }
+            }
+        }
+
+        static object Make(Type type, string name, bool own)
+        {
+            if (type == typeof(GameObject)) return NewPart(name);
+            if (type == typeof(Transform)) return NewPart(name).transform;
+            if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
+            if (!own)
+            {
+                Component existing = made.FirstOrDefault(c => c.GetType() == type);
+                List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
+                if (existing == null && assignable.Count == 1) existing = assignable[0];
+                if (existing != null) return existing;
+            }
+            if (type.IsAbstract) return null;
+            GameObject obj = NewPart(name);
+            if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
+            Component component = obj.GetComponent(type) ?? obj.AddComponent(type);
+            made.Add(component);
+            toFill.Enqueue(component);
+            return component;
+        }
+
+        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders and a body
+        static GameObject NewPart(string name)
+        {
+            GameObject obj = new GameObject(name);
+            GameObject child = new GameObject(name + "_end");
+            child.transform.parent = obj.transform;
+            child.transform.localPosition = new Vector3(1, 0, 0);
+            obj.AddComponent<Renderer>();
+            obj.AddComponent<MeshFilter>().mesh = new Mesh { name = name };
+            obj.AddComponent<BoxCollider>();
+            obj.AddComponent<MeshCollider>();
+            obj.AddComponent<CapsuleCollider>();
+            obj.AddComponent<CapsuleCollider>();
+            obj.AddComponent<Rigidbody>();
+            return obj;
+        }
+
+        /// <summary>Presses a HUD button (GUIController's action* methods) or Escape.</summary>
+        public static void Press(string action)
+        {
+            GUIController gui = Game.guiCtrl;
+            switch (action)
+            {
+                case "pause": gui.actionPause(); break;
+                case "resume": gui.actionResume(); break;
+                case "replay": gui.actionReplay(); break;
+                case "flip": gui.actionFlip(); break;
+                case "transparent": gui.actionToggleTransparentLevel(); break;
+                case "timescale": gui.actionToggleTimeScaleLevel(); break;
+                case "menu": gui.actionGoToMainMenu(); break;
+                case "escape":
+                    Input.SetKey(KeyCode.Escape, true);
+                    Frames(1);
+                    Input.SetKey(KeyCode.Escape, false);
+                    break;
+                default: throw new ArgumentException("no action " + action);
+            }
+        }
+
+        static string Shown(Text text)
+        {
+            return text && text.enabled && text.gameObject.activeInHierarchy ? text.text : "";
+        }
+
+        /// <summary>The game's state as the screen shows it.</summary>
+        public static string Describe()
+        {
+            if (!Game) return "scene: " + SceneManager.GetActiveScene().name;
+            GUIController gui = Game.guiCtrl;
+            StringBuilder s = new StringBuilder();
+            s.AppendLine("scene: " + SceneManager.GetActiveScene().name);
+            s.AppendLine(string.Format("state: {0}, mode: {1}, timer: {2}, penalty: {3}, field strip: {4}, step: {5}",
+                Game.gameState, Game.gameMode, Game.getRoundTimer(), Game.getPenalty(), Game.field_strip_state, Game.progress_step));
+            s.AppendLine("tutorial: " + Shown(gui.txtTutorHelp));
+            if (gui.inGameBlackMenu.activeSelf)
+            {
+                s.AppendLine("end menu: " + string.Join(" | ", new[] { gui.textTimerBig, gui.textPenaltyBig, gui.textResultBig, gui.textPointsBig,
+                    gui.txtNewRecord, gui.txtPause, gui.txtGameOver, gui.txtTutorSuccess }.Select(Shown).Where(t => t != "")));
+                if (gui.ResultPanel.activeSelf && gui.imgMedal.sprite) s.AppendLine("medal: " + gui.imgMedal.sprite.name);
+            }
+            return s.ToString().TrimEnd();
+        }
+
+        /// <summary>What the main menu holds: records, medals and points per weapon, achievements, language.</summary>
+        public static string DescribeMenu()
+        {
+            StringBuilder s = new StringBuilder();
+            s.AppendLine("scene: " + SceneManager.GetActiveScene().name);
+            s.AppendLine("version: " + Init.version + ", language: " + i18nController.current_lang + ", runs: " + PrefsController.runCounter);
+            s.AppendLine("weapon: " + PrefsController.currentWeapon);
+            foreach (PrefsController.CurrentWeapon w in Enum.GetValues(typeof(PrefsController.CurrentWeapon)))
+            {
+                ResultsController.Result r = ResultsController.getResult(w);
+                ResultsController.PtResult p = ResultsController.getPtResult(w);
+                ResultsController.MedalResult m = ResultsController.getMedalResult(w);
+                s.AppendLine(string.Format("{0,-8}{1} {2} {3} | {4} {5} {6} | {7} {8} {9}{10}", w,
+                    r.assembling, p.assembling, m.assembling, r.disassembling, p.disassembling, m.disassembling,
+                    r.disassembling_assembling, p.disassembling_assembling, m.disassembling_assembling,
+                    GameType(Weapons[w.ToString()].controller) == null ? "  (not in the build yet)" : ""));
+            }
+            s.AppendLine("points: " + (ResultsController.getOverallPtResults() + AchievementsCtrl.getUnlockedPoints()));
+            s.AppendLine("achievements:");
+            s.Append(AchievementsCtrl.getUnlockedRichText());
+            return s.ToString().TrimEnd();
+        }
+    }
+}

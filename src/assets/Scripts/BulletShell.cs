@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Scripts
+{
+    // гильза/патрон: модели для стреляного и целого патрона
+    public class BulletShell : MonoBehaviour
+    {
+        public Mesh shellMesh;
+        public Mesh bulletMesh;
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for Unity's UI (UnityEngine.UI): the widgets hold their values; nothing is drawn.
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+    }
+
+    public class Toggle : MonoBehaviour
+    {
+        public bool isOn;
+    }
+
+    public class Button : MonoBehaviour
+    {
+        public bool interactable = true;
+    }
+}
