@@ -43,6 +43,7 @@ namespace WeaponFieldStrip.Player
 
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
+        static readonly List<GameObject> parts = new List<GameObject>();
 
         static Host()
         {
@@ -124,8 +125,18 @@ namespace WeaponFieldStrip.Player
                 tutorObj.AddComponent<Animation>();
                 made.Add(tutorObj.AddComponent(tutorial));
             }
+            parts.Clear();
             foreach (Component c in made.ToList()) toFill.Enqueue(c);
             while (toFill.Count > 0) Fill(toFill.Dequeue());
+
+            // the weapon's objects hang under its root detail (the part that flips), and that under the weapon
+            Transform weapon = new GameObject("Weapon").transform;
+            RootDetail root = made.OfType<RootDetail>().FirstOrDefault();
+            if (root != null) root.transform.parent = weapon;
+            foreach (GameObject part in parts)
+            {
+                if (root == null || part != root.gameObject) part.transform.parent = root != null ? root.transform : weapon;
+            }
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own
@@ -180,6 +191,9 @@ namespace WeaponFieldStrip.Player
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
+            parts.Add(obj);
+            // apart from each other, so that no two stand where only a move of the game would put them
+            obj.transform.position = new Vector3(0.01f * parts.Count, 0, 0.02f * parts.Count);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
