@@ -1,0 +1,165 @@
+using System;
+using Assets.Scripts;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using WeaponFieldStrip.Player;
+using Xunit;
+using Weapon = Assets.Scripts.PrefsController.CurrentWeapon;
+using Achieve = Assets.Scripts.AchievementsCtrl.AchieveTypes;
+using ResultType = Assets.Scripts.ResultsController.ResultType;
+
+namespace WeaponFieldStrip.Tests
+{
+    public class MenuTests : GameTest
+    {
+        static bool Unlocked(Achieve type) { return AchievementsCtrl.getAchieve(type).isUnlocked; }
+
+        static void Restart()
+        {
+            NewProcess();
+            Boot();
+        }
+
+        [Fact]
+        public void TheMenuUnlocksTheLaunchAchievementPastOneHundredStarts()
+        {
+            PlayerPrefs.SetInt("runCounter", 99);
+            Boot();
+            Assert.Equal(100, PrefsController.runCounter);
+            Assert.False(Unlocked(Achieve.is100Launches));
+
+            Restart();
+            Assert.True(Unlocked(Achieve.is100Launches));
+            Assert.Equal(1, PlayerPrefs.GetInt(Achieve.is100Launches.ToString()));
+        }
+
+        [Fact]
+        public void TheMenuUnlocksGoldAndAccessoriesFromTheRecordsPoints()
+        {
+            Boot();
+            // AK assembling: gold at 12 s, 1000 * 12 / 3 = 4000 points, not past 4000
+            ResultsController.trySetResult(3.0f, Weapon.ak, ResultType.assembling);
+            Restart();
+            Assert.Equal(4000, ResultsController.getOverallPtResults());
+            Assert.False(Unlocked(Achieve.isAKS74Acessory));
+            Assert.False(Unlocked(Achieve.isAllGoldAK));
+
+            ResultsController.trySetResult(2.999f, Weapon.ak, ResultType.assembling);
+            ResultsController.trySetResult(11f, Weapon.ak, ResultType.disassembling);
+            ResultsController.trySetResult(24f, Weapon.ak, ResultType.disassembling_assembling);
+            Restart();
+            Assert.True(Unlocked(Achieve.isAllGoldAK));
+            Assert.True(Unlocked(Achieve.isAKS74Acessory));
+            Assert.False(Unlocked(Achieve.isAKS74UAcessory));
+            Assert.Equal(4001 + 1000 + 1000 + 150, ResultsController.getOverallPtResults() + AchievementsCtrl.getUnlockedPoints());
+        }
+
+        [Fact]
+        public void AClickedAdOrThePaidBuildUnlocksTheAdsAchievement()
+        {
+            Boot();
+            Assert.False(AdsController.noAds);
+            Assert.False(Unlocked(Achieve.isAds));
+
+            NewProcess();
+            GoogleMobileAdsController.wasOpened = true;
+            Boot();
+            Assert.True(Unlocked(Achieve.isAds));
+
+            NewProcess();
+            Application.productName = "Weapon Field Strip 3D NoAds";
+            Boot();
+            Assert.True(AdsController.noAds);
+            Assert.EndsWith("noAds", Init.version);
+        }
+
+        [Fact]
+        public void LeavingAFiringGameShowsAnInterstitialOnlyAfterFiveTimes()
+        {
+            Boot();
+            GameController game = new GameObject("GameController").AddComponent<GameController>();
+            game.gameObject.AddComponent<AudioSource>();
+            game.gameMode = GameController.GameMode.firing;
+            for (int i = 0; i < 5; i++) game.MainMenu();
+            Assert.Equal(0, GoogleMobileAdsController.interstitialsShown);
+            game.MainMenu();
+            Assert.Equal(1, GoogleMobileAdsController.interstitialsShown);
+        }
+
+        [Fact]
+        public void TheChosenLanguageHoldsOverTheLocaleAndFillsTheTexts()
+        {
+            string locale = Environment.GetEnvironmentVariable("LC_ALL");
+            try
+            {
+                Environment.SetEnvironmentVariable("LC_ALL", "ru_RU.UTF-8");
+                Engine.Reset();
+                new GameObject("ChooseLang").AddComponent<ChooseLang>().English();
+                Frames(3);
+                Assert.Equal(i18nController.Language.english, i18nController.current_lang);
+                Assert.StartsWith("Weapon Field Strip 3D v.", Init.version);
+
+                PrefsController.currentWeapon = Weapon.pp19;
+                GameObject info = new GameObject("info");
+                info.AddComponent<Text>();
+                i18nController text = info.AddComponent<i18nController>();
+                text.useResource = true;
+                text.Refresh();
+                Assert.Equal("PP-19 Bizon", info.GetComponent<Text>().text.Trim());
+
+                i18nController.Russian();
+                text.Refresh();
+                Assert.Equal("ПП-19 «Бизон»", info.GetComponent<Text>().text.Trim());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LC_ALL", locale);
+            }
+        }
+
+        [Fact]
+        public void ARecordIsKeptAcrossStartsAndASlowerResultIsNone()
+        {
+            Boot();
+            Assert.True(ResultsController.trySetResult(6.5f, Weapon.pm, ResultType.disassembling));
+            Assert.False(ResultsController.trySetResult(7f, Weapon.pm, ResultType.disassembling));
+            Restart();
+            Assert.Equal(6.5f, ResultsController.getResult(Weapon.pm).disassembling);
+            Assert.True(ResultsController.trySetResult(6f, Weapon.pm, ResultType.disassembling));
+        }
+
+        [Fact]
+        public void PointsAndMedalsFollowTheNormatives()
+        {
+            Boot();
+            ResultsController.Normative norm = ResultsController.getNormative(Weapon.tt);
+            // TT disassembling: gold 14 s, silver 17 s, bronze 20 s
+            Assert.Equal(1000, ResultsController.calcPtResult(14f, Weapon.tt, ResultType.disassembling));
+            Assert.Equal(14000, ResultsController.calcPtResult(0.5f, Weapon.tt, ResultType.disassembling));
+            Assert.Equal(0, ResultsController.calcPtResult(0f, Weapon.tt, ResultType.disassembling));
+            Assert.Equal(ResultsController.MedalType.gold, ResultsController.calcMedalResult(norm.disToGoldPts, Weapon.tt, ResultType.disassembling));
+            Assert.Equal(ResultsController.MedalType.silver, ResultsController.calcMedalResult(norm.disToGoldPts - 1, Weapon.tt, ResultType.disassembling));
+            Assert.Equal(ResultsController.MedalType.silver, ResultsController.calcMedalResult(norm.disToSilverPts, Weapon.tt, ResultType.disassembling));
+            Assert.Equal(ResultsController.MedalType.bronze, ResultsController.calcMedalResult(norm.disToSilverPts - 1, Weapon.tt, ResultType.disassembling));
+            Assert.Equal(ResultsController.MedalType.no_medal, ResultsController.calcMedalResult(norm.disToBronzePts - 1, Weapon.tt, ResultType.disassembling));
+        }
+
+        [Fact]
+        public void LeaderboardsReportTheRecordsOnlyWhenSignInIsAccepted()
+        {
+            Boot();
+            ResultsController.trySetResult(6.5f, Weapon.pm, ResultType.disassembling);
+            Assert.False(ResultsController.showLeaderBoards());
+            Assert.False(PrefsController.GPGLoggedIn);
+            Assert.Empty(Social.reportedScores);
+
+            Social.signInAccepted = true;
+            ResultsController.showLeaderBoards();
+            Assert.True(PrefsController.GPGLoggedIn);
+            Assert.Equal(6500, Social.reportedScores["LEADERBOARD_ID_PM_DISASSEMBLING"]);
+            Assert.Equal(ResultsController.getOverallPtResults(), Social.reportedScores["LEADERBOARD_ID_TOTAL_POINTS"]);
+            Assert.Equal(2, Social.reportedScores.Count);
+        }
+    }
+}
