@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Assets.Scripts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -169,15 +170,18 @@ namespace WeaponFieldStrip.Player
         static object Make(Type type, string name, bool own)
         {
             if (type == typeof(GameObject)) return NewPart(name);
-            if (type == typeof(Transform)) return NewPart(name).transform;
+            // a position object is a plain detail, as the pins that a spring drags keep in their own bounds
+            if (type == typeof(Transform)) return NewPart(name).AddComponent<DetailController>().transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            if (!own)
+            // a field of a game script type joins the scene's one; an engine component (a Text, an Image) is its own
+            if (!own && type.Assembly == typeof(GameController).Assembly)
             {
                 Component existing = made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
                 if (existing == null && assignable.Count == 1) existing = assignable[0];
                 if (existing != null) return existing;
             }
+            type = WeaponsOwn(type);
             if (type.IsAbstract) return null;
             GameObject obj = NewPart(name);
             if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
@@ -185,6 +189,20 @@ namespace WeaponFieldStrip.Player
             made.Add(component);
             toFill.Enqueue(component);
             return component;
+        }
+
+        // the weapon's own kind of a shared part stands in its place (SR3MCevio for VSSCevio, AKS74Shompol for Shompol),
+        // else that of the weapon it derives from (VSSBulletEmmiter on the SR-3M)
+        static Type WeaponsOwn(Type type)
+        {
+            for (Type c = Game ? Game.GetType() : typeof(GameController); c != typeof(GameController); c = c.BaseType)
+            {
+                string weapon = Regex.Replace(c.Name, "Game(Controller|Ctrl)$", "");
+                Type own = type.Assembly.GetTypes().FirstOrDefault(t => t.IsSubclassOf(type) && t.Name.Length > weapon.Length
+                    && t.Name.StartsWith(weapon) && type.Name.EndsWith(t.Name.Substring(weapon.Length)));
+                if (own != null) return own;
+            }
+            return type;
         }
 
         // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders and a body
