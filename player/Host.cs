@@ -186,6 +186,8 @@ namespace WeaponFieldStrip.Player
             GameObject obj = NewPart(name);
             if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
             Component component = obj.GetComponent(type) ?? obj.AddComponent(type);
+            // a part adds its own sound source; the other scripts (flame, shells) find theirs in the scene
+            if (!(component is DetailController)) obj.AddComponent<AudioSource>();
             made.Add(component);
             toFill.Enqueue(component);
             return component;

@@ -72,7 +72,7 @@ namespace Assets.Scripts
             }
             else
             {
-                if (gameMode != GameMode.tutorial_detach && gameMode != GameMode.tutorial_attach)
+                if (gameMode != GameMode.attaching && gameMode != GameMode.tutorial_attach)
                 {
                     BulletEmmiter.OnZatvor();
                 }
