@@ -112,7 +112,7 @@ namespace Assets.Scripts
             state = State.attached_move;
             this.gameObject.transform.parent = attachedParent.transform;
             moveBoundsObj = predetachedBounds;
-            if(BulletEmmiterObj.state == BulletEmmiter.State.hiden)
+            if(BulletEmmiterObj.state == BulletEmmiter.State.magazin)
             {
                 BulletEmmiterObj.Unload();
             }

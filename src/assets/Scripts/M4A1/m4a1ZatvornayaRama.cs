@@ -311,7 +311,7 @@ namespace Assets.Scripts
                     AttachWithoutDampfer();
                 }
 
-                if (ZaderjkaObj.state == m4a1Zaderjka.State.detached || LowerObj.state != m4a1Lower.State.attached)
+                if (ZaderjkaObj.state == m4a1Zaderjka.State.set_off || LowerObj.state != m4a1Lower.State.attached)
                 {
                     if (transform.position == attachedPoint2Zaderjka.position)
                     if (getLocalMoveDirection().x < 0)

@@ -89,7 +89,7 @@ public class m4a1GameController : GameController
             MagazinObj.isReloadOnDetach = true;
             MagazinObj.reloadBullets(30);
         } else {
-            if (gameMode != GameMode.attach & gameMode != GameMode.tutorial_attach) {
+            if (gameMode != GameMode.attaching & gameMode != GameMode.tutorial_attach) {
                 BulletEmmiterObj.OnZatvor();
             }
             MagazinObj.isReloadOnDetach = false;
@@ -128,7 +128,7 @@ public class m4a1GameController : GameController
     protected override bool CheckAllAttached()
     {
         if (MagazinObj.state == m4a1Magazin.State.attached & LowerObj.state == m4a1Lower.State.attached
-                & FrontPin.state == m4a1LowerPin.State.inted & BackPin.state == m4a1LowerPin.State.inted
+                & FrontPin.state == m4a1LowerPin.State.ined & BackPin.state == m4a1LowerPin.State.ined
                 & SpringDampferObj.state == m4a1SpringDampfer.State.attached
                 & RychagObj.state == m4a1Rychag.State.attached
                 & (ZatvornayaRamaObj.state == m4a1ZatvornayaRama.State.attached
@@ -161,8 +161,8 @@ public class m4a1GameController : GameController
             && MagazinObj.state == m4a1Magazin.State.detached
             && KurokObj.FireCounter == 0
             && LowerObj.state == m4a1Lower.State.attached
-            && BackPin.state == m4a1LowerPin.State.inted
-            && FrontPin.state == m4a1LowerPin.State.inted
+            && BackPin.state == m4a1LowerPin.State.ined
+            && FrontPin.state == m4a1LowerPin.State.ined
             && SpringDampferObj.state == m4a1SpringDampfer.State.attached
             && ZatvornayaRamaObj.state == m4a1ZatvornayaRama.State.attached
             && RychagObj.state == m4a1Rychag.State.attached
@@ -176,8 +176,8 @@ public class m4a1GameController : GameController
             && KurokObj.FireCounter > 0
             && BulletEmmiterObj.state == BulletEmmiter.State.emmited
             && LowerObj.state == m4a1Lower.State.attached
-            && BackPin.state == m4a1LowerPin.State.inted
-            && FrontPin.state == m4a1LowerPin.State.inted
+            && BackPin.state == m4a1LowerPin.State.ined
+            && FrontPin.state == m4a1LowerPin.State.ined
             && SpringDampferObj.state == m4a1SpringDampfer.State.attached
             && ZatvornayaRamaObj.state == m4a1ZatvornayaRama.State.attached
             && RychagObj.state == m4a1Rychag.State.attached
@@ -313,8 +313,8 @@ public class m4a1GameController : GameController
         if (step == 6
             && MagazinObj.state == m4a1Magazin.State.detached
             && LowerObj.state == m4a1Lower.State.attached
-            && BackPin.state == m4a1LowerPin.State.inted
-            && FrontPin.state == m4a1LowerPin.State.inted
+            && BackPin.state == m4a1LowerPin.State.ined
+            && FrontPin.state == m4a1LowerPin.State.ined
             && SpringDampferObj.state == m4a1SpringDampfer.State.attached
             && ZatvornayaRamaObj.state == m4a1ZatvornayaRama.State.attached
             && RychagObj.state == m4a1Rychag.State.attached
@@ -327,8 +327,8 @@ public class m4a1GameController : GameController
         if (step == 7
             && MagazinObj.state == m4a1Magazin.State.attached
             && LowerObj.state == m4a1Lower.State.attached
-            && BackPin.state == m4a1LowerPin.State.inted
-            && FrontPin.state == m4a1LowerPin.State.inted
+            && BackPin.state == m4a1LowerPin.State.ined
+            && FrontPin.state == m4a1LowerPin.State.ined
             && SpringDampferObj.state == m4a1SpringDampfer.State.attached
             && ZatvornayaRamaObj.state == m4a1ZatvornayaRama.State.attached
             && RychagObj.state == m4a1Rychag.State.attached
