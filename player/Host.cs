@@ -44,6 +44,7 @@ namespace WeaponFieldStrip.Player
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
         static readonly List<GameObject> parts = new List<GameObject>();
+        static string weaponPrefix = "";
 
         static Host()
         {
@@ -107,6 +108,7 @@ namespace WeaponFieldStrip.Player
 
         static void BuildWeapon(Type controller, Type tutorial)
         {
+            weaponPrefix = controller.Name.Replace("GameController", "").Replace("GameCtrl", "");
             GameObject cameraObj = new GameObject("Main Camera") { tag = "MainCamera" };
             cameraObj.transform.position = new Vector3(0, 10, 0);
             cameraObj.transform.rotation = Quaternion.Euler(90, 0, 0);
@@ -171,13 +173,17 @@ namespace WeaponFieldStrip.Player
             if (type == typeof(GameObject)) return NewPart(name);
             if (type == typeof(Transform)) return NewPart(name).transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            if (!own)
+            if (!own && type.Assembly == typeof(GameController).Assembly)
             {
-                Component existing = made.FirstOrDefault(c => c.GetType() == type);
+                Component existing = made.FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.name == name)
+                    ?? made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
                 if (existing == null && assignable.Count == 1) existing = assignable[0];
                 if (existing != null) return existing;
             }
+            // a part typed by its base class carries the weapon's own subclass (m4a1BulletEmmiter, PM_BulletEmmiter)
+            Type weaponsOwn = GameType(weaponPrefix + type.Name) ?? GameType(weaponPrefix + "_" + type.Name);
+            if (weaponsOwn != null && type.IsAssignableFrom(weaponsOwn)) type = weaponsOwn;
             if (type.IsAbstract) return null;
             GameObject obj = NewPart(name);
             if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
