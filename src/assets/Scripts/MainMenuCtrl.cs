@@ -39,6 +39,10 @@ namespace Assets.Scripts
                     AchievementsCtrl.UnlockAchieve((AchievementsCtrl.AchieveTypes)Enum.Parse(typeof(AchievementsCtrl.AchieveTypes), "isAllGold" + weapon, true));
                 }
             }
+            if (m4a1GameController.wasJamed)
+            {
+                AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.JamedM4A1);
+            }
 
             int points = ResultsController.getOverallPtResults() + AchievementsCtrl.getUnlockedPoints();
             if (points > 4000)
