@@ -193,7 +193,7 @@ namespace WeaponFieldStrip.Player
             return component;
         }
 
-        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders and a body
+        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders, a body and a sound source
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
@@ -210,6 +210,7 @@ namespace WeaponFieldStrip.Player
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<Rigidbody>();
+            obj.AddComponent<AudioSource>();
             return obj;
         }
 
