@@ -66,7 +66,7 @@ namespace Assets.Scripts
 			if (gameMode == GameMode.firing) {
 				magazineObj.isReloadOnDetach = true;
 				magazineObj.reloadBullets(magazineObj.MAX_AMMO);
-			} else if (gameMode == GameMode.cinematic || gameMode == GameMode.tutorial_attach) {
+			} else if (gameMode == GameMode.attaching || gameMode == GameMode.tutorial_attach) {
 				this.magazineObj.isReloadOnDetach = false;
 				this.magazineObj.reloadBullets(1);
 			} else {

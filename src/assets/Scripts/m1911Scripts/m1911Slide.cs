@@ -115,7 +115,7 @@ namespace Assets.Scripts
 		{
 			state = State.predetached;
 			moveBoundsObj = preDetachedBounds;
-			if (barrelObj.state != m1911Barrel.State.attached_static)
+			if (barrelObj.state != m1911Barrel.State.detached)
 				barrelObj.OnSlideDetaching();
 		}
 
@@ -126,7 +126,7 @@ namespace Assets.Scripts
 				AttachWithBarrel();
 				transform.position = attachedBlockedBounds.transform.position;
 			}
-			if (barrelObj.state != m1911Barrel.State.attached_static)
+			if (barrelObj.state != m1911Barrel.State.detached)
 				barrelObj.OnSlideStopPreConnect();
 		}
 
@@ -134,7 +134,7 @@ namespace Assets.Scripts
 		{
 			transform.position = slideStopConnectPosition.transform.position;
 
-			if (barrelObj.state != m1911Barrel.State.attached_static)
+			if (barrelObj.state != m1911Barrel.State.detached)
 				barrelObj.OnSlideStopConnect();
 		}
 
@@ -233,7 +233,7 @@ namespace Assets.Scripts
 							if (getLocalMoveDirection().x < 0)
 							{
 								AttachWithBarrel();
-								if (slideStopObj.state != m1911SlideStop.State.detached && barrelObj.state != m1911Barrel.State.attached_static)
+								if (slideStopObj.state != m1911SlideStop.State.detached && barrelObj.state != m1911Barrel.State.detached)
 									barrelObj.AttachMove();
 							}
 						}
@@ -362,7 +362,7 @@ namespace Assets.Scripts
 				{
 					if (state == State.attached_stoper || state == State.attached_with_barrel || state == State.attached_without_barrel)
 					{
-						if (BulletEmmiterObj.state == BulletEmmiter.State.firstposition)
+						if (BulletEmmiterObj.state == BulletEmmiter.State.magazin)
 						{
 							if (getLocalRelativePosition(BulletPusherPos.position, BulletEmmiterObj.magazinBounds.transform.position).x > 0)
 								BulletEmmiterObj.OnZatvor();

@@ -187,7 +187,7 @@ namespace Assets.Scripts
 					{
 						if (getLocalMoveDirection().x < 0 && isPointCollidesFromCamera(attachBounds.transform.GetChild(0).GetComponent<Collider>(), transform.position))
 						{
-							if (slideObj.state != m1911Slide.State.detached && barrelObj.state != m1911Barrel.State.attached_static)
+							if (slideObj.state != m1911Slide.State.detached && barrelObj.state != m1911Barrel.State.detached)
 							{
 								if (ConnectZone.bounds.Contains(barrelObj.BarrelLinkObj.transform.position))
 								{
