@@ -43,6 +43,7 @@ namespace WeaponFieldStrip.Player
 
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
+        static GameObject weaponRoot;
 
         static Host()
         {
@@ -112,6 +113,8 @@ namespace WeaponFieldStrip.Player
             MainCamera = cameraObj.AddComponent<Camera>();
             made.Add(cameraObj.AddComponent<CameraController>());
 
+            // the parts hang under the weapon's model, as in the saved scenes (the parts read their parent's axes)
+            weaponRoot = new GameObject("Weapon");
             GameObject gameObj = new GameObject("GameController");
             Game = (GameController)gameObj.AddComponent(controller);
             gameObj.AddComponent<AudioSource>();
@@ -180,6 +183,7 @@ namespace WeaponFieldStrip.Player
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
+            if (weaponRoot) obj.transform.parent = weaponRoot.transform;
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
