@@ -129,14 +129,9 @@ namespace WeaponFieldStrip.Player
             foreach (Component c in made.ToList()) toFill.Enqueue(c);
             while (toFill.Count > 0) Fill(toFill.Dequeue());
 
-            // the weapon's objects hang under its root detail (the part that flips), and that under the weapon
+            // the weapon's objects hang under the weapon's model (the parts read their parent's axes)
             Transform weapon = new GameObject("Weapon").transform;
-            RootDetail root = made.OfType<RootDetail>().FirstOrDefault();
-            if (root != null) root.transform.parent = weapon;
-            foreach (GameObject part in parts)
-            {
-                if (root == null || part != root.gameObject) part.transform.parent = root != null ? root.transform : weapon;
-            }
+            foreach (GameObject part in parts) part.transform.parent = weapon;
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own
@@ -171,7 +166,8 @@ namespace WeaponFieldStrip.Player
             if (type == typeof(GameObject)) return NewPart(name);
             if (type == typeof(Transform)) return NewPart(name).transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            if (!own)
+            // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
+            if (!own && type.Assembly == typeof(GameController).Assembly)
             {
                 Component existing = made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
@@ -192,8 +188,6 @@ namespace WeaponFieldStrip.Player
         {
             GameObject obj = new GameObject(name);
             parts.Add(obj);
-            // apart from each other, so that no two stand where only a move of the game would put them
-            obj.transform.position = new Vector3(0.01f * parts.Count, 0, 0.02f * parts.Count);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
