@@ -139,7 +139,7 @@ namespace Assets.Scripts
             }
             if (state == State.attached_unmove)
             {
-                if (touchedDown && (((Glock17GameController)game).slideObj.state == Glock17_slide.State.caught))
+                if (touchedDown && (((Glock17GameController)game).slideObj.state == Glock17_slide.State.detached))
                 {
                     if (getLocalMoveDirection().z < 0)
                     {
@@ -184,7 +184,7 @@ namespace Assets.Scripts
             {
                 if (getLocalMoveDirection().x > 0)
                 {
-                    if (getLocalMoveDirection().z > 0 && (((Glock17GameController)game).slideObj.state == Glock17_slide.State.caught) && isPointCollidesFromCamera(barrelLookToPoint.GetComponent<Collider>(), BarrelAttachPoint.transform.position))
+                    if (getLocalMoveDirection().z > 0 && (((Glock17GameController)game).slideObj.state == Glock17_slide.State.detached) && isPointCollidesFromCamera(barrelLookToPoint.GetComponent<Collider>(), BarrelAttachPoint.transform.position))
                     {
                         PreDetach();
                     }

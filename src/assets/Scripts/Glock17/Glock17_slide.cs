@@ -118,7 +118,7 @@ namespace Assets.Scripts
                 recoilObj.AttachFixed();
             }
 
-            if ((BulletEmmiterObj.state == BulletEmmiter.State.free) && (magazineObj.state == Glock17_magazine.State.attached))
+            if ((BulletEmmiterObj.state == BulletEmmiter.State.magazin) && (magazineObj.state == Glock17_magazine.State.attached))
             {
                 BulletEmmiterObj.Unload();
             }
@@ -311,7 +311,7 @@ namespace Assets.Scripts
 
             if ((state == State.attached) || (state == State.attached_zaderzka))
             {
-                if (BulletEmmiterObj.state == BulletEmmiter.State.free)
+                if (BulletEmmiterObj.state == BulletEmmiter.State.magazin)
                 {
                     if ((getLocalRelativePosition(BulletPusherPos.transform.position, BulletEmmiterObj.magazinBounds.transform.position).x > 0))
                     {

@@ -58,7 +58,7 @@ namespace Assets.Scripts
 				magazineObj.isReloadOnDetach = true;
 				magazineObj.reloadBullets (magazineObj.MAX_AMMO);
 			} else {
-				if (gameMode != GameMode.understand && gameMode != GameMode.tutorial_attach) bulletEmmiterObj.OnZatvor ();
+				if (gameMode != GameMode.attaching && gameMode != GameMode.tutorial_attach) bulletEmmiterObj.OnZatvor ();
 				magazineObj.isReloadOnDetach = false;
 				magazineObj.reloadBullets (1);
 			}
