@@ -47,7 +47,7 @@ namespace Assets.Scripts
 
             if (movePercent < 1)
             {
-                movePercent = Mathf.MoveTowards(movePercent, 1, Time.deltaTime * 10 * game.TimeScale);
+                movePercent = Mathf.Min(movePercent + Time.deltaTime * 10 * game.TimeScale, 1);
             }
 
             foreach (Glock17_bulletInMagazine bullet in bullets)

@@ -75,7 +75,7 @@ namespace Assets.Scripts
 
                 // спуск выжат до конца: тяга сходит с ударника
                 if (triggerObj.state == Glock17_trigger.State.opened && uncouplerObj.state == Glock17_uncoupler.State.coupled
-                    && Mathf.Approximately(triggerObj.stateAnglePercent, 1) && firingPinSafetyObj.canFireFiringPin())
+                    && Mathf.Round(triggerObj.transform.localEulerAngles.y) == Mathf.Round(triggerObj.openedMaxAngle.y) && firingPinSafetyObj.canFireFiringPin())
                 {
                     Release();
                 }
