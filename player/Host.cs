@@ -43,6 +43,7 @@ namespace WeaponFieldStrip.Player
 
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
+        static GameObject sceneRoot;
 
         static Host()
         {
@@ -87,6 +88,7 @@ namespace WeaponFieldStrip.Player
             made.Clear();
             Game = null;
             Menu = null;
+            sceneRoot = null;
             if (name.Equals("Init", StringComparison.OrdinalIgnoreCase))
             {
                 Init init = new GameObject("Init").AddComponent<Init>();
@@ -112,6 +114,7 @@ namespace WeaponFieldStrip.Player
             MainCamera = cameraObj.AddComponent<Camera>();
             made.Add(cameraObj.AddComponent<CameraController>());
 
+            sceneRoot = new GameObject("Weapon");
             GameObject gameObj = new GameObject("GameController");
             Game = (GameController)gameObj.AddComponent(controller);
             gameObj.AddComponent<AudioSource>();
@@ -176,10 +179,12 @@ namespace WeaponFieldStrip.Player
             return component;
         }
 
-        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders and a body
+        // a scene object as the saved scenes have them: under the weapon's root, one child (a bounds end), a mesh,
+        // colliders and a body
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
+            if (sceneRoot) obj.transform.parent = sceneRoot.transform;
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);

@@ -18,15 +18,13 @@ namespace Assets.Scripts
 
         public void Reload(int ammo_size)
         {
-            foreach (Glock17_bulletInMagazine bullet in bullets)
+            for (int i = 0; i < bullets.Length; i++)
             {
-                bullet.Reload();
-            }
-            for (int i = ammo_size; i < bullets.Length; i++)
-            {
-                foreach (Glock17_bulletInMagazine bullet in bullets)
+                bullets[i].Reload();
+                if (i >= ammo_size)
                 {
-                    bullet.moveUp();
+                    bullets[i].isOutTheMagazine = true;
+                    bullets[i].gameObject.SetActive(false);
                 }
             }
             movePercent = 1;
@@ -36,7 +34,10 @@ namespace Assets.Scripts
         {
             foreach (Glock17_bulletInMagazine bullet in bullets)
             {
-                bullet.moveUp();
+                if (!bullet.isOutTheMagazine)
+                {
+                    bullet.moveUp();
+                }
             }
             movePercent = 0;
         }
