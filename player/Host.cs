@@ -43,7 +43,7 @@ namespace WeaponFieldStrip.Player
 
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
-        static GameObject sceneRoot;
+        static readonly List<GameObject> parts = new List<GameObject>();
 
         static Host()
         {
@@ -88,7 +88,6 @@ namespace WeaponFieldStrip.Player
             made.Clear();
             Game = null;
             Menu = null;
-            sceneRoot = null;
             if (name.Equals("Init", StringComparison.OrdinalIgnoreCase))
             {
                 Init init = new GameObject("Init").AddComponent<Init>();
@@ -114,7 +113,6 @@ namespace WeaponFieldStrip.Player
             MainCamera = cameraObj.AddComponent<Camera>();
             made.Add(cameraObj.AddComponent<CameraController>());
 
-            sceneRoot = new GameObject("Weapon");
             GameObject gameObj = new GameObject("GameController");
             Game = (GameController)gameObj.AddComponent(controller);
             gameObj.AddComponent<AudioSource>();
@@ -127,8 +125,18 @@ namespace WeaponFieldStrip.Player
                 tutorObj.AddComponent<Animation>();
                 made.Add(tutorObj.AddComponent(tutorial));
             }
+            parts.Clear();
             foreach (Component c in made.ToList()) toFill.Enqueue(c);
             while (toFill.Count > 0) Fill(toFill.Dequeue());
+
+            // the weapon's objects hang under its root detail (the part that flips), and that under the weapon
+            Transform weapon = new GameObject("Weapon").transform;
+            RootDetail root = made.OfType<RootDetail>().FirstOrDefault();
+            if (root != null) root.transform.parent = weapon;
+            foreach (GameObject part in parts)
+            {
+                if (root == null || part != root.gameObject) part.transform.parent = root != null ? root.transform : weapon;
+            }
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own
@@ -179,12 +187,13 @@ namespace WeaponFieldStrip.Player
             return component;
         }
 
-        // a scene object as the saved scenes have them: under the weapon's root, one child (a bounds end), a mesh,
-        // colliders and a body
+        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders and a body
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
-            if (sceneRoot) obj.transform.parent = sceneRoot.transform;
+            parts.Add(obj);
+            // apart from each other, so that no two stand where only a move of the game would put them
+            obj.transform.position = new Vector3(0.01f * parts.Count, 0, 0.02f * parts.Count);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
