@@ -45,6 +45,7 @@ namespace WeaponFieldStrip.Player
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
         static readonly List<GameObject> parts = new List<GameObject>();
+        static string weaponPrefix = "";
 
         static Host()
         {
@@ -108,6 +109,7 @@ namespace WeaponFieldStrip.Player
 
         static void BuildWeapon(Type controller, Type tutorial)
         {
+            weaponPrefix = controller.Name.Replace("GameController", "").Replace("GameCtrl", "");
             GameObject cameraObj = new GameObject("Main Camera") { tag = "MainCamera" };
             cameraObj.transform.position = new Vector3(0, 10, 0);
             cameraObj.transform.rotation = Quaternion.Euler(90, 0, 0);
@@ -130,14 +132,9 @@ namespace WeaponFieldStrip.Player
             foreach (Component c in made.ToList()) toFill.Enqueue(c);
             while (toFill.Count > 0) Fill(toFill.Dequeue());
 
-            // the weapon's objects hang under its root detail (the part that flips), and that under the weapon
+            // the weapon's objects hang under the weapon's model (the parts read their parent's axes)
             Transform weapon = new GameObject("Weapon").transform;
-            RootDetail root = made.OfType<RootDetail>().FirstOrDefault();
-            if (root != null) root.transform.parent = weapon;
-            foreach (GameObject part in parts)
-            {
-                if (root == null || part != root.gameObject) part.transform.parent = root != null ? root.transform : weapon;
-            }
+            foreach (GameObject part in parts) part.transform.parent = weapon;
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own
@@ -173,28 +170,30 @@ namespace WeaponFieldStrip.Player
             // a position object is a plain detail, as the pins that a spring drags keep in their own bounds
             if (type == typeof(Transform)) return NewPart(name).AddComponent<DetailController>().transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            // a field of a game script type joins the scene's one; an engine component (a Text, an Image) is its own
+            // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
             if (!own && type.Assembly == typeof(GameController).Assembly)
             {
-                Component existing = made.FirstOrDefault(c => c.GetType() == type);
+                Component existing = made.FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.name == name)
+                    ?? made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
                 if (existing == null && assignable.Count == 1) existing = assignable[0];
                 if (existing != null) return existing;
             }
-            type = WeaponsOwn(type);
+            // a part typed by its base class carries the weapon's own subclass (m4a1BulletEmmiter, PM_BulletEmmiter)
+            Type weaponsOwn = GameType(weaponPrefix + type.Name) ?? GameType(weaponPrefix + "_" + type.Name);
+            if (weaponsOwn != null && type.IsAssignableFrom(weaponsOwn)) type = weaponsOwn;
+            else type = WeaponsOwn(type);
             if (type.IsAbstract) return null;
             GameObject obj = NewPart(name);
             if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
             Component component = obj.GetComponent(type) ?? obj.AddComponent(type);
-            // a part adds its own sound source; the other scripts (flame, shells) find theirs in the scene
-            if (!(component is DetailController)) obj.AddComponent<AudioSource>();
             made.Add(component);
             toFill.Enqueue(component);
             return component;
         }
 
-        // the weapon's own kind of a shared part stands in its place (SR3MCevio for VSSCevio, AKS74Shompol for Shompol),
-        // else that of the weapon it derives from (VSSBulletEmmiter on the SR-3M)
+        // else a weapon's own kind named after the shared part (SR3MCevio for VSSCevio), or the kind of the weapon it
+        // derives from (VSSBulletEmmiter on the SR-3M, APB_magazin for APS_magazin)
         static Type WeaponsOwn(Type type)
         {
             for (Type c = Game ? Game.GetType() : typeof(GameController); c != typeof(GameController); c = c.BaseType)
@@ -207,13 +206,11 @@ namespace WeaponFieldStrip.Player
             return type;
         }
 
-        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders and a body
+        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders, a body and a sound source
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
             parts.Add(obj);
-            // apart from each other, so that no two stand where only a move of the game would put them
-            obj.transform.position = new Vector3(0.01f * parts.Count, 0, 0.02f * parts.Count);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
@@ -224,6 +221,7 @@ namespace WeaponFieldStrip.Player
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<Rigidbody>();
+            obj.AddComponent<AudioSource>();
             return obj;
         }
 
