@@ -126,7 +126,7 @@ namespace Assets.Scripts
             ZashyolkaObj.Open();
 
 
-            if (BulletEmmiterObj.state == BulletEmmiter.State.loaded)
+            if (BulletEmmiterObj.state == BulletEmmiter.State.magazin)
             {
                 BulletEmmiterObj.Unload();
             }

@@ -76,7 +76,7 @@ namespace Assets.Scripts {
 			}
 			BulletEmmiterObj.Unload ();
 			if (ZatvorObj.state != Zatvor.State.attached) {
-				if (KurokObj.state != Kurok.State.detached) {
+				if (KurokObj.state != Kurok.State.onVzvod) {
 					KurokObj.Release ();
 				}
 			}
@@ -88,7 +88,7 @@ namespace Assets.Scripts {
 			if (ZatvorObj.state == Zatvor.State.attached) {
 				KurokObj.Vzvod ();
 			} else {
-				if (KurokObj.state != Kurok.State.detached) {
+				if (KurokObj.state != Kurok.State.onVzvod) {
 					KurokObj.RamaMove ();
 				}
 			}
@@ -128,7 +128,7 @@ namespace Assets.Scripts {
 			if (state == State.attached && getLocalMoveDirection ().x > 0 && attachedBlockedBounds.transform.GetChild (0).transform.position != gameObject.transform.position) {
 				AttachBlock ();
 			} else if (state == State.attached_blocked) {
-				if (BulletEmmiterObj.state == BulletEmmiter.State.inventory) {
+				if (BulletEmmiterObj.state == BulletEmmiter.State.magazin) {
 					if (getLocalRelativePosition (BulletPos.position, BulletOutOfMagazinPos.position).x < 0) {
 						BulletEmmiterObj.OnZatvor ();
 					}
