@@ -169,9 +169,16 @@ namespace WeaponFieldStrip.Player
         static object Make(Type type, string name, bool own)
         {
             if (type == typeof(GameObject)) return NewPart(name);
-            if (type == typeof(Transform)) return NewPart(name).transform;
+            if (type == typeof(Transform))
+            {
+                // a point on a part: parts move it and keep it in its bounds as a part (Prujina's VozvratPinPos)
+                GameObject point = NewPart(name);
+                point.AddComponent<DetailController>();
+                return point.transform;
+            }
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            if (!own)
+            // the game's scripts are shared by whoever names them; each UI text, image... is its own
+            if (!own && type.Assembly == typeof(GameController).Assembly)
             {
                 Component existing = made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
