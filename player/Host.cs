@@ -20,7 +20,7 @@ namespace WeaponFieldStrip.Player
         {
             ["ak"] = ("AKGameController", "AKTutorialAnimationController"),
             ["vss"] = ("VSSGameController", "VSSTutorialAnimationController"),
-            ["aks74"] = ("AKS74GameController", "AKTutorialAnimationController"),
+            ["aks74"] = ("AKS74GameController", "AKS74TutorialAnimationController"),
             ["sr3m"] = ("SR3MGameController", "SR3MTutorialAnimationController"),
             ["aks74u"] = ("AKS74UGameController", "AKTutorialAnimationController"),
             ["m4a1"] = ("m4a1GameController", "m4a1TutorAnimationCtrl"),
