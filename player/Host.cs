@@ -132,6 +132,7 @@ namespace WeaponFieldStrip.Player
             // the weapon's objects hang under the weapon's model (the parts read their parent's axes)
             Transform weapon = new GameObject("Weapon").transform;
             foreach (GameObject part in parts) part.transform.parent = weapon;
+            Layouts.LayOut(Game);
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own

@@ -113,13 +113,10 @@ namespace WeaponFieldStrip.Tests
         {
             Glock17GameController g = Glock("firing");
             Assert.Equal(17, g.magazineObj.ammo_size);
-            // as the saved scene lays it out: the slide's travel runs back from the battery, where its spring holds it
-            g.slideObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.left;
             // the slide racked: the round goes from the magazine into the chamber and the firing pin is caught
             g.bulletEmmiterObj.OnZatvor();
             g.firingPinObj.OnTrigger();
-            // in battery the slide's uncoupler zone is off the uncoupler, the firing pin safety is lifted
-            g.uncouplerObj.sliderUncouplerZone.transform.position = new Vector3(0, 0, 5);
+            // the firing pin safety lifted, as the trigger bar lifts it
             g.firingPinSafetyObj.firingPinReleasedPoint.transform.position = new Vector3(0, 0, -1);
             Frames(5);
             Assert.Equal(Glock17_trigger.State.blocked, g.triggerObj.state);
