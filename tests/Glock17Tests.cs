@@ -117,12 +117,14 @@ namespace WeaponFieldStrip.Tests
             g.bulletEmmiterObj.OnZatvor();
             g.firingPinObj.OnTrigger();
             // the firing pin safety lifted, as the trigger bar lifts it
-            g.firingPinSafetyObj.firingPinReleasedPoint.transform.position = new Vector3(0, 0, -1);
+            g.firingPinSafetyObj.firingPinReleasedPoint.transform.position = g.firingPinSafetyObj.firingPinSafetyPusherPoint.transform.position + Vector3.back;
             Frames(5);
             Assert.Equal(Glock17_trigger.State.blocked, g.triggerObj.state);
 
-            g.triggerObj.onTouchDown(new Vector3(5, 0, 0), Vector3.zero, 0);
-            g.triggerObj.onTouch(new Vector3(3, 0, 0));
+            // pulled back by its safety lever
+            Vector3 trigger = g.triggerObj.transform.position;
+            g.triggerObj.onTouchDown(trigger + Vector3.right * 5, trigger, 0);
+            g.triggerObj.onTouch(trigger + Vector3.right * 3);
             Frames(5);
 
             Assert.True(g.bulletEmmiterObj.isBulletFired());
