@@ -39,6 +39,7 @@ namespace WeaponFieldStrip.Tests
             PrefsController.runCounter = 0;
             PrefsController.penaltyIsGameOver = PrefsController.showFPS = PrefsController.vibrateOnFire = PrefsController.GPGLoggedIn = false;
             PrefsController.showShadows = PrefsController.useAccelCamera = PrefsController.invertCameraMove = PrefsController.oneFingerCameraMove = true;
+            m4a1GameController.wasJamed = false;
             AdsController.InterstitialCounter = 0;
             GoogleMobileAdsController.wasOpened = false;
             GoogleMobileAdsController.interstitialsShown = 0;

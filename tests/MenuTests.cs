@@ -158,7 +158,7 @@ namespace WeaponFieldStrip.Tests
             ResultsController.showLeaderBoards();
             Assert.True(PrefsController.GPGLoggedIn);
             Assert.Equal(6500, Social.reportedScores["LEADERBOARD_ID_PM_DISASSEMBLING"]);
-            Assert.Equal(ResultsController.getOverallPtResults(), Social.reportedScores["LEADERBOARD_ID_TOTAL_POINTS"]);
+            Assert.Equal(ResultsController.getOverallPtResults() + AchievementsCtrl.getUnlockedPoints(), Social.reportedScores["LEADERBOARD_ID_TOTAL_POINTS"]);
             Assert.Equal(2, Social.reportedScores.Count);
         }
     }
