@@ -44,6 +44,7 @@ namespace WeaponFieldStrip.Player
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
         static readonly List<GameObject> parts = new List<GameObject>();
+        static string weaponPrefix = "";
 
         static Host()
         {
@@ -107,6 +108,7 @@ namespace WeaponFieldStrip.Player
 
         static void BuildWeapon(Type controller, Type tutorial)
         {
+            weaponPrefix = controller.Name.Replace("GameController", "").Replace("GameCtrl", "");
             GameObject cameraObj = new GameObject("Main Camera") { tag = "MainCamera" };
             cameraObj.transform.position = new Vector3(0, 10, 0);
             cameraObj.transform.rotation = Quaternion.Euler(90, 0, 0);
@@ -170,23 +172,25 @@ namespace WeaponFieldStrip.Player
             // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
             if (!own && type.Assembly == typeof(GameController).Assembly)
             {
-                Component existing = made.FirstOrDefault(c => c.GetType() == type);
+                Component existing = made.FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.name == name)
+                    ?? made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
                 if (existing == null && assignable.Count == 1) existing = assignable[0];
                 if (existing != null) return existing;
             }
+            // a part typed by its base class carries the weapon's own subclass (m4a1BulletEmmiter, PM_BulletEmmiter)
+            Type weaponsOwn = GameType(weaponPrefix + type.Name) ?? GameType(weaponPrefix + "_" + type.Name);
+            if (weaponsOwn != null && type.IsAssignableFrom(weaponsOwn)) type = weaponsOwn;
             if (type.IsAbstract) return null;
             GameObject obj = NewPart(name);
             if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
             Component component = obj.GetComponent(type) ?? obj.AddComponent(type);
-            // a script's object carries the AudioSource that the script plays through (FlameEmmiter's shot)
-            if (component is MonoBehaviour && !obj.GetComponent<AudioSource>()) obj.AddComponent<AudioSource>();
             made.Add(component);
             toFill.Enqueue(component);
             return component;
         }
 
-        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders and a body
+        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders, a body and a sound source
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
@@ -201,6 +205,7 @@ namespace WeaponFieldStrip.Player
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<Rigidbody>();
+            obj.AddComponent<AudioSource>();
             return obj;
         }
 
