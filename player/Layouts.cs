@@ -34,6 +34,14 @@ namespace WeaponFieldStrip.Player
             g.bulletEmmiterObj.magazinBounds.transform.position = breech + Vector3.left * 0.3f;
             g.bulletEmmiterObj.magazinBounds.transform.GetChild(0).localPosition = Vector3.left * 0.2f;
             g.uncouplerObj.sliderUncouplerZone.transform.position = g.uncouplerObj.transform.position + Vector3.forward * 2;
+            // the rounds' places in the magazine, each under the one above it, the top one at the lips
+            Glock17_bulletInMagazine[] rounds = g.magazineObj.objPodavatel.bullets;
+            rounds[0].startPosition.name = "buletPosFinish";
+            for (int i = 1; i < rounds.Length; i++)
+            {
+                rounds[i].startPosition.transform.parent = rounds[i - 1].startPosition.transform;
+                rounds[i].startPosition.transform.localPosition = Vector3.down * 0.01f;
+            }
         }
     }
 }
