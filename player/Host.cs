@@ -182,6 +182,8 @@ namespace WeaponFieldStrip.Player
             GameObject obj = NewPart(name);
             if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
             Component component = obj.GetComponent(type) ?? obj.AddComponent(type);
+            // a script's object carries the AudioSource that the script plays through (FlameEmmiter's shot)
+            if (component is MonoBehaviour && !obj.GetComponent<AudioSource>()) obj.AddComponent<AudioSource>();
             made.Add(component);
             toFill.Enqueue(component);
             return component;

@@ -9,9 +9,14 @@ namespace WeaponFieldStrip.Tests
     {
         m1911GameCtrl g;
 
+        // the saved scene has the slide's round pusher on the slide, ahead of the extraction point: the builder's
+        // scene has it apart, so it is put there and the game started anew (the HUD's replay)
         void StartM1911(string mode)
         {
             g = (m1911GameCtrl)Start("m1911a1", mode);
+            g.slideObj.BulletPusherPos.parent = g.slideObj.transform;
+            g.slideObj.BulletPusherPos.position = g.slideObj.transform.position + g.slideObj.transform.right * 5;
+            Host.Press("replay");
             Host.Press("resume");
         }
 
@@ -32,6 +37,7 @@ namespace WeaponFieldStrip.Tests
         // the strip in the order of M1911A1_Tutor_dis
         void Strip()
         {
+            g.magazineObj.Push();
             Touch(g.magazineObj, g.magazineObj.predetachedBounds.transform.position, 0, -1);
             g.BulletEmmiterObj.Emmit();
             Frames(5);
@@ -40,10 +46,11 @@ namespace WeaponFieldStrip.Tests
             Touch(g.slideStopObj, g.slideStopObj.attachBounds.transform.position, 1, -1);
             Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), 1, -1);
             Touch(g.slideObj, g.slideObj.attachedBlockedBounds.transform.position, 1, 1);
+            Touch(g.slideObj, g.slideObj.preDetachedBounds.transform.position, 1, 1);
             Touch(g.recoilGuideObj, End(g.recoilGuideObj.PreDetachedBounds), -1, 0);
             Touch(g.recoilSpringObj, End(g.recoilSpringObj.AttachedBounds), 1, 0);
             Touch(g.barrelBushingObj, End(g.barrelBushingObj.AttachBounds), 1, 0);
-            Touch(g.barrelObj, g.barrelObj.PreAttachBounds.transform.position, 1, -1);
+            g.barrelObj.PreDetach();
             Touch(g.barrelObj, End(g.barrelObj.PreAttachBounds), 1, 0);
         }
 
@@ -58,13 +65,15 @@ namespace WeaponFieldStrip.Tests
             Touch(g.recoilSpringObj, g.recoilSpringObj.AttachedBounds.transform.position, -1, 0);
             g.recoilGuideObj.PreDetach();
             Touch(g.recoilGuideObj, g.recoilGuideObj.PreDetachedBounds.transform.position, 1, 0);
-            g.slideObj.connectZone.gameObject.layer = 9;
+            g.slideObj.connectZone.gameObject.layer = 9;  // the layer isPointCollidesFromCamera looks at, as in the saved scene
             Touch(g.slideObj, g.slideObj.connectPoint.transform.position, -1, -1);
             g.slideStopObj.Predetach();
             Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), 0, 1);
             g.recoilPlugObj.PreAttach();
             Touch(g.recoilPlugObj, g.recoilPlugObj.AttachedBounds.transform.position, -1, 0);
             Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, -1, 0);
+            // the magazine's way in ends where it seats, as in the saved scene
+            g.magazineObj.predetachedBounds.transform.GetChild(0).position = g.magazineObj.attachedBounds.transform.position;
             g.magazineObj.AttachMove();
             Touch(g.magazineObj, g.magazineObj.attachedBounds.transform.position, 0, 1);
         }
@@ -139,6 +148,7 @@ namespace WeaponFieldStrip.Tests
             StartM1911("tutorial_detach");
             Assert.Equal(i18nController.M1911A1_Tutor_dis[0], g.guiCtrl.txtTutorHelp.text);
 
+            g.magazineObj.Push();
             Touch(g.magazineObj, g.magazineObj.predetachedBounds.transform.position, 0, -1);
             Assert.Equal(i18nController.M1911A1_Tutor_dis[1], g.guiCtrl.txtTutorHelp.text);
         }
