@@ -43,7 +43,7 @@ namespace WeaponFieldStrip.Tests
             Frames(5);
             Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, 1, 0);
             Touch(g.recoilPlugObj, End(g.recoilPlugObj.AttachedBounds), 1, 0);
-            Touch(g.slideStopObj, g.slideStopObj.attachBounds.transform.position, 1, -1);
+            g.slideStopObj.Predetach();
             Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), 1, -1);
             Touch(g.slideObj, g.slideObj.attachedBlockedBounds.transform.position, 1, 1);
             Touch(g.slideObj, g.slideObj.preDetachedBounds.transform.position, 1, 1);
@@ -66,8 +66,10 @@ namespace WeaponFieldStrip.Tests
             g.recoilGuideObj.PreDetach();
             Touch(g.recoilGuideObj, g.recoilGuideObj.PreDetachedBounds.transform.position, 1, 0);
             g.slideObj.connectZone.gameObject.layer = 9;  // the layer isPointCollidesFromCamera looks at, as in the saved scene
+            g.slideObj.connectPoint.transform.position = g.slideObj.connectZone.transform.position;
             Touch(g.slideObj, g.slideObj.connectPoint.transform.position, -1, -1);
             g.slideStopObj.Predetach();
+            g.slideStopObj.disconnectPoint.transform.position = g.slideStopObj.DisconnectZone.transform.position;
             Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), 0, 1);
             g.recoilPlugObj.PreAttach();
             Touch(g.recoilPlugObj, g.recoilPlugObj.AttachedBounds.transform.position, -1, 0);
