@@ -9,8 +9,8 @@ namespace WeaponFieldStrip.Tests
     {
         m1911GameCtrl g;
 
-        // the saved scene has the slide's round pusher on the slide, ahead of the extraction point: the builder's
-        // scene has it apart, so it is put there and the game started anew (the HUD's replay)
+        // the saved scene has the slide's round pusher on the slide, ahead of the extraction point and the magazine:
+        // the builder's scene does not, so it is put there and the game started anew (the HUD's replay)
         void StartM1911(string mode)
         {
             g = (m1911GameCtrl)Start("m1911a1", mode);
