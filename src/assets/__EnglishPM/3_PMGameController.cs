@@ -132,7 +132,7 @@ namespace Assets.Scripts
             if ((step == 3) &&
                 (objMagazin.state == PM_magazin.State.detached) &&
                 (BulletEmmiterObj.state == BulletEmmiter.State.emmited) &&
-                (objSkoba.state == PM_skoba.State.detached) &&
+                (objSkoba.state == PM_skoba.State.open) &&
                 (objZatvor.state == PM_zatvor.State.attached) &&
                 (objVozvrat.state == PM_vozvrat.State.attached))
             { return true; }

@@ -91,7 +91,7 @@ namespace Assets.Scripts
             moveBoundsObj = preAttachedBounds;
             this.transform.position = preDetachedBounds.transform.position;
 
-            if ((BulletEmmiterObj.state == BulletEmmiter.State.canTakeNextBullet) && (objMagazin.state == PM_magazin.State.attached))
+            if ((BulletEmmiterObj.state == BulletEmmiter.State.magazin) && (objMagazin.state == PM_magazin.State.attached))
             {
                 BulletEmmiterObj.Unload();
                 objMagazin.addOneBullet();
@@ -168,7 +168,7 @@ namespace Assets.Scripts
 
             if (state == State.attached)
             {
-                if (BulletEmmiterObj.state == BulletEmmiter.State.canTakeNextBullet)
+                if (BulletEmmiterObj.state == BulletEmmiter.State.magazin)
                 {
                     if (getLocalRelativePosition(BulletPos.position, BulletEmmiterObj.magazinBounds.transform.position).x > 0)
                     {
@@ -253,7 +253,7 @@ namespace Assets.Scripts
                     }
                 }
 
-                if ((objSkoba.state == PM_skoba.State.detached) && (this.transform.position == preAttachedBounds.transform.position))
+                if ((objSkoba.state == PM_skoba.State.open) && (this.transform.position == preAttachedBounds.transform.position))
                 {
                     if (getLocalMoveDirection().x < 0)
                     {
@@ -453,7 +453,7 @@ namespace Assets.Scripts
                             isFireBack = false;
                         }
 
-                        if (this.transform.position == preDetachedBounds.transform.position && (objSkoba.state == PM_skoba.State.detached))
+                        if (this.transform.position == preDetachedBounds.transform.position && (objSkoba.state == PM_skoba.State.open))
                         {
                             PreAttachRotate();
                             this.transform.localEulerAngles = wrongFireAngle;
