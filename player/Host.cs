@@ -147,8 +147,15 @@ namespace WeaponFieldStrip.Player
             {
                 fields.AddRange(t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly));
             }
+            // a part's own stops (its …Angle fields) stand apart from each other, as the saved scenes set them
+            int angles = 0;
             foreach (FieldInfo f in fields)
             {
+                if (f.FieldType == typeof(Vector3) && f.Name.EndsWith("Angle") && f.DeclaringType != typeof(DetailController)
+                    && (Vector3)f.GetValue(owner) == Vector3.zero)
+                {
+                    f.SetValue(owner, new Vector3(0, 10 * ++angles, 0));
+                }
                 if (f.GetValue(owner) is object value && !(value is UnityEngine.Object o && !o)) continue;
                 bool own = owner is GameController && f.DeclaringType != typeof(GameController);
                 if (f.FieldType.IsArray)
@@ -171,7 +178,8 @@ namespace WeaponFieldStrip.Player
             if (type == typeof(GameObject)) return NewPart(name);
             if (type == typeof(Transform)) return NewPart(name).transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            if (!own)
+            // a reference meets the component of that type already made; each HUD element (UnityEngine.UI) is its own
+            if (!own && type.Namespace != "UnityEngine.UI")
             {
                 Component existing = made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
@@ -193,10 +201,10 @@ namespace WeaponFieldStrip.Player
             GameObject obj = new GameObject(name);
             parts.Add(obj);
             // apart from each other, so that no two stand where only a move of the game would put them
-            obj.transform.position = new Vector3(0.01f * parts.Count, 0, 0.02f * parts.Count);
+            obj.transform.position = new Vector3(0, 0, 0.02f * parts.Count);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
-            child.transform.localPosition = new Vector3(1, 0, 0);
+            child.transform.localPosition = new Vector3(-1, 0, 0);
             obj.AddComponent<Renderer>();
             obj.AddComponent<MeshFilter>().mesh = new Mesh { name = name };
             obj.AddComponent<BoxCollider>();

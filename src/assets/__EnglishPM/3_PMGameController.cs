@@ -67,7 +67,7 @@ namespace Assets.Scripts
             else
             {
                 //All other game modes - reload
-                if ((gameMode != GameController.GameMode.tutorial_attach) && (gameMode != GameController.GameMode.tutorial_detach))
+                if ((gameMode != GameController.GameMode.tutorial_attach) && (gameMode != GameController.GameMode.attaching))
                 {
                     BulletEmmiterObj.OnZatvor();
                 }
