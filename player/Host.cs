@@ -195,7 +195,7 @@ namespace WeaponFieldStrip.Player
             return component;
         }
 
-        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders and a body
+        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders, a body and a sound
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
@@ -212,6 +212,7 @@ namespace WeaponFieldStrip.Player
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<Rigidbody>();
+            obj.AddComponent<AudioSource>();
             return obj;
         }
 
