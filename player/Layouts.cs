@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Assets.Scripts;
 using UnityEngine;
 
@@ -12,6 +13,7 @@ namespace WeaponFieldStrip.Player
         static readonly Dictionary<string, Action<GameController>> byController = new Dictionary<string, Action<GameController>>
         {
             ["Glock17GameController"] = game => Glock17((Glock17GameController)game),
+            ["PMGameController"] = PM,
         };
 
         public static void LayOut(GameController game)
@@ -41,6 +43,30 @@ namespace WeaponFieldStrip.Player
             {
                 rounds[i].startPosition.transform.parent = rounds[i - 1].startPosition.transform;
                 rounds[i].startPosition.transform.localPosition = Vector3.down * 0.01f;
+            }
+        }
+    
+        // the PM's parts along one line across the weapon, each bounds end behind its object,
+        // and a part's own stops (its …Angle fields) apart from each other
+        static void PM(GameController game)
+        {
+            int i = 0;
+            foreach (Transform part in GameObject.Find("Weapon").transform)
+            {
+                part.position = new Vector3(0, 0, 0.02f * ++i);
+                part.GetChild(0).localPosition = Vector3.left;
+                foreach (DetailController detail in part.GetComponents<DetailController>())
+                {
+                    int angles = 0;
+                    foreach (FieldInfo f in detail.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                    {
+                        if (f.FieldType == typeof(Vector3) && f.Name.EndsWith("Angle") && f.DeclaringType != typeof(DetailController)
+                            && (Vector3)f.GetValue(detail) == Vector3.zero)
+                        {
+                            f.SetValue(detail, new Vector3(0, 10 * ++angles, 0));
+                        }
+                    }
+                }
             }
         }
     }
