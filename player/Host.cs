@@ -135,6 +135,7 @@ namespace WeaponFieldStrip.Player
             // the weapon's objects hang under the weapon's model (the parts read their parent's axes)
             Transform weapon = new GameObject("Weapon").transform;
             foreach (GameObject part in parts) part.transform.parent = weapon;
+            Layouts.LayOut(Game);
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own
@@ -187,8 +188,6 @@ namespace WeaponFieldStrip.Player
             GameObject obj = NewPart(name);
             if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
             Component component = obj.GetComponent(type) ?? obj.AddComponent(type);
-            // a script's object carries the AudioSource that the script plays through (FlameEmmiter's shot)
-            if (component is MonoBehaviour && !obj.GetComponent<AudioSource>()) obj.AddComponent<AudioSource>();
             made.Add(component);
             toFill.Enqueue(component);
             return component;
