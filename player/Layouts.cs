@@ -14,6 +14,8 @@ namespace WeaponFieldStrip.Player
         {
             ["Glock17GameController"] = game => Glock17((Glock17GameController)game),
             ["PMGameController"] = PM,
+            ["VSSGameController"] = VSS,
+            ["SR3MGameController"] = VSS,
         };
 
         public static void LayOut(GameController game)
@@ -68,6 +70,17 @@ namespace WeaponFieldStrip.Player
                     }
                 }
             }
+        }
+
+        static void VSS(GameController game)
+        {
+            VSSGameController g = (VSSGameController)game;
+            // the magazine holds what StartGame loads into it (the VSS's 20, the SR-3M's 30)
+            g.Magazin.max_ammo_size = g is SR3MGameController ? 30 : 20;
+            // the safety's two stops apart
+            g.Predohranitel.toAngle = new Vector3(0, 90, 0);
+            // the hammer's travel ends where its spring drives it
+            g.Udarnik.attachedBounds.transform.GetChild(0).localPosition = Vector3.left;
         }
     }
 }

@@ -10,19 +10,9 @@ namespace WeaponFieldStrip.Tests
     {
         VSSGameController g;
 
-        // as the saved scene has them: the magazine's size, the safety's two positions apart, the hammer's bounds ending
-        // where its spring drives it
         void StartVSS(string weapon, string mode)
         {
-            Boot();
-            Host.Menu.ChooseWeapon((int)Enum.Parse(typeof(PrefsController.CurrentWeapon), weapon));
-            Host.Menu.StartGame((int)Enum.Parse(typeof(MainMenuCtrl.GameStartMode), mode));
-            Frames(1);
-            g = (VSSGameController)Host.Game;
-            g.Magazin.max_ammo_size = weapon == "vss" ? 20 : 30;
-            g.Predohranitel.toAngle = new Vector3(0, 90, 0);
-            g.Udarnik.attachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 0);
-            Frames(2);
+            g = (VSSGameController)Start(weapon, mode);
             Host.Press("resume");
             Frames(5);
         }
