@@ -14,6 +14,8 @@ namespace WeaponFieldStrip.Player
         {
             ["Glock17GameController"] = game => Glock17((Glock17GameController)game),
             ["PMGameController"] = PM,
+            ["AKGameController"] = AK,
+            ["AKS74UGameController"] = AK,
         };
 
         public static void LayOut(GameController game)
@@ -46,6 +48,21 @@ namespace WeaponFieldStrip.Player
             }
         }
     
+        // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
+        // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it
+        static void AK(GameController game)
+        {
+            AKGameController ak = (AKGameController)game;
+            ak.FlagObj.middleAngle = new Vector3(0, 45, 0);
+            ak.FlagObj.toAngle = new Vector3(0, 90, 0);
+            ak.PredohranitelObj.multiAngle = new Vector3(0, 20, 0);
+            ak.PredohranitelObj.toAngle = ak.PredohranitelObj.preholdAngle = new Vector3(0, 40, 0);
+            ak.KryuchokObj.fireAngle = new Vector3(0, 20, 0);
+            ak.KryuchokObj.toAngle = new Vector3(0, 30, 0);
+            ak.KryuchokObj.transform.localEulerAngles = ak.KryuchokObj.toAngle;
+            ak.PrujinaObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+        }
+
         // the PM's parts along one line across the weapon, each bounds end behind its object,
         // and a part's own stops (its …Angle fields) apart from each other
         static void PM(GameController game)

@@ -10,20 +10,10 @@ namespace WeaponFieldStrip.Tests
 {
     public class AKTests : GameTest
     {
-        // The stand-in scene leaves every angle at zero: the parts that read their position from an angle get the
-        // saved scene's (flag, safety, trigger), the spring's guide its way out; then the game starts over and the
-        // clock runs (pause, resume).
+        // the weapon started in the mode, its clock running (pause, resume)
         internal static T StartAK<T>(string weapon, string mode) where T : AKGameController
         {
             T ak = (T)Start(weapon, mode);
-            ak.FlagObj.toAngle = new Vector3(0, 90, 0);
-            ak.FlagObj.middleAngle = new Vector3(0, 45, 0);
-            ak.PredohranitelObj.multiAngle = new Vector3(0, 20, 0);
-            ak.PredohranitelObj.toAngle = ak.PredohranitelObj.holdAngle = ak.PredohranitelObj.preholdAngle = new Vector3(0, 40, 0);
-            ak.KryuchokObj.toAngle = new Vector3(0, 30, 0);
-            ak.KryuchokObj.fireAngle = new Vector3(0, 20, 0);
-            ak.PrujinaObj.preattachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 0);
-            ak.Replay();
             Host.Press("pause");
             Host.Press("resume");
             return ak;
