@@ -15,7 +15,7 @@ namespace WeaponFieldStrip.Player
             ["Glock17GameController"] = game => Glock17((Glock17GameController)game),
             ["PMGameController"] = PM,
             ["AKGameController"] = AK,
-            ["AKS74UGameController"] = AK,
+            ["AKS74UGameController"] = AKS74U,
         };
 
         public static void LayOut(GameController game)
@@ -61,6 +61,14 @@ namespace WeaponFieldStrip.Player
             ak.KryuchokObj.toAngle = new Vector3(0, 30, 0);
             ak.KryuchokObj.transform.localEulerAngles = ak.KryuchokObj.toAngle;
             ak.PrujinaObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+        }
+
+        // the AKS-74U's as the AK's, less the case and the ramrod that it has not
+        static void AKS74U(GameController game)
+        {
+            AK(game);
+            UnityEngine.Object.Destroy(((AKGameController)game).PenalObj.gameObject);
+            UnityEngine.Object.Destroy(((AKGameController)game).ShompolObj.gameObject);
         }
 
         // the PM's parts along one line across the weapon, each bounds end behind its object,

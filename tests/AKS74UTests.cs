@@ -18,7 +18,7 @@ namespace WeaponFieldStrip.Tests
         {
             Do(ak.MagazinObj.Detach);
             ControlPull(ak);
-            Do(ak.DulnikObj.Detach, ak.KrishkaObj.Detach);
+            Do(ak.ArrestorObj.Detach, ak.KrishkaObj.Detach);
             RemoveSpring(ak);
             StripFromCarrier(ak);
         }
@@ -26,7 +26,7 @@ namespace WeaponFieldStrip.Tests
         static void Assemble(AKS74UGameController ak)
         {
             AssembleToSafety(ak);
-            Do(ak.DulnikObj.Attach, ak.MagazinObj.Attach);
+            Do(ak.ArrestorObj.Attach, ak.MagazinObj.Attach);
         }
 
         [Fact]
@@ -107,7 +107,7 @@ namespace WeaponFieldStrip.Tests
             Do(ak.MagazinObj.Detach);
             ControlPull(ak);
             Assert.Equal(i18nController.AKS74U_Tutor_dis[2], ak.guiCtrl.txtTutorHelp.text);
-            Do(ak.DulnikObj.Detach);
+            Do(ak.ArrestorObj.Detach);
             Assert.Contains(i18nController.AKS74U_Tutor_dis[3], Host.Describe());
         }
 
@@ -118,7 +118,7 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(i18nController.AKS74U_Tutor_ass[0], ak.guiCtrl.txtTutorHelp.text);
             AssembleToSafety(ak);
             Assert.Equal(i18nController.AKS74U_Tutor_ass[6], ak.guiCtrl.txtTutorHelp.text);
-            Do(ak.DulnikObj.Attach);
+            Do(ak.ArrestorObj.Attach);
             Assert.Contains(i18nController.AKS74U_Tutor_ass[7], Host.Describe());
         }
     }

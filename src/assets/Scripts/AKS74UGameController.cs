@@ -6,14 +6,14 @@ namespace Assets.Scripts
     {
         public AKS74UKobraSights KobraObj;
         public AKS74UPriklad PrikladObj;
-        public AKS74UDulnik DulnikObj;
+        public AKS74UDulnik ArrestorObj;
         public AKS74UDulnik SilencerObj;
 
         public override void Start()
         {
             details.Add(KobraObj);
             details.Add(PrikladObj);
-            details.Add(DulnikObj);
+            details.Add(ArrestorObj);
             details.Add(SilencerObj);
             base.Start();
             detach_towin_step = 8;
@@ -66,7 +66,7 @@ namespace Assets.Scripts
         protected override bool CheckAllAttached()
         {
             if (MagazinObj.state == Magazin.State.attached &&
-                DulnikObj.state == AKS74UDulnik.State.attached &&
+                ArrestorObj.state == AKS74UDulnik.State.attached &&
                 KrishkaObj.state == Krishka.State.attached &&
                 PrujinaObj.state == Prujina.State.attached &&
                 GaztubeObj.state == Gaztube.State.attached &&
@@ -89,7 +89,7 @@ namespace Assets.Scripts
         protected override bool CheckAllDetached()
         {
             if (MagazinObj.state == Magazin.State.detached &&
-                DulnikObj.state == AKS74UDulnik.State.detached &&
+                ArrestorObj.state == AKS74UDulnik.State.detached &&
                 KrishkaObj.state == Krishka.State.detached &&
                 PrujinaObj.state == Prujina.State.detached &&
                 GaztubeObj.state == Gaztube.State.detached &&
@@ -107,7 +107,7 @@ namespace Assets.Scripts
             if (step == 1 &&
                 MagazinObj.state == Magazin.State.detached &&
                 KurokObj.FireCount == 0 &&
-                DulnikObj.state == AKS74UDulnik.State.attached &&
+                ArrestorObj.state == AKS74UDulnik.State.attached &&
                 KrishkaObj.state == Krishka.State.attached &&
                 PrujinaObj.state == Prujina.State.attached &&
                 ZatvornayaRamaObj.state == ZatvornayaRama.State.attached &&
@@ -121,7 +121,7 @@ namespace Assets.Scripts
                 MagazinObj.state == Magazin.State.detached &&
                 KurokObj.FireCount > 0 &&
                 BulletEmmiterObj.state == BulletEmmiter.State.emmited &&
-                DulnikObj.state == AKS74UDulnik.State.attached &&
+                ArrestorObj.state == AKS74UDulnik.State.attached &&
                 KrishkaObj.state == Krishka.State.attached &&
                 PrujinaObj.state == Prujina.State.attached &&
                 ZatvornayaRamaObj.state == ZatvornayaRama.State.attached &&
@@ -134,7 +134,7 @@ namespace Assets.Scripts
             if (step == 3 &&
                 MagazinObj.state == Magazin.State.detached &&
                 BulletEmmiterObj.state == BulletEmmiter.State.emmited &&
-                DulnikObj.state == AKS74UDulnik.State.detached &&
+                ArrestorObj.state == AKS74UDulnik.State.detached &&
                 KrishkaObj.state == Krishka.State.attached &&
                 PrujinaObj.state == Prujina.State.attached &&
                 ZatvornayaRamaObj.state == ZatvornayaRama.State.attached &&
@@ -147,7 +147,7 @@ namespace Assets.Scripts
             if (step == 4 &&
                 MagazinObj.state == Magazin.State.detached &&
                 BulletEmmiterObj.state == BulletEmmiter.State.emmited &&
-                DulnikObj.state == AKS74UDulnik.State.detached &&
+                ArrestorObj.state == AKS74UDulnik.State.detached &&
                 KrishkaObj.state == Krishka.State.detached &&
                 PrujinaObj.state == Prujina.State.attached &&
                 ZatvornayaRamaObj.state == ZatvornayaRama.State.attached &&
@@ -160,7 +160,7 @@ namespace Assets.Scripts
             if (step == 5 &&
                 MagazinObj.state == Magazin.State.detached &&
                 BulletEmmiterObj.state == BulletEmmiter.State.emmited &&
-                DulnikObj.state == AKS74UDulnik.State.detached &&
+                ArrestorObj.state == AKS74UDulnik.State.detached &&
                 KrishkaObj.state == Krishka.State.detached &&
                 PrujinaObj.state == Prujina.State.detached &&
                 ZatvornayaRamaObj.state != ZatvornayaRama.State.detached &&
@@ -173,7 +173,7 @@ namespace Assets.Scripts
             if (step == 6 &&
                 MagazinObj.state == Magazin.State.detached &&
                 BulletEmmiterObj.state == BulletEmmiter.State.emmited &&
-                DulnikObj.state == AKS74UDulnik.State.detached &&
+                ArrestorObj.state == AKS74UDulnik.State.detached &&
                 KrishkaObj.state == Krishka.State.detached &&
                 PrujinaObj.state == Prujina.State.detached &&
                 ZatvornayaRamaObj.state == ZatvornayaRama.State.detached &&
@@ -186,7 +186,7 @@ namespace Assets.Scripts
             if (step == 7 &&
                 MagazinObj.state == Magazin.State.detached &&
                 BulletEmmiterObj.state == BulletEmmiter.State.emmited &&
-                DulnikObj.state == AKS74UDulnik.State.detached &&
+                ArrestorObj.state == AKS74UDulnik.State.detached &&
                 KrishkaObj.state == Krishka.State.detached &&
                 PrujinaObj.state == Prujina.State.detached &&
                 ZatvornayaRamaObj.state == ZatvornayaRama.State.detached &&
@@ -199,7 +199,7 @@ namespace Assets.Scripts
             if (step == 8 &&
                 MagazinObj.state == Magazin.State.detached &&
                 BulletEmmiterObj.state == BulletEmmiter.State.emmited &&
-                DulnikObj.state == AKS74UDulnik.State.detached &&
+                ArrestorObj.state == AKS74UDulnik.State.detached &&
                 KrishkaObj.state == Krishka.State.detached &&
                 PrujinaObj.state == Prujina.State.detached &&
                 ZatvornayaRamaObj.state == ZatvornayaRama.State.detached &&
@@ -219,7 +219,7 @@ namespace Assets.Scripts
                 //   1 - gas tube
                 case 1:
                     if (MagazinObj.state == Magazin.State.detached &&
-                        DulnikObj.state == AKS74UDulnik.State.detached &&
+                        ArrestorObj.state == AKS74UDulnik.State.detached &&
                         KrishkaObj.state == Krishka.State.detached &&
                         PrujinaObj.state == Prujina.State.detached &&
                         ZatvornayaRamaObj.state == ZatvornayaRama.State.detached &&
@@ -234,7 +234,7 @@ namespace Assets.Scripts
                 //   2 - bolt to bolt carrier
                 case 2:
                     if (MagazinObj.state == Magazin.State.detached &&
-                        DulnikObj.state == AKS74UDulnik.State.detached &&
+                        ArrestorObj.state == AKS74UDulnik.State.detached &&
                         KrishkaObj.state == Krishka.State.detached &&
                         PrujinaObj.state == Prujina.State.detached &&
                         ZatvornayaRamaObj.state == ZatvornayaRama.State.detached &&
@@ -249,7 +249,7 @@ namespace Assets.Scripts
                 //   3 - bolt carrier
                 case 3:
                     if (MagazinObj.state == Magazin.State.detached &&
-                        DulnikObj.state == AKS74UDulnik.State.detached &&
+                        ArrestorObj.state == AKS74UDulnik.State.detached &&
                         KrishkaObj.state == Krishka.State.detached &&
                         PrujinaObj.state == Prujina.State.detached &&
                         (ZatvornayaRamaObj.state == ZatvornayaRama.State.attached ||
@@ -265,7 +265,7 @@ namespace Assets.Scripts
                 //   4 - spring
                 case 4:
                     if (MagazinObj.state == Magazin.State.detached &&
-                        DulnikObj.state == AKS74UDulnik.State.detached &&
+                        ArrestorObj.state == AKS74UDulnik.State.detached &&
                         KrishkaObj.state == Krishka.State.detached &&
                         PrujinaObj.state == Prujina.State.attached &&
                         (ZatvornayaRamaObj.state == ZatvornayaRama.State.attached ||
@@ -281,7 +281,7 @@ namespace Assets.Scripts
                 //   5 - cover
                 case 5:
                     if (MagazinObj.state == Magazin.State.detached &&
-                        DulnikObj.state == AKS74UDulnik.State.detached &&
+                        ArrestorObj.state == AKS74UDulnik.State.detached &&
                         KrishkaObj.state == Krishka.State.attached &&
                         PrujinaObj.state == Prujina.State.attached &&
                         (ZatvornayaRamaObj.state == ZatvornayaRama.State.attached ||
@@ -297,7 +297,7 @@ namespace Assets.Scripts
                 //   6 - trigger pulled, safety on
                 case 6:
                     if (MagazinObj.state == Magazin.State.detached &&
-                        DulnikObj.state == AKS74UDulnik.State.detached &&
+                        ArrestorObj.state == AKS74UDulnik.State.detached &&
                         PredohranitelObj.state == Predohranitel.State.hold &&
                         KurokObj.state != Kurok.State.onVzvod &&
                         KrishkaObj.state == Krishka.State.attached &&
@@ -315,7 +315,7 @@ namespace Assets.Scripts
                 //   7 - flame arrestor
                 case 7:
                     if (MagazinObj.state == Magazin.State.detached &&
-                        DulnikObj.state == AKS74UDulnik.State.attached &&
+                        ArrestorObj.state == AKS74UDulnik.State.attached &&
                         PredohranitelObj.state == Predohranitel.State.hold &&
                         KurokObj.state != Kurok.State.onVzvod &&
                         KrishkaObj.state == Krishka.State.attached &&
@@ -333,7 +333,7 @@ namespace Assets.Scripts
                 //   8 - magazine
                 case 8:
                     if (MagazinObj.state == Magazin.State.attached &&
-                        DulnikObj.state == AKS74UDulnik.State.attached &&
+                        ArrestorObj.state == AKS74UDulnik.State.attached &&
                         PredohranitelObj.state == Predohranitel.State.hold &&
                         KurokObj.state != Kurok.State.onVzvod &&
                         KrishkaObj.state == Krishka.State.attached &&

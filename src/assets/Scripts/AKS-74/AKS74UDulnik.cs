@@ -11,12 +11,12 @@ namespace Assets.Scripts {
         public AudioClip soundAttach;
         public AudioClip soundDetach;
 
-        private AKS74UDulnik DulnikObj;
+        private AKS74UDulnik ArrestorObj;
         private AKS74UDulnik SilencerObj;
 
         public override void onStart() {
             base.onStart();
-            DulnikObj = ((AKS74UGameController)game).DulnikObj;
+            ArrestorObj = ((AKS74UGameController)game).ArrestorObj;
             SilencerObj = ((AKS74UGameController)game).SilencerObj;
         }
 
@@ -27,7 +27,7 @@ namespace Assets.Scripts {
         }
 
         public override void onAllAttach() {
-            if (this == DulnikObj) {
+            if (this == ArrestorObj) {
                 Attach();
                 gameObject.transform.localEulerAngles = fromAngle;
                 gameObject.GetComponent<Rigidbody>().isKinematic = true;
@@ -43,7 +43,7 @@ namespace Assets.Scripts {
             state = State.detached;
             moveBoundsObj = detachedBounds;
 
-            if (this == DulnikObj) {
+            if (this == ArrestorObj) {
                 game.moveDetachingProgress(3);
             }
         }
@@ -59,7 +59,7 @@ namespace Assets.Scripts {
             gameObject.transform.position = predetachedBounds.transform.GetChild(0).transform.position;
             onTouchUp();
 
-            if (this == DulnikObj) {
+            if (this == ArrestorObj) {
                 game.moveAttachingProgress(7);
             }
         }
@@ -72,8 +72,8 @@ namespace Assets.Scripts {
                 {
                     if (Mathf.Round(gameObject.transform.localEulerAngles.x) == toAngle.x)
                     {
-                        if ((this == DulnikObj) && (SilencerObj.state == State.detached)
-                         || (this == SilencerObj) && (DulnikObj.state == State.detached))
+                        if ((this == ArrestorObj) && (SilencerObj.state == State.detached)
+                         || (this == SilencerObj) && (ArrestorObj.state == State.detached))
                         {
                             AttachMove();
                             GetComponent<AudioSource>().PlayOneShot(soundConnect);
