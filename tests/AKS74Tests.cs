@@ -125,7 +125,6 @@ namespace WeaponFieldStrip.Tests
         {
             StartAKS74("firing");
             AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isAKS74Acessory);
-            g.GP30SpuskObj.toAngle = new Vector3(0, 30, 0);
             Host.Press("replay");
             // the sky that the grenade flies through, around the weapon as in the saved scene
             g.VOG25Obj.SkyBounds.GetComponent<BoxCollider>().size = new Vector3(100, 100, 100);
