@@ -171,19 +171,19 @@ namespace WeaponFieldStrip.Player
             // a position object is a plain detail, as the pins that a spring drags keep in their own bounds
             if (type == typeof(Transform)) return NewPart(name).AddComponent<DetailController>().transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
+            // a part typed by its base class carries the weapon's own subclass (m4a1BulletEmmiter, PM_BulletEmmiter)
+            Type weaponsOwn = GameType(weaponPrefix + type.Name) ?? GameType(weaponPrefix + "_" + type.Name);
+            Type kind = weaponsOwn != null && type.IsAssignableFrom(weaponsOwn) ? weaponsOwn : WeaponsOwn(type);
             // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
             if (!own && type.Assembly == typeof(GameController).Assembly)
             {
                 Component existing = made.FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.name == name)
-                    ?? made.FirstOrDefault(c => c.GetType() == type);
-                List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
+                    ?? made.FirstOrDefault(c => c.GetType() == kind);
+                List<Component> assignable = made.Where(kind.IsInstanceOfType).ToList();
                 if (existing == null && assignable.Count == 1) existing = assignable[0];
                 if (existing != null) return existing;
             }
-            // a part typed by its base class carries the weapon's own subclass (m4a1BulletEmmiter, PM_BulletEmmiter)
-            Type weaponsOwn = GameType(weaponPrefix + type.Name) ?? GameType(weaponPrefix + "_" + type.Name);
-            if (weaponsOwn != null && type.IsAssignableFrom(weaponsOwn)) type = weaponsOwn;
-            else type = WeaponsOwn(type);
+            type = kind;
             if (type.IsAbstract) return null;
             GameObject obj = NewPart(name);
             if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
