@@ -78,7 +78,7 @@ namespace Assets.Scripts
 
         private Vector3 getHammerContactAngle()
         {
-            if (this.hammerObj.state == ttHammer.State.release ||
+            if (this.hammerObj.state == ttHammer.State.fire_back ||
                 this.hammerObj.state == ttHammer.State.fire)
             {
                 this.c = this.c1;

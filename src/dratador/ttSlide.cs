@@ -351,7 +351,7 @@ namespace Assets.Scripts
                 this.state == State.attached_with_barrel ||
                 this.state == State.attached_without_barrel)
             {
-                if (this.BulletEmmiterObj.state == BulletEmmiter.State.fired)
+                if (this.BulletEmmiterObj.state == BulletEmmiter.State.magazin)
                 {
                     if (this.getLocalRelativePosition(
                         this.BulletPusherPos.position,

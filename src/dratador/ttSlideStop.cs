@@ -242,7 +242,7 @@ namespace Assets.Scripts
                     }
                 }
 
-                if (this.slideStopSpringObj.state == ttSlideStopSpring.State.open)
+                if (this.slideStopSpringObj.state == ttSlideStopSpring.State.opened)
                 {
                     if (this.getLocalMoveDirection().z < 0)
                     {

@@ -64,7 +64,7 @@ namespace Assets.Scripts {
 				magazineObj.reloadBullets (magazineObj.MAX_AMMO);
 			} 
 			else {
-				if(gameMode!=GameMode.detaching_no_properties 
+				if(gameMode!=GameMode.attaching 
 				   && gameMode!=GameMode.tutorial_attach) {
 					BulletEmmiterObj.OnZatvor();	
 				}

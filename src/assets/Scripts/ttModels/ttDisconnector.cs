@@ -47,7 +47,7 @@ public class ttDisconnector : DetailController {
                     setInCurrentBoundsPercentPosition(1);
                 }
             }
-            else if (triggerObj.state == ttTrigger.State.detached)
+            else if (triggerObj.state == ttTrigger.State.blocked)
             {
                 disconnectorPushPoint.transform.position = disconnectorPushPointAssist.transform.position;
                 disconnectorPushPoint.keepInBounds();

@@ -50,7 +50,7 @@ public class ttFirePin : DetailController {
         {
             if(getLocalRelativePosition(FiringPinPusherPoint.transform.position,moveBoundsObj.transform.position).x > 0
                 && slideObj.state != ttSlide.State.detached
-                && (hammerObj.state == ttHammer.State.fire || hammerObj.state == ttHammer.State.detached))
+                && (hammerObj.state == ttHammer.State.fire || hammerObj.state == ttHammer.State.fire_back))
             {
                 transform.position = FiringPinPusherPoint.transform.position;
                 keepInBounds();

@@ -95,7 +95,7 @@ namespace Assets.Scripts
         public void rotateBySlide()
         {
 
-            if (slideObj.state != ttSlide.State.predetached && slideObj.state != ttSlide.State.attached)
+            if (slideObj.state != ttSlide.State.predetached && slideObj.state != ttSlide.State.detached)
             {
                 toAngle.y = fireBackAngle.y - Vector3.Angle(objSlidePusherPoint.transform.position - transform.position, transform.parent.forward);
                 if (state == State.cocked)
@@ -159,7 +159,7 @@ namespace Assets.Scripts
                 if (Mathf.Round(transform.localEulerAngles.y) < SafetyAngle.y)
                 {
                     OnSafety();
-                    if (searObj.state == ttSear.State.attached)
+                    if (searObj.state == ttSear.State.onHammer)
                     {
                         GetComponent<AudioSource>().PlayOneShot(soundOnSafety);
                     }
@@ -180,7 +180,7 @@ namespace Assets.Scripts
                 if (Mathf.Round(transform.localEulerAngles.y) <= CockedAngle.y)
                 {
                     OnCock();
-                    if (searObj.state == ttSear.State.attached)
+                    if (searObj.state == ttSear.State.onHammer)
                     {
                         GetComponent<AudioSource>().PlayOneShot(soundOnCock);
                     }

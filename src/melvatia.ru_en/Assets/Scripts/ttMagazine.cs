@@ -153,7 +153,7 @@ namespace Assets.Scripts
             state = State.attached_move;
   
             moveBoundsObj = predetachedBounds;
-            if (BulletEmmiterObj.state == ttBulletEmmiter.State.loaded)
+            if (BulletEmmiterObj.state == ttBulletEmmiter.State.magazin)
             {
                 BulletEmmiterObj.Unload();
                 bullets[ammo_size - 1].SetActive(true);
@@ -232,7 +232,7 @@ namespace Assets.Scripts
             }
 
 
-            if (ammo_size == 0 && state == State.attached && (slideStopObj.state == ttSlideStop.State.not_pushed_by_mag || slideStopObj.state == ttSlideStop.State.attached))
+            if (ammo_size == 0 && state == State.attached && (slideStopObj.state == ttSlideStop.State.not_pushed_by_mag || slideStopObj.state == ttSlideStop.State.pushed_by_mag))
             {
                 followerObj.moveBySlideStop();
             }

@@ -176,7 +176,7 @@ namespace Assets.Scripts
 
                     }
                 }
-                if (slideObj.state == ttSlide.State.attached  || slideObj.state == ttSlide.State.predetached)
+                if (slideObj.state == ttSlide.State.detached  || slideObj.state == ttSlide.State.predetached)
                 {
                     if (!touchedDown)
                     {
@@ -260,7 +260,7 @@ namespace Assets.Scripts
                     {
                         if (getLocalMoveDirection().x > 0f )
                         {
-                            if (slideObj.state == ttSlide.State.attached && barrelObj.state == ttBarrel.State.attached_unmove)
+                            if (slideObj.state == ttSlide.State.detached && barrelObj.state == ttBarrel.State.attached_unmove)
                             {
                                 PreDetach();
                                 GetComponent<AudioSource>().PlayOneShot(soundIn);
