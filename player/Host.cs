@@ -43,6 +43,7 @@ namespace WeaponFieldStrip.Player
 
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
+        static readonly List<GameObject> parts = new List<GameObject>();
 
         static Host()
         {
@@ -124,8 +125,13 @@ namespace WeaponFieldStrip.Player
                 tutorObj.AddComponent<Animation>();
                 made.Add(tutorObj.AddComponent(tutorial));
             }
+            parts.Clear();
             foreach (Component c in made.ToList()) toFill.Enqueue(c);
             while (toFill.Count > 0) Fill(toFill.Dequeue());
+
+            // the weapon's objects hang under the weapon's model (the parts read their parent's axes)
+            Transform weapon = new GameObject("Weapon").transform;
+            foreach (GameObject part in parts) part.transform.parent = weapon;
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own
@@ -160,7 +166,8 @@ namespace WeaponFieldStrip.Player
             if (type == typeof(GameObject)) return NewPart(name);
             if (type == typeof(Transform)) return NewPart(name).transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            if (!own)
+            // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
+            if (!own && type.Assembly == typeof(GameController).Assembly)
             {
                 Component existing = made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
@@ -180,6 +187,7 @@ namespace WeaponFieldStrip.Player
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
+            parts.Add(obj);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
