@@ -183,20 +183,24 @@ namespace WeaponFieldStrip.Player
             return component;
         }
 
-        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders and a body
+        // a scene object as the saved scenes have them: one child (a bounds end, a zone too), a mesh, colliders and a body
         static GameObject NewPart(string name)
         {
-            GameObject obj = new GameObject(name);
+            // on layer 9, where the parts look for the zones they connect in (DetailController.isPointCollidesFromCamera)
+            GameObject obj = new GameObject(name) { layer = 9 };
             parts.Add(obj);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
+            child.layer = 9;
+            child.AddComponent<BoxCollider>();
             obj.AddComponent<Renderer>();
             obj.AddComponent<MeshFilter>().mesh = new Mesh { name = name };
             obj.AddComponent<BoxCollider>();
             obj.AddComponent<MeshCollider>();
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<CapsuleCollider>();
+            obj.AddComponent<BoxCollider>();
             obj.AddComponent<Rigidbody>();
             return obj;
         }
