@@ -165,7 +165,18 @@ namespace WeaponFieldStrip.Player
 
         static object Make(Type type, string name, bool own)
         {
-            if (type == typeof(GameObject)) return NewPart(name);
+            if (type == typeof(GameObject))
+            {
+                GameObject bounds = NewPart(name);
+                // a part's own bounds hold a second point too (APS_udarnik.Block reads GetChild(1))
+                if (name == nameof(DetailController.moveBoundsObj))
+                {
+                    GameObject second = new GameObject(name + "_end2");
+                    second.transform.parent = bounds.transform;
+                    second.transform.localPosition = new Vector3(0.5f, 0, 0);
+                }
+                return bounds;
+            }
             // a position object is a plain detail, as the pins that a spring drags keep in their own bounds
             if (type == typeof(Transform)) return NewPart(name).AddComponent<DetailController>().transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);

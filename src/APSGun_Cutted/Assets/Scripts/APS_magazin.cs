@@ -124,7 +124,7 @@ namespace Assets.Scripts
             state = State.attached_move;
             moveBoundsObj = predetachedBounds;
             
-            if (BulletEmmiterObj.state == APS_BulletEmmiter.State.attached)
+            if (BulletEmmiterObj.state == APS_BulletEmmiter.State.magazin)
             {
                 BulletEmmiterObj.Unload();
                 addOneBullet();
@@ -220,7 +220,7 @@ namespace Assets.Scripts
         {
             if (objZatvor.state == APS_zatvor.State.attached && state == State.attached)
             {
-                if (BulletEmmiterObj.state == APS_BulletEmmiter.State.attached)
+                if (BulletEmmiterObj.state == APS_BulletEmmiter.State.magazin)
                 {
                     objPodavatel.PushDown();
                 }

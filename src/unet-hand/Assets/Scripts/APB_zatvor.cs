@@ -51,7 +51,7 @@ namespace Assets.Scripts {
             if (state == State.attached) {
 
                 // Пока пуля в исходном положении
-                if (BulletEmmiterObj.state == APS_BulletEmmiter.State.normal) {
+                if (BulletEmmiterObj.state == APS_BulletEmmiter.State.magazin) {
 
                     // Выпихиваем пулю в магазин, когда магазин находится снизу
                     if (getLocalRelativePosition(BulletPos.position, BulletEmmiterObj.magazinBounds.transform.position).x > 0) {
@@ -126,7 +126,7 @@ namespace Assets.Scripts {
                 }
 
                 // Движение к предварительному положению для взвода задержки
-                if (objSkoba.state == APS_skoba.State.detached && transform.position == preAttachedBounds.transform.position) {
+                if (objSkoba.state == APS_skoba.State.open && transform.position == preAttachedBounds.transform.position) {
                     if (getLocalMoveDirection().x < 0) {
                         PreAttachMove();
                     }

@@ -56,7 +56,7 @@ namespace Assets.Scripts {
                 objMagazin.isReloadOnDetach = true;
                 objMagazin.reloadBullets(20);
             } else {
-                if (gameMode != GameMode.free && gameMode != GameMode.tutorial_attach) {
+                if (gameMode != GameMode.attaching && gameMode != GameMode.tutorial_attach) {
                     BulletEmmiterObj.OnZatvor();
                 }
                 objMagazin.isReloadOnDetach = false;
@@ -98,7 +98,7 @@ namespace Assets.Scripts {
                 return true;
             }
 
-            if (step == 4 && objMagazin.state == APS_magazin.State.detached && BulletEmmiterObj.state == APS_BulletEmmiter.State.emmited && objZatvor.state == APS_zatvor.State.detached && objVozvrat.state == APS_vozvrat.State.detached && objSkoba.state == APS_skoba.State.detached) {
+            if (step == 4 && objMagazin.state == APS_magazin.State.detached && BulletEmmiterObj.state == APS_BulletEmmiter.State.emmited && objZatvor.state == APS_zatvor.State.detached && objVozvrat.state == APS_vozvrat.State.detached && objSkoba.state == APS_skoba.State.open) {
                 return true;
             }
 

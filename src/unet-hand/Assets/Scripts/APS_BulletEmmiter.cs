@@ -49,7 +49,7 @@ namespace Assets.Scripts {
         }
 
         public override void onUpdate() {
-            if (state == State.normal) {
+            if (state == State.magazin) {
                 if (getLocalRelativePosition(gameObject.transform.position, ZatvorBulletPos.transform.position).x <= 0) {
                     transform.rotation = Quaternion.LookRotation(zatvorBounds.transform.position - transform.position, transform.parent.up);
                     gameObject.transform.position = ZatvorBulletPos.transform.position;

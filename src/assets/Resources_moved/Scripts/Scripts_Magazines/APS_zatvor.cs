@@ -102,7 +102,7 @@ namespace Assets.Scripts
             this.moveBoundsObj = preAttachedBounds;
             this.transform.position = preDetachedBounds.transform.position;
 
-            if (this.BulletEmmiterObj.state == BulletEmmiter.State.ready && this.objMagazin.state == APS_magazin.State.attached)
+            if (this.BulletEmmiterObj.state == BulletEmmiter.State.magazin && this.objMagazin.state == APS_magazin.State.attached)
             {
                 this.BulletEmmiterObj.Unload();
                 this.objMagazin.addOneBullet();
@@ -165,7 +165,7 @@ namespace Assets.Scripts
 
             if (state == State.attached)
             {
-                if (BulletEmmiterObj.state == Assets.Scripts.BulletEmmiter.State.ready)
+                if (BulletEmmiterObj.state == Assets.Scripts.BulletEmmiter.State.magazin)
                 {
                     if (getLocalRelativePosition(this.BulletPos.position, BulletEmmiterObj.magazinBounds.transform.position).x > 0)
                     {
@@ -291,14 +291,14 @@ namespace Assets.Scripts
                 }
                 if (getLocalMoveDirection().x > 0)
                 {
-                    if (this.objVozvrat.state == APS_vozvrat.State.released)
+                    if (this.objVozvrat.state == APS_vozvrat.State.detached)
                     {
                         if (getLocalRelativePosition(this.transform.position, this.WithoutSpringDetachPoint.transform.position).x > 0)
                         {
                             Detach();
                         }
                     }
-                    if (this.objVozvrat.state != APS_vozvrat.State.released && this.transform.position == WithSpringDetachPoint.transform.position)
+                    if (this.objVozvrat.state != APS_vozvrat.State.detached && this.transform.position == WithSpringDetachPoint.transform.position)
                     {
                         Detach();
                         if (!this.touchedDown)
@@ -313,7 +313,7 @@ namespace Assets.Scripts
             {
                 if (getLocalMoveDirection().x < 0)
                 {
-                    if (objVozvrat.state == APS_vozvrat.State.released && isPointCollidesFromCamera(this.WithoutSpringDetachPoint.GetComponent<Collider>(), this.transform.position))
+                    if (objVozvrat.state == APS_vozvrat.State.detached && isPointCollidesFromCamera(this.WithoutSpringDetachPoint.GetComponent<Collider>(), this.transform.position))
                     {
                         PreDetach();
                     }
@@ -372,7 +372,7 @@ namespace Assets.Scripts
             }            
             else
             {
-                if (this.objVozvrat.state != APS_vozvrat.State.released && !this.isFireBack) 
+                if (this.objVozvrat.state != APS_vozvrat.State.detached && !this.isFireBack) 
                 {
                     if (state == State.predetached)
                     {
