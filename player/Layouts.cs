@@ -14,6 +14,7 @@ namespace WeaponFieldStrip.Player
         {
             ["Glock17GameController"] = game => Glock17((Glock17GameController)game),
             ["PMGameController"] = PM,
+            ["ttGameCtrl"] = TT,
         };
 
         public static void LayOut(GameController game)
@@ -67,6 +68,17 @@ namespace WeaponFieldStrip.Player
                         }
                     }
                 }
+            }
+        }
+    
+        // the TT's objects and their bounds ends on layer 9, where the parts look for the zones they connect in
+        // (DetailController.isPointCollidesFromCamera)
+        static void TT(GameController game)
+        {
+            foreach (Transform part in GameObject.Find("Weapon").transform)
+            {
+                part.gameObject.layer = 9;
+                part.GetChild(0).gameObject.layer = 9;
             }
         }
     }
