@@ -33,6 +33,30 @@ namespace WeaponFieldStrip.Player
             ["aug"] = ("augGameCtrl", "augTutorCtrl"),
         };
 
+        /// <summary>The few values of a weapon's saved scene that its parts' rules read and that no generic rule can give:
+        /// "Class.field" to an angle (a Vector3 field) or to a point's place under the weapon (a Transform or GameObject
+        /// field); "Class.field/end" to the place of a bounds object's end.</summary>
+        public static readonly Dictionary<string, Dictionary<string, Vector3>> SceneValues = new Dictionary<string, Dictionary<string, Vector3>>
+        {
+            ["pm"] = new Dictionary<string, Vector3>
+            {
+                // the safety's two stops; the hammer's from its rebound down to full cock; the trigger's from released to full pull
+                ["PM_predohr.holdAngle"] = new Vector3(0, 60, 0),
+                ["PM_kurok.otboyAngle"] = new Vector3(0, 80, 0),
+                ["PM_kurok.predohrAngle"] = new Vector3(0, 70, 0),
+                ["PM_kurok.startMoveTiagaAngle"] = new Vector3(0, 60, 0),
+                ["PM_kurok.boevoyAngle"] = new Vector3(0, 40, 0),
+                ["PM_kurok.maxAngle"] = new Vector3(0, 30, 0),
+                ["PM_spusk.blockedAngle"] = new Vector3(0, 5, 0),
+                ["PM_spusk.poluvzvodAngle"] = new Vector3(0, 10, 0),
+                ["PM_spusk.maxAngleBlockedByRychagVzvoda"] = new Vector3(0, 15, 0),
+                ["PM_spusk.maxAngle"] = new Vector3(0, 20, 0),
+                // the breech face at rest stands at the chamber's end; the fired bullet flies forward along the barrel
+                ["PM_zatvor.BulletPos"] = new Vector3(1, 0, 0),
+                ["BulletFired.moveBoundsObj/end"] = new Vector3(0, 0, 1),
+            },
+        };
+
         /// <summary>Elements given to each array field of a scene object.</summary>
         public const int ArraySize = 32;
         public const float FrameTime = 0.02f;
@@ -44,6 +68,7 @@ namespace WeaponFieldStrip.Player
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
         static readonly List<GameObject> parts = new List<GameObject>();
+        static string weaponPrefix = "";
 
         static Host()
         {
@@ -102,11 +127,13 @@ namespace WeaponFieldStrip.Player
             else if (Weapons.TryGetValue(name, out var classes) && GameType(classes.controller) != null)
             {
                 BuildWeapon(GameType(classes.controller), GameType(classes.tutorial));
+                if (SceneValues.TryGetValue(name, out var values)) SetSceneValues(values);
             }
         }
 
         static void BuildWeapon(Type controller, Type tutorial)
         {
+            weaponPrefix = controller.Name.Replace("GameController", "").Replace("GameCtrl", "");
             GameObject cameraObj = new GameObject("Main Camera") { tag = "MainCamera" };
             cameraObj.transform.position = new Vector3(0, 10, 0);
             cameraObj.transform.rotation = Quaternion.Euler(90, 0, 0);
@@ -129,13 +156,22 @@ namespace WeaponFieldStrip.Player
             foreach (Component c in made.ToList()) toFill.Enqueue(c);
             while (toFill.Count > 0) Fill(toFill.Dequeue());
 
-            // the weapon's objects hang under its root detail (the part that flips), and that under the weapon
+            // the weapon's objects hang under the weapon's model (the parts read their parent's axes)
             Transform weapon = new GameObject("Weapon").transform;
-            RootDetail root = made.OfType<RootDetail>().FirstOrDefault();
-            if (root != null) root.transform.parent = weapon;
-            foreach (GameObject part in parts)
+            foreach (GameObject part in parts) part.transform.parent = weapon;
+        }
+
+        static void SetSceneValues(Dictionary<string, Vector3> values)
+        {
+            foreach (KeyValuePair<string, Vector3> v in values)
             {
-                if (root == null || part != root.gameObject) part.transform.parent = root != null ? root.transform : weapon;
+                string[] name = v.Key.Split('.', '/');
+                Component owner = made.First(c => c.GetType().Name == name[0]);
+                FieldInfo f = owner.GetType().GetField(name[1]);
+                object value = f.GetValue(owner);
+                if (value is Vector3) { f.SetValue(owner, v.Value); continue; }
+                Transform point = value is GameObject o ? o.transform : ((Component)value).transform;
+                (name.Length > 2 ? point.GetChild(0) : point).localPosition = v.Value;
             }
         }
 
@@ -147,15 +183,8 @@ namespace WeaponFieldStrip.Player
             {
                 fields.AddRange(t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly));
             }
-            // a part's own stops (its …Angle fields) stand apart from each other, as the saved scenes set them
-            int angles = 0;
             foreach (FieldInfo f in fields)
             {
-                if (f.FieldType == typeof(Vector3) && f.Name.EndsWith("Angle") && f.DeclaringType != typeof(DetailController)
-                    && (Vector3)f.GetValue(owner) == Vector3.zero)
-                {
-                    f.SetValue(owner, new Vector3(0, 10 * ++angles, 0));
-                }
                 if (f.GetValue(owner) is object value && !(value is UnityEngine.Object o && !o)) continue;
                 bool own = owner is GameController && f.DeclaringType != typeof(GameController);
                 if (f.FieldType.IsArray)
@@ -178,14 +207,18 @@ namespace WeaponFieldStrip.Player
             if (type == typeof(GameObject)) return NewPart(name);
             if (type == typeof(Transform)) return NewPart(name).transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            // a reference meets the component of that type already made; each HUD element (UnityEngine.UI) is its own
-            if (!own && type.Namespace != "UnityEngine.UI")
+            // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
+            if (!own && type.Assembly == typeof(GameController).Assembly)
             {
-                Component existing = made.FirstOrDefault(c => c.GetType() == type);
+                Component existing = made.FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.name == name)
+                    ?? made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
                 if (existing == null && assignable.Count == 1) existing = assignable[0];
                 if (existing != null) return existing;
             }
+            // a part typed by its base class carries the weapon's own subclass (m4a1BulletEmmiter, PM_BulletEmmiter)
+            Type weaponsOwn = GameType(weaponPrefix + type.Name) ?? GameType(weaponPrefix + "_" + type.Name);
+            if (weaponsOwn != null && type.IsAssignableFrom(weaponsOwn)) type = weaponsOwn;
             if (type.IsAbstract) return null;
             GameObject obj = NewPart(name);
             if (typeof(DetailController).IsAssignableFrom(type)) obj.layer = LayerMask.NameToLayer("Touching");
@@ -195,16 +228,14 @@ namespace WeaponFieldStrip.Player
             return component;
         }
 
-        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders, a body and a sound
+        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders, a body and a sound source
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
             parts.Add(obj);
-            // apart from each other, so that no two stand where only a move of the game would put them
-            obj.transform.position = new Vector3(0, 0, 0.02f * parts.Count);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
-            child.transform.localPosition = new Vector3(-1, 0, 0);
+            child.transform.localPosition = new Vector3(1, 0, 0);
             obj.AddComponent<Renderer>();
             obj.AddComponent<MeshFilter>().mesh = new Mesh { name = name };
             obj.AddComponent<BoxCollider>();

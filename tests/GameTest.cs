@@ -40,6 +40,7 @@ namespace WeaponFieldStrip.Tests
             PrefsController.penaltyIsGameOver = PrefsController.showFPS = PrefsController.vibrateOnFire = PrefsController.GPGLoggedIn = false;
             PrefsController.showShadows = PrefsController.useAccelCamera = PrefsController.invertCameraMove = PrefsController.oneFingerCameraMove = true;
             AdsController.InterstitialCounter = 0;
+            m4a1GameController.wasJamed = false;
             GoogleMobileAdsController.wasOpened = false;
             GoogleMobileAdsController.interstitialsShown = 0;
             Application.productName = "Weapon Field Strip 3D";

@@ -14,11 +14,10 @@ namespace WeaponFieldStrip.Tests
             return (PMGameController)Start("pm", mode);
         }
 
-        // the first touch (on the frame's free edge) starts the clock; then a second goes by
+        // the clock runs from the HUD's resume; then a second goes by
         static void Play(PMGameController pm)
         {
-            ControlsTests.Click(pm.PM_rama.transform.position + new Vector3(0, 0, -0.47f));
-            Assert.Equal(State.playing, pm.gameState);
+            pm.guiCtrl.actionResume();
             Frames(50);
         }
 
@@ -119,7 +118,7 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringChambersARoundFiresItAndThrowsOutTheCase()
+        public void FiringChambersARoundTheHammerFiresItAndTheCaseIsThrownOut()
         {
             PMGameController pm = StartPM("firing");
             PM_BulletEmmiter round = pm.BulletEmmiterObj;
@@ -127,9 +126,9 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(7, pm.objMagazin.ammo_size);
             round.OnZatvor();
 
-            // what the striker does when the falling hammer drives it home
-            pm.objZatvor.Fire();
-            round.Fire();
+            // the hammer's blow sends the striker forward; at the end of its travel it fires the round
+            pm.objKurok.Otboy();
+            for (int i = 0; i < 100 && !round.isBulletFired(); i++) Frames(1);
             Frames(1);
             Assert.True(round.isBulletFired());
             Assert.True(pm.objZatvor.isFireBack);
@@ -143,6 +142,7 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(BulletEmmiter.State.emmited, round.state);
             Frames(50);
             Assert.Equal(Quaternion.identity, round.FireShakerObj.transform.localRotation);
+            Assert.False(pm.objBullet.FlameEmmiterObj.LightObj.activeSelf);
         }
 
         [Fact]
