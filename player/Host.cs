@@ -33,30 +33,6 @@ namespace WeaponFieldStrip.Player
             ["aug"] = ("augGameCtrl", "augTutorCtrl"),
         };
 
-        /// <summary>The few values of a weapon's saved scene that its parts' rules read and that no generic rule can give:
-        /// "Class.field" to an angle (a Vector3 field) or to a point's place under the weapon (a Transform or GameObject
-        /// field); "Class.field/end" to the place of a bounds object's end.</summary>
-        public static readonly Dictionary<string, Dictionary<string, Vector3>> SceneValues = new Dictionary<string, Dictionary<string, Vector3>>
-        {
-            ["pm"] = new Dictionary<string, Vector3>
-            {
-                // the safety's two stops; the hammer's from its rebound down to full cock; the trigger's from released to full pull
-                ["PM_predohr.holdAngle"] = new Vector3(0, 60, 0),
-                ["PM_kurok.otboyAngle"] = new Vector3(0, 80, 0),
-                ["PM_kurok.predohrAngle"] = new Vector3(0, 70, 0),
-                ["PM_kurok.startMoveTiagaAngle"] = new Vector3(0, 60, 0),
-                ["PM_kurok.boevoyAngle"] = new Vector3(0, 40, 0),
-                ["PM_kurok.maxAngle"] = new Vector3(0, 30, 0),
-                ["PM_spusk.blockedAngle"] = new Vector3(0, 5, 0),
-                ["PM_spusk.poluvzvodAngle"] = new Vector3(0, 10, 0),
-                ["PM_spusk.maxAngleBlockedByRychagVzvoda"] = new Vector3(0, 15, 0),
-                ["PM_spusk.maxAngle"] = new Vector3(0, 20, 0),
-                // the breech face at rest stands at the chamber's end; the fired bullet flies forward along the barrel
-                ["PM_zatvor.BulletPos"] = new Vector3(1, 0, 0),
-                ["BulletFired.moveBoundsObj/end"] = new Vector3(0, 0, 1),
-            },
-        };
-
         /// <summary>Elements given to each array field of a scene object.</summary>
         public const int ArraySize = 32;
         public const float FrameTime = 0.02f;
@@ -127,7 +103,6 @@ namespace WeaponFieldStrip.Player
             else if (Weapons.TryGetValue(name, out var classes) && GameType(classes.controller) != null)
             {
                 BuildWeapon(GameType(classes.controller), GameType(classes.tutorial));
-                if (SceneValues.TryGetValue(name, out var values)) SetSceneValues(values);
             }
         }
 
@@ -160,20 +135,6 @@ namespace WeaponFieldStrip.Player
             Transform weapon = new GameObject("Weapon").transform;
             foreach (GameObject part in parts) part.transform.parent = weapon;
             Layouts.LayOut(Game);
-        }
-
-        static void SetSceneValues(Dictionary<string, Vector3> values)
-        {
-            foreach (KeyValuePair<string, Vector3> v in values)
-            {
-                string[] name = v.Key.Split('.', '/');
-                Component owner = made.First(c => c.GetType().Name == name[0]);
-                FieldInfo f = owner.GetType().GetField(name[1]);
-                object value = f.GetValue(owner);
-                if (value is Vector3) { f.SetValue(owner, v.Value); continue; }
-                Transform point = value is GameObject o ? o.transform : ((Component)value).transform;
-                (name.Length > 2 ? point.GetChild(0) : point).localPosition = v.Value;
-            }
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own

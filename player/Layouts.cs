@@ -68,6 +68,8 @@ namespace WeaponFieldStrip.Player
                     }
                 }
             }
+            // the striker's travel runs forward, to the primer
+            ((PMGameController)game).objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.right;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace WeaponFieldStrip.Tests
             Frames(1);
         }
 
-        static void Click(Vector3 world)
+        internal static void Click(Vector3 world)
         {
             Mouse(world, true);
             Mouse(world, false);

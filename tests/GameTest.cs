@@ -41,7 +41,6 @@ namespace WeaponFieldStrip.Tests
             PrefsController.showShadows = PrefsController.useAccelCamera = PrefsController.invertCameraMove = PrefsController.oneFingerCameraMove = true;
             m4a1GameController.wasJamed = false;
             AdsController.InterstitialCounter = 0;
-            m4a1GameController.wasJamed = false;
             GoogleMobileAdsController.wasOpened = false;
             GoogleMobileAdsController.interstitialsShown = 0;
             Application.productName = "Weapon Field Strip 3D";

@@ -14,10 +14,11 @@ namespace WeaponFieldStrip.Tests
             return (PMGameController)Start("pm", mode);
         }
 
-        // the clock runs from the HUD's resume; then a second goes by
+        // the first touch (on the frame's free edge) starts the clock; then a second goes by
         static void Play(PMGameController pm)
         {
-            pm.guiCtrl.actionResume();
+            ControlsTests.Click(pm.PM_rama.transform.position + new Vector3(0, 0, -0.47f));
+            Assert.Equal(State.playing, pm.gameState);
             Frames(50);
         }
 
