@@ -68,8 +68,13 @@ namespace WeaponFieldStrip.Player
                     }
                 }
             }
-            // the striker's travel runs forward, to the primer
-            ((PMGameController)game).objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.right;
+            // the striker's travel runs forward, to the primer; the breech face rides on the slide, and the chamber's end
+            // lies halfway along the slide's recoil
+            PMGameController pm = (PMGameController)game;
+            pm.objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.right;
+            pm.objZatvor.BulletPos.parent = pm.objZatvor.transform;
+            pm.objZatvor.BulletPos.localPosition = Vector3.zero;
+            pm.BulletEmmiterObj.zatvorBounds.transform.GetChild(0).localPosition = Vector3.left * 0.5f;
         }
     }
 }

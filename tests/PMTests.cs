@@ -136,7 +136,8 @@ namespace WeaponFieldStrip.Tests
             Assert.NotEqual(Quaternion.identity, round.FireShakerObj.transform.localRotation);
             Assert.True(pm.objBullet.FlameEmmiterObj.LightObj.activeSelf);
 
-            round.Emmit();
+            // the slide's recoil pulls the case out of the chamber and throws it out
+            for (int i = 0; i < 50 && round.state != BulletEmmiter.State.emmited; i++) Frames(1);
             BulletShell shell = round.bulletPoolObj.shells[0];
             Assert.True(shell.gameObject.activeSelf);
             Assert.Same(shell.shellMesh, shell.GetComponent<MeshFilter>().mesh);
