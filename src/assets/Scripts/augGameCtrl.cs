@@ -78,7 +78,7 @@ namespace Assets.Scripts{
 				magazineObj.MagazineBulletsObj.ReloadAll();
 			}
 			else{
-				if((gameMode != GameMode.assembling) && (gameMode != GameMode.tutorial_attach)){
+				if((gameMode != GameMode.attaching) && (gameMode != GameMode.tutorial_attach)){
 					BulletEmmiterObj.OnZatvor();
 				}
 				magazineObj.isReloadOnDetach = false;

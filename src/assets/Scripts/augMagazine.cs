@@ -94,7 +94,7 @@ namespace Assets.Scripts
             if (this.state == State.attached)
             {
                 this.setInCurrentBoundsPercentPosition(0.3f);
-                if (augGameCtrl.instance.BulletEmmiterObj.state == augBulletEmmiter.State.loaded)
+                if (augGameCtrl.instance.BulletEmmiterObj.state == augBulletEmmiter.State.magazin)
                 {
                     augGameCtrl.instance.BulletEmmiterObj.Unload();
                 }

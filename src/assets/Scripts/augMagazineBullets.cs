@@ -169,7 +169,7 @@ namespace Assets.Scripts
         {
             if (this.ammo_size > 0)
             {
-                if (augGameCtrl.instance.BulletEmmiterObj.state == augBulletEmmiter.State.loaded)
+                if (augGameCtrl.instance.BulletEmmiterObj.state == augBulletEmmiter.State.magazin)
                 {
                     this.bullets[this.bulletsFired].GetComponent<Renderer>().enabled = false;
                 }
@@ -186,7 +186,7 @@ namespace Assets.Scripts
             int addFire = 0;
             if (this.SliderToBulletInfluanceZone.bounds.Contains(this.BoltInfluancePoint.transform.position))
             {
-                if (augGameCtrl.instance.BulletEmmiterObj.state != augBulletEmmiter.State.loaded)
+                if (augGameCtrl.instance.BulletEmmiterObj.state != augBulletEmmiter.State.magazin)
                 {
                     addFire = 1;
                 }

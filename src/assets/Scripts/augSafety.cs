@@ -49,7 +49,7 @@ namespace Assets.Scripts
 
             if (this.state == State.onFire)
             {
-                if (augGameCtrl.instance.triggerObj.state == augTrigger.State.AfterTrigger)
+                if (augGameCtrl.instance.triggerObj.state == augUSM_Trigger.State.AfterTrigger)
                 {
                     this.OnSafety();
                 }

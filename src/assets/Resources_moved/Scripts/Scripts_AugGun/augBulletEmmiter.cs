@@ -76,7 +76,7 @@ namespace Assets.Scripts
                     OnMagazin();
                 }
             }
-            if (this.state == State.ready && transform.position == magazinBounds.transform.GetChild(0).GetChild(0).transform.position)
+            if (this.state == State.magazin && transform.position == magazinBounds.transform.GetChild(0).GetChild(0).transform.position)
             {
                 OnZatvor();
             }
@@ -99,7 +99,7 @@ namespace Assets.Scripts
 
         public override void onUpdate()
         {
-            if (this.state == State.ready)
+            if (this.state == State.magazin)
             {
                 if (getLocalRelativePosition(transform.position, ZatvorBulletPos.position).x > 0)
                 {
