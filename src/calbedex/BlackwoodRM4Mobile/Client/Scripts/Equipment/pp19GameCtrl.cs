@@ -72,7 +72,7 @@ namespace Assets.Scripts
 			}
 			else
 			{
-				if ((gameMode != GameController.GameMode.selfpaced) && (gameMode != GameController.GameMode.tutorial_attach))
+				if ((gameMode != GameController.GameMode.attaching) && (gameMode != GameController.GameMode.tutorial_attach))
 					pp19BulletEmmiterObj.OnZatvor();
 				pp19MagazineObj.isReloadOnDetach = false;
 				pp19MagazineObj.pp19MagazineBulletsObj.Reload(1);
