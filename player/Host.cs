@@ -43,6 +43,7 @@ namespace WeaponFieldStrip.Player
 
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
+        static GameObject weaponRoot;
 
         static Host()
         {
@@ -112,6 +113,8 @@ namespace WeaponFieldStrip.Player
             MainCamera = cameraObj.AddComponent<Camera>();
             made.Add(cameraObj.AddComponent<CameraController>());
 
+            // the parts sit in the weapon's body, as in the saved scenes (their moves are read in their parent's axes)
+            weaponRoot = new GameObject("Weapon");
             GameObject gameObj = new GameObject("GameController");
             Game = (GameController)gameObj.AddComponent(controller);
             gameObj.AddComponent<AudioSource>();
@@ -146,6 +149,12 @@ namespace WeaponFieldStrip.Player
                     if (!typeof(UnityEngine.Object).IsAssignableFrom(element)) continue;
                     Array array = Array.CreateInstance(element, ArraySize);
                     for (int i = 0; i < ArraySize; i++) array.SetValue(Make(element, f.Name + i, true), i);
+                    // lists of points and rounds are nested under their owner, as the saved scenes have them
+                    foreach (object e in array)
+                    {
+                        if (e is GameObject g) g.transform.parent = owner.transform;
+                        else if (e is Transform tr) tr.parent = owner.transform;
+                    }
                     f.SetValue(owner, array);
                 }
                 else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
@@ -180,9 +189,16 @@ namespace WeaponFieldStrip.Player
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
+            if (weaponRoot) obj.transform.parent = weaponRoot.transform;
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
+            // an end is a scene object too: some are rounds (drawn), some a point moving on its owner's bounds,
+            // some the zone where a part connects; bounds and zones sit on the layer the parts' connect test reads (9)
+            child.AddComponent<Renderer>();
+            child.AddComponent<BoxCollider>();
+            child.AddComponent<DetailController>().moveBoundsObj = obj;
+            obj.layer = child.layer = 9;
             obj.AddComponent<Renderer>();
             obj.AddComponent<MeshFilter>().mesh = new Mesh { name = name };
             obj.AddComponent<BoxCollider>();

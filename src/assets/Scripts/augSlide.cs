@@ -206,13 +206,19 @@ namespace Assets.Scripts
                         this.isFireback = false;
                     }
                 }
-                else if (this.getLocalRelativePosition(pusherPoint.transform.position, this.transform.position).x > 0)
+                else
                 {
-                    this.springMove(pusherPoint.transform.position - this.transform.position, this.fromAngle);
-                }
-                else if (this.transform.position != this.AttachBounds.transform.GetChild(0).transform.position)
-                {
-                    this.springMove(-this.transform.right * Time.deltaTime * 15 * game.TimeScale, this.fromAngle);
+                    // the reloader's pusher holds the slide from the front: it pushes it back, and the spring
+                    // brings the slide forward no further than the pusher
+                    float gap = -this.getLocalRelativePosition(pusherPoint.transform.position, this.transform.position).x;
+                    if (gap < 0)
+                    {
+                        this.springMove(pusherPoint.transform.position - this.transform.position, this.fromAngle);
+                    }
+                    else if (this.transform.position != this.AttachBounds.transform.GetChild(0).transform.position)
+                    {
+                        this.springMove(-this.transform.right * Mathf.Min(Time.deltaTime * 15 * game.TimeScale, gap), this.fromAngle);
+                    }
                 }
             }
 
