@@ -43,7 +43,7 @@ namespace WeaponFieldStrip.Player
 
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
-        static GameObject weaponRoot;
+        static readonly List<GameObject> parts = new List<GameObject>();
 
         static Host()
         {
@@ -113,8 +113,6 @@ namespace WeaponFieldStrip.Player
             MainCamera = cameraObj.AddComponent<Camera>();
             made.Add(cameraObj.AddComponent<CameraController>());
 
-            // the parts sit in the weapon's body, as in the saved scenes (their moves are read in their parent's axes)
-            weaponRoot = new GameObject("Weapon");
             GameObject gameObj = new GameObject("GameController");
             Game = (GameController)gameObj.AddComponent(controller);
             gameObj.AddComponent<AudioSource>();
@@ -127,8 +125,13 @@ namespace WeaponFieldStrip.Player
                 tutorObj.AddComponent<Animation>();
                 made.Add(tutorObj.AddComponent(tutorial));
             }
+            parts.Clear();
             foreach (Component c in made.ToList()) toFill.Enqueue(c);
             while (toFill.Count > 0) Fill(toFill.Dequeue());
+
+            // the weapon's objects hang under the weapon's model (the parts read their parent's axes)
+            Transform weapon = new GameObject("Weapon").transform;
+            foreach (GameObject part in parts) part.transform.parent = weapon;
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own
@@ -152,8 +155,10 @@ namespace WeaponFieldStrip.Player
                     // lists of points and rounds are nested under their owner, as the saved scenes have them
                     foreach (object e in array)
                     {
-                        if (e is GameObject g) g.transform.parent = owner.transform;
-                        else if (e is Transform tr) tr.parent = owner.transform;
+                        GameObject g = e is Transform tr ? tr.gameObject : e as GameObject;
+                        if (g == null) continue;
+                        g.transform.parent = owner.transform;
+                        parts.Remove(g);
                     }
                     f.SetValue(owner, array);
                 }
@@ -169,7 +174,8 @@ namespace WeaponFieldStrip.Player
             if (type == typeof(GameObject)) return NewPart(name);
             if (type == typeof(Transform)) return NewPart(name).transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            if (!own)
+            // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
+            if (!own && type.Assembly == typeof(GameController).Assembly)
             {
                 Component existing = made.FirstOrDefault(c => c.GetType() == type);
                 List<Component> assignable = made.Where(type.IsInstanceOfType).ToList();
@@ -189,7 +195,7 @@ namespace WeaponFieldStrip.Player
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
-            if (weaponRoot) obj.transform.parent = weaponRoot.transform;
+            parts.Add(obj);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
