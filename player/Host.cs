@@ -172,7 +172,8 @@ namespace WeaponFieldStrip.Player
         static object Make(Type type, string name, bool own)
         {
             if (type == typeof(GameObject)) return NewPart(name);
-            if (type == typeof(Transform)) return NewPart(name).transform;
+            // a position object is a plain detail, as the pins that a spring drags keep in their own bounds
+            if (type == typeof(Transform)) return NewPart(name).AddComponent<DetailController>().transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
             // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
             if (!own && type.Assembly == typeof(GameController).Assembly)
