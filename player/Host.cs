@@ -200,12 +200,10 @@ namespace WeaponFieldStrip.Player
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
-            // an end is a scene object too: some are rounds (drawn), some a point moving on its owner's bounds,
-            // some the zone where a part connects; bounds and zones sit on the layer the parts' connect test reads (9)
+            // an end is a scene object too: some are rounds (drawn), some a point moving on its owner's bounds
             child.AddComponent<Renderer>();
             child.AddComponent<BoxCollider>();
             child.AddComponent<DetailController>().moveBoundsObj = obj;
-            obj.layer = child.layer = 9;
             obj.AddComponent<Renderer>();
             obj.AddComponent<MeshFilter>().mesh = new Mesh { name = name };
             obj.AddComponent<BoxCollider>();

@@ -7,6 +7,7 @@ namespace WeaponFieldStrip.Tests
 {
     public class AUGTests : GameTest
     {
+        const int ConnectLayer = 9;
         augGameCtrl aug;
 
         // starts the AUG in the mode, in a scene laid out as the saved one: the parts come off forward (-x)
@@ -19,6 +20,12 @@ namespace WeaponFieldStrip.Tests
             {
                 bounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 0);
             }
+            foreach (GameObject zone in new[] { aug.usmObj.AttachBounds, aug.buttObj.AttachBounds, aug.slideObj.PreAttachBounds,
+                aug.barrelObj.AttachBounds, aug.magazineObj.AttachBounds })
+            {
+                zone.transform.GetChild(0).gameObject.layer = ConnectLayer;
+            }
+            aug.receiverObj.ConnectPoint.layer = ConnectLayer;
             aug.receiverLockObj.moveBoundsObj.transform.GetChild(0).localPosition = new Vector3(0, -0.02f, 0);
             aug.receiverObj.ConnectPoint.transform.position = new Vector3(-0.5f, 0, 0);
             aug.BulletEmmiterObj.PusherPoint2.transform.position = new Vector3(0.5f, 0, 0);

@@ -8,6 +8,7 @@ namespace WeaponFieldStrip.Tests
 {
     public class PP19Tests : GameTest
     {
+        const int ConnectLayer = 9;
         pp19GameCtrl pp;
         ak74_USM usm;
 
@@ -45,6 +46,12 @@ namespace WeaponFieldStrip.Tests
             pp.pp19RecoilObj.preattachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 0);
             pp.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 1);
             pp.pp19HandGuardObj.detachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 1);
+            foreach (GameObject zone in new[] { pp.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).gameObject,
+                slider.predetachedBounds.transform.GetChild(0).gameObject, pp.pp19RecoilObj.ConnectZone,
+                pp.pp19RecieverCloserObj.predetachedBounds, pp.pp19MuzzleObj.predetachedBounds, pp.pp19MagazineObj.predetachedBounds })
+            {
+                zone.layer = ConnectLayer;
+            }
             Frames(2);
             Host.Press("pause");
             Host.Press("resume");
@@ -76,36 +83,23 @@ namespace WeaponFieldStrip.Tests
             Touch(part, Vector3.zero, moves);
         }
 
-        void L(string w) { System.IO.File.AppendAllText("/tmp/augdraft/log.txt", w + $": {pp.gameState} step {pp.progress_step} pen {pp.penalty} mode {pp.gameMode} em {pp.pp19BulletEmmiterObj.state} mag {pp.pp19MagazineObj.state} ammo {pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size} muz {pp.pp19MuzzleObj.state} cover {pp.pp19RecieverCloserObj.state} rec {pp.pp19RecoilObj.state} slider {pp.pp19SliderObj.state} {pp.pp19SliderObj.transform.position} hg {pp.pp19HandGuardObj.state} hammer {usm.ak74HammerObj.state} {usm.ak74HammerObj.transform.localEulerAngles} sel {usm.ak74SelectorObj.state} trig {usm.ak74TriggerObj.state} {usm.ak74TriggerObj.transform.localEulerAngles}\n"); }
-
         void Strip()
         {
-            L("start");
             Touch(pp.pp19MagazineObj, new Vector3(1, 0, 0), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            L("mag");
             Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(Mathf.Sin(20 * Mathf.Deg2Rad), 0, Mathf.Cos(20 * Mathf.Deg2Rad)), Vector3.zero);
             Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 0));
-            L("slider back");
             Frames(3);
-            L("slider fwd");
             Touch(usm.ak74TriggerObj, new Vector3(1, 0, 0), new Vector3(-1, 0, 1), Vector3.zero);
-            L("trigger");
             Touch(pp.pp19MuzzleObj, Vector3.zero, new Vector3(-1, 0, 0), new Vector3(-1, 0, 0));
-            L("muzzle");
             Touch(pp.pp19RecieverCloserObj, new Vector3(0, 0, -1), new Vector3(1, 0, 1));
-            L("cover");
             Touch(pp.pp19RecoilObj, Vector3.zero, new Vector3(-1, 0, 0), new Vector3(0, 0, 1), new Vector3(1, 0, 1), new Vector3(1, 0, 0));
-            L("recoil");
             Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 1), new Vector3(1, 0, 1), new Vector3(1, 0, 1), new Vector3(1, 0, 1));
-            L("slider");
             Touch(pp.pp19HandGuardObj, Vector3.zero, new Vector3(-1, 0, 1), new Vector3(-1, 0, 1));
-            L("hg");
         }
 
         [Fact]
         public void TheStripInTheTutorialsOrderEndsInAWinWithARecord()
         {
-            System.IO.File.WriteAllText("/tmp/augdraft/log.txt", "");
             StartPP19("detaching");
             Strip();
 
@@ -114,6 +108,107 @@ namespace WeaponFieldStrip.Tests
             Assert.True(pp.guiCtrl.txtNewRecord.enabled);
             Assert.True(pp.getRoundTimer() > 0);
             Assert.Equal(pp.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.pp19).disassembling);
+        }
+
+        void Assemble()
+        {
+            Put(pp.pp19HandGuardObj, pp.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).position, new Vector3(1, 0, -1), new Vector3(1, 0, -1));
+            Put(pp.pp19SliderObj, pp.pp19SliderObj.predetachedBounds.transform.GetChild(0).position, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            Touch(pp.pp19RecoilObj, Vector3.zero, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            Frames(4);
+            Put(pp.pp19RecieverCloserObj, pp.pp19RecieverCloserObj.predetachedBounds.transform.position, new Vector3(-1, 0, 0));
+            Touch(pp.pp19RecieverCloserObj, new Vector3(0, 0, 1), new Vector3(1, 0, -1));
+            Touch(usm.ak74TriggerObj, new Vector3(1, 0, 0), new Vector3(-1, 0, 1), Vector3.zero);
+            Frames(3);
+            Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(1, 0, 0), Vector3.zero);
+            Put(pp.pp19MuzzleObj, pp.pp19MuzzleObj.predetachedBounds.transform.position, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
+            Put(pp.pp19MagazineObj, pp.pp19MagazineObj.predetachedBounds.transform.position, Vector3.zero, Vector3.zero, Vector3.zero, new Vector3(1, 0, 1), new Vector3(1, 0, -2), new Vector3(0, 0, 2));
+        }
+
+        [Fact]
+        public void AStepOutOfOrderCostsThePenalty()
+        {
+            StartPP19("detaching");
+            Touch(pp.pp19MuzzleObj, Vector3.zero, new Vector3(-1, 0, 0), new Vector3(-1, 0, 0));
+
+            Assert.Equal(pp19Muzzle.State.detached, pp.pp19MuzzleObj.state);
+            Assert.Equal(0.5f, pp.getPenalty());
+            Assert.Equal(GameController.GameState.playing, pp.gameState);
+        }
+
+        [Fact]
+        public void AssemblyInOrderEndsInAWin()
+        {
+            StartPP19("attaching");
+            Assemble();
+
+            Assert.Equal(GameController.GameState.win, pp.gameState);
+            Assert.Equal(0, pp.getPenalty());
+            Assert.Equal(pp.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.pp19).assembling);
+        }
+
+        [Fact]
+        public void StripAndAssembleRecordsTheCombinedResult()
+        {
+            StartPP19("detaching_attaching");
+            Strip();
+            Assert.Equal(GameController.GameMode.detaching_attaching2, pp.gameMode);
+            Assemble();
+
+            Assert.Equal(GameController.GameState.win, pp.gameState);
+            Assert.Equal(pp.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.pp19).disassembling_assembling);
+        }
+
+        [Fact]
+        public void FiringFiresARoundAndTheMagazineHoldsOneLess()
+        {
+            StartPP19("firing");
+            int ammo = pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size;
+            Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(Mathf.Sin(20 * Mathf.Deg2Rad), 0, Mathf.Cos(20 * Mathf.Deg2Rad)), Vector3.zero);
+            Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 0));
+            Frames(3);
+            Assert.Equal(BulletEmmiter.State.zatvor, pp.pp19BulletEmmiterObj.state);
+            Touch(usm.ak74TriggerObj, new Vector3(1, 0, 0), new Vector3(-1, 0, 1), Vector3.zero);
+
+            BulletShell thrown = pp.pp19BulletEmmiterObj.bulletPoolObj.shells[0];
+            Assert.True(thrown.gameObject.activeSelf);
+            Assert.Same(thrown.shellMesh, thrown.GetComponent<MeshFilter>().mesh);
+            Assert.Equal(ammo - 1, pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size);
+        }
+
+        [Fact]
+        public void TheSilencerAndOpticsComeInFiringOnlyOnceUnlocked()
+        {
+            StartPP19("firing");
+            Assert.False(pp.pp19SilencerObj.gameObject.activeSelf);
+            Assert.False(pp.pp19OpticsObj.gameObject.activeSelf);
+
+            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isPP19Acessory);
+            Host.Press("replay");
+            Assert.True(pp.pp19SilencerObj.gameObject.activeSelf);
+            Assert.True(pp.pp19OpticsObj.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheTutorialOfTheStripShowsEachStepsText()
+        {
+            StartPP19("tutorial_detach");
+            Assert.Equal(i18nController.PP19_Tutor_dis[0], pp.guiCtrl.txtTutorHelp.text);
+            Touch(pp.pp19MagazineObj, new Vector3(1, 0, 0), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+
+            Assert.Equal(i18nController.PP19_Tutor_dis[1], pp.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.playing, pp.gameState);
+        }
+
+        [Fact]
+        public void TheTutorialOfTheAssemblyShowsEachStepsText()
+        {
+            StartPP19("tutorial_attach");
+            Assert.Equal(i18nController.PP19_Tutor_ass[0], pp.guiCtrl.txtTutorHelp.text);
+            Put(pp.pp19HandGuardObj, pp.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).position, new Vector3(1, 0, -1), new Vector3(1, 0, -1));
+
+            Assert.Equal(i18nController.PP19_Tutor_ass[1], pp.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.playing, pp.gameState);
         }
     }
 }
