@@ -113,19 +113,18 @@ namespace WeaponFieldStrip.Tests
         {
             Glock17GameController g = Glock("firing");
             Assert.Equal(17, g.magazineObj.ammo_size);
-            // as the saved scene lays it out: the slide's travel runs back from the battery, where its spring holds it
-            g.slideObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.left;
             // the slide racked: the round goes from the magazine into the chamber and the firing pin is caught
             g.bulletEmmiterObj.OnZatvor();
             g.firingPinObj.OnTrigger();
-            // in battery the slide's uncoupler zone is off the uncoupler, the firing pin safety is lifted
-            g.uncouplerObj.sliderUncouplerZone.transform.position = new Vector3(0, 0, 5);
-            g.firingPinSafetyObj.firingPinReleasedPoint.transform.position = new Vector3(0, 0, -1);
+            // the firing pin safety lifted, as the trigger bar lifts it
+            g.firingPinSafetyObj.firingPinReleasedPoint.transform.position = g.firingPinSafetyObj.firingPinSafetyPusherPoint.transform.position + Vector3.back;
             Frames(5);
             Assert.Equal(Glock17_trigger.State.blocked, g.triggerObj.state);
 
-            g.triggerObj.onTouchDown(new Vector3(5, 0, 0), Vector3.zero, 0);
-            g.triggerObj.onTouch(new Vector3(3, 0, 0));
+            // pulled back by its safety lever
+            Vector3 trigger = g.triggerObj.transform.position;
+            g.triggerObj.onTouchDown(trigger + Vector3.right * 5, trigger, 0);
+            g.triggerObj.onTouch(trigger + Vector3.right * 3);
             Frames(5);
 
             Assert.True(g.bulletEmmiterObj.isBulletFired());
