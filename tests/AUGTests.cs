@@ -10,7 +10,8 @@ namespace WeaponFieldStrip.Tests
         const int ConnectLayer = 9;
         augGameCtrl aug;
 
-        // starts the AUG in the mode, in a scene laid out as the saved one: the parts come off forward (-x)
+        // starts the AUG in the mode, in a scene laid out as the saved one: the parts come off forward (-x), the zones
+        // where they connect on the layer the connect test reads, pins on the parts that carry them
         void StartAug(string mode)
         {
             aug = (augGameCtrl)Start("aug", mode);
