@@ -155,6 +155,14 @@ namespace WeaponFieldStrip.Player
                     if (!typeof(UnityEngine.Object).IsAssignableFrom(element)) continue;
                     Array array = Array.CreateInstance(element, ArraySize);
                     for (int i = 0; i < ArraySize; i++) array.SetValue(Make(element, f.Name + i, true), i);
+                    // lists of points and rounds are nested under their owner, as the saved scenes have them
+                    foreach (object e in array)
+                    {
+                        GameObject g = e is Transform tr ? tr.gameObject : e as GameObject;
+                        if (g == null) continue;
+                        g.transform.parent = owner.transform;
+                        parts.Remove(g);
+                    }
                     f.SetValue(owner, array);
                 }
                 else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
@@ -210,7 +218,10 @@ namespace WeaponFieldStrip.Player
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
+            // an end is a scene object too: some are rounds (drawn), some a point moving on its owner's bounds
+            child.AddComponent<Renderer>();
             child.AddComponent<BoxCollider>();
+            child.AddComponent<DetailController>().moveBoundsObj = obj;
             obj.AddComponent<Renderer>();
             obj.AddComponent<MeshFilter>().mesh = new Mesh { name = name };
             obj.AddComponent<BoxCollider>();
