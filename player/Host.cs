@@ -156,6 +156,14 @@ namespace WeaponFieldStrip.Player
                     if (!typeof(UnityEngine.Object).IsAssignableFrom(element)) continue;
                     Array array = Array.CreateInstance(element, ArraySize);
                     for (int i = 0; i < ArraySize; i++) array.SetValue(Make(element, f.Name + i, true), i);
+                    // lists of points and rounds are nested under their owner, as the saved scenes have them
+                    foreach (object e in array)
+                    {
+                        GameObject g = e is Transform tr ? tr.gameObject : e as GameObject;
+                        if (g == null) continue;
+                        g.transform.parent = owner.transform;
+                        parts.Remove(g);
+                    }
                     f.SetValue(owner, array);
                 }
                 else if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
@@ -167,7 +175,18 @@ namespace WeaponFieldStrip.Player
 
         static object Make(Type type, string name, bool own)
         {
-            if (type == typeof(GameObject)) return NewPart(name);
+            if (type == typeof(GameObject))
+            {
+                GameObject bounds = NewPart(name);
+                // a part's own bounds hold a second point too (APS_udarnik.Block reads GetChild(1))
+                if (name == nameof(DetailController.moveBoundsObj))
+                {
+                    GameObject second = new GameObject(name + "_end2");
+                    second.transform.parent = bounds.transform;
+                    second.transform.localPosition = new Vector3(0.5f, 0, 0);
+                }
+                return bounds;
+            }
             // a position object is a plain detail, as the pins that a spring drags keep in their own bounds
             if (type == typeof(Transform)) return NewPart(name).AddComponent<DetailController>().transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
@@ -207,7 +226,7 @@ namespace WeaponFieldStrip.Player
             return type;
         }
 
-        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders, a body and a sound source
+        // a scene object as the saved scenes have them: one child (a bounds end, a zone too), a mesh, colliders, a body and a sound source
         static GameObject NewPart(string name)
         {
             GameObject obj = new GameObject(name);
@@ -215,12 +234,17 @@ namespace WeaponFieldStrip.Player
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
+            // an end is a scene object too: some are rounds (drawn), some a point moving on its owner's bounds
+            child.AddComponent<Renderer>();
+            child.AddComponent<BoxCollider>();
+            child.AddComponent<DetailController>().moveBoundsObj = obj;
             obj.AddComponent<Renderer>();
             obj.AddComponent<MeshFilter>().mesh = new Mesh { name = name };
             obj.AddComponent<BoxCollider>();
             obj.AddComponent<MeshCollider>();
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<CapsuleCollider>();
+            obj.AddComponent<BoxCollider>();
             obj.AddComponent<Rigidbody>();
             obj.AddComponent<AudioSource>();
             return obj;

@@ -14,6 +14,7 @@ namespace WeaponFieldStrip.Player
         {
             ["Glock17GameController"] = game => Glock17((Glock17GameController)game),
             ["PMGameController"] = PM,
+            ["ttGameCtrl"] = TT,
             ["AKGameController"] = AK,
             ["AKS74GameController"] = AKS74,
             ["AKS74UGameController"] = AKS74U,
@@ -103,6 +104,24 @@ namespace WeaponFieldStrip.Player
                         }
                     }
                 }
+            }
+            // the striker's travel runs forward, to the primer; the breech face rides on the slide, and the chamber's end
+            // lies halfway along the slide's recoil
+            PMGameController pm = (PMGameController)game;
+            pm.objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.right;
+            pm.objZatvor.BulletPos.parent = pm.objZatvor.transform;
+            pm.objZatvor.BulletPos.localPosition = Vector3.zero;
+            pm.BulletEmmiterObj.zatvorBounds.transform.GetChild(0).localPosition = Vector3.left * 0.5f;
+        }
+    
+        // the TT's objects and their bounds ends on layer 9, where the parts look for the zones they connect in
+        // (DetailController.isPointCollidesFromCamera)
+        static void TT(GameController game)
+        {
+            foreach (Transform part in GameObject.Find("Weapon").transform)
+            {
+                part.gameObject.layer = 9;
+                part.GetChild(0).gameObject.layer = 9;
             }
         }
 

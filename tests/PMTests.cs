@@ -119,7 +119,7 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringChambersARoundFiresItAndThrowsOutTheCase()
+        public void FiringChambersARoundTheHammerFiresItAndTheCaseIsThrownOut()
         {
             PMGameController pm = StartPM("firing");
             PM_BulletEmmiter round = pm.BulletEmmiterObj;
@@ -127,22 +127,24 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(7, pm.objMagazin.ammo_size);
             round.OnZatvor();
 
-            // what the striker does when the falling hammer drives it home
-            pm.objZatvor.Fire();
-            round.Fire();
+            // the hammer's blow sends the striker forward; at the end of its travel it fires the round
+            pm.objKurok.Otboy();
+            for (int i = 0; i < 100 && !round.isBulletFired(); i++) Frames(1);
             Frames(1);
             Assert.True(round.isBulletFired());
             Assert.True(pm.objZatvor.isFireBack);
             Assert.NotEqual(Quaternion.identity, round.FireShakerObj.transform.localRotation);
             Assert.True(pm.objBullet.FlameEmmiterObj.LightObj.activeSelf);
 
-            round.Emmit();
+            // the slide's recoil pulls the case out of the chamber and throws it out
+            for (int i = 0; i < 50 && round.state != BulletEmmiter.State.emmited; i++) Frames(1);
             BulletShell shell = round.bulletPoolObj.shells[0];
             Assert.True(shell.gameObject.activeSelf);
             Assert.Same(shell.shellMesh, shell.GetComponent<MeshFilter>().mesh);
             Assert.Equal(BulletEmmiter.State.emmited, round.state);
             Frames(50);
             Assert.Equal(Quaternion.identity, round.FireShakerObj.transform.localRotation);
+            Assert.False(pm.objBullet.FlameEmmiterObj.LightObj.activeSelf);
         }
 
         [Fact]
