@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts;
-using UnityEngine;
 using WeaponFieldStrip.Player;
 using Xunit;
 
