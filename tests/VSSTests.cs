@@ -171,6 +171,21 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
+        public void TheSR3MTutorialsShowItsOwnSteps()
+        {
+            StartVSS("sr3m", "tutorial_detach");
+            Step(g.Magazin.Detach);
+            ControlPull();
+            Assert.Equal(i18nController.SR3M_Tutor_dis[2], g.guiCtrl.txtTutorHelp.text);
+
+            NewProcess();
+            StartVSS("sr3m", "tutorial_attach");
+            Assert.Equal(i18nController.SR3M_Tutor_ass[0], g.guiCtrl.txtTutorHelp.text);
+            Step(g.GazTube.Attach);
+            Assert.Equal(i18nController.SR3M_Tutor_ass[1], g.guiCtrl.txtTutorHelp.text);
+        }
+
+        [Fact]
         public void TheSR3MOpticsAndSilencerComeOnlyWithTheirAchievementAndOnlyToFiring()
         {
             StartVSS("sr3m", "firing");
