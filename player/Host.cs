@@ -192,6 +192,8 @@ namespace WeaponFieldStrip.Player
             }
             // a part typed by its base class carries the weapon's own subclass (m4a1BulletEmmiter, PM_BulletEmmiter)
             Type weaponsOwn = GameType(weaponPrefix + type.Name) ?? GameType(weaponPrefix + "_" + type.Name);
+            // or its own of a sibling weapon's part (APB_zatvor for APS_zatvor)
+            if (weaponsOwn == null && type.Name.Contains("_")) weaponsOwn = GameType(weaponPrefix + type.Name.Substring(type.Name.IndexOf('_')));
             if (weaponsOwn != null && type.IsAssignableFrom(weaponsOwn)) type = weaponsOwn;
             if (type.IsAbstract) return null;
             GameObject obj = NewPart(name);
@@ -202,17 +204,14 @@ namespace WeaponFieldStrip.Player
             return component;
         }
 
-        // a scene object as the saved scenes have them: one child (a bounds end, a zone too), a mesh, colliders, a body and a sound source
+        // a scene object as the saved scenes have them: one child (a bounds end), a mesh, colliders, a body and a sound source
         static GameObject NewPart(string name)
         {
-            // on layer 9, where the parts look for the zones they connect in (DetailController.isPointCollidesFromCamera)
-            GameObject obj = new GameObject(name) { layer = 9 };
+            GameObject obj = new GameObject(name);
             parts.Add(obj);
             GameObject child = new GameObject(name + "_end");
             child.transform.parent = obj.transform;
             child.transform.localPosition = new Vector3(1, 0, 0);
-            child.layer = 9;
-            child.AddComponent<BoxCollider>();
             obj.AddComponent<Renderer>();
             obj.AddComponent<MeshFilter>().mesh = new Mesh { name = name };
             obj.AddComponent<BoxCollider>();

@@ -12,11 +12,30 @@ namespace WeaponFieldStrip.Player
         static readonly Dictionary<string, Action<GameController>> byController = new Dictionary<string, Action<GameController>>
         {
             ["Glock17GameController"] = game => Glock17((Glock17GameController)game),
+            ["APSGameController"] = game => APS((APSGameController)game),
+            ["APBGameController"] = game => APS((APSGameController)game),
         };
 
         public static void LayOut(GameController game)
         {
             if (byController.TryGetValue(game.GetType().Name, out Action<GameController> layOut)) layOut(game);
+        }
+
+        static void APS(APSGameController g)
+        {
+            // in battery the breech face stands before the extraction point: the round's travel runs back from it
+            g.BulletEmmiterObj.zatvorBounds.transform.GetChild(0).localPosition = Vector3.left;
+            // the trigger guard turns from closed past the trigger's hold and its state change to open
+            g.objSkoba.blockedCloseAngle = new Vector3(0, 5, 0);
+            g.objSkoba.stateChangeAngle = new Vector3(0, 15, 0);
+            g.objSkoba.blockedOpenAngle = new Vector3(0, 25, 0);
+            g.objSkoba.openAngle = new Vector3(0, 30, 0);
+            // the fire selector's stops: safe, single, automatic
+            g.objPerevodchik.fromAngle = Vector3.zero;
+            g.objPerevodchik.singleAngle = new Vector3(0, 20, 0);
+            g.objPerevodchik.toAngle = new Vector3(0, 40, 0);
+            // the striker's travel runs forward from where it rests
+            g.objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.back * 0.1f;
         }
 
         static void Glock17(Glock17GameController g)
