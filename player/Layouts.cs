@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Assets.Scripts;
 using UnityEngine;
 
@@ -12,6 +13,10 @@ namespace WeaponFieldStrip.Player
         static readonly Dictionary<string, Action<GameController>> byController = new Dictionary<string, Action<GameController>>
         {
             ["Glock17GameController"] = game => Glock17((Glock17GameController)game),
+            ["PMGameController"] = PM,
+            ["ttGameCtrl"] = TT,
+            ["AKGameController"] = AK,
+            ["AKS74UGameController"] = AKS74U,
             ["APSGameController"] = game => APS((APSGameController)game),
             ["APBGameController"] = game => APS((APSGameController)game),
         };
@@ -60,6 +65,71 @@ namespace WeaponFieldStrip.Player
             {
                 rounds[i].startPosition.transform.parent = rounds[i - 1].startPosition.transform;
                 rounds[i].startPosition.transform.localPosition = Vector3.down * 0.01f;
+            }
+        }
+    
+        // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
+        // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it
+        static void AK(GameController game)
+        {
+            AKGameController ak = (AKGameController)game;
+            ak.FlagObj.middleAngle = new Vector3(0, 45, 0);
+            ak.FlagObj.toAngle = new Vector3(0, 90, 0);
+            ak.PredohranitelObj.multiAngle = new Vector3(0, 20, 0);
+            ak.PredohranitelObj.toAngle = ak.PredohranitelObj.preholdAngle = new Vector3(0, 40, 0);
+            ak.KryuchokObj.fireAngle = new Vector3(0, 20, 0);
+            ak.KryuchokObj.toAngle = new Vector3(0, 30, 0);
+            ak.KryuchokObj.transform.localEulerAngles = ak.KryuchokObj.toAngle;
+            ak.PrujinaObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+        }
+
+        // the AKS-74U's as the AK's, less the case and the ramrod that it has not
+        static void AKS74U(GameController game)
+        {
+            AK(game);
+            UnityEngine.Object.Destroy(((AKGameController)game).PenalObj.gameObject);
+            UnityEngine.Object.Destroy(((AKGameController)game).ShompolObj.gameObject);
+        }
+
+        // the PM's parts along one line across the weapon, each bounds end behind its object,
+        // and a part's own stops (its …Angle fields) apart from each other
+        static void PM(GameController game)
+        {
+            int i = 0;
+            foreach (Transform part in GameObject.Find("Weapon").transform)
+            {
+                part.position = new Vector3(0, 0, 0.02f * ++i);
+                part.GetChild(0).localPosition = Vector3.left;
+                foreach (DetailController detail in part.GetComponents<DetailController>())
+                {
+                    int angles = 0;
+                    foreach (FieldInfo f in detail.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                    {
+                        if (f.FieldType == typeof(Vector3) && f.Name.EndsWith("Angle") && f.DeclaringType != typeof(DetailController)
+                            && (Vector3)f.GetValue(detail) == Vector3.zero)
+                        {
+                            f.SetValue(detail, new Vector3(0, 10 * ++angles, 0));
+                        }
+                    }
+                }
+            }
+            // the striker's travel runs forward, to the primer; the breech face rides on the slide, and the chamber's end
+            // lies halfway along the slide's recoil
+            PMGameController pm = (PMGameController)game;
+            pm.objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.right;
+            pm.objZatvor.BulletPos.parent = pm.objZatvor.transform;
+            pm.objZatvor.BulletPos.localPosition = Vector3.zero;
+            pm.BulletEmmiterObj.zatvorBounds.transform.GetChild(0).localPosition = Vector3.left * 0.5f;
+        }
+    
+        // the TT's objects and their bounds ends on layer 9, where the parts look for the zones they connect in
+        // (DetailController.isPointCollidesFromCamera)
+        static void TT(GameController game)
+        {
+            foreach (Transform part in GameObject.Find("Weapon").transform)
+            {
+                part.gameObject.layer = 9;
+                part.GetChild(0).gameObject.layer = 9;
             }
         }
     }
