@@ -41,6 +41,17 @@ namespace WeaponFieldStrip.Player
             g.objPerevodchik.toAngle = new Vector3(0, 40, 0);
             // the striker's travel runs forward from where it rests
             g.objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.back * 0.1f;
+            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at
+            List<GameObject> zones = new List<GameObject> { g.objVozvrat.preattachedBounds, g.objMagazin.predetachedBounds,
+                g.objZatvor.WithSpringDetachPoint, g.objZatvor.WithoutSpringDetachPoint };
+            if (g is APBGameController apb)
+            {
+                zones.Add(apb.objTrubka.attachedBounds.transform.GetChild(0).gameObject);
+                zones.Add(apb.objPriklad.preAttachedBounds.transform.GetChild(0).gameObject);
+                zones.Add(apb.objGlushak.preAttachedBounds.transform.GetChild(0).gameObject);
+                zones.Add(apb.objGlushak.prikladBounds);
+            }
+            foreach (GameObject zone in zones) zone.layer = 9;
         }
 
         static void Glock17(Glock17GameController g)
