@@ -192,6 +192,8 @@ namespace WeaponFieldStrip.Player
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
             // a part typed by its base class carries the weapon's own subclass (m4a1BulletEmmiter, PM_BulletEmmiter)
             Type weaponsOwn = GameType(weaponPrefix + type.Name) ?? GameType(weaponPrefix + "_" + type.Name);
+            // or its own of a sibling weapon's part (APB_zatvor for APS_zatvor)
+            if (weaponsOwn == null && type.Name.Contains("_")) weaponsOwn = GameType(weaponPrefix + type.Name.Substring(type.Name.IndexOf('_')));
             Type kind = weaponsOwn != null && type.IsAssignableFrom(weaponsOwn) ? weaponsOwn : WeaponsOwn(type);
             // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
             if (!own && type.Assembly == typeof(GameController).Assembly)

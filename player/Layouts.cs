@@ -18,6 +18,8 @@ namespace WeaponFieldStrip.Player
             ["AKGameController"] = AK,
             ["AKS74GameController"] = AKS74,
             ["AKS74UGameController"] = AKS74U,
+            ["APSGameController"] = game => APS((APSGameController)game),
+            ["APBGameController"] = game => APS((APSGameController)game),
             ["VSSGameController"] = VSS,
             ["SR3MGameController"] = VSS,
         };
@@ -25,6 +27,34 @@ namespace WeaponFieldStrip.Player
         public static void LayOut(GameController game)
         {
             if (byController.TryGetValue(game.GetType().Name, out Action<GameController> layOut)) layOut(game);
+        }
+
+        static void APS(APSGameController g)
+        {
+            // in battery the breech face stands before the extraction point: the round's travel runs back from it
+            g.BulletEmmiterObj.zatvorBounds.transform.GetChild(0).localPosition = Vector3.left;
+            // the trigger guard turns from closed past the trigger's hold and its state change to open
+            g.objSkoba.blockedCloseAngle = new Vector3(0, 5, 0);
+            g.objSkoba.stateChangeAngle = new Vector3(0, 15, 0);
+            g.objSkoba.blockedOpenAngle = new Vector3(0, 25, 0);
+            g.objSkoba.openAngle = new Vector3(0, 30, 0);
+            // the fire selector's stops: safe, single, automatic
+            g.objPerevodchik.fromAngle = Vector3.zero;
+            g.objPerevodchik.singleAngle = new Vector3(0, 20, 0);
+            g.objPerevodchik.toAngle = new Vector3(0, 40, 0);
+            // the striker's travel runs forward from where it rests
+            g.objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.back * 0.1f;
+            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at
+            List<GameObject> zones = new List<GameObject> { g.objVozvrat.preattachedBounds, g.objMagazin.predetachedBounds,
+                g.objZatvor.WithSpringDetachPoint, g.objZatvor.WithoutSpringDetachPoint };
+            if (g is APBGameController apb)
+            {
+                zones.Add(apb.objTrubka.attachedBounds.transform.GetChild(0).gameObject);
+                zones.Add(apb.objPriklad.preAttachedBounds.transform.GetChild(0).gameObject);
+                zones.Add(apb.objGlushak.preAttachedBounds.transform.GetChild(0).gameObject);
+                zones.Add(apb.objGlushak.prikladBounds);
+            }
+            foreach (GameObject zone in zones) zone.layer = 9;
         }
 
         static void Glock17(Glock17GameController g)
