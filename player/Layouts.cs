@@ -133,13 +133,13 @@ namespace WeaponFieldStrip.Player
             pm.BulletEmmiterObj.zatvorBounds.transform.GetChild(0).localPosition = Vector3.left * 0.5f;
         }
     
-        // the TT's objects and their bounds ends on layer 9, where the parts look for the zones they connect in
-        // (DetailController.isPointCollidesFromCamera)
+        // the TT's zones (the objects that are not parts, and the bounds ends) on layer 9, where the parts look for
+        // the zones they connect in (DetailController.isPointCollidesFromCamera); the parts stay on the Touching layer
         static void TT(GameController game)
         {
             foreach (Transform part in GameObject.Find("Weapon").transform)
             {
-                part.gameObject.layer = 9;
+                if (part.gameObject.layer == 0) part.gameObject.layer = 9;
                 part.GetChild(0).gameObject.layer = 9;
             }
         }
