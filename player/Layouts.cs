@@ -19,6 +19,7 @@ namespace WeaponFieldStrip.Player
             ["AKS74UGameController"] = AKS74U,
             ["APSGameController"] = game => APS((APSGameController)game),
             ["APBGameController"] = game => APS((APSGameController)game),
+            ["augGameCtrl"] = game => AUG((augGameCtrl)game),
         };
 
         public static void LayOut(GameController game)
@@ -52,6 +53,12 @@ namespace WeaponFieldStrip.Player
                 zones.Add(apb.objGlushak.prikladBounds);
             }
             foreach (GameObject zone in zones) zone.layer = 9;
+        }
+
+        static void AUG(augGameCtrl g)
+        {
+            // the chambered round rests on the bolt's pusher partway along its extraction path, short of both ends
+            g.BulletEmmiterObj.PusherPoint2.transform.position = g.BulletEmmiterObj.zatvorBounds.transform.position + Vector3.right * 0.5f;
         }
 
         static void Glock17(Glock17GameController g)
