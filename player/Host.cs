@@ -22,7 +22,7 @@ namespace WeaponFieldStrip.Player
             ["vss"] = ("VSSGameController", "VSSTutorialAnimationController"),
             ["aks74"] = ("AKS74GameController", "AKS74TutorialAnimationController"),
             ["sr3m"] = ("SR3MGameController", "SR3MTutorialAnimationController"),
-            ["aks74u"] = ("AKS74UGameController", "AKTutorialAnimationController"),
+            ["aks74u"] = ("AKS74UGameController", "AKS74UTutorialAnimationController"),
             ["m4a1"] = ("m4a1GameController", "m4a1TutorAnimationCtrl"),
             ["aps"] = ("APSGameController", "APSTutorialAnimationController"),
             ["apb"] = ("APBGameController", "APBTutorialAnimationController"),

@@ -26,7 +26,6 @@ namespace Assets.Scripts
 
             KobraObj.gameObject.SetActive(gameMode == GameMode.firing && AchievementsCtrl.getAchieve(AchievementsCtrl.AchieveTypes.isAKS74UAcessory).isUnlocked);
             SilencerObj.gameObject.SetActive(gameMode == GameMode.firing && AchievementsCtrl.getAchieve(AchievementsCtrl.AchieveTypes.isAKS74UAcessory).isUnlocked);
-            setAKS74UTutors();
         }
 
         // no case and no ramrod: the flame arrestor is step 3, the steps after it move up
@@ -37,7 +36,6 @@ namespace Assets.Scripts
                 step--;
             }
             base.moveDetachingProgress(step);
-            setAKS74UTutors();
         }
 
         public override void moveAttachingProgress(int step)
@@ -47,20 +45,6 @@ namespace Assets.Scripts
                 step--;
             }
             base.moveAttachingProgress(step);
-            setAKS74UTutors();
-        }
-
-        // the AK's tutorial animations, the AKS-74U's texts
-        void setAKS74UTutors()
-        {
-            if (gameMode == GameMode.tutorial_detach)
-            {
-                guiCtrl.setTutorString(i18nController.AKS74U_Tutor_dis[progress_step]);
-            }
-            if (gameMode == GameMode.tutorial_attach)
-            {
-                guiCtrl.setTutorString(i18nController.AKS74U_Tutor_ass[progress_step]);
-            }
         }
 
         protected override bool CheckAllAttached()
