@@ -4,7 +4,6 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform
     {
-        public static int activations;
-        public static void Activate() { activations++; }
+        public static void Activate() { }
     }
 }

@@ -277,7 +277,6 @@ namespace UnityEngine
             return Normalize(new Quaternion((float)(a.x * wa + b.x * wb), (float)(a.y * wa + b.y * wb),
                 (float)(a.z * wa + b.z * wb), (float)(a.w * wa + b.w * wb)));
         }
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
@@ -341,7 +340,6 @@ namespace UnityEngine
             normal = inNormal.normalized;
             distance = -Vector3.Dot(normal, inPoint);
         }
-        public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(normal, point) + distance; }
 
         // as Unity: false when parallel or behind the origin (then enter is the signed distance along the line)
         public bool Raycast(Ray ray, out float enter)
@@ -411,7 +409,6 @@ namespace UnityEngine
         public static Color green { get { return new Color(0, 1, 0); } }
         public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f); } }
         public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0); } }
     }
 
     public static class Random
@@ -419,6 +416,5 @@ namespace UnityEngine
         static readonly System.Random random = new System.Random();
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 }

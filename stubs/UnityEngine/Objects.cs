@@ -37,7 +37,6 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
         public static void Destroy(Object obj, float t) { Destroy(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
     }
 
     public class GameObject : Object
@@ -82,17 +81,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c.alive); }
         public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && c.alive); }
         public T[] GetComponents<T>() { return components.Where(c => c is T && c.alive).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>()
-        {
-            T own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (Transform child in transform)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
         internal IEnumerable<Component> Components { get { return components.ToArray(); } }
 
         internal void RemoveComponent(Component c)
@@ -114,10 +102,6 @@ namespace UnityEngine
         {
             return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);
-        }
     }
 
     public class Component : Object
@@ -133,13 +117,11 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
     }
 
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -150,9 +132,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.target == this && i.method == methodName); }
         public bool IsInvoking() { return Engine.invokes.Any(i => i.target == this); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -207,8 +186,6 @@ namespace UnityEngine
             Vector3 s = lossyScale, local = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(local.x / s.x, local.y / s.y, local.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -218,8 +195,6 @@ namespace UnityEngine
         }
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void Translate(Vector3 translation) { position += rotation * translation; }
-        public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up); }
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -249,8 +224,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-
-        public static IReadOnlyList<GameObject> Objects { get { return objects; } }
 
         internal static void Awake(MonoBehaviour mb)
         {

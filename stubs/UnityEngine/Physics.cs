@@ -68,7 +68,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
         public override Bounds bounds
         {
             get
@@ -91,19 +90,9 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        public Vector3 center = Vector3.zero;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2); } }
-    }
-
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
-        public bool detectCollisions = true;
-        public float mass = 1f;
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public void AddForce(Vector3 force) { }
@@ -112,9 +101,6 @@ namespace UnityEngine
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { }
         public void AddRelativeForce(Vector3 force) { }
         public void AddRelativeForce(Vector3 force, ForceMode mode) { }
-        public void AddTorque(Vector3 torque) { }
-        public void AddTorque(Vector3 torque, ForceMode mode) { }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode) { }
     }
 
     public struct ContactPoint

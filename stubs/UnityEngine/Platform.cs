@@ -44,9 +44,7 @@ namespace UnityEngine
         public static bool GetButton(string name) { return GetMouseButton(Button(name)); }
         public static bool GetButtonDown(string name) { return GetMouseButtonDown(Button(name)); }
         public static bool GetButtonUp(string name) { return GetMouseButtonUp(Button(name)); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !keysBefore.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && keysBefore.Contains(key); }
 
         internal static void EndFrame()
         {
@@ -73,7 +71,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup { get { return time; } }
     }
 
     public static class SleepTimeout
@@ -96,10 +93,6 @@ namespace UnityEngine
         public static string productName { get; set; } = "Weapon Field Strip 3D";
         public static string version { get; set; } = "1.0";
         public static bool genuine { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static string persistentDataPath { get { return Path.GetDirectoryName(PlayerPrefs.FilePath); } }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-        public static void Quit() { }
 
         public static SystemLanguage systemLanguage
         {
@@ -121,7 +114,6 @@ namespace UnityEngine
         public static int processorCount { get { return Environment.ProcessorCount; } }
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
         public static DeviceType deviceType { get; set; } = DeviceType.Desktop;
-        public static string deviceModel { get { return Environment.MachineName; } }
     }
 
     public static class QualitySettings
@@ -184,8 +176,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, value); }
@@ -205,11 +195,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Where Log writes; the host may point it elsewhere.</summary>
-        public static TextWriter output = Console.Out;
-        public static void Log(object message) { output.WriteLine("Debug.Log: " + message); }
-        public static void LogWarning(object message) { output.WriteLine("Debug.LogWarning: " + message); }
-        public static void LogError(object message) { output.WriteLine("Debug.LogError: " + message); }
+        public static void Log(object message) { Console.WriteLine("Debug.Log: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
@@ -231,6 +217,5 @@ namespace UnityEngine
             if (systemTypeInstance != typeof(TextAsset) || !File.Exists(file)) return null;
             return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
         }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
     }
 }

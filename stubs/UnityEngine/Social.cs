@@ -37,7 +37,6 @@ namespace UnityEngine
         public static bool signInAccepted;
         public static readonly Dictionary<string, long> reportedScores = new Dictionary<string, long>();
         public static readonly Dictionary<string, double> reportedProgress = new Dictionary<string, double>();
-        public static int leaderboardShown;
 
         public static ILocalUser localUser { get { return user; } }
 
@@ -55,7 +54,7 @@ namespace UnityEngine
             callback?.Invoke(ok);
         }
 
-        public static void ShowLeaderboardUI() { leaderboardShown++; }
+        public static void ShowLeaderboardUI() { }
 
         /// <summary>Signs out and forgets what was reported (for a fresh start in tests).</summary>
         public static void Reset()
@@ -64,7 +63,6 @@ namespace UnityEngine
             signInAccepted = false;
             reportedScores.Clear();
             reportedProgress.Clear();
-            leaderboardShown = 0;
         }
     }
 }

@@ -14,16 +14,10 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class Toggle : MonoBehaviour
     {
         public bool isOn;
-    }
-
-    public class Button : MonoBehaviour
-    {
-        public bool interactable = true;
     }
 }
