@@ -45,7 +45,6 @@ namespace WeaponFieldStrip.Player
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
         static readonly List<GameObject> parts = new List<GameObject>();
-        static string weaponPrefix = "";
 
         static Host()
         {
@@ -109,7 +108,6 @@ namespace WeaponFieldStrip.Player
 
         static void BuildWeapon(Type controller, Type tutorial)
         {
-            weaponPrefix = controller.Name.Replace("GameController", "").Replace("GameCtrl", "");
             GameObject cameraObj = new GameObject("Main Camera") { tag = "MainCamera" };
             cameraObj.transform.position = new Vector3(0, 10, 0);
             cameraObj.transform.rotation = Quaternion.Euler(90, 0, 0);
@@ -190,11 +188,7 @@ namespace WeaponFieldStrip.Player
             // a position object is a plain detail, as the pins that a spring drags keep in their own bounds
             if (type == typeof(Transform)) return NewPart(name).AddComponent<DetailController>().transform;
             if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
-            // a part typed by its base class carries the weapon's own subclass (m4a1BulletEmmiter, PM_BulletEmmiter)
-            Type weaponsOwn = GameType(weaponPrefix + type.Name) ?? GameType(weaponPrefix + "_" + type.Name);
-            // or its own of a sibling weapon's part (APB_zatvor for APS_zatvor)
-            if (weaponsOwn == null && type.Name.Contains("_")) weaponsOwn = GameType(weaponPrefix + type.Name.Substring(type.Name.IndexOf('_')));
-            Type kind = weaponsOwn != null && type.IsAssignableFrom(weaponsOwn) ? weaponsOwn : WeaponsOwn(type);
+            Type kind = WeaponsOwn(type);
             // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
             if (!own && type.Assembly == typeof(GameController).Assembly)
             {
@@ -214,15 +208,16 @@ namespace WeaponFieldStrip.Player
             return component;
         }
 
-        // else a weapon's own kind named after the shared part (SR3MCevio for VSSCevio), or the kind of the weapon it
-        // derives from (VSSBulletEmmiter on the SR-3M, APB_magazin for APS_magazin)
+        // a part typed by a shared class carries the weapon's own kind named after it (m4a1BulletEmmiter, PM_BulletEmmiter,
+        // SR3MCevio for VSSCevio, APB_zatvor for APS_zatvor), or the kind of the weapon it derives from (VSSBulletEmmiter
+        // on the SR-3M)
         static Type WeaponsOwn(Type type)
         {
             for (Type c = Game ? Game.GetType() : typeof(GameController); c != typeof(GameController); c = c.BaseType)
             {
                 string weapon = Regex.Replace(c.Name, "Game(Controller|Ctrl)$", "");
                 Type own = type.Assembly.GetTypes().FirstOrDefault(t => t.IsSubclassOf(type) && t.Name.Length > weapon.Length
-                    && t.Name.StartsWith(weapon) && type.Name.EndsWith(t.Name.Substring(weapon.Length)));
+                    && t.Name.StartsWith(weapon) && type.Name.EndsWith(t.Name.Substring(weapon.Length).TrimStart('_')));
                 if (own != null) return own;
             }
             return type;
