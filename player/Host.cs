@@ -41,6 +41,7 @@ namespace WeaponFieldStrip.Player
         public static GameController Game { get; private set; }
         public static MainMenuCtrl Menu { get; private set; }
         public static Camera MainCamera { get; private set; }
+        public static Text Info { get; private set; }
 
         static readonly List<Component> made = new List<Component>();
         static readonly Queue<Component> toFill = new Queue<Component>();
@@ -56,13 +57,20 @@ namespace WeaponFieldStrip.Player
             return typeof(GameController).Assembly.GetType("Assets.Scripts." + name);
         }
 
-        /// <summary>Starts the program: the Init scene, run until the main menu is up.</summary>
-        public static void Boot()
+        /// <summary>Starts the program: the Init scene, or the language screen with its choice pressed ("russian",
+        /// "english") that loads Init; run until the main menu is up.</summary>
+        public static void Boot(string language = null)
         {
             Engine.Reset();
             Game = null;
             Menu = null;
-            BuildScene("Init");
+            if (language == null) BuildScene("Init");
+            else
+            {
+                ChooseLang choice = new GameObject("ChooseLang").AddComponent<ChooseLang>();
+                if (language == "russian") choice.Russian();
+                else choice.English();
+            }
             for (int i = 0; i < 10 && !Menu; i++) Frames(1);
             Frames(1);
         }
@@ -99,6 +107,9 @@ namespace WeaponFieldStrip.Player
             else if (name.Equals("MainMenu", StringComparison.OrdinalIgnoreCase))
             {
                 Menu = new GameObject("MainMenu").AddComponent<MainMenuCtrl>();
+                // the chosen weapon's description, read from its info text
+                Info = new GameObject("Info", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+                Info.gameObject.AddComponent<i18nController>().useResource = true;
             }
             else if (Weapons.TryGetValue(name, out var classes) && GameType(classes.controller) != null)
             {
@@ -134,6 +145,12 @@ namespace WeaponFieldStrip.Player
             Transform weapon = new GameObject("Weapon").transform;
             foreach (GameObject part in parts) part.transform.parent = weapon;
             Layouts.LayOut(Game);
+            // the end menu's result panel holds the round's figures, the medal and the new record notice
+            GUIController gui = Game.guiCtrl;
+            foreach (Component c in new Component[] { gui.textTimerBig, gui.textPenaltyBig, gui.textResultBig, gui.textPointsBig, gui.imgMedal, gui.txtNewRecord })
+            {
+                c.transform.parent = gui.ResultPanel.transform;
+            }
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own
@@ -187,7 +204,13 @@ namespace WeaponFieldStrip.Player
             }
             // a position object is a plain detail, as the pins that a spring drags keep in their own bounds
             if (type == typeof(Transform)) return NewPart(name).AddComponent<DetailController>().transform;
-            if (!typeof(Component).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type);
+            if (!typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract) return null;
+                object asset = Activator.CreateInstance(type);
+                if (asset is UnityEngine.Object named) named.name = name;
+                return asset;
+            }
             Type kind = WeaponsOwn(type);
             // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
             if (!own && type.Assembly == typeof(GameController).Assembly)
@@ -269,9 +292,14 @@ namespace WeaponFieldStrip.Player
             }
         }
 
+        static bool Visible(Text text)
+        {
+            return text && text.enabled && text.gameObject.activeInHierarchy;
+        }
+
         static string Shown(Text text)
         {
-            return text && text.enabled && text.gameObject.activeInHierarchy ? text.text : "";
+            return Visible(text) ? text.text : "";
         }
 
         /// <summary>The game's state as the screen shows it.</summary>
@@ -286,8 +314,11 @@ namespace WeaponFieldStrip.Player
             s.AppendLine("tutorial: " + Shown(gui.txtTutorHelp));
             if (gui.inGameBlackMenu.activeSelf)
             {
-                s.AppendLine("end menu: " + string.Join(" | ", new[] { gui.textTimerBig, gui.textPenaltyBig, gui.textResultBig, gui.textPointsBig,
-                    gui.txtNewRecord, gui.txtPause, gui.txtGameOver, gui.txtTutorSuccess }.Select(Shown).Where(t => t != "")));
+                // the figures as they read, the notices by what they are
+                var notices = new[] { (gui.txtNewRecord, "new record"), (gui.txtPause, "pause"), (gui.txtGameOver, "game over"),
+                    (gui.txtTutorSuccess, "tutorial complete") };
+                s.AppendLine("end menu: " + string.Join(" | ", new[] { gui.textTimerBig, gui.textPenaltyBig, gui.textResultBig, gui.textPointsBig }
+                    .Select(Shown).Where(t => t != "").Concat(notices.Where(n => Visible(n.Item1)).Select(n => n.Item2))));
                 if (gui.ResultPanel.activeSelf && gui.imgMedal.sprite) s.AppendLine("medal: " + gui.imgMedal.sprite.name);
             }
             return s.ToString().TrimEnd();
@@ -299,7 +330,7 @@ namespace WeaponFieldStrip.Player
             StringBuilder s = new StringBuilder();
             s.AppendLine("scene: " + SceneManager.GetActiveScene().name);
             s.AppendLine("version: " + Init.version + ", language: " + i18nController.current_lang + ", runs: " + PrefsController.runCounter);
-            s.AppendLine("weapon: " + PrefsController.currentWeapon);
+            s.AppendLine("weapon: " + PrefsController.currentWeapon + (Info ? " - " + Info.text.Trim() : ""));
             foreach (PrefsController.CurrentWeapon w in Enum.GetValues(typeof(PrefsController.CurrentWeapon)))
             {
                 ResultsController.Result r = ResultsController.getResult(w);

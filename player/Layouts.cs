@@ -27,6 +27,9 @@ namespace WeaponFieldStrip.Player
 
         public static void LayOut(GameController game)
         {
+            // the HUD's time scale steps: slower, then slowest
+            game.TimeScale1 = 0.5f;
+            game.TimeScale2 = 0.25f;
             if (byController.TryGetValue(game.GetType().Name, out Action<GameController> layOut)) layOut(game);
         }
 

@@ -1,14 +1,30 @@
 using System;
+using System.Linq;
 using Assets.Scripts;
+using UnityEngine;
 
 namespace WeaponFieldStrip.Player
 {
-    // dotnet run --project player -- [weapon] [mode] [action ...]
+    // dotnet run --project player -- [russian|english] [leaderboards | weapon mode [action ...]]
     public static class Program
     {
+        static readonly string[] Actions = { "pause", "resume", "replay", "flip", "transparent", "timescale", "menu", "escape" };
+
         public static int Main(string[] args)
         {
-            Host.Boot();
+            // the language screen's choice comes first
+            string language = args.Length > 0 && (args[0] == "russian" || args[0] == "english") ? args[0] : null;
+            if (language != null) args = args.Skip(1).ToArray();
+            bool leaderboards = args.Length == 1 && args[0] == "leaderboards";
+            if (args.Length != 0 && !leaderboards && (args.Length < 2 || !Host.Weapons.ContainsKey(args[0])
+                || !Enum.IsDefined(typeof(MainMenuCtrl.GameStartMode), args[1]) || args.Skip(2).Any(a => !Actions.Contains(a))))
+            {
+                Console.Error.WriteLine("usage: player [russian|english] [leaderboards | weapon mode [action ...]]; weapons: "
+                    + string.Join(", ", Host.Weapons.Keys) + "; modes: " + string.Join(", ", Enum.GetNames(typeof(MainMenuCtrl.GameStartMode)))
+                    + "; actions: " + string.Join(", ", Actions));
+                return 2;
+            }
+            Host.Boot(language);
             Console.WriteLine("version: " + Init.version);
             Console.WriteLine("language: " + i18nController.current_lang);
             Console.WriteLine("run counter: " + PrefsController.runCounter);
@@ -17,12 +33,14 @@ namespace WeaponFieldStrip.Player
                 Console.WriteLine(Host.DescribeMenu());
                 return 0;
             }
-            if (args.Length < 2 || !Host.Weapons.ContainsKey(args[0]) || !Enum.IsDefined(typeof(MainMenuCtrl.GameStartMode), args[1]))
+            if (leaderboards)
             {
-                Console.Error.WriteLine("usage: player [weapon mode [action ...]]; weapons: " + string.Join(", ", Host.Weapons.Keys)
-                    + "; modes: " + string.Join(", ", Enum.GetNames(typeof(MainMenuCtrl.GameStartMode)))
-                    + "; actions: pause, resume, replay, flip, transparent, timescale, menu, escape");
-                return 2;
+                // the main menu's leaderboards button: signs in, then reports the records
+                ResultsController.showLeaderBoards();
+                Console.WriteLine("leaderboards: " + (Social.localUser.authenticated
+                    ? "signed in as " + Social.localUser.userName + ", " + Social.reportedScores.Count + " scores reported"
+                    : "sign-in refused"));
+                return 0;
             }
             if (Host.StartWeapon(args[0], args[1]) == null)
             {

@@ -65,7 +65,6 @@ namespace WeaponFieldStrip.Tests
             Assert.Same(pm.transparentPMmaterial, pm.PM_rama.GetComponent<Renderer>().material);
             Assert.Same(gui.spriteLevel[2], gui.imgTransparentLevel.sprite);
 
-            pm.TimeScale1 = 0.5f;
             gui.actionToggleTimeScaleLevel();
             Assert.Equal(0.5f, pm.TimeScale);
             Assert.Same(gui.spriteLevel[1], gui.imgTimeScaleLevel.sprite);

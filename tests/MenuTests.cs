@@ -77,45 +77,84 @@ namespace WeaponFieldStrip.Tests
         [Fact]
         public void LeavingAFiringGameShowsAnInterstitialOnlyAfterFiveTimes()
         {
-            Boot();
-            GameController game = new GameObject("GameController").AddComponent<GameController>();
-            game.gameObject.AddComponent<AudioSource>();
-            game.gameMode = GameController.GameMode.firing;
-            for (int i = 0; i < 5; i++) game.MainMenu();
+            Start("pm", "detaching");
+            Host.Press("menu");
+            Frames(1);
+            Assert.Equal(0, AdsController.InterstitialCounter);
+            for (int i = 0; i < 5; i++)
+            {
+                Host.StartWeapon("pm", "firing");
+                Host.Press("menu");
+                Frames(1);
+            }
             Assert.Equal(0, GoogleMobileAdsController.interstitialsShown);
-            game.MainMenu();
+            Host.StartWeapon("pm", "firing");
+            Host.Press("menu");
+            Frames(1);
             Assert.Equal(1, GoogleMobileAdsController.interstitialsShown);
+            Assert.NotNull(Host.Menu);
         }
 
         [Fact]
-        public void TheChosenLanguageHoldsOverTheLocaleAndFillsTheTexts()
+        public void TheChosenLanguageHoldsOverTheLocaleAndTheMenuDescribesTheChosenWeapon()
         {
             string locale = Environment.GetEnvironmentVariable("LC_ALL");
             try
             {
                 Environment.SetEnvironmentVariable("LC_ALL", "ru_RU.UTF-8");
-                Engine.Reset();
-                new GameObject("ChooseLang").AddComponent<ChooseLang>().English();
-                Frames(3);
+                Host.Boot("english");
                 Assert.Equal(i18nController.Language.english, i18nController.current_lang);
                 Assert.StartsWith("Weapon Field Strip 3D v.", Init.version);
+                Assert.Equal("AK", Host.Info.text.Trim());
+                Host.Menu.ChooseWeapon((int)Weapon.pp19);
 
-                PrefsController.currentWeapon = Weapon.pp19;
-                GameObject info = new GameObject("info");
-                info.AddComponent<Text>();
-                i18nController text = info.AddComponent<i18nController>();
-                text.useResource = true;
-                text.Refresh();
-                Assert.Equal("PP-19 Bizon", info.GetComponent<Text>().text.Trim());
-
-                i18nController.Russian();
-                text.Refresh();
-                Assert.Equal("ПП-19 «Бизон»", info.GetComponent<Text>().text.Trim());
+                NewProcess();
+                Environment.SetEnvironmentVariable("LC_ALL", "en_US.UTF-8");
+                Host.Boot("russian");
+                Assert.StartsWith("Разборка оружия 3D v.", Init.version);
+                Assert.Equal("ПП-19 «Бизон»", Host.Info.text.Trim());
             }
             finally
             {
                 Environment.SetEnvironmentVariable("LC_ALL", locale);
             }
+        }
+
+        [Fact]
+        public void TheMapZoomsWithinItsLimitsAndClosesToTheMainMenu()
+        {
+            Boot();
+            GameObject map = new GameObject("Map", typeof(RectTransform));
+            zoomMaps zoom = map.AddComponent<zoomMaps>();
+            zoom.minScale = Vector3.one;
+            zoom.maxScale = Vector3.one * 3;
+            Input.mouseScrollDelta = new Vector2(0, -1);
+            Frames(2);
+            Assert.Equal(2, map.transform.localScale.x);
+            Input.mouseScrollDelta = new Vector2(0, -5);
+            Frames(1);
+            Input.mouseScrollDelta = Vector2.zero;
+            Assert.Equal(3, map.transform.localScale.y);
+
+            zoom.CloseMap();
+            Frames(1);
+            Assert.NotNull(Host.Menu);
+        }
+
+        [Fact]
+        public void APanelWakesWhenShownAndPlaysItsShowAndHideAnimations()
+        {
+            GameObject panel = new GameObject("Panel", typeof(RectTransform));
+            panel.SetActive(false);
+            GUIPanelAniCtrl ctrl = panel.AddComponent<GUIPanelAniCtrl>();
+            ctrl.ShowAnimName = "show";
+            ctrl.HideAnimName = "hide";
+            ctrl.ShowPanel();
+            Assert.True(panel.activeSelf);
+            Assert.Equal(Animator.StringToHash("show"), panel.GetComponent<Animator>().playing);
+            ctrl.HidePanel();
+            Assert.False(panel.activeSelf);
+            Assert.Equal(Animator.StringToHash("hide"), panel.GetComponent<Animator>().playing);
         }
 
         [Fact]
@@ -150,12 +189,14 @@ namespace WeaponFieldStrip.Tests
         {
             Boot();
             ResultsController.trySetResult(6.5f, Weapon.pm, ResultType.disassembling);
-            Assert.False(ResultsController.showLeaderBoards());
+            NewProcess();
+            Assert.Equal(0, Program.Main(new[] { "leaderboards" }));
             Assert.False(PrefsController.GPGLoggedIn);
             Assert.Empty(Social.reportedScores);
 
+            NewProcess();
             Social.signInAccepted = true;
-            ResultsController.showLeaderBoards();
+            Program.Main(new[] { "leaderboards" });
             Assert.True(PrefsController.GPGLoggedIn);
             Assert.Equal(6500, Social.reportedScores["LEADERBOARD_ID_PM_DISASSEMBLING"]);
             Assert.Equal(ResultsController.getOverallPtResults() + AchievementsCtrl.getUnlockedPoints(), Social.reportedScores["LEADERBOARD_ID_TOTAL_POINTS"]);

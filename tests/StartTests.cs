@@ -35,6 +35,14 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
+        public void AMistypedCommandIsRefusedBeforeTheStartIsCounted()
+        {
+            Assert.Equal(2, Program.Main(new[] { "pm", "firnig" }));
+            Assert.Equal(2, Program.Main(new[] { "pm", "firing", "jump" }));
+            Assert.Equal(0, PlayerPrefs.GetInt("runCounter"));
+        }
+
+        [Fact]
         public void AChangedPreferenceIsReadBackOnTheNextLoad()
         {
             Boot();

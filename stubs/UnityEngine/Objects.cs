@@ -49,13 +49,15 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name)
+        public GameObject(string name, params Type[] types)
         {
             this.name = name;
-            transform = new Transform();
+            // a UI object's transform is its RectTransform
+            transform = types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             transform.Attach(this);
             components.Add(transform);
             Engine.objects.Add(this);
+            foreach (Type type in types) if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
         }
 
         public bool activeSelf { get { return m_Active; } }
@@ -63,7 +65,17 @@ namespace UnityEngine
         {
             get { return m_Active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public void SetActive(bool value) { m_Active = value; }
+        public void SetActive(bool value)
+        {
+            m_Active = value;
+            // what was added while inactive wakes when it becomes active
+            if (activeInHierarchy) Wake();
+        }
+        void Wake()
+        {
+            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) Engine.Awake(mb);
+            foreach (Transform child in transform.Children.ToArray()) child.gameObject.Wake();
+        }
         public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
@@ -126,7 +138,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool started;
+        internal bool awoken, started;
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
@@ -227,7 +239,9 @@ namespace UnityEngine
 
         internal static void Awake(MonoBehaviour mb)
         {
-            if (mb.gameObject.activeInHierarchy) Call(mb, "Awake");
+            if (mb.awoken || !mb.gameObject.activeInHierarchy) return;
+            mb.awoken = true;
+            Call(mb, "Awake");
         }
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
