@@ -1,12 +1,11 @@
-// Stand-in for the Google Mobile Ads wrapper: no ad is loaded or shown; it counts what it was asked.
+// Stand-in for the Google Mobile Ads wrapper: no ad is loaded or shown; it counts the interstitials it was asked to show.
 // wasOpened (an ad was clicked) stays false unless a test sets it.
 public class GoogleMobileAdsController
 {
     public static bool wasOpened;
-    public static int initiated, interstitialsShown;
-    public static bool bannerVisible;
+    public static int interstitialsShown;
 
-    public static void Initiate() { initiated++; }
+    public static void Initiate() { }
     public static void ShowInterstitial() { interstitialsShown++; }
-    public static void setBannerVisibility(bool isVisible) { bannerVisible = isVisible; }
+    public static void setBannerVisibility(bool isVisible) { }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public readonly List<string> queue = new List<string>();
-        public bool isPlaying { get { return queue.Count > 0; } }
         public bool Play(string animation) { queue.Clear(); queue.Add(animation); return true; }
         public void PlayQueued(string animation) { queue.Add(animation); }
         public void Stop() { queue.Clear(); }
@@ -46,7 +45,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
     }
 
     public class Mesh : Object

@@ -15,7 +15,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -70,7 +69,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
     }
 
     public static class SleepTimeout
@@ -118,15 +116,12 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level;
-        public static void SetQualityLevel(int index) { level = index; }
-        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index) { }
     }
 
     public static class Handheld
     {
-        public static int vibrations;
-        public static void Vibrate() { vibrations++; }
+        public static void Vibrate() { }
     }
 
     /// <summary>Kept in a file: the path is $UNITY_PLAYERPREFS, or playerprefs.txt in the working folder; a change of

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Social API (Google Play Games sign-in and leaderboards): no service is reached. Sign-in is
-// refused unless a test's own call sets signInAccepted; reported scores and progress are kept for reading.
+// refused unless a test's own call sets signInAccepted; reported scores are kept for reading.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -36,7 +36,6 @@ namespace UnityEngine
         static readonly LocalUser user = new LocalUser();
         public static bool signInAccepted;
         public static readonly Dictionary<string, long> reportedScores = new Dictionary<string, long>();
-        public static readonly Dictionary<string, double> reportedProgress = new Dictionary<string, double>();
 
         public static ILocalUser localUser { get { return user; } }
 
@@ -49,9 +48,7 @@ namespace UnityEngine
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            bool ok = user.authenticated;
-            if (ok) reportedProgress[achievementID] = progress;
-            callback?.Invoke(ok);
+            callback?.Invoke(user.authenticated);
         }
 
         public static void ShowLeaderboardUI() { }
@@ -62,7 +59,6 @@ namespace UnityEngine
             user.authenticated = false;
             signInAccepted = false;
             reportedScores.Clear();
-            reportedProgress.Clear();
         }
     }
 }
