@@ -45,6 +45,41 @@ namespace WeaponFieldStrip.Player
             g.objPerevodchik.toAngle = new Vector3(0, 40, 0);
             // the striker's travel runs forward from where it rests
             g.objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.back * 0.1f;
+            // the slide's travel along the frame, from battery back: the safety's hold, the recoil to the hold-open stop,
+            // the hold-open bounds' end behind it, the strip's way back to the lift, and forward off the frame
+            APS_zatvor slide = g.objZatvor;
+            Segment(slide.attachedBlockedBounds, 0, -0.1f);
+            Segment(slide.attachedBounds, -0.1f, -1.2f);
+            Segment(slide.attachedZaderzkaBounds, -1.2f, -1.4f);
+            Segment(slide.preAttachedBounds, -1.4f, -1.6f);
+            Segment(slide.preDetachedBounds, -1.6f, 0.4f);
+            slide.WithSpringDetachPoint.transform.position = Vector3.right * 0.4f;
+            slide.middleAngle = new Vector3(0, 10, 0);
+            slide.toAngle = new Vector3(0, 20, 0);
+            // the breech face, the pusher of the magazine's top round and the hammer's cocking cam ride on the slide
+            Ride(slide.BulletPos, slide, Vector3.zero);
+            Ride(g.objMagazin.ZatvorBulletPusherPoint.transform, slide, Vector3.zero);
+            Ride(g.objKurok.objZatvorPusherPoint.transform, slide, new Vector3(1.29f, 0, 1));
+            g.objKurok.objPushedByZatvorPoint.transform.position = Vector3.right * 1.19f;
+            // the magazine's top round: its rear where the slide takes it, its front where the slide chambers it
+            Segment(g.BulletEmmiterObj.magazinBounds, -0.3f, -0.5f);
+            g.BulletEmmiterObj.OddMagazinBounds2.transform.position = g.BulletEmmiterObj.EvenMagazinBounds2.transform.position = Vector3.left * 0.5f;
+            // the hammer's stops (furthest back, full cock, where the trigger bar starts, half cock, struck) and the trigger's
+            g.objKurok.maxAngle = new Vector3(0, 10, 0);
+            g.objKurok.boevoyAngle = new Vector3(0, 20, 0);
+            g.objKurok.startMoveTiagaAngle = new Vector3(0, 40, 0);
+            g.objKurok.predohrAngle = new Vector3(0, 50, 0);
+            g.objKurok.otboyAngle = new Vector3(0, 60, 0);
+            g.objSpusk.releasedAngle = new Vector3(0, 10, 0);
+            g.objSpusk.blockedAngle = new Vector3(0, 15, 0);
+            g.objSpusk.poluvzvodAngle = new Vector3(0, 40, 0);
+            g.objSpusk.maxAngle = new Vector3(0, 70, 0);
+            // the trigger bar turns the sear with the trigger; the sear holds the cocked hammer until the pull turns it off
+            Ride(g.objSheptalo.RazobshitelPusherPoint.transform, g.objSpusk, Vector3.forward);
+            g.objSheptalo.KurokOnVzvodZone.transform.position = new Vector3(-0.15f, 0, 0.8f);
+            // the bullet flies forward out past the muzzle
+            g.objBullet.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward;
+            g.objBullet.flamePosition.transform.position = Vector3.forward * 0.5f;
             // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at
             List<GameObject> zones = new List<GameObject> { g.objVozvrat.preattachedBounds, g.objMagazin.predetachedBounds,
                 g.objZatvor.WithSpringDetachPoint, g.objZatvor.WithoutSpringDetachPoint };
@@ -54,8 +89,24 @@ namespace WeaponFieldStrip.Player
                 zones.Add(apb.objPriklad.preAttachedBounds.transform.GetChild(0).gameObject);
                 zones.Add(apb.objGlushak.preAttachedBounds.transform.GetChild(0).gameObject);
                 zones.Add(apb.objGlushak.prikladBounds);
+                // with the silencer off (or loose) the slide's forward stop is where it comes off the frame
+                apb.objGlushak.ZatvorStoporPoint.transform.position = slide.WithSpringDetachPoint.transform.position;
             }
             foreach (GameObject zone in zones) zone.layer = 9;
+
+            // a bounds object's two ends along the weapon's length
+            static void Segment(GameObject bounds, float from, float to)
+            {
+                bounds.transform.position = Vector3.right * from;
+                bounds.transform.GetChild(0).position = Vector3.right * to;
+            }
+
+            // a point that rides on a part, where it is on it
+            static void Ride(Transform point, Component part, Vector3 at)
+            {
+                point.parent = part.transform;
+                point.localPosition = at;
+            }
         }
 
         static void AUG(augGameCtrl g)

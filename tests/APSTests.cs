@@ -1,3 +1,4 @@
+using System;
 using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
@@ -31,20 +32,74 @@ namespace WeaponFieldStrip.Tests
         static Vector3 At(GameObject bounds) { return bounds.transform.position; }
         static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
 
-        void RemoveMagazine() { Touch(g.objMagazin, At(g.objMagazin.predetachedBounds), 0, -1); }
-
-        void CheckChamber()
+        // a finger on the part drags it by `by` every half frame for the frames, and lets go
+        static void Drag(DetailController part, Vector3 by, int frames)
         {
-            g.objPerevodchik.Single();
-            g.BulletEmmiterObj.Emmit();
+            Vector3 at = part.getPivot();
+            part.onTouchDown(at, at, 1);
+            part.onTouch(at + by * 2);
+            Frames(frames);
+            part.onTouchUp();
+            Frames(10);
+        }
+
+        // a finger a step out from the part's pivot turns it about the pivot by the degrees every half frame, for a frame
+        static void Turn(DetailController part, float degrees)
+        {
+            Vector3 pivot = part.getPivot();
+            part.onTouchDown(pivot + Vector3.forward, pivot, 1);
+            part.onTouch(pivot + Quaternion.Euler(0, 2 * degrees, 0) * Vector3.forward);
+            Frames(1);
+            part.onTouchUp();
+            Frames(10);
+        }
+
+        // a finger points the fire selector to the angle
+        void Select(Vector3 angle)
+        {
+            Vector3 pivot = g.objPerevodchik.getPivot(), to = pivot + Quaternion.Euler(angle) * Vector3.forward;
+            g.objPerevodchik.onTouchDown(pivot, pivot, 1);
+            g.objPerevodchik.onTouch(to);
+            g.objPerevodchik.onTouch(to);
+            Frames(1);
+            g.objPerevodchik.onTouchUp();
             Frames(5);
         }
 
+        // the trigger pulled until the hammer fires the round, then let go while the slide cycles
+        void PullTrigger()
+        {
+            Vector3 pivot = g.objSpusk.getPivot();
+            g.objSpusk.onTouchDown(pivot + Vector3.forward, pivot, 1);
+            g.objSpusk.onTouch(pivot + Vector3.right);
+            for (int i = 0; i < 10 && !g.BulletEmmiterObj.isBulletFired(); i++) Frames(1);
+            g.objSpusk.onTouchUp();
+            Frames(10);
+        }
+
+        void RemoveMagazine() { Touch(g.objMagazin, At(g.objMagazin.predetachedBounds), 0, -1); }
+
+        // safety off, the slide pulled back and let go: it throws out the chambered round and cocks the hammer
+        void CheckChamber()
+        {
+            Select(g.objPerevodchik.singleAngle);
+            Drag(g.objZatvor, Vector3.left * 2, 2);
+        }
+
+        // the guard turned down (the hammer is cocked); the slide pulled back past its hold-open stop to the rear,
+        // its rear lifted and turned off the frame, and let go: the spring throws it forward off
         void RemoveSlide()
         {
-            g.objSkoba.Open();
-            g.objZatvor.PreDetach();
-            Touch(g.objZatvor, g.objZatvor.WithSpringDetachPoint.transform.position, 1, 0);
+            Turn(g.objSkoba, g.objSkoba.openAngle.y);
+            APS_zatvor slide = g.objZatvor;
+            Vector3 at = slide.getPivot();
+            slide.onTouchDown(at, at, 1);
+            slide.onTouch(at + Vector3.left * 4);
+            Frames(2);
+            slide.onTouch(at + new Vector3(-4, 0, 2));
+            Frames(1);
+            slide.onTouchUp();
+            Frames(10);
         }
 
         void RemoveSpring()
@@ -59,14 +114,23 @@ namespace WeaponFieldStrip.Tests
             Touch(g.objVozvrat, At(g.objVozvrat.attachedBounds), -1, 0);
         }
 
-        void AttachSlideAndGuardAndSafety()
+        // the slide set on the frame's front (taking the spring), drawn back and down onto the rails at the rear,
+        // turned down and pushed forward past the hold-open stop; then the guard turned up
+        void AttachSlideAndGuard()
         {
-            g.objZatvor.Attach();
-            g.objSkoba.Close();
-            Frames(5);
-            g.objPerevodchik.Hold();
-            Frames(5);
+            APS_zatvor slide = g.objZatvor;
+            Vector3 at = slide.getPivot(), rear = at + new Vector3(-4, 0, -0.2f);
+            slide.onTouchDown(at, at, 1);
+            slide.onTouch(rear);
+            Frames(2);
+            slide.onTouch(slide.getPivot() + Quaternion.Euler(0, -60, 0) * (rear - slide.getPivot()));
+            Frames(2);
+            slide.onTouchUp();
+            Frames(10);
+            Turn(g.objSkoba, -g.objSkoba.openAngle.y);
         }
+
+        void SafetyOn() { Select(g.objPerevodchik.fromAngle); }
 
         void AttachMagazine()
         {
@@ -74,24 +138,10 @@ namespace WeaponFieldStrip.Tests
             Touch(g.objMagazin, At(g.objMagazin.attachedBounds), 0, 1);
         }
 
-        // the strip in the order of APS_Tutor_dis / APB_Tutor_dis
-        void Strip()
+        void RemoveSilencer()
         {
-            RemoveMagazine();
-            CheckChamber();
-            if (g is APBGameController)
-            {
-                Touch(apb.objGlushak, End(apb.objGlushak.attachedBounds), 1, 0);
-                Touch(apb.objGlushak, End(apb.objGlushak.preAttachedBounds), 1, 0);
-                RemoveStock();
-            }
-            RemoveSlide();
-            RemoveSpring();
-            if (g is APBGameController)
-            {
-                Touch(apb.objTrubka, At(apb.objTrubka.attachedBounds), 1, 0);
-                Touch(apb.objTrubka, End(apb.objTrubka.attachedBounds), 1, 0);
-            }
+            Touch(apb.objGlushak, End(apb.objGlushak.attachedBounds), 1, 0);
+            Touch(apb.objGlushak, End(apb.objGlushak.preAttachedBounds), 1, 0);
         }
 
         void RemoveStock()
@@ -100,25 +150,49 @@ namespace WeaponFieldStrip.Tests
             Touch(apb.objPriklad, End(apb.objPriklad.preAttachedBounds), 0, -1);
         }
 
-        // the assembly in the order of APS_Tutor_ass / APB_Tutor_ass
-        void Assemble()
+        void RemoveTube()
         {
-            if (g is APBGameController)
-            {
-                Touch(apb.objTrubka, End(apb.objTrubka.attachedBounds), -1, 0);
-                Touch(apb.objTrubka, At(apb.objTrubka.attachedBounds), -1, 0);
-            }
-            AttachSpring();
-            AttachSlideAndGuardAndSafety();
-            if (g is APBGameController)
-            {
-                Touch(apb.objPriklad, End(apb.objPriklad.preAttachedBounds), 0, 1);
-                Touch(apb.objPriklad, At(apb.objPriklad.preAttachedBounds), 0, 1);
-                Touch(apb.objGlushak, End(apb.objGlushak.preAttachedBounds), -1, 0);
-                Touch(apb.objGlushak, At(apb.objGlushak.preAttachedBounds), -1, 0);
-            }
-            AttachMagazine();
+            Touch(apb.objTrubka, At(apb.objTrubka.attachedBounds), 1, 0);
+            Touch(apb.objTrubka, End(apb.objTrubka.attachedBounds), 1, 0);
         }
+
+        void AttachTube()
+        {
+            Touch(apb.objTrubka, End(apb.objTrubka.attachedBounds), -1, 0);
+            Touch(apb.objTrubka, At(apb.objTrubka.attachedBounds), -1, 0);
+        }
+
+        void AttachStock()
+        {
+            Touch(apb.objPriklad, End(apb.objPriklad.preAttachedBounds), 0, 1);
+            Touch(apb.objPriklad, At(apb.objPriklad.preAttachedBounds), 0, 1);
+        }
+
+        void AttachSilencer()
+        {
+            Touch(apb.objGlushak, End(apb.objGlushak.preAttachedBounds), -1, 0);
+            Touch(apb.objGlushak, At(apb.objGlushak.preAttachedBounds), -1, 0);
+        }
+
+        // the steps in the order of APS_Tutor_dis / APB_Tutor_dis
+        Action[] StripSteps()
+        {
+            return g is APBGameController
+                ? new Action[] { RemoveMagazine, CheckChamber, RemoveSilencer, RemoveStock, RemoveSlide, RemoveSpring, RemoveTube }
+                : new Action[] { RemoveMagazine, CheckChamber, RemoveSlide, RemoveSpring };
+        }
+
+        // the steps in the order of APS_Tutor_ass / APB_Tutor_ass
+        Action[] AssemblySteps()
+        {
+            return g is APBGameController
+                ? new Action[] { AttachTube, AttachSpring, AttachSlideAndGuard, SafetyOn, AttachStock, AttachSilencer, AttachMagazine }
+                : new Action[] { AttachSpring, AttachSlideAndGuard, SafetyOn, AttachMagazine };
+        }
+
+        void Strip() { foreach (Action step in StripSteps()) step(); }
+
+        void Assemble() { foreach (Action step in AssemblySteps()) step(); }
 
         [Theory]
         [InlineData("aps", PrefsController.CurrentWeapon.aps)]
@@ -188,52 +262,54 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, ResultsController.getResult(w).disassembling);
         }
 
-        [Fact]
-        public void FiringFiresTheChamberedRoundOneLessInTheMagazine()
+        [Theory]
+        [InlineData("aps")]
+        [InlineData("apb")]
+        public void FiringThroughTheSelectorAndTriggerCyclesTheSlideAndFiresTheNextRound(string weapon)
         {
-            StartGun("aps", "firing");
-            g.BulletEmmiterObj.OnMagazin();
-            g.BulletEmmiterObj.OnZatvor();
-            g.objPerevodchik.Single();
-            g.objUdarnik.Fire();
-            Frames(5);
+            StartGun(weapon, "firing");
+            APS_BulletEmmiter round = g.BulletEmmiterObj;
+            CheckChamber();
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.Equal(19, g.objMagazin.ammo_size);
 
-            Assert.True(g.BulletEmmiterObj.isBulletFired());
-            Assert.Equal(g.objMagazin.MAX_AMMO - 1, g.objMagazin.ammo_size);
+            PullTrigger();
+            PullTrigger();
+
+            // each shot's recoil threw out its case and chambered the next round, which waits for the trigger
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.False(round.isBulletFired());
+            Assert.Equal(17, g.objMagazin.ammo_size);
+            Assert.All(round.bulletPoolObj.shells[..2], s => Assert.Same(s.shellMesh, s.GetComponent<MeshFilter>().mesh));
+            Assert.Equal(APS_kurok.State.boevoy_vzvod, g.objKurok.state);
+            // the muzzle flashed twice; the APB's silencer made both shots the quiet ones
+            AudioSource flame = g.objBullet.FlameEmmiterObj.GetComponent<AudioSource>();
+            Assert.Equal(2, flame.played.Count);
+            if (g is APBGameController) Assert.All(flame.played, c => Assert.Same(((APBFlameEmmiter)g.objBullet.FlameEmmiterObj).SilentFire, c));
         }
 
         [Theory]
         [InlineData("aps")]
         [InlineData("apb")]
-        public void TheStripTutorialShowsEachStepAndMovesOn(string weapon)
+        public void EachTutorialShowsItsStepsTextsToTheClosingOne(string weapon)
         {
             StartGun(weapon, "tutorial_detach");
-            string[] texts = weapon == "aps" ? i18nController.APS_Tutor_dis : i18nController.APB_Tutor_dis;
-            Assert.Equal(texts[0], g.guiCtrl.txtTutorHelp.text);
+            Steps(StripSteps(), weapon == "aps" ? i18nController.APS_Tutor_dis : i18nController.APB_Tutor_dis);
 
-            RemoveMagazine();
-            Assert.Equal(texts[1], g.guiCtrl.txtTutorHelp.text);
+            NewProcess();
+            StartGun(weapon, "tutorial_attach");
+            Steps(AssemblySteps(), weapon == "aps" ? i18nController.APS_Tutor_ass : i18nController.APB_Tutor_ass);
         }
 
-        [Theory]
-        [InlineData("aps")]
-        [InlineData("apb")]
-        public void TheAssemblyTutorialShowsEachStepAndMovesOn(string weapon)
+        void Steps(Action[] steps, string[] texts)
         {
-            StartGun(weapon, "tutorial_attach");
-            string[] texts = weapon == "aps" ? i18nController.APS_Tutor_ass : i18nController.APB_Tutor_ass;
-            Assert.Equal(texts[0], g.guiCtrl.txtTutorHelp.text);
-
-            if (g is APBGameController)
+            for (int i = 0; i < steps.Length; i++)
             {
-                Touch(apb.objTrubka, End(apb.objTrubka.attachedBounds), -1, 0);
-                Touch(apb.objTrubka, At(apb.objTrubka.attachedBounds), -1, 0);
+                Assert.Equal(texts[i], g.guiCtrl.txtTutorHelp.text);
+                steps[i]();
             }
-            else
-            {
-                AttachSpring();
-            }
-            Assert.Equal(texts[1], g.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(texts[steps.Length], g.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.win, g.gameState);
         }
     }
 }
