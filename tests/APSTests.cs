@@ -288,6 +288,18 @@ namespace WeaponFieldStrip.Tests
             if (g is APBGameController) Assert.All(flame.played, c => Assert.Same(((APBFlameEmmiter)g.objBullet.FlameEmmiterObj).SilentFire, c));
         }
 
+        [Fact]
+        public void OnSafeTheSlideDoesNotComeBackAndTheTriggerDoesNotFire()
+        {
+            StartGun("aps", "firing");
+            Drag(g.objZatvor, Vector3.left * 2, 2);
+            PullTrigger();
+
+            Assert.Equal(BulletEmmiter.State.emmited, g.BulletEmmiterObj.state);
+            Assert.Equal(20, g.objMagazin.ammo_size);
+            Assert.Equal(APS_kurok.State.blocked, g.objKurok.state);
+        }
+
         [Theory]
         [InlineData("aps")]
         [InlineData("apb")]
