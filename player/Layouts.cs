@@ -120,8 +120,7 @@ namespace WeaponFieldStrip.Player
             ((AKS74GameController)game).GP30SpuskObj.toAngle = new Vector3(0, 30, 0);
         }
 
-        // the PM's parts along one line across the weapon, each bounds end behind its object,
-        // and a part's own stops (its …Angle fields) apart from each other
+        // the PM's parts along one line across the weapon, each bounds end behind its object; then what the PM's jobs need
         static void PM(GameController game)
         {
             int i = 0;
@@ -129,26 +128,76 @@ namespace WeaponFieldStrip.Player
             {
                 part.position = new Vector3(0, 0, 0.02f * ++i);
                 part.GetChild(0).localPosition = Vector3.left;
-                foreach (DetailController detail in part.GetComponents<DetailController>())
-                {
-                    int angles = 0;
-                    foreach (FieldInfo f in detail.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                    {
-                        if (f.FieldType == typeof(Vector3) && f.Name.EndsWith("Angle") && f.DeclaringType != typeof(DetailController)
-                            && (Vector3)f.GetValue(detail) == Vector3.zero)
-                        {
-                            f.SetValue(detail, new Vector3(0, 10 * ++angles, 0));
-                        }
-                    }
-                }
             }
-            // the striker's travel runs forward, to the primer; the breech face rides on the slide, and the chamber's end
-            // lies halfway along the slide's recoil
             PMGameController pm = (PMGameController)game;
+            // the stops in the order the parts read them: the hammer turns back from its blow (otboy) past the safety
+            // notch (predohr), where the trigger bar starts to move, to the cocked notch (boevoy) and its end (max);
+            // the trigger pulls from released past the half-cock to its end, shorter while the slide is out of battery
+            pm.objKurok.maxAngle = new Vector3(0, 10, 0);
+            pm.objKurok.boevoyAngle = new Vector3(0, 20, 0);
+            pm.objKurok.startMoveTiagaAngle = new Vector3(0, 30, 0);
+            pm.objKurok.predohrAngle = new Vector3(0, 40, 0);
+            pm.objKurok.otboyAngle = new Vector3(0, 50, 0);
+            pm.objSpusk.releasedAngle = new Vector3(0, 10, 0);
+            pm.objSpusk.blockedAngle = new Vector3(0, 12, 0);
+            pm.objSpusk.poluvzvodAngle = new Vector3(0, 20, 0);
+            pm.objSpusk.maxAngleBlockedByRychagVzvoda = new Vector3(0, 30, 0);
+            pm.objSpusk.maxAngle = new Vector3(0, 40, 0);
+            pm.objPredohr.holdAngle = new Vector3(0, 10, 0);
+            pm.objPredohr.singleAngle = new Vector3(0, 40, 0);
+            pm.objSkoba.openAngle = new Vector3(0, 25, 0);
+            pm.objSkoba.stateChangeAngle = new Vector3(0, 15, 0);
+            // the slide lifts its rear end off the frame (toAngle), past the middle where its spring takes it up
+            pm.objZatvor.middleAngle = new Vector3(0, 10, 0);
+            pm.objZatvor.toAngle = new Vector3(0, 20, 0);
+
+            // the slide's way along the frame, back from battery: the play the safety blocks, the recoil to the slide
+            // stop, on to where it comes off the rails and is lifted; from there its spring sends it forward off the barrel
+            PM_zatvor slide = pm.objZatvor;
+            Vector3 battery = slide.attachedBlockedBounds.transform.position, back = Vector3.left;
+            Segment(slide.attachedBlockedBounds, battery, battery + back * 0.05f);
+            Segment(slide.attachedBounds, battery + back * 0.05f, battery + back);
+            Segment(slide.attachedZaderzkaBounds, battery + back, battery + back * 1.2f);
+            Segment(slide.preAttachedBounds, battery + back * 1.2f, battery + back * 1.4f);
+            Segment(slide.preDetachedBounds, battery + back * 1.4f, battery - back * 0.5f);
+            Segment(slide.detachedBounds, battery - back * 0.5f, battery - back * 1.5f);
+            slide.WithSpringDetachPoint.transform.position = battery - back * 0.5f;
+            // on the slide ride the breech face, its pusher of the magazine's rounds and its pusher of the hammer; the
+            // round leaves the chamber halfway along the recoil, is taken from the magazine's lips and chambered just behind
+            // battery; the slide pushes the hammer once past its safety notch, and cocks it before the slide stop
+            foreach (Transform point in new[] { slide.BulletPos, pm.objMagazin.ZatvorBulletPusherPoint.transform })
+            {
+                point.parent = slide.transform;
+                point.localPosition = Vector3.zero;
+            }
+            pm.BulletEmmiterObj.zatvorBounds.transform.GetChild(0).localPosition = back * 0.5f;
+            Segment(pm.BulletEmmiterObj.magazinBounds, battery + back * 0.3f, battery + back * 0.4f);
+            Transform hammer = pm.objKurok.transform;
+            pm.objKurok.objZatvorPusherPoint.transform.parent = slide.transform;
+            pm.objKurok.objZatvorPusherPoint.transform.localPosition = hammer.position + new Vector3(1.2f, 0, 1) - battery;
+            pm.objKurok.objPushedByZatvorPoint.transform.position = hammer.position + Vector3.right * (float)Math.Tan(40 * Math.PI / 180);
+            // the sear rests looking back along the line (the contact rays find the hammer there) at the cocked notch
+            pm.objSheptalo.KurokOnVzvodZone.transform.position = pm.objSheptalo.transform.position + Vector3.back * 0.6f;
+            // the striker's travel runs forward, to the primer
             pm.objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.right;
-            pm.objZatvor.BulletPos.parent = pm.objZatvor.transform;
-            pm.objZatvor.BulletPos.localPosition = Vector3.zero;
-            pm.BulletEmmiterObj.zatvorBounds.transform.GetChild(0).localPosition = Vector3.left * 0.5f;
+
+            // the spring comes off forward along the barrel; the magazine goes in along the grip
+            PM_vozvrat spring = pm.objVozvrat;
+            Vector3 onBarrel = spring.preattachedBounds.transform.GetChild(0).position;
+            Segment(spring.attachedBounds, onBarrel, onBarrel + back);
+            PM_magazin magazine = pm.objMagazin;
+            Vector3 grip = magazine.predetachedBounds.transform.position + back;
+            Segment(magazine.detachedBounds, grip, grip + back);
+            Segment(magazine.predetachedBounds, grip, grip + Vector3.forward * 0.5f);
+            Segment(magazine.attachedBounds, grip + Vector3.forward * 0.5f, grip + Vector3.forward * 0.6f);
+            // the zones where a detached part connects, on the layer that DetailController.isPointCollidesFromCamera looks at
+            foreach (GameObject zone in new[] { slide.WithSpringDetachPoint, spring.preattachedBounds, magazine.predetachedBounds }) zone.layer = 9;
+
+            void Segment(GameObject bounds, Vector3 from, Vector3 to)
+            {
+                bounds.transform.position = from;
+                bounds.transform.GetChild(0).position = to;
+            }
         }
     
         // the TT's zones (the objects that are not parts, and the bounds ends) on layer 9, where the parts look for

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
@@ -22,36 +23,120 @@ namespace WeaponFieldStrip.Tests
             Frames(50);
         }
 
+        static Vector3 At(GameObject bounds) { return bounds.transform.position; }
+        static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
+
+        // a finger on the part: each Move takes it where the step puts it, moving along dir for a frame
+        static void Hold(DetailController part)
+        {
+            Vector3 p = part.transform.position;
+            part.onTouchDown(p, p, 1);
+        }
+
+        static void Move(DetailController part, Vector3 at, Vector3 dir)
+        {
+            part.transform.position = at;
+            part.onTouch(at);
+            part.onTouch(at + dir * 0.001f);
+            Frames(1);
+        }
+
+        static void Release(DetailController part)
+        {
+            part.onTouchUp();
+            Frames(30);
+        }
+
+        // the finger turns the part to the angle and lets go
+        static void Turn(DetailController part, Vector3 angle)
+        {
+            Hold(part);
+            part.transform.localEulerAngles = angle;
+            Frames(1);
+            Release(part);
+        }
+
+        // the slide pulled back along the frame to the slide stop (and the guard open: off the rails, lifted)
+        static void PullSlide(PM_zatvor slide, bool off = false)
+        {
+            Hold(slide);
+            Move(slide, At(slide.attachedBounds), Vector3.left);
+            Move(slide, End(slide.attachedBounds), Vector3.left);
+            if (off)
+            {
+                Move(slide, End(slide.attachedZaderzkaBounds), Vector3.left);
+                Move(slide, End(slide.preAttachedBounds), Vector3.forward);
+                slide.transform.localEulerAngles = slide.toAngle;
+                Frames(1);
+            }
+            Release(slide);
+        }
+
         // PM_Tutor_dis: magazine, chamber check (safety off, slide back), guard down, slide off and guard up, spring
         static void Strip(PMGameController pm)
         {
-            pm.objMagazin.AttachMove();
-            pm.objMagazin.Detach();
-            pm.moveDetachingProgress(1);
-            pm.objPredohr.Single();
-            pm.BulletEmmiterObj.Emmit();
-            pm.objSkoba.Open();
-            pm.objZatvor.PreDetach();
-            pm.objZatvor.Detach();
-            pm.objSkoba.Close();
-            pm.objVozvrat.PreAttach();
-            pm.objVozvrat.Detach();
+            PM_magazin magazine = pm.objMagazin;
+            Hold(magazine);
+            Move(magazine, End(magazine.attachedBounds), Vector3.back);
+            Move(magazine, At(magazine.predetachedBounds), Vector3.back);
+            Release(magazine);
+            Turn(pm.objPredohr, pm.objPredohr.singleAngle);
+            PullSlide(pm.objZatvor);
+            Turn(pm.objSkoba, pm.objSkoba.openAngle);
+            PullSlide(pm.objZatvor, true);
+            Turn(pm.objSkoba, pm.objSkoba.closeAngle);
+            PM_vozvrat spring = pm.objVozvrat;
+            Hold(spring);
+            Move(spring, At(spring.attachedBounds), Vector3.right);
+            Move(spring, At(spring.preattachedBounds), Vector3.right);
+            Release(spring);
         }
 
-        // PM_Tutor_ass: spring, slide and guard, safety on, magazine
+        // PM_Tutor_ass: spring; slide onto the barrel, back, lowered onto the rails and let go, guard up; safety on; magazine
         static void Assemble(PMGameController pm)
         {
-            pm.objVozvrat.PreAttach();
-            pm.objVozvrat.Attach();
-            pm.objSkoba.Open();
-            pm.objZatvor.PreAttachRotate();
-            pm.objZatvor.PreAttachMove();
-            pm.objZatvor.AttachZaderzka();
-            pm.objZatvor.Attach();
-            pm.objSkoba.Close();
-            pm.objPredohr.Hold();
-            pm.objMagazin.AttachMove();
-            pm.objMagazin.Attach();
+            PM_vozvrat spring = pm.objVozvrat;
+            Hold(spring);
+            Move(spring, At(spring.preattachedBounds), Vector3.left);
+            Move(spring, At(spring.attachedBounds), Vector3.left);
+            Release(spring);
+            PM_zatvor slide = pm.objZatvor;
+            Hold(slide);
+            Move(slide, slide.WithSpringDetachPoint.transform.position, Vector3.left);
+            Move(slide, At(slide.preDetachedBounds), Vector3.left + Vector3.back);
+            slide.transform.localEulerAngles = slide.fromAngle + Vector3.up;
+            Frames(1);
+            Release(slide);
+            Turn(pm.objSkoba, pm.objSkoba.closeAngle);
+            Turn(pm.objPredohr, pm.objPredohr.holdAngle);
+            PM_magazin magazine = pm.objMagazin;
+            Hold(magazine);
+            Move(magazine, At(magazine.predetachedBounds), Vector3.forward);
+            Move(magazine, At(magazine.attachedBounds), Vector3.forward);
+            Release(magazine);
+        }
+
+        static object[] Pose(PMGameController pm)
+        {
+            List<object> pose = new List<object> { pm.objKurok.state, pm.objZatvor.state, pm.BulletEmmiterObj.state, pm.objMagazin.ammo_size };
+            foreach (DetailController part in pm.details)
+            {
+                pose.Add(part.transform.position);
+                pose.Add(part.transform.localRotation);
+            }
+            return pose.ToArray();
+        }
+
+        [Theory]
+        [InlineData("attaching")]
+        [InlineData("detaching")]
+        [InlineData("firing")]
+        public void UntouchedNothingMovesOrFires(string mode)
+        {
+            PMGameController pm = StartPM(mode);
+            object[] pose = Pose(pm);
+            Frames(300);
+            Assert.Equal(pose, Pose(pm));
         }
 
         [Fact]
@@ -63,6 +148,10 @@ namespace WeaponFieldStrip.Tests
 
             Assert.Equal(State.win, pm.gameState);
             Assert.Equal(0, pm.getPenalty());
+            // the chamber check threw out the round whole, and the hammer stayed cocked
+            BulletShell thrown = pm.BulletEmmiterObj.bulletPoolObj.shells[0];
+            Assert.Same(thrown.bulletMesh, thrown.GetComponent<MeshFilter>().mesh);
+            Assert.Equal(PM_kurok.State.boevoy_vzvod, pm.objKurok.state);
             Assert.True(pm.getRoundTimer() > 0.9f);
             Assert.Equal(pm.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.pm).disassembling);
             Assert.True(pm.guiCtrl.txtNewRecord.enabled);
@@ -75,7 +164,8 @@ namespace WeaponFieldStrip.Tests
         public void AStepOutOfOrderCostsThePenaltyOrEndsTheGameWhenPenaltyIsGameOver()
         {
             PMGameController pm = StartPM("detaching");
-            pm.objSkoba.Open();
+            Turn(pm.objSkoba, pm.objSkoba.openAngle);
+            Assert.Equal(PM_skoba.State.open, pm.objSkoba.state);
             Assert.Equal(0.5f, pm.getPenalty());
             Assert.Equal(State.waiting_start, pm.gameState);
 
@@ -83,7 +173,7 @@ namespace WeaponFieldStrip.Tests
             pm.guiCtrl.changePenaltyIsGameOver();
             pm.guiCtrl.actionReplay();
             Assert.Equal(0, pm.getPenalty());
-            pm.objSkoba.Open();
+            Turn(pm.objSkoba, pm.objSkoba.openAngle);
             Assert.Equal(State.game_over, pm.gameState);
             Assert.True(pm.guiCtrl.txtGameOver.enabled);
         }
@@ -98,6 +188,9 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(State.win, pm.gameState);
             Assert.Equal(0, pm.getPenalty());
             Assert.Equal(pm.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.pm).assembling);
+            // the safety let the hammer down; the slide is in battery
+            Assert.Equal(PM_kurok.State.blocked, pm.objKurok.state);
+            Assert.True(pm.objZatvor.onFirePosition);
         }
 
         [Fact]
@@ -108,10 +201,10 @@ namespace WeaponFieldStrip.Tests
             Strip(pm);
             Assert.Equal(Mode.detaching_attaching2, pm.gameMode);
             Assert.Equal(State.playing, pm.gameState);
-            Frames(50);
             Assemble(pm);
 
             Assert.Equal(State.win, pm.gameState);
+            Assert.Equal(0, pm.getPenalty());
             Assert.True(pm.getRoundTimer() > 1.9f);
             ResultsController.Result record = ResultsController.getResult(PrefsController.CurrentWeapon.pm);
             Assert.Equal(pm.getRoundTimer(), record.disassembling_assembling);
@@ -119,53 +212,61 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringChambersARoundTheHammerFiresItAndTheCaseIsThrownOut()
+        public void FiringThroughTheTriggerCyclesTheSlideAndFiresTheNextRound()
         {
             PMGameController pm = StartPM("firing");
             PM_BulletEmmiter round = pm.BulletEmmiterObj;
-            round.OnMagazin();
-            Assert.Equal(7, pm.objMagazin.ammo_size);
-            round.OnZatvor();
+            BulletShell[] shells = round.bulletPoolObj.shells;
+            PM_spusk trigger = pm.objSpusk;
 
-            // the hammer's blow sends the striker forward; at the end of its travel it fires the round
-            pm.objKurok.Otboy();
-            for (int i = 0; i < 100 && !round.isBulletFired(); i++) Frames(1);
-            Frames(1);
-            Assert.True(round.isBulletFired());
-            Assert.True(pm.objZatvor.isFireBack);
-            Assert.NotEqual(Quaternion.identity, round.FireShakerObj.transform.localRotation);
-            Assert.True(pm.objBullet.FlameEmmiterObj.LightObj.activeSelf);
-
-            // the slide's recoil pulls the case out of the chamber and throws it out
-            for (int i = 0; i < 50 && round.state != BulletEmmiter.State.emmited; i++) Frames(1);
-            BulletShell shell = round.bulletPoolObj.shells[0];
-            Assert.True(shell.gameObject.activeSelf);
-            Assert.Same(shell.shellMesh, shell.GetComponent<MeshFilter>().mesh);
-            Assert.Equal(BulletEmmiter.State.emmited, round.state);
+            // the safety on blocks the trigger and the hammer
+            Hold(trigger);
+            trigger.transform.localEulerAngles = trigger.maxAngle;
             Frames(50);
-            Assert.Equal(Quaternion.identity, round.FireShakerObj.transform.localRotation);
-            Assert.False(pm.objBullet.FlameEmmiterObj.LightObj.activeSelf);
+            Release(trigger);
+            Assert.Equal(PM_kurok.State.blocked, pm.objKurok.state);
+            Assert.Equal(BulletEmmiter.State.emmited, round.state);
+
+            // safety off; the slide pulled back and let go chambers a round and leaves the hammer cocked
+            Turn(pm.objPredohr, pm.objPredohr.singleAngle);
+            PullSlide(pm.objZatvor);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.Equal(7, pm.objMagazin.ammo_size);
+            Assert.Equal(PM_kurok.State.boevoy_vzvod, pm.objKurok.state);
+
+            for (int shot = 0; shot < 2; shot++)
+            {
+                Hold(trigger);
+                trigger.transform.localEulerAngles = trigger.maxAngle;
+                Frames(60);
+                // the case is thrown out, the slide has come back, chambered the next round and cocked the hammer
+                Assert.Same(shells[shot].shellMesh, shells[shot].GetComponent<MeshFilter>().mesh);
+                Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+                Assert.False(round.isBulletFired());
+                Assert.Equal(6 - shot, pm.objMagazin.ammo_size);
+                Assert.True(pm.objZatvor.onFirePosition);
+                Assert.Equal(PM_kurok.State.boevoy_vzvod, pm.objKurok.state);
+                Release(trigger);
+            }
+            Assert.NotSame(shells[2].shellMesh, shells[2].GetComponent<MeshFilter>().mesh);
         }
 
         [Fact]
-        public void EachTutorialShowsItsStepsTextAndMovesOnWithTheStep()
+        public void EachTutorialRunsThroughItsStepsTextsToTheEnd()
         {
             PMGameController pm = StartPM("tutorial_detach");
             Assert.Equal(i18nController.PM_Tutor_dis[0], pm.guiCtrl.txtTutorHelp.text);
             Assert.True(pm.guiCtrl.txtTutorHelp.enabled);
-            pm.objMagazin.AttachMove();
-            pm.objMagazin.Detach();
-            pm.moveDetachingProgress(1);
-            Assert.Equal(i18nController.PM_Tutor_dis[1], pm.guiCtrl.txtTutorHelp.text);
-            Assert.Equal(new[] { "pm_disControl" }, pm.tutor_animation.GetComponent<Animation>().queue);
+            Strip(pm);
+            Assert.Equal(i18nController.PM_Tutor_dis[5], pm.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(State.win, pm.gameState);
 
             NewProcess();
             pm = StartPM("tutorial_attach");
             Assert.Equal(i18nController.PM_Tutor_ass[0], pm.guiCtrl.txtTutorHelp.text);
-            pm.objVozvrat.PreAttach();
-            pm.objVozvrat.Attach();
-            Assert.Equal(i18nController.PM_Tutor_ass[1], pm.guiCtrl.txtTutorHelp.text);
-            Assert.Equal(State.waiting_start, pm.gameState);
+            Assemble(pm);
+            Assert.Equal(i18nController.PM_Tutor_ass[4], pm.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(State.win, pm.gameState);
         }
     }
 }
