@@ -176,7 +176,8 @@ namespace WeaponFieldStrip.Player
             pm.objKurok.objZatvorPusherPoint.transform.parent = slide.transform;
             pm.objKurok.objZatvorPusherPoint.transform.localPosition = hammer.position + new Vector3(1.2f, 0, 1) - battery;
             pm.objKurok.objPushedByZatvorPoint.transform.position = hammer.position + Vector3.right * (float)Math.Tan(40 * Math.PI / 180);
-            // the sear rests looking back along the line (the contact rays find the hammer there) at the cocked notch
+            // the hammer's cocked notch lies before the sear as it rests (looking back along the line); the trigger's pull
+            // turns the sear off it
             pm.objSheptalo.KurokOnVzvodZone.transform.position = pm.objSheptalo.transform.position + Vector3.back * 0.6f;
             // the striker's travel runs forward, to the primer
             pm.objUdarnik.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.right;
