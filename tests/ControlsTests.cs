@@ -68,6 +68,16 @@ namespace WeaponFieldStrip.Tests
             gui.actionToggleTimeScaleLevel();
             Assert.Equal(0.5f, pm.TimeScale);
             Assert.Same(gui.spriteLevel[1], gui.imgTimeScaleLevel.sprite);
+            // slower, the weapon still fires and its slide cycles: the case out, the next round chambered
+            PMTests.Turn(pm.objPredohr, pm.objPredohr.singleAngle);
+            PMTests.PullSlide(pm.objZatvor);
+            PMTests.Hold(pm.objSpusk);
+            pm.objSpusk.transform.localEulerAngles = pm.objSpusk.maxAngle;
+            Frames(120);
+            PMTests.Release(pm.objSpusk);
+            BulletShell shell = pm.BulletEmmiterObj.bulletPoolObj.shells[0];
+            Assert.Same(shell.shellMesh, shell.GetComponent<MeshFilter>().mesh);
+            Assert.Equal(6, pm.objMagazin.ammo_size);
 
             gui.actionGoToMainMenu();
             Frames(1);

@@ -27,7 +27,7 @@ namespace WeaponFieldStrip.Tests
         static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
 
         // a finger on the part: each Move takes it where the step puts it, moving along dir for a frame
-        static void Hold(DetailController part)
+        internal static void Hold(DetailController part)
         {
             Vector3 p = part.transform.position;
             part.onTouchDown(p, p, 1);
@@ -41,14 +41,14 @@ namespace WeaponFieldStrip.Tests
             Frames(1);
         }
 
-        static void Release(DetailController part)
+        internal static void Release(DetailController part)
         {
             part.onTouchUp();
             Frames(30);
         }
 
         // the finger turns the part to the angle and lets go
-        static void Turn(DetailController part, Vector3 angle)
+        internal static void Turn(DetailController part, Vector3 angle)
         {
             Hold(part);
             part.transform.localEulerAngles = angle;
@@ -57,7 +57,7 @@ namespace WeaponFieldStrip.Tests
         }
 
         // the slide pulled back along the frame to the slide stop (and the guard open: off the rails, lifted)
-        static void PullSlide(PM_zatvor slide, bool off = false)
+        internal static void PullSlide(PM_zatvor slide, bool off = false)
         {
             Hold(slide);
             Move(slide, At(slide.attachedBounds), Vector3.left);
@@ -158,6 +158,8 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(ResultsController.calcPtResult(pm.getRoundTimer(), PrefsController.CurrentWeapon.pm, ResultsController.ResultType.disassembling)
                 + i18nController.achievePlusPoints, pm.guiCtrl.textPointsBig.text);
             Assert.Same(pm.guiCtrl.medalGoldBig, pm.guiCtrl.imgMedal.sprite);
+            // the player prints the end menu's notice and medal by what they are
+            Assert.Matches("end menu: .* \\| new record\nmedal: medalGoldBig$", Host.Describe());
         }
 
         [Fact]
