@@ -160,6 +160,45 @@ namespace WeaponFieldStrip.Player
                 if (part.gameObject.layer == 0) part.gameObject.layer = 9;
                 part.GetChild(0).gameObject.layer = 9;
             }
+            ttGameCtrl g = (ttGameCtrl)game;
+            // the hammer's stops from back to front: full cock, cocked, the safety notch, held by the sear's safety lock, fired
+            g.hammerObj.maxAngle = new Vector3(0, 20, 0);
+            g.hammerObj.CockedAngle = new Vector3(0, 30, 0);
+            g.hammerObj.SafetyAngle = new Vector3(0, 60, 0);
+            g.hammerObj.SafetyLockedAngle = new Vector3(0, 70, 0);
+            g.hammerObj.fireBackAngle = new Vector3(0, 90, 0);
+            // the hammer's hitch rides on the hammer, its end in the sear's safety zone only while the hammer is on the safety
+            // lock; the sear's face on the hammer looks into its cocked zone
+            Transform hitch = g.searObj.HammerHitchPoint.transform;
+            hitch.parent = g.hammerObj.transform;
+            g.searObj.SearSafetyZone.transform.position = Quaternion.Euler(g.hammerObj.SafetyLockedAngle) * hitch.GetChild(0).position;
+            ((BoxCollider)g.searObj.SearSafetyZone.GetComponent<Collider>()).size = Vector3.one * 0.1f;
+            g.searObj.SearCockedZone.transform.position = Vector3.forward * 0.9f;
+            // the trigger rests ahead of the sear (facing its lever's point there) and is pulled back (+z) to where it trips
+            // the sear, then on to its full pull; the point that pushes the sear rides on it
+            g.triggerObj.transform.position = g.triggerObj.BlockedBounds.transform.position = Vector3.back * 0.2f;
+            g.triggerObj.BlockedBounds.transform.GetChild(0).localPosition = Vector3.forward * 0.1f;
+            g.triggerObj.PushedBounds.transform.position = Vector3.back * 0.1f;
+            g.triggerObj.PushedBounds.transform.GetChild(0).localPosition = Vector3.forward * 0.05f;
+            g.searObj.TriggerPusherPoint.transform.position = new Vector3(-0.01f, 0, -0.1f);
+            g.searObj.TriggerPusherPoint.transform.parent = g.triggerObj.transform;
+            // the slide rests in battery, where the hammer's safety lock holds it; behind that the barrel drops, then the
+            // slide stop's notch, then the full recoil
+            g.slideObj.attachedBlockedBounds.transform.GetChild(0).localPosition = Vector3.zero;
+            g.slideObj.attachedWithBarrelBounds.transform.GetChild(0).localPosition = Vector3.left * 0.1f;
+            g.slideObj.attachedWithoutBarrelBounds.transform.position = Vector3.left * 0.1f;
+            g.slideObj.attachedWithoutBarrelBounds.transform.GetChild(0).localPosition = Vector3.left * 0.4f;
+            g.slideObj.attachedStoperBounds.transform.position = Vector3.left * 0.5f;
+            g.slideObj.attachedStoperBounds.transform.GetChild(0).localPosition = Vector3.left * 0.1f;
+            // on the slide ride the breech face and, beside the hammer, the point that cocks it
+            g.slideObj.BulletPusherPos.parent = g.slideObj.transform;
+            g.hammerObj.objSlidePusherPoint.transform.position = Vector3.forward * 0.2f;
+            g.hammerObj.objSlidePusherPoint.transform.parent = g.slideObj.transform;
+            // going back, the breech face throws the round out past the ejection point and lets the next one up past the
+            // magazine's lips; going forward, it takes that one into the chamber
+            g.slideObj.BulletExtractPos.position = Vector3.left * 0.3f;
+            g.BulletEmmiterObj.magazinBounds.transform.position = Vector3.left * 0.05f;
+            g.BulletEmmiterObj.magazinBounds.transform.GetChild(0).localPosition = Vector3.left * 0.35f;
         }
 
         static void VSS(GameController game)

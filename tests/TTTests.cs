@@ -31,6 +31,49 @@ namespace WeaponFieldStrip.Tests
             Frames(1);
         }
 
+        // touches the part and turns the touch around the part's pivot by the degrees each frame, then lets go
+        static void Turn(DetailController part, float degrees, int frames)
+        {
+            Vector3 pivot = part.getPivot(), p = pivot + Vector3.right;
+            part.onTouchDown(p, p, 1);
+            for (int i = 0; i < frames; i++)
+            {
+                p = pivot + Quaternion.Euler(0, degrees, 0) * (p - pivot);
+                part.onTouch(p);
+                Frames(1);
+            }
+            part.onTouchUp();
+            Frames(1);
+        }
+
+        // the hammer turned back off its safety notch to full cock, then the slide pulled back as far as it goes and let go
+        void CockAndPullTheSlide()
+        {
+            Turn(g.hammerObj, -5, 10);
+            Drag(g.slideObj, Vector3.left * 0.2f, Vector3.left * 0.2f);
+            Frames(20);
+        }
+
+        // the trigger pulled through and held
+        void Squeeze()
+        {
+            Vector3 p = g.triggerObj.transform.position;
+            g.triggerObj.onTouchDown(p, p, 1);
+            for (int i = 0; i < 2; i++)
+            {
+                p += Vector3.forward * 0.1f;
+                g.triggerObj.onTouch(p);
+                Frames(1);
+            }
+        }
+
+        // frames until the hammer's blow has fired the chambered round
+        bool Shot()
+        {
+            for (int i = 0; i < 60 && !g.BulletEmmiterObj.isBulletFired(); i++) Frames(1);
+            return g.BulletEmmiterObj.isBulletFired();
+        }
+
         static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
         static Vector3 Small(float x, float z) { return Vector3.Scale(Nudge, new Vector3(x, 0, z)); }
 
@@ -38,13 +81,12 @@ namespace WeaponFieldStrip.Tests
         void Strip()
         {
             Drag(g.magazineObj, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            g.BulletEmmiterObj.Emmit();
-            Frames(1);
+            CockAndPullTheSlide();
             Drag(g.slideStopSpringObj, new Vector3(1, 0, 0));
             Drag(g.slideStopObj, Small(1, -1));
             g.slideStopObj.transform.position = End(g.slideStopObj.attachBounds);
             Drag(g.slideStopObj, Small(1, -1));
-            Drag(g.slideObj, new Vector3(-1, 0, 0), Small(1, 1), Small(1, 1));
+            Drag(g.slideObj, Small(1, 1));
             g.recoilGuideObj.transform.position = g.recoilGuideObj.AttachedOnSlideBounds.transform.position + Vector3.right / 2;
             Drag(g.recoilGuideObj, Small(-1, -1), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
             g.recoilGuideObj.transform.position = End(g.recoilGuideObj.PreDetachedBounds);
@@ -92,8 +134,13 @@ namespace WeaponFieldStrip.Tests
         public void CheckingTheChamberBeforeTakingOutTheMagazineCostsThePenalty()
         {
             StartTT("detaching");
-            g.BulletEmmiterObj.Emmit();
+            CockAndPullTheSlide();
 
+            // the chambered round is thrown out and the magazine's one takes its place
+            BulletShell thrown = g.BulletEmmiterObj.bulletPoolObj.shells[0];
+            Assert.Same(thrown.bulletMesh, thrown.GetComponent<MeshFilter>().mesh);
+            Assert.Equal(BulletEmmiter.State.zatvor, g.BulletEmmiterObj.state);
+            Assert.Equal(0, g.magazineObj.ammo_size);
             Assert.Equal(0.5f, g.getPenalty());
             Assert.Equal(GameController.GameState.playing, g.gameState);
         }
@@ -125,37 +172,75 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringFiresTheChamberedRoundOneLessInTheMagazine()
+        public void OnItsSafetyNotchTheHammerHoldsTheSlideShutAndDoesNotFall()
         {
-            StartTT("firing");
-            g.BulletEmmiterObj.OnZatvor();
-            g.hammerObj.Fire();
+            StartTT("detaching");
+            Drag(g.slideObj, Vector3.left * 0.2f, Vector3.left * 0.2f);
+            Squeeze();
+            g.triggerObj.onTouchUp();
             Frames(60);
 
-            Assert.True(g.BulletEmmiterObj.isBulletFired());
-            Assert.True(g.slideObj.isFireBack);
-            Assert.Equal(g.magazineObj.MAX_AMMO - 1, g.magazineObj.ammo_size);
+            Assert.Equal(ttHammer.State.safety_locked, g.hammerObj.state);
+            Assert.Equal(ttSlide.State.attached_with_barrel, g.slideObj.state);
+            Assert.Equal(BulletEmmiter.State.zatvor, g.BulletEmmiterObj.state);
+            Assert.False(g.BulletEmmiterObj.isBulletFired());
+            Assert.Equal(0, g.getPenalty());
         }
 
         [Fact]
-        public void TheStripTutorialShowsEachStepAndMovesOn()
+        public void FiringThroughTheTriggerCyclesUntilTheSecondShot()
+        {
+            StartTT("firing");
+            ttBulletEmmiter round = g.BulletEmmiterObj;
+            BulletShell[] shells = round.bulletPoolObj.shells;
+            int ammo = g.magazineObj.MAX_AMMO;
+            CockAndPullTheSlide();
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.Equal(ammo - 1, g.magazineObj.ammo_size);
+            Assert.Equal(ttHammer.State.cocked, g.hammerObj.state);
+
+            // the trigger held: the hammer falls, the firing pin fires the round; the slide throws the case out,
+            // chambers the next round and cocks the hammer, and the disconnector keeps it from falling again
+            Squeeze();
+            Assert.True(Shot());
+            Assert.True(g.slideObj.isFireBack);
+            Frames(60);
+            Assert.Same(shells[0].shellMesh, shells[0].GetComponent<MeshFilter>().mesh);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.False(round.isBulletFired());
+            Assert.Equal(ammo - 2, g.magazineObj.ammo_size);
+            Assert.Equal(ttHammer.State.cocked, g.hammerObj.state);
+            Assert.False(g.slideObj.isFireBack);
+
+            // let go and pulled again: the second shot
+            g.triggerObj.onTouchUp();
+            Frames(10);
+            Squeeze();
+            Assert.True(Shot());
+            Frames(60);
+            Assert.Same(shells[1].shellMesh, shells[1].GetComponent<MeshFilter>().mesh);
+            Assert.Equal(ammo - 3, g.magazineObj.ammo_size);
+        }
+
+        [Fact]
+        public void EachTutorialShowsItsStepsToItsClosingText()
         {
             StartTT("tutorial_detach");
             Assert.Equal(i18nController.TT_Tutor_dis[0], g.guiCtrl.txtTutorHelp.text);
-
             Drag(g.magazineObj, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
             Assert.Equal(i18nController.TT_Tutor_dis[1], g.guiCtrl.txtTutorHelp.text);
-        }
+            NewProcess();
+            StartTT("tutorial_detach");
+            Strip();
+            Assert.Equal(i18nController.TT_Tutor_dis[8], g.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.win, g.gameState);
 
-        [Fact]
-        public void TheAssemblyTutorialShowsEachStepAndMovesOn()
-        {
+            NewProcess();
             StartTT("tutorial_attach");
             Assert.Equal(i18nController.TT_Tutor_ass[0], g.guiCtrl.txtTutorHelp.text);
-
-            g.housingObj.transform.position = End(g.housingObj.PreAttachedBounds);
-            Drag(g.housingObj, Small(0, -1), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            Assert.Equal(i18nController.TT_Tutor_ass[1], g.guiCtrl.txtTutorHelp.text);
+            Assemble();
+            Assert.Equal(i18nController.TT_Tutor_ass[7], g.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.win, g.gameState);
         }
     }
 }
