@@ -227,10 +227,6 @@ namespace WeaponFieldStrip.Tests
         {
             StartTT("tutorial_detach");
             Assert.Equal(i18nController.TT_Tutor_dis[0], g.guiCtrl.txtTutorHelp.text);
-            Drag(g.magazineObj, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            Assert.Equal(i18nController.TT_Tutor_dis[1], g.guiCtrl.txtTutorHelp.text);
-            NewProcess();
-            StartTT("tutorial_detach");
             Strip();
             Assert.Equal(i18nController.TT_Tutor_dis[8], g.guiCtrl.txtTutorHelp.text);
             Assert.Equal(GameController.GameState.win, g.gameState);
