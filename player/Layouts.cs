@@ -23,6 +23,7 @@ namespace WeaponFieldStrip.Player
             ["VSSGameController"] = VSS,
             ["SR3MGameController"] = VSS,
             ["augGameCtrl"] = game => AUG((augGameCtrl)game),
+            ["m4a1GameController"] = game => M4A1((m4a1GameController)game),
         };
 
         public static void LayOut(GameController game)
@@ -62,6 +63,59 @@ namespace WeaponFieldStrip.Player
         {
             // the chambered round rests on the bolt's pusher partway along its extraction path, short of both ends
             g.BulletEmmiterObj.PusherPoint2.transform.position = g.BulletEmmiterObj.zatvorBounds.transform.position + Vector3.right * 0.5f;
+        }
+
+        // the M4A1's travels run back (+x) from where each part rests closed: the carrier and the charging handle from
+        // closed (0) past the bolt catch (0.5) to open (1), then out of the receiver (2, 3); the magazine drops out
+        // along +x and comes in along +z; the trigger, hammer and selector with their stops apart
+        static void M4A1(m4a1GameController g)
+        {
+            m4a1ZatvornayaRama rama = g.ZatvornayaRamaObj;
+            foreach (DetailController part in new DetailController[] { rama, g.RychagObj })
+            {
+                GameObject[] travel = part == rama
+                    ? new[] { rama.attachedBounds, rama.attachedWithoutDampferBounds, rama.predetachedBounds }
+                    : new[] { g.RychagObj.attachedBounds, g.RychagObj.attachedWithoutDampferBounds, g.RychagObj.predetachedBounds };
+                for (int i = 0; i < travel.Length; i++)
+                {
+                    travel[i].transform.position = Vector3.right * (i + 1);
+                    travel[i].transform.GetChild(0).localPosition = Vector3.left;
+                }
+            }
+            // the carrier's travel ends where its stop stands (closed, or on the bolt catch); the handle and the carrier
+            // push each other at one point, and the round rides on the carrier's breech face
+            rama.attachedPoint2 = rama.attachedBounds.transform.GetChild(0).gameObject;
+            rama.attachedPoint2Zaderjka.position = Vector3.right * 0.5f;
+            rama.jamPoint.transform.position = Vector3.right * 0.2f;
+            foreach (Transform point in new[] { rama.RychagPoint, rama.BulletPos }) point.parent = rama.transform;
+            g.RychagObj.ZatvornayaRamaPoint.parent = g.RychagObj.transform;
+            // going back, the spent case is thrown out, then the next round rises (short of the bolt catch, so that it
+            // rises under a carrier held open); going forward, the round is pushed into the chamber
+            rama.BulletEmmitPos.position = Vector3.right * 0.4f;
+            rama.BulletOutOfMagazinPos.position = Vector3.right * 0.45f;
+            rama.BulletOutOfMagazinPos.GetChild(0).localPosition = Vector3.left * 0.2f;
+            // the forward assist pushes the carrier forward
+            g.ForwardAssistObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.left * 0.5f;
+
+            // the magazine: seated (-0.1), unlatched (0), out (1); a new one comes in along +z to where it drops out
+            m4a1Magazin mag = g.MagazinObj;
+            mag.attachedBounds.transform.GetChild(0).localPosition = Vector3.left * 0.1f;
+            mag.predetachedBounds.transform.position = Vector3.right;
+            mag.predetachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            mag.predetachedBounds.layer = 9;
+            mag.respawnPoint.transform.position = mag.detachedBounds.transform.position = new Vector3(1, 0, -2);
+            mag.detachedBounds.transform.GetChild(0).localPosition = Vector3.forward * 2;
+
+            // trigger: pulled free, fires, held by the safety, at rest; hammer: fallen, cocked;
+            // selector: safe, safe held by a fallen hammer, single, automatic
+            g.KryuchokObj.fromAngle = g.KryuchokObj.unBlockedAngle = new Vector3(0, 5, 0);
+            g.KryuchokObj.fireAngle = new Vector3(0, 15, 0);
+            g.KryuchokObj.blockedAngle = new Vector3(0, 20, 0);
+            g.KryuchokObj.toAngle = new Vector3(0, 30, 0);
+            g.KurokObj.toAngle = new Vector3(0, 30, 0);
+            g.PerevodchicObj.blockedHoldAngle = new Vector3(0, 10, 0);
+            g.PerevodchicObj.singleAngle = new Vector3(0, 20, 0);
+            g.PerevodchicObj.multiAngle = g.PerevodchicObj.toAngle = new Vector3(0, 40, 0);
         }
 
         static void Glock17(Glock17GameController g)

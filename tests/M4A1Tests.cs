@@ -101,55 +101,131 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, ResultsController.getResult(PrefsController.CurrentWeapon.m4a1).disassembling);
         }
 
-        // the charging handle pulled and let go chambers the top round; the hammer falls on it
-        static void Shoot(m4a1GameController g)
+        // a finger on the part: down where the part is, moved by `by` over `steps` frames, then lifted
+        static void Drag(DetailController part, Vector3 by, int steps = 10)
         {
-            m4a1ZatvornayaRama rama = g.ZatvornayaRamaObj;
-            rama.AttachZaderjka();
-            g.BulletEmmiterObj.Emmit();
-            g.BulletEmmiterObj.OnMagazin();
-            rama.Attach();
-            g.BulletEmmiterObj.OnZatvor();
-            rama.transform.position = rama.attachedBounds.transform.GetChild(0).position;
-            rama.Fire();
-        }
-
-        [Fact]
-        public void FiringFiresARoundAndTheMagazineHoldsOneLess()
-        {
-            m4a1GameController g = Play("firing");
-            Shoot(g);
-
-            Assert.True(g.BulletEmmiterObj.isBulletFired());
-            Assert.Equal(29, g.MagazinObj.ammo_size);
-        }
-
-        [Fact]
-        public void FiringJamsAfterFiresToJamTheForwardAssistClearsItAndTheMenuUnlocksJamedM4A1()
-        {
-            m4a1GameController g = Play("firing");
-            m4a1ZatvornayaRama rama = g.ZatvornayaRamaObj;
-            int shots = 0;
-            while (!rama.isJam && shots < 200)
+            Vector3 at = part.transform.position;
+            part.onTouchDown(at, at, 1);
+            for (int i = 1; i <= steps; i++)
             {
-                Shoot(g);
-                shots++;
+                part.onTouch(at + by * i / steps);
+                Frames(1);
             }
-            Assert.Equal(rama.FIRES_TO_JAM, shots);
+            part.onTouchUp();
+            Frames(1);
+        }
+
+        // a finger pressing a button part and letting it go
+        static void Press(DetailController part)
+        {
+            part.onTouchDown(part.transform.position, part.transform.position, 1);
+            Frames(1);
+            part.onTouchUp();
+            Frames(1);
+        }
+
+        // the finger on the trigger's face pulls it back as far as it goes, and holds it
+        static void PullTrigger(m4a1Kryuchok trigger)
+        {
+            Vector3 face = trigger.transform.position + trigger.transform.forward;
+            trigger.onTouchDown(face, face, 1);
+            Vector3 pulled = trigger.transform.position + Quaternion.Euler(trigger.unBlockedAngle) * Vector3.forward;
+            trigger.onTouch(pulled);
+            trigger.onTouch(pulled);
+            Frames(5);
+        }
+
+        // the empty magazine out, a full one (the magazine's own reload) in, and the bolt catch released
+        static void Reload(m4a1GameController g)
+        {
+            m4a1Magazin magazine = g.MagazinObj;
+            Press(g.ZashyolkaMagObj);
+            Drag(magazine, Vector3.right);
+            Assert.Equal(m4a1Magazin.State.detached, magazine.state);
+            magazine.OnCollision(new Collision { collider = magazine.reloadObject.GetComponent<Collider>() });
+            Assert.Equal(30, magazine.ammo_size);
+            Drag(magazine, Vector3.forward * 2);
+            Drag(magazine, Vector3.left);
+            Assert.Equal(m4a1Magazin.State.attached, magazine.state);
+            Assert.Equal(BulletEmmiter.State.magazin, g.BulletEmmiterObj.state);
+            Press(g.ZaderjkaObj);
+        }
+
+        [Fact]
+        public void TheHandleChambersARoundTheTriggerFiresItAndTheCycleChambersTheNextForASecondShot()
+        {
+            m4a1GameController g = Play("firing");
+            BulletEmmiter round = g.BulletEmmiterObj;
+            m4a1ZatvornayaRama rama = g.ZatvornayaRamaObj;
+            Vector3 rest = rama.transform.position;
+            Frames(50);
+            Assert.Equal(rest, rama.transform.position);
+            Assert.Equal(m4a1Perevodchic.State.multi, g.PerevodchicObj.state);
+            g.PerevodchicObj.transform.localEulerAngles = g.PerevodchicObj.singleAngle;
+            Frames(5);
+            Assert.Equal(m4a1Perevodchic.State.single, g.PerevodchicObj.state);
+
+            Drag(g.RychagObj, Vector3.right);
+            Frames(20);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.Equal(29, g.MagazinObj.ammo_size);
+            Assert.Equal(rest, rama.transform.position);
+            Assert.Equal(m4a1Kurok.State.trigged, g.KurokObj.state);
+
+            PullTrigger(g.KryuchokObj);
+            Frames(30);
+            Assert.Equal(1, rama.firecounter);
+            Assert.True(round.bulletPoolObj.shells[0].gameObject.activeSelf);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.False(round.isBulletFired());
+            Assert.Equal(28, g.MagazinObj.ammo_size);
+            Assert.Equal(rest, rama.transform.position);
+
+            g.KryuchokObj.onTouchUp();
+            Frames(5);
+            PullTrigger(g.KryuchokObj);
+            Frames(30);
+            Assert.Equal(2, rama.firecounter);
+            Assert.Equal(27, g.MagazinObj.ammo_size);
+        }
+
+        [Fact]
+        public void AutomaticFireEmptiesMagazinesUntilItJamsTheForwardAssistClearsItAndTheMenuUnlocksJamedM4A1()
+        {
+            m4a1GameController g = Play("firing");
+            m4a1ZatvornayaRama rama = g.ZatvornayaRamaObj;
+            Drag(g.RychagObj, Vector3.right);
+            Frames(20);
+            PullTrigger(g.KryuchokObj);
+            int magazines = 1;
+            for (int i = 0; i < 2000 && !rama.isJam; i++)
+            {
+                Frames(1);
+                // the carrier held open on the bolt catch: the magazine is empty
+                if (g.ZaderjkaObj.state == m4a1Zaderjka.State.set_on && !rama.isFireBack && rama.transform.position == rama.attachedPoint2Zaderjka.position)
+                {
+                    Assert.Equal(0, g.MagazinObj.ammo_size);
+                    Reload(g);
+                    magazines++;
+                }
+            }
+            Assert.True(rama.isJam);
+            Assert.Equal(rama.FIRES_TO_JAM, rama.firecounter);
+            Assert.InRange(magazines, 3, 6);
             Assert.True(m4a1GameController.wasJamed);
 
-            // the carrier stuck short of closing; the forward assist pushed home closes it
-            rama.attachedPoint2Attached.position = rama.attachedBounds.transform.GetChild(0).position;
-            rama.transform.position = rama.attachedPoint2Attached.position;
-            g.ForwardAssistObj.onTouchDown(Vector3.zero, Vector3.zero, 0);
-            g.ForwardAssistObj.transform.position = g.ForwardAssistObj.moveBoundsObj.transform.GetChild(0).position;
-            Frames(1);
-            Assert.Equal(m4a1ForwardAssist.State.pushed, g.ForwardAssistObj.state);
+            // stuck short of closing: the trigger does nothing until the forward assist pushes the carrier home
+            g.KryuchokObj.onTouchUp();
+            Frames(20);
+            Assert.NotEqual(rama.attachedPoint2Attached.position, rama.transform.position);
+            Drag(g.ForwardAssistObj, Vector3.left, 1);
             Assert.False(rama.isJam);
+            Assert.Equal(rama.attachedPoint2Attached.position, rama.transform.position);
 
             Host.Press("menu");
             Frames(2);
             Assert.True(AchievementsCtrl.getAchieve(AchievementsCtrl.AchieveTypes.JamedM4A1).isUnlocked);
+            Assert.Contains(i18nController.achieveJamedM4A1, Host.DescribeMenu());
         }
 
         [Fact]
