@@ -94,6 +94,29 @@ namespace WeaponFieldStrip.Player
             rama.BulletEmmitPos.position = Vector3.right * 0.4f;
             rama.BulletOutOfMagazinPos.position = Vector3.right * 0.45f;
             rama.BulletOutOfMagazinPos.GetChild(0).localPosition = Vector3.left * 0.2f;
+            // out of the receiver the carrier turns, and it and the handle lie on a line that runs into their way in
+            rama.toAngle = new Vector3(0, 30, 0);
+            rama.detachedBounds.transform.GetChild(0).localPosition = g.RychagObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.right * 4;
+            // the bolt group's travels: the firing pin out forward (+x), the cam pin out along +z, the bolt out back (-x),
+            // the bolt resting at its travel's end when pinned or not
+            g.UdarnikObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.left * 0.5f;
+            g.ZatvorPinObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.back * 0.3f;
+            g.ZatvorObj.attachedWithPinPoint.transform.position = g.ZatvorObj.attachedBounds.transform.GetChild(0).position;
+            // the spring comes out along -z onto a line that runs back through its way in
+            m4a1SpringDampfer spring = g.SpringDampferObj;
+            spring.preattachedBounds.transform.position = spring.detachedBounds.transform.position = Vector3.back;
+            spring.preattachedBounds.transform.GetChild(0).localPosition = Vector3.forward;
+            // the lower swings from closed past its block (5) to open (30), and out (40)
+            g.LowerObj.rotateBeforeDetachBlockAngle = new Vector3(0, 5, 0);
+            g.LowerObj.rotateBeforeAttachBlockAngle = new Vector3(0, 10, 0);
+            g.LowerObj.detachAngle = new Vector3(0, 30, 0);
+            g.LowerObj.rotateUnblockAngle = new Vector3(0, 40, 0);
+            // the zones where the parts go in, on the layer that DetailController.isPointCollidesFromCamera looks at
+            foreach (GameObject zone in new[] { rama.predetachedBounds, g.RychagObj.predetachedBounds, g.MagazinObj.predetachedBounds,
+                spring.preattachedBounds, g.UdarnikObj.attachedBounds, g.ZatvorPinObj.attachedBounds, g.ZatvorObj.attachedBounds })
+            {
+                zone.layer = 9;
+            }
             // the forward assist pushes the carrier forward
             g.ForwardAssistObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.left * 0.5f;
 
@@ -102,7 +125,6 @@ namespace WeaponFieldStrip.Player
             mag.attachedBounds.transform.GetChild(0).localPosition = Vector3.left * 0.1f;
             mag.predetachedBounds.transform.position = Vector3.right;
             mag.predetachedBounds.transform.GetChild(0).localPosition = Vector3.left;
-            mag.predetachedBounds.layer = 9;
             mag.respawnPoint.transform.position = mag.detachedBounds.transform.position = new Vector3(1, 0, -2);
             mag.detachedBounds.transform.GetChild(0).localPosition = Vector3.forward * 2;
 

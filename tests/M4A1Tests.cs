@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
@@ -8,28 +9,56 @@ namespace WeaponFieldStrip.Tests
 {
     public class M4A1Tests : GameTest
     {
-        // each step of M4A1_Tutor_dis: the parts' own moves, then the step report that the part makes
+        // each step of M4A1_Tutor_dis, as a finger does it
         static readonly Action<m4a1GameController>[] StripSteps =
         {
-            g => { g.MagazinObj.Push(); g.MagazinObj.Detach(); g.moveDetachingProgress(1); },
-            g => { g.ZatvornayaRamaObj.AttachZaderjka(); g.BulletEmmiterObj.Emmit(); g.ZatvornayaRamaObj.Attach(); g.KurokObj.Release(); Frames(1); },
-            g => { g.BackPin.Release(); g.LowerObj.AttachRotate(); g.moveDetachingProgress(3); },
-            g => { g.SpringDampferObj.PreAttach(); g.SpringDampferObj.Detach(); g.moveDetachingProgress(4); },
-            g => { g.RychagObj.Detach(); g.ZatvornayaRamaObj.DetachByRychag(); },
-            g => g.UdarnikObj.Detach(),
-            g => { g.ZatvorPinObj.Detach(); g.ZatvorObj.Detach(); },
+            // the magazine catch pressed, the magazine drawn out
+            g => { Press(g.ZashyolkaMagObj); Drag(g.MagazinObj, Vector3.right); },
+            // the charging handle pulled and let go (the round thrown out), the trigger pulled and let go
+            g => { Drag(g.RychagObj, Vector3.right); Frames(10); PullTrigger(g.KryuchokObj); g.KryuchokObj.onTouchUp(); Frames(5); },
+            // the rear pin pushed out, the lower swung open
+            g => { Press(g.BackPin); Drag(g.LowerObj, Vector3.back, 10, Vector3.right); Frames(10); },
+            // the spring drawn out
+            g => Drag(g.SpringDampferObj, Vector3.back * 1.2f),
+            // the handle draws the carrier back out of its way, the carrier is turned, the handle draws it out
+            g =>
+            {
+                Drag(g.RychagObj, new Vector3(2.5f, 0, -0.5f));
+                Drag(g.ZatvornayaRamaObj, new Vector3(0.2f, 0, -1), 10, Vector3.right);
+                Assert.Equal(m4a1ZatvornayaRama.State.predetached, g.ZatvornayaRamaObj.state);
+                Drag(g.RychagObj, new Vector3(1.5f, 0, -0.3f));
+            },
+            // the firing pin drawn out
+            g => Drag(g.UdarnikObj, Vector3.right),
+            // the cam pin drawn out, then the bolt
+            g => { Drag(g.ZatvorPinObj, Vector3.forward * 0.6f); Drag(g.ZatvorObj, Vector3.left * 1.5f); },
         };
 
         // each step of M4A1_Tutor_ass
         static readonly Action<m4a1GameController>[] AssembleSteps =
         {
-            g => { g.ZatvorObj.Attach(); g.ZatvorPinObj.Attach(); },
-            g => g.UdarnikObj.Attach(),
-            g => { g.RychagObj.Attach(); g.ZatvornayaRamaObj.Attach(); g.moveAttachingProgress(3); },
-            g => { g.SpringDampferObj.PreAttach(); g.SpringDampferObj.Attach(); g.moveAttachingProgress(4); },
-            g => { g.LowerObj.Attach(); g.moveAttachingProgress(5); },
-            g => g.BackPin.onTouchDown(Vector3.zero, Vector3.zero, 0),
-            g => { g.MagazinObj.AttachMove(); g.MagazinObj.Attach(); g.moveAttachingProgress(7); },
+            // the bolt into its place, the cam pin into the bolt
+            g => { Drag(g.ZatvorObj, Vector3.right * 1.5f); Drag(g.ZatvorPinObj, Vector3.back * 0.6f); },
+            // the firing pin in
+            g => Drag(g.UdarnikObj, Vector3.left),
+            // the handle in along its way, then the carrier, turned on the way
+            g =>
+            {
+                Drag(g.RychagObj, Vector3.right * 3.4f);
+                Drag(g.RychagObj, Vector3.left * 3.6f);
+                Drag(g.ZatvornayaRamaObj, Vector3.right * 3.4f);
+                Drag(g.ZatvornayaRamaObj, Vector3.left * 1.5f);
+                Drag(g.ZatvornayaRamaObj, new Vector3(-0.2f, 0, 1), 10, Vector3.right);
+                Drag(g.ZatvornayaRamaObj, Vector3.left * 2.2f);
+            },
+            // the spring in, over its way in
+            g => Drag(g.SpringDampferObj, new Vector3(0.3f, 0, 1.2f)),
+            // the lower swung shut
+            g => Drag(g.LowerObj, Vector3.forward, 10, Vector3.right),
+            // the rear pin pushed in
+            g => Press(g.BackPin),
+            // a magazine in, up into its well
+            g => { Drag(g.MagazinObj, Vector3.forward * 2); Drag(g.MagazinObj, Vector3.left); },
         };
 
         public M4A1Tests()
@@ -47,9 +76,10 @@ namespace WeaponFieldStrip.Tests
 
         static void Run(m4a1GameController g, Action<m4a1GameController>[] steps)
         {
-            foreach (var step in steps)
+            for (int i = 0; i < steps.Length; i++)
             {
-                step(g);
+                Assert.Equal(i, g.progress_step);
+                steps[i](g);
                 Frames(5);
             }
         }
@@ -102,9 +132,10 @@ namespace WeaponFieldStrip.Tests
         }
 
         // a finger on the part: down where the part is, moved by `by` over `steps` frames, then lifted
-        static void Drag(DetailController part, Vector3 by, int steps = 10)
+        // (or, to turn it, at `grip` from it)
+        static void Drag(DetailController part, Vector3 by, int steps = 10, Vector3 grip = default)
         {
-            Vector3 at = part.transform.position;
+            Vector3 at = part.transform.position + grip;
             part.onTouchDown(at, at, 1);
             for (int i = 1; i <= steps; i++)
             {
@@ -151,6 +182,22 @@ namespace WeaponFieldStrip.Tests
             Press(g.ZaderjkaObj);
         }
 
+        // untouched, no part moves, turns, sounds or fires
+        [Theory]
+        [InlineData("firing")]
+        [InlineData("detaching")]
+        [InlineData("attaching")]
+        public void UntouchedTheSceneStandsStill(string mode)
+        {
+            m4a1GameController g = Play(mode);
+            string Pose() => string.Join(";", g.details.ToArray().Cast<DetailController>().Where(d => d).Select(d =>
+                $"{d.transform.position}{d.transform.rotation}{d.GetComponent<AudioSource>().played.Count}"));
+            string before = Pose();
+            Frames(50);
+            Assert.Equal(before, Pose());
+            Assert.Equal(0, g.KurokObj.FireCounter);
+        }
+
         [Fact]
         public void TheHandleChambersARoundTheTriggerFiresItAndTheCycleChambersTheNextForASecondShot()
         {
@@ -158,8 +205,6 @@ namespace WeaponFieldStrip.Tests
             BulletEmmiter round = g.BulletEmmiterObj;
             m4a1ZatvornayaRama rama = g.ZatvornayaRamaObj;
             Vector3 rest = rama.transform.position;
-            Frames(50);
-            Assert.Equal(rest, rama.transform.position);
             Assert.Equal(m4a1Perevodchic.State.multi, g.PerevodchicObj.state);
             g.PerevodchicObj.transform.localEulerAngles = g.PerevodchicObj.singleAngle;
             Frames(5);
@@ -244,16 +289,22 @@ namespace WeaponFieldStrip.Tests
         [Theory]
         [InlineData("tutorial_detach")]
         [InlineData("tutorial_attach")]
-        public void EachTutorialShowsItsStepsTextAndMovesOnWithTheStep(string mode)
+        public void EachTutorialShowsItsStepsTextsToItsClosingText(string mode)
         {
             m4a1GameController g = Play(mode);
             bool detach = mode == "tutorial_detach";
             string[] texts = detach ? i18nController.M4A1_Tutor_dis : i18nController.M4A1_Tutor_ass;
-            Assert.Contains("tutorial: " + texts[0], Host.Describe());
-
-            (detach ? StripSteps : AssembleSteps)[0](g);
-            Assert.Contains("tutorial: " + texts[1], Host.Describe());
-            Assert.Equal(1, g.progress_step);
+            Action<m4a1GameController>[] steps = detach ? StripSteps : AssembleSteps;
+            for (int i = 0; i < steps.Length; i++)
+            {
+                Assert.Contains("tutorial: " + texts[i], Host.Describe());
+                steps[i](g);
+                Frames(5);
+            }
+            // the closing text is the last one set; the end menu shows the tutorial's success over it
+            Assert.Equal(texts[steps.Length], g.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.win, g.gameState);
+            Assert.True(g.guiCtrl.txtTutorSuccess.enabled);
         }
     }
 }
