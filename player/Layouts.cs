@@ -71,11 +71,10 @@ namespace WeaponFieldStrip.Player
         static void M4A1(m4a1GameController g)
         {
             m4a1ZatvornayaRama rama = g.ZatvornayaRamaObj;
-            foreach (DetailController part in new DetailController[] { rama, g.RychagObj })
+            foreach (GameObject[] travel in new[] {
+                new[] { rama.attachedBounds, rama.attachedWithoutDampferBounds, rama.predetachedBounds },
+                new[] { g.RychagObj.attachedBounds, g.RychagObj.attachedWithoutDampferBounds, g.RychagObj.predetachedBounds } })
             {
-                GameObject[] travel = part == rama
-                    ? new[] { rama.attachedBounds, rama.attachedWithoutDampferBounds, rama.predetachedBounds }
-                    : new[] { g.RychagObj.attachedBounds, g.RychagObj.attachedWithoutDampferBounds, g.RychagObj.predetachedBounds };
                 for (int i = 0; i < travel.Length; i++)
                 {
                     travel[i].transform.position = Vector3.right * (i + 1);
@@ -108,7 +107,6 @@ namespace WeaponFieldStrip.Player
             spring.preattachedBounds.transform.GetChild(0).localPosition = Vector3.forward;
             // the lower swings from closed past its block (5) to open (30), and out (40)
             g.LowerObj.rotateBeforeDetachBlockAngle = new Vector3(0, 5, 0);
-            g.LowerObj.rotateBeforeAttachBlockAngle = new Vector3(0, 10, 0);
             g.LowerObj.detachAngle = new Vector3(0, 30, 0);
             g.LowerObj.rotateUnblockAngle = new Vector3(0, 40, 0);
             // the zones where the parts go in, on the layer that DetailController.isPointCollidesFromCamera looks at

@@ -173,6 +173,7 @@ namespace WeaponFieldStrip.Tests
             Press(g.ZashyolkaMagObj);
             Drag(magazine, Vector3.right);
             Assert.Equal(m4a1Magazin.State.detached, magazine.state);
+            // the magazine touches its reload object (the stand-in reports no collisions: the call OnCollisionStay makes)
             magazine.OnCollision(new Collision { collider = magazine.reloadObject.GetComponent<Collider>() });
             Assert.Equal(30, magazine.ammo_size);
             Drag(magazine, Vector3.forward * 2);
@@ -199,17 +200,15 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void TheHandleChambersARoundTheTriggerFiresItAndTheCycleChambersTheNextForASecondShot()
+        public void TheHandleChambersARoundTheTriggerFiresItOffSafeAndTheCycleChambersTheNextForASecondShot()
         {
             m4a1GameController g = Play("firing");
             BulletEmmiter round = g.BulletEmmiterObj;
             m4a1ZatvornayaRama rama = g.ZatvornayaRamaObj;
             Vector3 rest = rama.transform.position;
             Assert.Equal(m4a1Perevodchic.State.multi, g.PerevodchicObj.state);
-            g.PerevodchicObj.transform.localEulerAngles = g.PerevodchicObj.singleAngle;
-            Frames(5);
-            Assert.Equal(m4a1Perevodchic.State.single, g.PerevodchicObj.state);
 
+            // the charging handle pulled and let go: a round chambered, the hammer cocked
             Drag(g.RychagObj, Vector3.right);
             Frames(20);
             Assert.Equal(BulletEmmiter.State.zatvor, round.state);
@@ -217,6 +216,18 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(rest, rama.transform.position);
             Assert.Equal(m4a1Kurok.State.trigged, g.KurokObj.state);
 
+            // on safe the trigger stops short of firing
+            g.PerevodchicObj.transform.localEulerAngles = g.PerevodchicObj.holdAngle;
+            Frames(5);
+            PullTrigger(g.KryuchokObj);
+            g.KryuchokObj.onTouchUp();
+            Frames(30);
+            Assert.Equal(0, rama.firecounter);
+            g.PerevodchicObj.transform.localEulerAngles = g.PerevodchicObj.singleAngle;
+            Frames(5);
+            Assert.Equal(m4a1Perevodchic.State.single, g.PerevodchicObj.state);
+
+            // single, held: one shot; the case out, the next round chambered, the carrier closed
             PullTrigger(g.KryuchokObj);
             Frames(30);
             Assert.Equal(1, rama.firecounter);
@@ -226,6 +237,7 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(28, g.MagazinObj.ammo_size);
             Assert.Equal(rest, rama.transform.position);
 
+            // let go and pulled again: the second shot
             g.KryuchokObj.onTouchUp();
             Frames(5);
             PullTrigger(g.KryuchokObj);
