@@ -12,7 +12,7 @@ namespace Assets.Scripts
 			SmokeEmmiterObj2.GetComponent<Renderer> ().enabled = true;
 			gameObject.GetComponent<Renderer> ().enabled = true;
 			SmokeEmmiterObj.GetComponent<Renderer> ().enabled = true;
-            if (Assets.Scripts.pp19GameCtrl.instance.pp19SilencerObj.state == pp19Muzzle.State.attached)
+            if (Assets.Scripts.pp19GameCtrl.instance.pp19SilencerObj.state == pp19Muzzle.State.detached)
             {
 				LightObj.SetActive (true);
 			}
@@ -31,7 +31,7 @@ namespace Assets.Scripts
 		public override void Fire ()
 		{
 			FireFlameBegin ();
-            if (Assets.Scripts.pp19GameCtrl.instance.pp19SilencerObj.state == pp19Muzzle.State.attached)
+            if (Assets.Scripts.pp19GameCtrl.instance.pp19SilencerObj.state == pp19Muzzle.State.detached)
             {
                 GetComponent<AudioSource>().clip = NoizeFire;
             } else {

@@ -4,11 +4,8 @@ namespace Assets.Scripts
 {
     public class pp19MagazineBullets : MonoBehaviour
     {
-		public int MAX_AMMO = 30;
+		public int MAX_AMMO = 64;
 		public int ammo_size;
-
-		public GameObject Bullet1Obj;
-		public GameObject Bullet2Obj;
 
 		public bool ReloadAll() {
 			if (ammo_size < MAX_AMMO) {
@@ -20,17 +17,10 @@ namespace Assets.Scripts
 
 		public void Reload(int ammoSize) {
 			ammo_size = Mathf.Clamp (ammoSize, 0, MAX_AMMO);
-			redrawBullets ();
 		}
 
 		public void RemoveOne() {
 			ammo_size = Mathf.Clamp (ammo_size - 1, 0, MAX_AMMO);
-			redrawBullets ();
-		}
-
-		void redrawBullets() {
-			Bullet1Obj.SetActive (ammo_size > 0);
-			Bullet2Obj.SetActive (ammo_size > 1);
 		}
 	}
 }
