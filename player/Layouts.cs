@@ -23,6 +23,7 @@ namespace WeaponFieldStrip.Player
             ["VSSGameController"] = VSS,
             ["SR3MGameController"] = VSS,
             ["augGameCtrl"] = game => AUG((augGameCtrl)game),
+            ["pp19GameCtrl"] = game => PP19((pp19GameCtrl)game),
         };
 
         public static void LayOut(GameController game)
@@ -60,8 +61,95 @@ namespace WeaponFieldStrip.Player
 
         static void AUG(augGameCtrl g)
         {
-            // the chambered round rests on the bolt's pusher partway along its extraction path, short of both ends
-            g.BulletEmmiterObj.PusherPoint2.transform.position = g.BulletEmmiterObj.zatvorBounds.transform.position + Vector3.right * 0.5f;
+            // the parts come off forward (-x): each bounds' end before its start
+            foreach (GameObject bounds in new[] { g.slideObj.AttachBounds, g.slideObj.PreAttachBounds, g.slideObj.DetachBounds,
+                g.barrelObj.AttachBounds, g.barrelObj.DetachBounds, g.receiverObj.PreAttachBounds, g.receiverObj.DetachBounds,
+                g.reloaderObj.onSlideBounds })
+            {
+                bounds.transform.GetChild(0).localPosition = Vector3.left;
+            }
+            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at
+            foreach (GameObject zone in new[] { g.usmObj.AttachBounds, g.buttObj.AttachBounds, g.slideObj.PreAttachBounds,
+                g.barrelObj.AttachBounds, g.magazineObj.AttachBounds })
+            {
+                zone.transform.GetChild(0).gameObject.layer = 9;
+            }
+            g.receiverObj.ConnectPoint.layer = 9;
+            g.receiverObj.ConnectPoint.transform.position = Vector3.left * 0.5f;
+            g.receiverLockObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.down * 0.02f;
+            // the barrel and the charging handle turn up, the trigger back, to their stops
+            g.barrelObj.toAngle = g.reloaderObj.toAngle = new Vector3(60, 0, 0);
+            g.triggerObj.toAngle = new Vector3(0, 30, 0);
+            // the charging handle's pusher holds the slide; the bolt's face (where the round rides, and its pusher) on
+            // the slide: from battery (-1) to the rear (0) it passes the magazine's top round (-0.2), draws it over the
+            // lips (-0.5) into the chamber (-0.8), and pulls the case back along the extraction path (-1.3 to -0.3)
+            Hang(g.reloaderObj.SlidePusherPoint, g.reloaderObj.transform, Vector3.zero);
+            Hang(g.BulletEmmiterObj.ZatvorBulletPos.gameObject, g.slideObj.transform, Vector3.zero);
+            Hang(g.BulletEmmiterObj.PusherPoint2, g.slideObj.transform, Vector3.zero);
+            g.BulletEmmiterObj.zatvorBounds.transform.position = Vector3.left * 1.3f;
+            foreach (GameObject top in new[] { g.BulletEmmiterObj.magazinBounds, g.BulletEmmiterObj.RightMagazinBounds, g.BulletEmmiterObj.LeftMagazineBounds })
+            {
+                top.transform.position = Vector3.left * 0.2f;
+                top.transform.GetChild(0).localPosition = Vector3.left * 0.3f;
+                Hang(new GameObject(top.name + "_chamber"), top.transform.GetChild(0), Vector3.left * 0.3f);
+            }
+            // the magazine's rounds are the children of its rounds object (augMagazineBullets counts them): its 30 and two
+            augMagazineBullets rounds = g.magazineObj.MagazineBulletsObj;
+            UnityEngine.Object.Destroy(rounds.transform.GetChild(0).gameObject);
+            foreach (GameObject position in rounds.positions1) UnityEngine.Object.Destroy(position);
+            foreach (GameObject position in rounds.positions2) UnityEngine.Object.Destroy(position);
+        }
+
+        static void PP19(pp19GameCtrl g)
+        {
+            ak74_USM usm = g.ak74USMObj;
+            // the stops: magazine, receiver cover and trigger turn to 30; the trigger's hold on the back sear at 10,
+            // the hammer's on its sears at 20, 40, 50 and its end at 60; the selector's multi 20, hold 30, end 40
+            g.pp19MagazineObj.toAngle = g.pp19RecieverCloserObj.toAngle = usm.ak74TriggerObj.toAngle = new Vector3(0, 30, 0);
+            usm.ak74TriggerObj.onBackSearAngle = new Vector3(0, 10, 0);
+            usm.ak74HammerObj.frontSearAngle = new Vector3(0, 20, 0);
+            usm.ak74HammerObj.backSearAngle = new Vector3(0, 40, 0);
+            usm.ak74HammerObj.autoSearAngle = new Vector3(0, 50, 0);
+            usm.ak74HammerObj.toAngle = new Vector3(0, 60, 0);
+            usm.ak74SelectorObj.toAngle = new Vector3(0, 40, 0);
+            usm.ak74SelectorObj.multiAngle = new Vector3(0, 20, 0);
+            usm.ak74SelectorObj.preholdAngle = new Vector3(0, 30, 0);
+            // the trigger's hitch in its cocked zone when the trigger rests; the sears' zones away from the hammer
+            Hang(usm.ak74TriggerObj.HitchPoint, usm.ak74TriggerObj.transform, Vector3.forward);
+            usm.ak74TriggerObj.CockedZoneObj.transform.position = new Vector3(0.5f, 0, 0.866f);
+            usm.ak74TriggerObj.CockedZoneObj.size = Vector3.one * 0.2f;
+            usm.ak74AutoSearObj.SearCockedZoneObj.transform.position = usm.ak74BackSearObj.CockedZoneObj.transform.position = Vector3.up * 5;
+            // the slide's stops back along +x: reload 1, off its guide 2, free 3; the bolt's face (the round, the hammer's
+            // pusher) rides on it; the magazine's top round at 0.5, its lips and chamber beyond
+            pp19Slider slider = g.pp19SliderObj;
+            slider.reloadBounds.transform.position = Vector3.right;
+            slider.predetachedBounds.transform.position = Vector3.right * 2;
+            slider.detachedBounds.transform.GetChild(0).localPosition = Vector3.right * 3;
+            Hang(g.pp19BulletEmmiterObj.ZatvorBulletPos.gameObject, slider.transform, Vector3.zero);
+            Hang(usm.ak74HammerObj.objSlidePusherPoint, slider.transform, Vector3.forward);
+            g.pp19BulletEmmiterObj.magazinBounds.transform.position = Vector3.right * 0.5f;
+            Hang(new GameObject("feed"), g.pp19BulletEmmiterObj.magazinBounds.transform.GetChild(0), Vector3.left * 1.1f);
+            // the fired bullet flies forward out of the barrel, past the muzzle where it flashes
+            g.pp19BulletFiredObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward;
+            // the recoil spring comes off back, the hand guard off forward and up
+            g.pp19RecoilObj.preattachedBounds.transform.position = Vector3.right;
+            g.pp19RecoilObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            g.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 1);
+            g.pp19HandGuardObj.detachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 1);
+            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at
+            foreach (GameObject zone in new[] { g.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).gameObject,
+                slider.predetachedBounds.transform.GetChild(0).gameObject, g.pp19RecoilObj.ConnectZone,
+                g.pp19RecieverCloserObj.predetachedBounds, g.pp19MuzzleObj.predetachedBounds, g.pp19SilencerObj.predetachedBounds,
+                g.pp19MagazineObj.predetachedBounds })
+            {
+                zone.layer = 9;
+            }
+        }
+
+        static void Hang(GameObject obj, Transform parent, Vector3 localPosition)
+        {
+            obj.transform.parent = parent;
+            obj.transform.localPosition = localPosition;
         }
 
         static void Glock17(Glock17GameController g)

@@ -7,34 +7,12 @@ namespace WeaponFieldStrip.Tests
 {
     public class AUGTests : GameTest
     {
-        const int ConnectLayer = 9;
         augGameCtrl aug;
 
-        // starts the AUG in the mode, in a scene laid out as the saved one: the parts come off forward (-x), the zones
-        // where they connect on the layer the connect test reads, pins on the parts that carry them
+        // the AUG's scene as the player lays it out; the HUD's pause and resume start the clock
         void StartAug(string mode)
         {
             aug = (augGameCtrl)Start("aug", mode);
-            foreach (GameObject bounds in new[] { aug.slideObj.AttachBounds, aug.slideObj.PreAttachBounds, aug.slideObj.DetachBounds,
-                aug.barrelObj.AttachBounds, aug.barrelObj.DetachBounds, aug.receiverObj.PreAttachBounds, aug.receiverObj.DetachBounds,
-                aug.reloaderObj.onSlideBounds })
-            {
-                bounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 0);
-            }
-            foreach (GameObject zone in new[] { aug.usmObj.AttachBounds, aug.buttObj.AttachBounds, aug.slideObj.PreAttachBounds,
-                aug.barrelObj.AttachBounds, aug.magazineObj.AttachBounds })
-            {
-                zone.transform.GetChild(0).gameObject.layer = ConnectLayer;
-            }
-            aug.receiverObj.ConnectPoint.layer = ConnectLayer;
-            aug.receiverLockObj.moveBoundsObj.transform.GetChild(0).localPosition = new Vector3(0, -0.02f, 0);
-            aug.receiverObj.ConnectPoint.transform.position = new Vector3(-0.5f, 0, 0);
-            aug.BulletEmmiterObj.PusherPoint2.transform.position = new Vector3(0.5f, 0, 0);
-            aug.barrelObj.toAngle = aug.reloaderObj.toAngle = new Vector3(60, 0, 0);
-            aug.triggerObj.toAngle = new Vector3(0, 30, 0);
-            aug.reloaderObj.SlidePusherPoint.transform.parent = aug.reloaderObj.transform;
-            aug.reloaderObj.SlidePusherPoint.transform.localPosition = Vector3.zero;
-            Host.Press("replay");
             Host.Press("pause");
             Host.Press("resume");
         }
@@ -56,11 +34,17 @@ namespace WeaponFieldStrip.Tests
             Drag(part, delta, frames);
         }
 
+        // the charging handle pulled back to its stop and let go: the slide goes back with it and forward again
+        void Charge()
+        {
+            Drag(aug.reloaderObj, new Vector3(1, 0, 0));
+            Frames(20);
+        }
+
         void Strip()
         {
             Drag(aug.magazineObj, new Vector3(1, 0, -1), 3);
-            aug.BulletEmmiterObj.PusherPoint2.transform.position = aug.BulletEmmiterObj.zatvorBounds.transform.GetChild(0).position;
-            Frames(1);
+            Charge();
             aug.barrelLockObj.onTouchDown(aug.barrelLockObj.transform.position, aug.barrelLockObj.transform.position, 1);
             Frames(1);
             aug.barrelLockObj.onTouchUp();
@@ -138,46 +122,53 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringFiresARoundAndTheMagazineHoldsOneLess()
+        public void FiringGoesOnRoundByRoundWhileTheTriggerIsHeld()
         {
             StartAug("firing");
-            int ammo = aug.magazineObj.MagazineBulletsObj.ammo_size;
-            aug.BulletEmmiterObj.OnZatvor();
-            aug.slideObj.transform.position = aug.slideObj.AttachBounds.transform.position;
-            Frames(3);
+            augMagazineBullets rounds = aug.magazineObj.MagazineBulletsObj;
+            Assert.Equal(30, rounds.ammo_size);
+            Charge();
+            Assert.Equal(BulletEmmiter.State.zatvor, aug.BulletEmmiterObj.state);
+            Assert.Equal(29, rounds.ammo_size);
             Assert.Equal(augUSM_Hammer.State.onFrontSear, aug.usmHammerObj.state);
 
+            // the trigger pulled to its stop: the hammer fires, the slide's recoil throws the case out and chambers the
+            // next round, which the hammer fires as long as the trigger is held
+            BulletShell[] shells = aug.BulletEmmiterObj.bulletPoolObj.shells;
             aug.triggerObj.onTouchDown(new Vector3(0, 0, 1), new Vector3(0, 0, 1), 1);
             aug.triggerObj.onTouch(new Vector3(1, 0, 0));
-            Frames(2);
+            for (int i = 0; i < 100 && shells[1].GetComponent<MeshFilter>().mesh != shells[1].shellMesh; i++) Frames(1);
+            aug.triggerObj.onTouchUp();
+            Frames(20);
 
-            Assert.True(aug.BulletEmmiterObj.isBulletFired());
-            Assert.Equal(ammo - 1, aug.magazineObj.MagazineBulletsObj.ammo_size);
+            Assert.Same(shells[0].shellMesh, shells[0].GetComponent<MeshFilter>().mesh);
+            Assert.Same(shells[1].shellMesh, shells[1].GetComponent<MeshFilter>().mesh);
+            Assert.NotSame(shells[2].shellMesh, shells[2].GetComponent<MeshFilter>().mesh);
+            Assert.Equal(BulletEmmiter.State.zatvor, aug.BulletEmmiterObj.state);
+            Assert.False(aug.BulletEmmiterObj.isBulletFired());
+            Assert.Equal(27, rounds.ammo_size);
         }
 
         [Fact]
-        public void TheTutorialOfTheStripShowsEachStepsText()
+        public void TheTutorialOfTheStripShowsEachStepsTextToTheEnd()
         {
             StartAug("tutorial_detach");
             Assert.Equal(i18nController.AUG_Tutor_dis[0], aug.guiCtrl.txtTutorHelp.text);
-            Drag(aug.magazineObj, new Vector3(1, 0, -1), 3);
+            Strip();
 
-            Assert.Equal(i18nController.AUG_Tutor_dis[1], aug.guiCtrl.txtTutorHelp.text);
-            Assert.Equal(GameController.GameState.playing, aug.gameState);
+            Assert.Equal(i18nController.AUG_Tutor_dis[6], aug.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.win, aug.gameState);
         }
 
         [Fact]
-        public void TheTutorialOfTheAssemblyShowsEachStepsText()
+        public void TheTutorialOfTheAssemblyShowsEachStepsTextToTheEnd()
         {
             StartAug("tutorial_attach");
             Assert.Equal(i18nController.AUG_Tutor_ass[0], aug.guiCtrl.txtTutorHelp.text);
-            Bring(aug.usmObj, aug.usmObj.AttachBounds.transform.GetChild(0).gameObject, new Vector3(-1, 0, 0));
-            Drag(aug.buttObj, Vector3.zero, 1);
-            Bring(aug.buttObj, aug.buttObj.AttachBounds.transform.GetChild(0).gameObject, new Vector3(-1, 0, 0));
-            aug.usmLockObj.onTouchDown(Vector3.zero, Vector3.zero, 1);
+            Assemble();
 
-            Assert.Equal(i18nController.AUG_Tutor_ass[1], aug.guiCtrl.txtTutorHelp.text);
-            Assert.Equal(GameController.GameState.playing, aug.gameState);
+            Assert.Equal(i18nController.AUG_Tutor_ass[5], aug.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.win, aug.gameState);
         }
     }
 }

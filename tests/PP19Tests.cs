@@ -1,4 +1,3 @@
-using System;
 using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
@@ -8,59 +7,16 @@ namespace WeaponFieldStrip.Tests
 {
     public class PP19Tests : GameTest
     {
-        const int ConnectLayer = 9;
         pp19GameCtrl pp;
         ak74_USM usm;
 
-        // the PP-19's scene laid out as the saved one before its first frame: bounds, pins and angles where the parts meet
+        // the PP-19's scene as the player lays it out; the HUD's pause and resume start the clock
         void StartPP19(string mode)
         {
-            Boot();
-            Host.Menu.ChooseWeapon((int)PrefsController.CurrentWeapon.pp19);
-            Host.Menu.StartGame((int)Enum.Parse(typeof(MainMenuCtrl.GameStartMode), mode));
-            Frames(1);
-            pp = (pp19GameCtrl)Host.Game;
+            pp = (pp19GameCtrl)Start("pp19", mode);
             usm = pp.ak74USMObj;
-            pp.pp19MagazineObj.toAngle = pp.pp19RecieverCloserObj.toAngle = usm.ak74TriggerObj.toAngle = new Vector3(0, 30, 0);
-            usm.ak74TriggerObj.onBackSearAngle = new Vector3(0, 10, 0);
-            Hang(usm.ak74TriggerObj.HitchPoint, usm.ak74TriggerObj.transform, new Vector3(0, 0, 1));
-            usm.ak74TriggerObj.CockedZoneObj.transform.position = new Vector3(0.5f, 0, 0.866f);
-            usm.ak74TriggerObj.CockedZoneObj.size = Vector3.one * 0.2f;
-            usm.ak74AutoSearObj.SearCockedZoneObj.transform.position = usm.ak74BackSearObj.CockedZoneObj.transform.position = new Vector3(0, 5, 0);
-            usm.ak74HammerObj.frontSearAngle = new Vector3(0, 20, 0);
-            usm.ak74HammerObj.backSearAngle = new Vector3(0, 40, 0);
-            usm.ak74HammerObj.autoSearAngle = new Vector3(0, 50, 0);
-            usm.ak74HammerObj.toAngle = new Vector3(0, 60, 0);
-            usm.ak74SelectorObj.toAngle = new Vector3(0, 40, 0);
-            usm.ak74SelectorObj.multiAngle = new Vector3(0, 20, 0);
-            usm.ak74SelectorObj.preholdAngle = new Vector3(0, 30, 0);
-            pp19Slider slider = pp.pp19SliderObj;
-            slider.reloadBounds.transform.position = new Vector3(1, 0, 0);
-            slider.predetachedBounds.transform.position = new Vector3(2, 0, 0);
-            slider.detachedBounds.transform.GetChild(0).localPosition = new Vector3(3, 0, 0);
-            Hang(pp.pp19BulletEmmiterObj.ZatvorBulletPos.gameObject, slider.transform, Vector3.zero);
-            Hang(usm.ak74HammerObj.objSlidePusherPoint, slider.transform, new Vector3(0, 0, 1));
-            pp.pp19BulletEmmiterObj.magazinBounds.transform.position = new Vector3(0.5f, 0, 0);
-            Hang(new GameObject("feed"), pp.pp19BulletEmmiterObj.magazinBounds.transform.GetChild(0), new Vector3(-1.1f, 0, 0));
-            pp.pp19RecoilObj.preattachedBounds.transform.position = new Vector3(1, 0, 0);
-            pp.pp19RecoilObj.preattachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 0);
-            pp.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 1);
-            pp.pp19HandGuardObj.detachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 1);
-            foreach (GameObject zone in new[] { pp.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).gameObject,
-                slider.predetachedBounds.transform.GetChild(0).gameObject, pp.pp19RecoilObj.ConnectZone,
-                pp.pp19RecieverCloserObj.predetachedBounds, pp.pp19MuzzleObj.predetachedBounds, pp.pp19MagazineObj.predetachedBounds })
-            {
-                zone.layer = ConnectLayer;
-            }
-            Frames(2);
             Host.Press("pause");
             Host.Press("resume");
-        }
-
-        static void Hang(GameObject obj, Transform parent, Vector3 localPosition)
-        {
-            obj.transform.parent = parent;
-            obj.transform.localPosition = localPosition;
         }
 
         // a finger put on the part at its position + from, moved by each move a frame, then lifted
@@ -159,56 +115,107 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(pp.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.pp19).disassembling_assembling);
         }
 
-        [Fact]
-        public void FiringFiresARoundAndTheMagazineHoldsOneLess()
+        // the selector off safety, the slide pulled back and let go: a round chambered and the hammer cocked
+        void Charge()
         {
-            StartPP19("firing");
-            int ammo = pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size;
             Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(Mathf.Sin(20 * Mathf.Deg2Rad), 0, Mathf.Cos(20 * Mathf.Deg2Rad)), Vector3.zero);
             Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 0));
             Frames(3);
-            Assert.Equal(BulletEmmiter.State.zatvor, pp.pp19BulletEmmiterObj.state);
-            Touch(usm.ak74TriggerObj, new Vector3(1, 0, 0), new Vector3(-1, 0, 1), Vector3.zero);
+        }
 
-            BulletShell thrown = pp.pp19BulletEmmiterObj.bulletPoolObj.shells[0];
-            Assert.True(thrown.gameObject.activeSelf);
-            Assert.Same(thrown.shellMesh, thrown.GetComponent<MeshFilter>().mesh);
-            Assert.Equal(ammo - 1, pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size);
+        // the trigger pulled until the shot is heard, then let go; returns whether the muzzle flashed
+        bool Shoot()
+        {
+            FlameEmmiter flame = pp.pp19BulletFiredObj.FlameEmmiterObj;
+            AudioSource sound = flame.GetComponent<AudioSource>();
+            int shots = sound.played.Count;
+            ak74_trigger trigger = usm.ak74TriggerObj;
+            trigger.onTouchDown(trigger.transform.position + new Vector3(1, 0, 0), trigger.transform.position, 1);
+            trigger.onTouch(trigger.transform.position + new Vector3(0, 0, 1));
+            for (int i = 0; i < 20 && sound.played.Count == shots; i++) Frames(1);
+            bool flash = flame.LightObj.activeSelf;
+            trigger.onTouchUp();
+            Frames(20);
+            Assert.Equal(shots + 1, sound.played.Count);
+            return flash;
         }
 
         [Fact]
-        public void TheSilencerAndOpticsComeInFiringOnlyOnceUnlocked()
+        public void FiringGoesOnRoundByRoundLoudAndFlashingWithTheFlashArrestor()
+        {
+            StartPP19("firing");
+            Assert.Equal(64, pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size);
+            Charge();
+            Assert.Equal(BulletEmmiter.State.zatvor, pp.pp19BulletEmmiterObj.state);
+            Assert.Equal(63, pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size);
+
+            pp19FlameEmmiter flame = (pp19FlameEmmiter)pp.pp19BulletFiredObj.FlameEmmiterObj;
+            Assert.True(Shoot());
+            Assert.True(Shoot());
+            AudioSource sound = flame.GetComponent<AudioSource>();
+            Assert.Equal(new[] { flame.NoizeFire, flame.NoizeFire }, sound.played);
+            BulletShell[] shells = pp.pp19BulletEmmiterObj.bulletPoolObj.shells;
+            Assert.True(shells[0].gameObject.activeSelf && shells[1].gameObject.activeSelf);
+            Assert.Same(shells[1].shellMesh, shells[1].GetComponent<MeshFilter>().mesh);
+            Assert.Equal(BulletEmmiter.State.zatvor, pp.pp19BulletEmmiterObj.state);
+            Assert.Equal(61, pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size);
+        }
+
+        [Fact]
+        public void OnceUnlockedTheSilencerTakesTheFlashArrestorsPlaceAndFiresSilentAndDark()
         {
             StartPP19("firing");
             Assert.False(pp.pp19SilencerObj.gameObject.activeSelf);
             Assert.False(pp.pp19OpticsObj.gameObject.activeSelf);
-
             AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isPP19Acessory);
             Host.Press("replay");
+            Host.Press("pause");
+            Host.Press("resume");
             Assert.True(pp.pp19SilencerObj.gameObject.activeSelf);
-            Assert.True(pp.pp19OpticsObj.gameObject.activeSelf);
+
+            // the optics turn from the collimator to the magnifier and back at a touch
+            Touch(pp.pp19OpticsObj, Vector3.zero);
+            Assert.Equal(pp19Optics.State.magnifier, pp.pp19OpticsObj.state);
+            Touch(pp.pp19OpticsObj, Vector3.zero);
+            Assert.Equal(pp19Optics.State.collimator, pp.pp19OpticsObj.state);
+
+            // the silencer does not go on over the flash arrestor; once that is off, it does
+            Vector3 muzzle = pp.pp19SilencerObj.predetachedBounds.transform.position;
+            Put(pp.pp19SilencerObj, muzzle, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
+            Assert.Equal(pp19Muzzle.State.detached, pp.pp19SilencerObj.state);
+            Touch(pp.pp19MuzzleObj, Vector3.zero, new Vector3(-1, 0, 0), new Vector3(-1, 0, 0));
+            Assert.Equal(pp19Muzzle.State.detached, pp.pp19MuzzleObj.state);
+            Put(pp.pp19SilencerObj, muzzle, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
+            Assert.Equal(pp19Muzzle.State.attached, pp.pp19SilencerObj.state);
+            Put(pp.pp19MuzzleObj, pp.pp19MuzzleObj.predetachedBounds.transform.position, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
+            Assert.Equal(pp19Muzzle.State.detached, pp.pp19MuzzleObj.state);
+
+            Charge();
+            Assert.False(Shoot());
+            pp19FlameEmmiter flame = (pp19FlameEmmiter)pp.pp19BulletFiredObj.FlameEmmiterObj;
+            Assert.Equal(new[] { flame.SilentFire }, flame.GetComponent<AudioSource>().played);
         }
 
         [Fact]
-        public void TheTutorialOfTheStripShowsEachStepsText()
+        public void TheTutorialOfTheStripShowsEachStepsTextToTheEnd()
         {
             StartPP19("tutorial_detach");
             Assert.Equal(i18nController.PP19_Tutor_dis[0], pp.guiCtrl.txtTutorHelp.text);
-            Touch(pp.pp19MagazineObj, new Vector3(1, 0, 0), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            Strip();
 
-            Assert.Equal(i18nController.PP19_Tutor_dis[1], pp.guiCtrl.txtTutorHelp.text);
-            Assert.Equal(GameController.GameState.playing, pp.gameState);
+            Assert.Equal(i18nController.PP19_Tutor_dis[7], pp.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.win, pp.gameState);
         }
 
         [Fact]
-        public void TheTutorialOfTheAssemblyShowsEachStepsText()
+        public void TheTutorialOfTheAssemblyShowsEachStepsTextToTheEnd()
         {
             StartPP19("tutorial_attach");
             Assert.Equal(i18nController.PP19_Tutor_ass[0], pp.guiCtrl.txtTutorHelp.text);
-            Put(pp.pp19HandGuardObj, pp.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).position, new Vector3(1, 0, -1), new Vector3(1, 0, -1));
+            Assemble();
 
-            Assert.Equal(i18nController.PP19_Tutor_ass[1], pp.guiCtrl.txtTutorHelp.text);
-            Assert.Equal(GameController.GameState.playing, pp.gameState);
+            Assert.Equal(i18nController.PP19_Tutor_ass[7], pp.guiCtrl.txtTutorHelp.text);
+            Assert.Equal(GameController.GameState.win, pp.gameState);
         }
     }
 }
