@@ -83,15 +83,20 @@ namespace WeaponFieldStrip.Player
             // the charging handle's pusher holds the slide; the bolt's face (where the round rides, and its pusher) on
             // the slide: from battery (-1) to the rear (0) it passes the magazine's top round (-0.2), draws it over the
             // lips (-0.5) into the chamber (-0.8), and pulls the case back along the extraction path (-1.3 to -0.3)
-            Hang(g.reloaderObj.SlidePusherPoint, g.reloaderObj.transform, Vector3.zero);
-            Hang(g.BulletEmmiterObj.ZatvorBulletPos.gameObject, g.slideObj.transform, Vector3.zero);
-            Hang(g.BulletEmmiterObj.PusherPoint2, g.slideObj.transform, Vector3.zero);
+            g.reloaderObj.SlidePusherPoint.transform.parent = g.reloaderObj.transform;
+            g.reloaderObj.SlidePusherPoint.transform.localPosition = Vector3.zero;
+            g.BulletEmmiterObj.ZatvorBulletPos.parent = g.slideObj.transform;
+            g.BulletEmmiterObj.ZatvorBulletPos.localPosition = Vector3.zero;
+            g.BulletEmmiterObj.PusherPoint2.transform.parent = g.slideObj.transform;
+            g.BulletEmmiterObj.PusherPoint2.transform.localPosition = Vector3.zero;
             g.BulletEmmiterObj.zatvorBounds.transform.position = Vector3.left * 1.3f;
             foreach (GameObject top in new[] { g.BulletEmmiterObj.magazinBounds, g.BulletEmmiterObj.RightMagazinBounds, g.BulletEmmiterObj.LeftMagazineBounds })
             {
                 top.transform.position = Vector3.left * 0.2f;
                 top.transform.GetChild(0).localPosition = Vector3.left * 0.3f;
-                Hang(new GameObject(top.name + "_chamber"), top.transform.GetChild(0), Vector3.left * 0.3f);
+                Transform chamber = new GameObject(top.name + "_chamber").transform;
+                chamber.parent = top.transform.GetChild(0);
+                chamber.localPosition = Vector3.left * 0.3f;
             }
             // the magazine's rounds are the children of its rounds object (augMagazineBullets counts them): its 30 and two
             augMagazineBullets rounds = g.magazineObj.MagazineBulletsObj;
@@ -115,23 +120,28 @@ namespace WeaponFieldStrip.Player
             usm.ak74SelectorObj.multiAngle = new Vector3(0, 20, 0);
             usm.ak74SelectorObj.preholdAngle = new Vector3(0, 30, 0);
             // the trigger's hitch in its cocked zone when the trigger rests; the sears' zones away from the hammer
-            Hang(usm.ak74TriggerObj.HitchPoint, usm.ak74TriggerObj.transform, Vector3.forward);
+            usm.ak74TriggerObj.HitchPoint.transform.parent = usm.ak74TriggerObj.transform;
+            usm.ak74TriggerObj.HitchPoint.transform.localPosition = Vector3.forward;
             usm.ak74TriggerObj.CockedZoneObj.transform.position = new Vector3(0.5f, 0, 0.866f);
             usm.ak74TriggerObj.CockedZoneObj.size = Vector3.one * 0.2f;
             usm.ak74AutoSearObj.SearCockedZoneObj.transform.position = usm.ak74BackSearObj.CockedZoneObj.transform.position = Vector3.up * 5;
             // the slide's stops back along +x: reload 1, off its guide 2, free 3; the bolt's face (the round, the hammer's
-            // pusher) rides on it; the magazine's top round at 0.5, its lips and chamber beyond
+            // pusher) rides on it, and draws the round from the magazine's top (0.5) over its lips (1.5) into the chamber (0.4)
             pp19Slider slider = g.pp19SliderObj;
             slider.reloadBounds.transform.position = Vector3.right;
             slider.predetachedBounds.transform.position = Vector3.right * 2;
             slider.detachedBounds.transform.GetChild(0).localPosition = Vector3.right * 3;
-            Hang(g.pp19BulletEmmiterObj.ZatvorBulletPos.gameObject, slider.transform, Vector3.zero);
-            Hang(usm.ak74HammerObj.objSlidePusherPoint, slider.transform, Vector3.forward);
+            g.pp19BulletEmmiterObj.ZatvorBulletPos.parent = slider.transform;
+            g.pp19BulletEmmiterObj.ZatvorBulletPos.localPosition = Vector3.zero;
+            usm.ak74HammerObj.objSlidePusherPoint.transform.parent = slider.transform;
+            usm.ak74HammerObj.objSlidePusherPoint.transform.localPosition = Vector3.forward;
             g.pp19BulletEmmiterObj.magazinBounds.transform.position = Vector3.right * 0.5f;
-            Hang(new GameObject("feed"), g.pp19BulletEmmiterObj.magazinBounds.transform.GetChild(0), Vector3.left * 1.1f);
+            Transform feed = new GameObject("feed").transform;
+            feed.parent = g.pp19BulletEmmiterObj.magazinBounds.transform.GetChild(0);
+            feed.localPosition = Vector3.left * 1.1f;
             // the fired bullet flies forward out of the barrel, past the muzzle where it flashes
             g.pp19BulletFiredObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward;
-            // the recoil spring comes off back, the hand guard off forward and up
+            // the recoil spring comes off back, the hand guard off forward and aside
             g.pp19RecoilObj.preattachedBounds.transform.position = Vector3.right;
             g.pp19RecoilObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
             g.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 1);
@@ -144,12 +154,6 @@ namespace WeaponFieldStrip.Player
             {
                 zone.layer = 9;
             }
-        }
-
-        static void Hang(GameObject obj, Transform parent, Vector3 localPosition)
-        {
-            obj.transform.parent = parent;
-            obj.transform.localPosition = localPosition;
         }
 
         static void Glock17(Glock17GameController g)
