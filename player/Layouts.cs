@@ -75,7 +75,6 @@ namespace WeaponFieldStrip.Player
                 zone.transform.GetChild(0).gameObject.layer = 9;
             }
             g.receiverObj.ConnectPoint.layer = 9;
-            g.receiverObj.ConnectPoint.transform.position = Vector3.left * 0.5f;
             g.receiverLockObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.down * 0.02f;
             // the barrel and the charging handle turn up, the trigger back, to their stops
             g.barrelObj.toAngle = g.reloaderObj.toAngle = new Vector3(60, 0, 0);
@@ -108,17 +107,15 @@ namespace WeaponFieldStrip.Player
         static void PP19(pp19GameCtrl g)
         {
             ak74_USM usm = g.ak74USMObj;
-            // the stops: magazine, receiver cover and trigger turn to 30; the trigger's hold on the back sear at 10,
-            // the hammer's on its sears at 20, 40, 50 and its end at 60; the selector's multi 20, hold 30, end 40
+            // the stops: magazine, receiver cover and trigger turn to 30; the hammer's on its sears at 20, 40, 50 and
+            // its end at 60; the selector's multi 20 and hold 40
             g.pp19MagazineObj.toAngle = g.pp19RecieverCloserObj.toAngle = usm.ak74TriggerObj.toAngle = new Vector3(0, 30, 0);
-            usm.ak74TriggerObj.onBackSearAngle = new Vector3(0, 10, 0);
             usm.ak74HammerObj.frontSearAngle = new Vector3(0, 20, 0);
             usm.ak74HammerObj.backSearAngle = new Vector3(0, 40, 0);
             usm.ak74HammerObj.autoSearAngle = new Vector3(0, 50, 0);
             usm.ak74HammerObj.toAngle = new Vector3(0, 60, 0);
             usm.ak74SelectorObj.toAngle = new Vector3(0, 40, 0);
             usm.ak74SelectorObj.multiAngle = new Vector3(0, 20, 0);
-            usm.ak74SelectorObj.preholdAngle = new Vector3(0, 30, 0);
             // the trigger's hitch in its cocked zone when the trigger rests; the sears' zones away from the hammer
             usm.ak74TriggerObj.HitchPoint.transform.parent = usm.ak74TriggerObj.transform;
             usm.ak74TriggerObj.HitchPoint.transform.localPosition = Vector3.forward;
