@@ -39,12 +39,21 @@ namespace WeaponFieldStrip.Tests
             Touch(part, Vector3.zero, moves);
         }
 
-        void Strip()
+        // the selector off safety, the slide pulled back and let go: the chambered round thrown out or the next
+        // one chambered, the hammer cocked
+        void Charge()
         {
-            Touch(pp.pp19MagazineObj, new Vector3(1, 0, 0), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
             Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(Mathf.Sin(20 * Mathf.Deg2Rad), 0, Mathf.Cos(20 * Mathf.Deg2Rad)), Vector3.zero);
             Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 0));
             Frames(3);
+        }
+
+        // PP19_Tutor_dis: the magazine, the chamber check and the control click, the flash arrestor, the cover, the
+        // spring, the slide, the hand guard
+        void Strip()
+        {
+            Touch(pp.pp19MagazineObj, new Vector3(1, 0, 0), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            Charge();
             Touch(usm.ak74TriggerObj, new Vector3(1, 0, 0), new Vector3(-1, 0, 1), Vector3.zero);
             Touch(pp.pp19MuzzleObj, Vector3.zero, new Vector3(-1, 0, 0), new Vector3(-1, 0, 0));
             Touch(pp.pp19RecieverCloserObj, new Vector3(0, 0, -1), new Vector3(1, 0, 1));
@@ -113,14 +122,6 @@ namespace WeaponFieldStrip.Tests
 
             Assert.Equal(GameController.GameState.win, pp.gameState);
             Assert.Equal(pp.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.pp19).disassembling_assembling);
-        }
-
-        // the selector off safety, the slide pulled back and let go: a round chambered and the hammer cocked
-        void Charge()
-        {
-            Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(Mathf.Sin(20 * Mathf.Deg2Rad), 0, Mathf.Cos(20 * Mathf.Deg2Rad)), Vector3.zero);
-            Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 0));
-            Frames(3);
         }
 
         // the trigger pulled until the shot is heard, then let go; returns whether the muzzle flashed
