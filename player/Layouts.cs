@@ -66,19 +66,63 @@ namespace WeaponFieldStrip.Player
 
         static void Glock17(Glock17GameController g)
         {
-            // the slide's and the firing pin's travel runs back from where their springs hold them
+            Transform slide = g.slideObj.transform;
+            // the slide's travel runs back from where its spring holds it, to where its recoil stops
             g.slideObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            g.slideObj.attachedZaderzkaBounds.transform.GetChild(0).localPosition = Vector3.left;
+            // the breech face and the firing pin with its travel ride on the slide; the trigger bar's sear that holds the
+            // firing pin stays on the frame, so the slide's recoil takes the pin behind it
+            g.slideObj.BulletPusherPos.parent = slide;
+            g.firingPinObj.transform.parent = slide;
+            g.firingPinObj.moveBoundsObj.transform.parent = slide;
             g.firingPinObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.left * 0.1f;
             g.firingPinObj.firingPinHoldPoint.transform.position = g.firingPinObj.moveBoundsObj.transform.position + Vector3.left * 0.05f;
-            // the slide lock rests above its release point
-            g.slideLockObj.boundsPoint2Released.transform.position = g.slideLockObj.boundsPoint2Blocked.transform.position + Vector3.back * 0.1f;
-            // in battery the breech face stands before the extraction point and the round on the magazine,
-            // and the slide's uncoupler zone off the uncoupler
+            // the trigger's stops: forward, the end of its blocked travel, pulled through
+            g.triggerObj.blockedMaxAngle = new Vector3(0, 10, 0);
+            g.triggerObj.openedMaxAngle = new Vector3(0, 20, 0);
+            // the trigger bar rises along its diagonal as the trigger goes through, and its pusher lifts the firing pin
+            // safety past the point where it frees the pin
+            g.triggerBarLookToPointObj.DiagonalBounds.transform.GetChild(0).localPosition = Vector3.forward * 0.1f;
+            g.firingPinSafetyObj.firingPinSafetyPusherPoint.transform.parent = g.triggerBarLookToPointObj.transform;
+            g.firingPinSafetyObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward * 0.1f;
+            g.firingPinSafetyObj.firingPinReleasedPoint.transform.position = g.firingPinSafetyObj.transform.position + Vector3.forward * 0.05f;
+            // the slide lock rests up at the end of its travel, above its release point; the slide in battery stands
+            // before the point where the lock holds it, and goes off forward: first to where the lock let it, then along
+            // its pre-attached and pre-detached travels
+            Vector3 slideLock = g.slideLockObj.boundsPoint2Blocked.transform.position;
+            g.slideLockObj.boundsPoint2Released.transform.position = slideLock + Vector3.back * 0.1f;
+            g.slideLockObj.moveBoundsObj.transform.position = slideLock + Vector3.back * 0.2f;
+            g.slideObj.SlideReleaseLockPoint.transform.position = slide.position + Vector3.left * 0.1f;
+            g.slideObj.SlideReleaseLockSlidePos.transform.position = slide.position + Vector3.right * 0.05f;
+            g.slideObj.preAttachedBounds.transform.position = slide.position + Vector3.right * 0.3f;
+            g.slideObj.preAttachedBounds.transform.GetChild(0).position = slide.position;
+            g.slideObj.preDetachedBounds.transform.position = slide.position + Vector3.right * 0.6f;
+            g.slideObj.preDetachedBounds.transform.GetChild(0).position = g.slideObj.preAttachedBounds.transform.position;
+            // off the frame the slide goes on again back and down, where its connect point comes over the frame's zone
+            g.slideObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.back;
+            g.slideObj.ConnectToFramePoint.transform.parent = slide;
+            g.slideObj.ConnectToFramePoint.transform.localPosition = new Vector3(-1, 0, 0.6f);
+            // the recoil spring comes off back and goes on at the barrel's zone; the barrel comes off down and out
+            g.recoilSpringObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.left * 0.3f;
+            g.barrelObj.preAttachedBounds.transform.GetChild(0).localPosition = Vector3.back * 0.1f;
+            g.barrelObj.preDetachedBounds.transform.position = g.barrelObj.preAttachedBounds.transform.GetChild(0).position;
+            g.barrelObj.preDetachedBounds.transform.GetChild(0).localPosition = Vector3.back * 0.3f;
+            g.recoilSpringObj.ConnectPoint.transform.parent = g.recoilSpringObj.transform;
+            g.recoilSpringObj.ConnectZone.transform.position = g.recoilSpringObj.transform.position + Vector3.right;
+            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at
+            foreach (GameObject zone in new[] { g.slideObj.attachedZaderzkaBounds.transform.GetChild(0).gameObject,
+                g.recoilSpringObj.ConnectZone.gameObject, g.barrelObj.barrelLookToPoint, g.magazineObj.predetachedBounds })
+            {
+                zone.layer = 9;
+            }
+            // in battery the breech face stands before the extraction point and the round on the magazine;
+            // the slide's uncoupler zone reaches the uncoupler only when the slide is back
             Vector3 breech = g.slideObj.BulletPusherPos.position;
             g.slideObj.BulletExtractPos.position = breech + Vector3.left * 0.5f;
             g.bulletEmmiterObj.magazinBounds.transform.position = breech + Vector3.left * 0.3f;
             g.bulletEmmiterObj.magazinBounds.transform.GetChild(0).localPosition = Vector3.left * 0.2f;
-            g.uncouplerObj.sliderUncouplerZone.transform.position = g.uncouplerObj.transform.position + Vector3.forward * 2;
+            g.uncouplerObj.sliderUncouplerZone.transform.parent = slide;
+            g.uncouplerObj.sliderUncouplerZone.transform.position = g.uncouplerObj.transform.position + Vector3.right;
             // the rounds' places in the magazine, each under the one above it, the top one at the lips
             Glock17_bulletInMagazine[] rounds = g.magazineObj.objPodavatel.bullets;
             rounds[0].startPosition.name = "buletPosFinish";

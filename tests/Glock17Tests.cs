@@ -4,7 +4,6 @@ using Xunit;
 
 namespace WeaponFieldStrip.Tests
 {
-    // Each step as its part makes it: the part's own state methods, then the step report that the part makes on a frame.
     public class Glock17Tests : GameTest
     {
         static Glock17GameController Glock(string mode)
@@ -15,48 +14,72 @@ namespace WeaponFieldStrip.Tests
             return g;
         }
 
-        // in the order of Glock17_Tutor_dis
-        static void Strip(Glock17GameController g)
+        // touches the part and moves the touch by each step for a frame, then lets go
+        static void Drag(DetailController part, params Vector3[] steps)
         {
-            g.magazineObj.Push();
-            g.magazineObj.Detach();
-            g.moveDetachingProgress(1);
-            Frames(5);
-            g.bulletEmmiterObj.Emmit();
-            Frames(5);
-            g.slideObj.PreAttach();
-            g.slideObj.PreDetach();
-            g.slideObj.Detach();
-            g.moveDetachingProgress(3);
-            Frames(5);
-            g.recoilSpringObj.Detach();
-            g.moveDetachingProgress(4);
-            Frames(5);
-            g.barrelObj.PreDetach();
-            g.barrelObj.Detach();
-            g.moveDetachingProgress(5);
+            Vector3 p = part.transform.position;
+            part.onTouchDown(p, p, 1);
+            foreach (Vector3 step in steps)
+            {
+                p += step * 2;
+                part.onTouch(p);
+                Frames(1);
+            }
+            part.onTouchUp();
+            Frames(1);
+        }
+
+        // the slide pulled back to its end and let go: its spring takes it forward again
+        static void RackSlide(Glock17GameController g)
+        {
+            Drag(g.slideObj, Vector3.left);
+            Frames(25);
+        }
+
+        // the trigger pulled through by its safety lever, and held
+        static void PullTrigger(Glock17GameController g)
+        {
+            Vector3 p = g.triggerObj.transform.position;
+            g.triggerObj.onTouchDown(p + Vector3.right, p, 0);
+            g.triggerObj.onTouch(p + Quaternion.Euler(0, 30, 0) * Vector3.right);
+            Frames(30);
+        }
+
+        static void ReleaseTrigger(Glock17GameController g)
+        {
+            g.triggerObj.onTouchUp();
             Frames(5);
         }
 
-        // in the order of Glock17_Tutor_ass
+        // the slide lock pushed down, and the slide drawn off forward
+        static void RemoveSlide(Glock17GameController g)
+        {
+            Drag(g.slideLockObj, Vector3.back);
+            Drag(g.slideObj, Vector3.right, Vector3.right, Vector3.right);
+        }
+
+        // in the order of Glock17_Tutor_dis: magazine, chamber check, striker released, slide, spring, barrel
+        static void Strip(Glock17GameController g)
+        {
+            Drag(g.magazineLockObj, Vector3.up);
+            Drag(g.magazineObj, Vector3.back);
+            RackSlide(g);
+            PullTrigger(g);
+            ReleaseTrigger(g);
+            RemoveSlide(g);
+            Drag(g.recoilSpringObj, Vector3.left, Vector3.left);
+            Drag(g.barrelObj, Vector3.back, Vector3.back, Vector3.back);
+        }
+
+        // in the order of Glock17_Tutor_ass: barrel, spring, slide (back and down onto the frame, then back), magazine
         static void Assemble(Glock17GameController g)
         {
-            g.barrelObj.PreDetach();
-            g.barrelObj.PreAttach();
-            g.barrelObj.AttachUnMove();
-            Frames(5);
-            g.recoilSpringObj.AttachFixed();
-            g.moveAttachingProgress(2);
-            Frames(5);
-            g.slideObj.PreDetach();
-            g.slideObj.PreAttach();
-            g.slideObj.Attach();
-            g.moveAttachingProgress(3);
-            Frames(5);
-            g.magazineObj.AttachMove();
-            g.magazineObj.Attach();
-            g.moveAttachingProgress(4);
-            Frames(5);
+            Vector3 inward = new Vector3(1, 0, 1);
+            Drag(g.barrelObj, inward, inward, inward);
+            Drag(g.recoilSpringObj, Vector3.right / 2, Vector3.right / 2);
+            Vector3 down = new Vector3(-0.01f, 0, -0.25f);
+            Drag(g.slideObj, down, down, Vector3.left, Vector3.left);
+            Drag(g.magazineObj, Vector3.forward, Vector3.forward);
         }
 
         [Fact]
@@ -72,14 +95,21 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void TheSlideBeforeTheMagazineCostsThePenalty()
+        public void TheSlideStaysOnWhileTheStrikerIsHeldAndComesOffBeforeTheMagazineWithThePenalty()
         {
             Glock17GameController g = Glock("detaching");
-            g.slideObj.PreAttach();
-            g.slideObj.PreDetach();
-            g.slideObj.Detach();
-            g.moveDetachingProgress(3);
+            Drag(g.magazineLockObj, Vector3.up);
+            Drag(g.magazineObj, Vector3.back);
+            RackSlide(g);
+            RemoveSlide(g);
+            Frames(25);
+            Assert.Equal(Glock17_slide.State.attached, g.slideObj.state);
+            Assert.Equal(2, g.progress_step);
 
+            NewProcess();
+            g = Glock("detaching");
+            RemoveSlide(g);
+            Assert.Equal(Glock17_slide.State.detached, g.slideObj.state);
             Assert.Equal(0.5f, g.getPenalty());
             Assert.Equal(GameController.GameState.playing, g.gameState);
         }
@@ -108,53 +138,54 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(g.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.glock17).disassembling_assembling);
         }
 
+        // the slide racked chambers a round; each pull of the trigger fires once, the slide's recoil throws the case out and
+        // chambers the next, and the trigger fires again only once let go
         [Fact]
-        public void TheTriggerFiresTheChamberedRoundAndTheMagazineHoldsOneLess()
+        public void TheTriggerFiresShotAfterShotAsTheSlideCycles()
         {
             Glock17GameController g = Glock("firing");
-            Assert.Equal(17, g.magazineObj.ammo_size);
-            // the slide racked: the round goes from the magazine into the chamber and the firing pin is caught
-            g.bulletEmmiterObj.OnZatvor();
-            g.firingPinObj.OnTrigger();
-            // the firing pin safety lifted, as the trigger bar lifts it
-            g.firingPinSafetyObj.firingPinReleasedPoint.transform.position = g.firingPinSafetyObj.firingPinSafetyPusherPoint.transform.position + Vector3.back;
-            Frames(5);
-            Assert.Equal(Glock17_trigger.State.blocked, g.triggerObj.state);
-
-            // pulled back by its safety lever
-            Vector3 trigger = g.triggerObj.transform.position;
-            g.triggerObj.onTouchDown(trigger + Vector3.right * 5, trigger, 0);
-            g.triggerObj.onTouch(trigger + Vector3.right * 3);
-            Frames(5);
-
-            Assert.True(g.bulletEmmiterObj.isBulletFired());
-            Assert.Equal(Glock17_firingPin.State.released, g.firingPinObj.state);
+            Glock17_bulletEmmiter round = g.bulletEmmiterObj;
+            PullTrigger(g);
+            ReleaseTrigger(g);
+            Assert.False(round.isBulletFired());
+            RackSlide(g);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
             Assert.Equal(16, g.magazineObj.ammo_size);
+            Assert.Equal(Glock17_firingPin.State.onTrigger, g.firingPinObj.state);
+
+            PullTrigger(g);
+            Assert.True(round.bulletPoolObj.shells[0].gameObject.activeSelf);
+            Assert.Same(round.bulletPoolObj.shells[0].shellMesh, round.bulletPoolObj.shells[0].GetComponent<MeshFilter>().mesh);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.False(round.isBulletFired());
+            Assert.Equal(15, g.magazineObj.ammo_size);
+            Assert.True(g.slideObj.isSlideOnFirePosition());
+
+            ReleaseTrigger(g);
+            PullTrigger(g);
+            Assert.True(round.bulletPoolObj.shells[1].gameObject.activeSelf);
+            Assert.Equal(14, g.magazineObj.ammo_size);
         }
 
         [Fact]
-        public void TheDetachTutorialShowsEachStepsText()
+        public void TheDetachTutorialRunsToItsClosingText()
         {
             Glock17GameController g = Glock("tutorial_detach");
             Assert.Equal(i18nController.Glock17_Tutor_dis[0], g.guiCtrl.txtTutorHelp.text);
             Assert.True(g.guiCtrl.txtTutorHelp.enabled);
 
-            g.magazineObj.Push();
-            g.magazineObj.Detach();
-            g.moveDetachingProgress(1);
-            Assert.Equal(i18nController.Glock17_Tutor_dis[1], g.guiCtrl.txtTutorHelp.text);
+            Strip(g);
+            Assert.Equal(i18nController.Glock17_Tutor_dis[5], g.guiCtrl.txtTutorHelp.text);
         }
 
         [Fact]
-        public void TheAttachTutorialShowsEachStepsText()
+        public void TheAttachTutorialRunsToItsClosingText()
         {
             Glock17GameController g = Glock("tutorial_attach");
             Assert.Equal(i18nController.Glock17_Tutor_ass[0], g.guiCtrl.txtTutorHelp.text);
 
-            g.barrelObj.PreDetach();
-            g.barrelObj.PreAttach();
-            g.barrelObj.AttachUnMove();
-            Assert.Equal(i18nController.Glock17_Tutor_ass[1], g.guiCtrl.txtTutorHelp.text);
+            Assemble(g);
+            Assert.Equal(i18nController.Glock17_Tutor_ass[4], g.guiCtrl.txtTutorHelp.text);
         }
     }
 }

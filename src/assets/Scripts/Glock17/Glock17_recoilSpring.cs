@@ -19,11 +19,6 @@ namespace Assets.Scripts
         public GameObject ConnectPoint;
         public Collider ConnectZone;
 
-        // задний конец пружины упирается в ствол, пока затвор на рамке
-        public GameObject springEnd;
-        public Transform springEndPoint;
-        private Vector3 springEndLocalPosition;
-
         private Glock17_slide slideObj;
 
         public AudioClip soundConnect;
@@ -34,7 +29,6 @@ namespace Assets.Scripts
             base.onStart();
 
             slideObj = ((Glock17GameController)game).slideObj;
-            springEndLocalPosition = springEnd.transform.localPosition;
         }
 
         public override void onAllDetach()
@@ -58,7 +52,6 @@ namespace Assets.Scripts
             state = State.detached;
             moveBoundsObj = detachedBounds;
             transform.parent = ((Glock17GameController)game).Glock17_rama.transform;
-            springEnd.transform.localPosition = springEndLocalPosition;
         }
 
         public void AttachFixed()
@@ -66,7 +59,6 @@ namespace Assets.Scripts
             state = State.attached_fixed;
             moveBoundsObj = attachedBounds;
             transform.parent = slideObj.transform;
-            springEnd.transform.localPosition = springEndLocalPosition;
         }
 
         public void AttachDeform()
@@ -135,11 +127,6 @@ namespace Assets.Scripts
                 {
                     springMove(attachedBounds.transform.position - transform.position, toAngle);
                 }
-            }
-
-            if (state == State.attached_deform)
-            {
-                springEnd.transform.position = springEndPoint.position;
             }
 
             CheckState();
