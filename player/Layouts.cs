@@ -13,6 +13,7 @@ namespace WeaponFieldStrip.Player
         static readonly Dictionary<string, Action<GameController>> byController = new Dictionary<string, Action<GameController>>
         {
             ["Glock17GameController"] = game => Glock17((Glock17GameController)game),
+            ["m1911GameCtrl"] = game => M1911((m1911GameCtrl)game),
             ["PMGameController"] = PM,
             ["ttGameCtrl"] = TT,
             ["AKGameController"] = AK,
@@ -133,6 +134,70 @@ namespace WeaponFieldStrip.Player
             }
         }
     
+        static void M1911(m1911GameCtrl g)
+        {
+            Transform slide = g.slideObj.transform;
+            Vector3 battery = slide.position;
+            // the slide's travel back from battery: locked to the barrel, with the barrel, without it, to the slide stop,
+            // and on to where its recoil ends
+            SetBounds(g.slideObj.attachedBlockedBounds, battery, battery + Vector3.left * 0.1f);
+            SetBounds(g.slideObj.attachedWithBarrelBounds, battery + Vector3.left * 0.1f, battery + Vector3.left * 0.3f);
+            SetBounds(g.slideObj.attachedWithoutBarrelBounds, battery + Vector3.left * 0.3f, battery + Vector3.left * 0.8f);
+            SetBounds(g.slideObj.attachedStoperBounds, battery + Vector3.left * 0.8f, battery + Vector3.left);
+            // the breech face rides on the slide, in battery before the extraction point and the round on the magazine
+            g.slideObj.BulletPusherPos.parent = slide;
+            g.slideObj.BulletPusherPos.position = battery;
+            g.slideObj.BulletExtractPos.position = battery + Vector3.left * 0.5f;
+            SetBounds(g.BulletEmmiterObj.magazinBounds, battery + Vector3.left * 0.3f, battery + Vector3.left * 0.5f);
+            // the hammer's stops, from fully back through full cock, half cock and the sear's release to down on the
+            // firing pin; the slide's pusher stands straight before it in battery and pushes it back as the slide recoils
+            Transform hammer = g.hammerObj.transform;
+            g.hammerObj.maxAngle = new Vector3(0, 10, 0);
+            g.hammerObj.CockedAngle = new Vector3(0, 20, 0);
+            g.hammerObj.SafetyLockedAngle = new Vector3(0, 30, 0);
+            g.hammerObj.SafetyAngle = new Vector3(0, 40, 0);
+            g.hammerObj.fireBackAngle = new Vector3(0, 50, 0);
+            g.hammerObj.objSlidePusherPoint.transform.parent = slide;
+            g.hammerObj.objSlidePusherPoint.transform.position = hammer.position + Vector3.forward;
+            // the firing pin's blow is short
+            g.firingPinObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.right * 0.05f;
+            // the trigger's take-up, then its pull; the disconnector's pusher goes back with it past the sear
+            SetBounds(g.triggerObj.BlockedBounds, g.triggerObj.transform.position, g.triggerObj.transform.position + Vector3.left * 0.1f);
+            SetBounds(g.triggerObj.PushedBounds, g.triggerObj.transform.position + Vector3.left * 0.1f, g.triggerObj.transform.position + Vector3.left * 0.3f);
+            // the sear behind the hammer turned to it; in full cock its nose meets the notch (the cocked zone before it),
+            // at half cock the hammer's notch point comes into the sear's safety zone; turned by the disconnector it
+            // leaves both
+            m1911Sear sear = g.searObj;
+            sear.transform.position = hammer.position + Vector3.forward;
+            sear.transform.localEulerAngles = new Vector3(0, 180, 0);
+            g.searObj.DisconnectorPusherPoint.transform.parent = g.triggerObj.transform;
+            g.searObj.DisconnectorPusherPoint.transform.position = sear.transform.position + new Vector3(0.15f, 0, 1);
+            g.searObj.SearCockedZone.transform.position = hammer.position + Vector3.forward * 0.5f;
+            g.searObj.SearCockedZone.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
+            g.searObj.KurokZacepPoint.transform.parent = hammer;
+            g.searObj.KurokZacepPoint.transform.localPosition = Vector3.zero;
+            g.searObj.SearSafetyZone.transform.parent = sear.transform;
+            g.searObj.SearSafetyZone.transform.position = hammer.position + Quaternion.Euler(g.hammerObj.SafetyLockedAngle) * Vector3.right;
+            g.searObj.SearSafetyZone.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
+            // the slide's recoil presses the disconnector down: its pusher follows a point on the slide
+            g.disconnectorObj.disconnectorPushPointAssist.transform.parent = slide;
+            g.disconnectorObj.disconnectorPushPointAssist.transform.position = battery + Vector3.back * 2;
+            SetBounds(g.disconnectorObj.disconnectorPushPoint.moveBoundsObj, battery + Vector3.back * 2, battery + new Vector3(-0.2f, 0, -2));
+            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at;
+            // the slide's connect point over its zone, the slide stop's over its own
+            g.slideObj.connectZone.gameObject.layer = 9;
+            g.slideObj.connectPoint.transform.position = g.slideObj.connectZone.transform.position;
+            g.slideStopObj.disconnectPoint.transform.position = g.slideStopObj.DisconnectZone.transform.position;
+            // the magazine's way in ends where it seats
+            g.magazineObj.predetachedBounds.transform.GetChild(0).position = g.magazineObj.attachedBounds.transform.position;
+        }
+
+        static void SetBounds(GameObject bounds, Vector3 from, Vector3 to)
+        {
+            bounds.transform.position = from;
+            bounds.transform.GetChild(0).position = to;
+        }
+
         // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
         // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it
         static void AK(GameController game)

@@ -9,14 +9,9 @@ namespace WeaponFieldStrip.Tests
     {
         m1911GameCtrl g;
 
-        // the saved scene has the slide's round pusher on the slide, ahead of the extraction point and the magazine:
-        // the builder's scene does not, so it is put there and the game started anew (the HUD's replay)
         void StartM1911(string mode)
         {
             g = (m1911GameCtrl)Start("m1911a1", mode);
-            g.slideObj.BulletPusherPos.parent = g.slideObj.transform;
-            g.slideObj.BulletPusherPos.position = g.slideObj.transform.position + g.slideObj.transform.right * 5;
-            Host.Press("replay");
             Host.Press("resume");
         }
 
@@ -34,13 +29,61 @@ namespace WeaponFieldStrip.Tests
 
         static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
 
+        // touches the part and moves the touch by each step for a frame, then lets go
+        static void Drag(DetailController part, params Vector3[] steps)
+        {
+            Vector3 p = part.transform.position;
+            part.onTouchDown(p, p, 1);
+            foreach (Vector3 step in steps)
+            {
+                p += step * 2;
+                part.onTouch(p);
+                Frames(1);
+            }
+            part.onTouchUp();
+            Frames(1);
+        }
+
+        // the magazine catch pressed, the magazine drawn out
+        void RemoveMagazine()
+        {
+            Drag(g.magazineCatchObj, Vector3.up);
+            Drag(g.magazineObj, Vector3.back);
+        }
+
+        // the slide pulled back to its end and let go: its spring takes it forward again
+        void RackSlide()
+        {
+            Vector3 back = Vector3.left * 0.2f;
+            Drag(g.slideObj, back, back, back, back, back);
+            Frames(25);
+        }
+
+        // the trigger pulled through, and held
+        void PullTrigger()
+        {
+            Vector3 p = g.triggerObj.transform.position;
+            g.triggerObj.onTouchDown(p, p, 1);
+            for (int i = 0; i < 4; i++)
+            {
+                p += Vector3.left * 0.1f;
+                g.triggerObj.onTouch(p);
+                Frames(1);
+            }
+            Frames(30);
+        }
+
+        void ReleaseTrigger()
+        {
+            g.triggerObj.onTouchUp();
+            Frames(30);
+        }
+
         // the strip in the order of M1911A1_Tutor_dis
         void Strip()
         {
-            g.magazineObj.Push();
-            Touch(g.magazineObj, g.magazineObj.predetachedBounds.transform.position, 0, -1);
-            g.BulletEmmiterObj.Emmit();
-            Frames(5);
+            RemoveMagazine();
+            RackSlide();
             Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, 1, 0);
             Touch(g.recoilPlugObj, End(g.recoilPlugObj.AttachedBounds), 1, 0);
             g.slideStopObj.Predetach();
@@ -65,17 +108,12 @@ namespace WeaponFieldStrip.Tests
             Touch(g.recoilSpringObj, g.recoilSpringObj.AttachedBounds.transform.position, -1, 0);
             g.recoilGuideObj.PreDetach();
             Touch(g.recoilGuideObj, g.recoilGuideObj.PreDetachedBounds.transform.position, 1, 0);
-            g.slideObj.connectZone.gameObject.layer = 9;  // the layer isPointCollidesFromCamera looks at, as in the saved scene
-            g.slideObj.connectPoint.transform.position = g.slideObj.connectZone.transform.position;
             Touch(g.slideObj, g.slideObj.connectPoint.transform.position, -1, -1);
             g.slideStopObj.Predetach();
-            g.slideStopObj.disconnectPoint.transform.position = g.slideStopObj.DisconnectZone.transform.position;
             Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), 0, 1);
             g.recoilPlugObj.PreAttach();
             Touch(g.recoilPlugObj, g.recoilPlugObj.AttachedBounds.transform.position, -1, 0);
             Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, -1, 0);
-            // the magazine's way in ends where it seats, as in the saved scene
-            g.magazineObj.predetachedBounds.transform.GetChild(0).position = g.magazineObj.attachedBounds.transform.position;
             g.magazineObj.AttachMove();
             Touch(g.magazineObj, g.magazineObj.attachedBounds.transform.position, 0, 1);
         }
@@ -99,7 +137,7 @@ namespace WeaponFieldStrip.Tests
         public void CheckingTheChamberBeforeTakingOutTheMagazineCostsThePenalty()
         {
             StartM1911("detaching");
-            g.BulletEmmiterObj.Emmit();
+            RackSlide();
 
             Assert.Equal(0.5f, g.getPenalty());
             Assert.Equal(GameController.GameState.playing, g.gameState);
@@ -130,40 +168,57 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, ResultsController.getResult(PrefsController.CurrentWeapon.m1911a1).disassembling);
         }
 
+        // the slide racked chambers a round and cocks the hammer; the trigger lets the sear off the hammer, which drives the
+        // firing pin; the slide's recoil throws the case out, cocks the hammer, and chambers the next round, while the
+        // disconnector holds the sear on the hammer until the trigger is let go
         [Fact]
-        public void FiringFiresTheChamberedRoundOneLessInTheMagazine()
+        public void TheTriggerFiresShotAfterShotAsTheSlideCycles()
         {
             StartM1911("firing");
-            g.BulletEmmiterObj.OnMagazin();
-            g.BulletEmmiterObj.OnZatvor();
-            g.hammerObj.Fire();
-            Frames(60);
-
-            Assert.True(g.BulletEmmiterObj.isBulletFired());
-            Assert.True(g.slideObj.isFireBack);
+            m1911BulletEmmiter round = g.BulletEmmiterObj;
+            Assert.Equal(BulletEmmiter.State.emmited, round.state);
+            PullTrigger();
+            ReleaseTrigger();
+            Assert.Equal(m1911Hammer.State.safety_locked, g.hammerObj.state);
+            RackSlide();
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
             Assert.Equal(g.magazineObj.MAX_AMMO - 1, g.magazineObj.ammo_size);
+            Assert.Equal(m1911Hammer.State.cocked, g.hammerObj.state);
+
+            PullTrigger();
+            Assert.True(round.bulletPoolObj.shells[0].gameObject.activeSelf);
+            Assert.Same(round.bulletPoolObj.shells[0].shellMesh, round.bulletPoolObj.shells[0].GetComponent<MeshFilter>().mesh);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.False(round.isBulletFired());
+            Assert.Equal(g.magazineObj.MAX_AMMO - 2, g.magazineObj.ammo_size);
+            Assert.Equal(m1911Hammer.State.cocked, g.hammerObj.state);
+            Assert.True(g.slideObj.isOnFirePosition());
+
+            ReleaseTrigger();
+            Assert.Equal(m1911Hammer.State.cocked, g.hammerObj.state);
+            PullTrigger();
+            Assert.True(round.bulletPoolObj.shells[1].gameObject.activeSelf);
+            Assert.Equal(g.magazineObj.MAX_AMMO - 3, g.magazineObj.ammo_size);
         }
 
         [Fact]
-        public void TheStripTutorialShowsEachStepAndMovesOn()
+        public void TheStripTutorialRunsToItsClosingText()
         {
             StartM1911("tutorial_detach");
             Assert.Equal(i18nController.M1911A1_Tutor_dis[0], g.guiCtrl.txtTutorHelp.text);
 
-            g.magazineObj.Push();
-            Touch(g.magazineObj, g.magazineObj.predetachedBounds.transform.position, 0, -1);
-            Assert.Equal(i18nController.M1911A1_Tutor_dis[1], g.guiCtrl.txtTutorHelp.text);
+            Strip();
+            Assert.Equal(i18nController.M1911A1_Tutor_dis[9], g.guiCtrl.txtTutorHelp.text);
         }
 
         [Fact]
-        public void TheAssemblyTutorialShowsEachStepAndMovesOn()
+        public void TheAssemblyTutorialRunsToItsClosingText()
         {
             StartM1911("tutorial_attach");
             Assert.Equal(i18nController.M1911A1_Tutor_ass[0], g.guiCtrl.txtTutorHelp.text);
 
-            g.barrelObj.PreDetach();
-            Touch(g.barrelObj, g.barrelObj.PreAttachBounds.transform.position, -1, 1);
-            Assert.Equal(i18nController.M1911A1_Tutor_ass[1], g.guiCtrl.txtTutorHelp.text);
+            Assemble();
+            Assert.Equal(i18nController.M1911A1_Tutor_ass[8], g.guiCtrl.txtTutorHelp.text);
         }
     }
 }
