@@ -181,11 +181,25 @@ namespace WeaponFieldStrip.Player
             g.searObj.SearSafetyZone.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
             // the slide's recoil presses the disconnector down: its pusher follows a point on the slide
             g.disconnectorObj.disconnectorPushPointAssist.transform.parent = slide;
-            g.disconnectorObj.disconnectorPushPointAssist.transform.position = battery + Vector3.back * 2;
-            SetBounds(g.disconnectorObj.disconnectorPushPoint.moveBoundsObj, battery + Vector3.back * 2, battery + new Vector3(-0.2f, 0, -2));
-            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at;
-            // the slide's connect point over its zone, the slide stop's over its own
-            g.slideObj.connectZone.gameObject.layer = 9;
+            g.disconnectorObj.disconnectorPushPointAssist.transform.position = battery;
+            SetBounds(g.disconnectorObj.disconnectorPushPoint.moveBoundsObj, battery, battery + Vector3.left * 0.2f);
+            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at,
+            // each where its part goes on; the parts carry their connect points; the slide's connect point over its zone,
+            // the slide stop's over its own
+            g.recoilSpringObj.ConnectZone.transform.position = g.recoilSpringObj.AttachedBounds.transform.position;
+            g.recoilGuideObj.ConnectZone.transform.position = g.recoilGuideObj.PreDetachedBounds.transform.position;
+            g.recoilPlugObj.ConnectZone.transform.position = g.recoilPlugObj.AttachedBounds.transform.position;
+            foreach (GameObject zone in new[] { g.slideObj.connectZone.gameObject, g.barrelObj.PreAttachBounds.transform.GetChild(0).gameObject,
+                g.barrelBushingObj.AttachBounds, g.recoilSpringObj.ConnectZone.gameObject, g.recoilGuideObj.ConnectZone.gameObject,
+                g.recoilPlugObj.ConnectZone.gameObject, g.slideStopObj.attachBounds.transform.GetChild(0).gameObject, g.magazineObj.predetachedBounds })
+            {
+                zone.layer = 9;
+            }
+            g.barrelObj.BarrelConnectPoint.transform.parent = g.barrelObj.transform;
+            g.barrelBushingObj.connectPoint.transform.parent = g.barrelBushingObj.transform;
+            g.recoilSpringObj.ConnectPoint.transform.parent = g.recoilSpringObj.transform;
+            g.recoilGuideObj.ConnectPoint.transform.parent = g.recoilGuideObj.transform;
+            g.recoilPlugObj.ConnectPoint.transform.parent = g.recoilPlugObj.transform;
             g.slideObj.connectPoint.transform.position = g.slideObj.connectZone.transform.position;
             g.slideStopObj.disconnectPoint.transform.position = g.slideStopObj.DisconnectZone.transform.position;
             // the magazine's way in ends where it seats

@@ -79,42 +79,44 @@ namespace WeaponFieldStrip.Tests
             Frames(30);
         }
 
-        // the strip in the order of M1911A1_Tutor_dis
+        // the strip in the order of M1911A1_Tutor_dis; with the recoil plug out, the slide stop's lever is pushed out of
+        // its zone first
         void Strip()
         {
             RemoveMagazine();
             RackSlide();
             Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, 1, 0);
             Touch(g.recoilPlugObj, End(g.recoilPlugObj.AttachedBounds), 1, 0);
-            g.slideStopObj.Predetach();
+            Touch(g.slideStopObj, g.slideStopObj.transform.position, 0, -1);
             Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), 1, -1);
             Touch(g.slideObj, g.slideObj.attachedBlockedBounds.transform.position, 1, 1);
             Touch(g.slideObj, g.slideObj.preDetachedBounds.transform.position, 1, 1);
             Touch(g.recoilGuideObj, End(g.recoilGuideObj.PreDetachedBounds), -1, 0);
             Touch(g.recoilSpringObj, End(g.recoilSpringObj.AttachedBounds), 1, 0);
             Touch(g.barrelBushingObj, End(g.barrelBushingObj.AttachBounds), 1, 0);
-            g.barrelObj.PreDetach();
+            Touch(g.barrelObj, g.barrelObj.PreAttachBounds.transform.position, 1, -1);
             Touch(g.barrelObj, End(g.barrelObj.PreAttachBounds), 1, 0);
         }
 
-        // the assembly in the order of M1911A1_Tutor_ass
+        // the assembly in the order of M1911A1_Tutor_ass: where a part goes on, a first touch brings its connect point onto
+        // its zone and a second seats it
         void Assemble()
         {
-            g.barrelObj.PreDetach();
+            Touch(g.barrelObj, End(g.barrelObj.PreAttachBounds), -1, 0);
             Touch(g.barrelObj, g.barrelObj.PreAttachBounds.transform.position, -1, 1);
-            g.barrelBushingObj.PreDetach();
             Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, -1, 0);
-            g.recoilSpringObj.PreDetach();
+            Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, -1, 0);
             Touch(g.recoilSpringObj, g.recoilSpringObj.AttachedBounds.transform.position, -1, 0);
-            g.recoilGuideObj.PreDetach();
+            Touch(g.recoilSpringObj, g.recoilSpringObj.AttachedBounds.transform.position, -1, 0);
+            Touch(g.recoilGuideObj, g.recoilGuideObj.PreDetachedBounds.transform.position, 1, 0);
             Touch(g.recoilGuideObj, g.recoilGuideObj.PreDetachedBounds.transform.position, 1, 0);
             Touch(g.slideObj, g.slideObj.connectPoint.transform.position, -1, -1);
-            g.slideStopObj.Predetach();
+            Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), -1, 1);
             Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), 0, 1);
-            g.recoilPlugObj.PreAttach();
+            Touch(g.recoilPlugObj, g.recoilPlugObj.AttachedBounds.transform.position, -1, 0);
             Touch(g.recoilPlugObj, g.recoilPlugObj.AttachedBounds.transform.position, -1, 0);
             Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, -1, 0);
-            g.magazineObj.AttachMove();
+            Touch(g.magazineObj, g.magazineObj.predetachedBounds.transform.position, 0, 1);
             Touch(g.magazineObj, g.magazineObj.attachedBounds.transform.position, 0, 1);
         }
 
