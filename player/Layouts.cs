@@ -170,16 +170,17 @@ namespace WeaponFieldStrip.Player
             m1911Sear sear = g.searObj;
             sear.transform.position = hammer.position + Vector3.forward;
             sear.transform.localEulerAngles = new Vector3(0, 180, 0);
-            g.searObj.DisconnectorPusherPoint.transform.parent = g.triggerObj.transform;
-            g.searObj.DisconnectorPusherPoint.transform.position = sear.transform.position + new Vector3(0.15f, 0, 1);
-            g.searObj.SearCockedZone.transform.position = hammer.position + Vector3.forward * 0.5f;
-            g.searObj.SearCockedZone.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
-            g.searObj.KurokZacepPoint.transform.parent = hammer;
-            g.searObj.KurokZacepPoint.transform.localPosition = Vector3.zero;
-            g.searObj.SearSafetyZone.transform.parent = sear.transform;
-            g.searObj.SearSafetyZone.transform.position = hammer.position + Quaternion.Euler(g.hammerObj.SafetyLockedAngle) * Vector3.right;
-            g.searObj.SearSafetyZone.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
-            // the slide's recoil presses the disconnector down: its pusher follows a point on the slide
+            sear.DisconnectorPusherPoint.transform.parent = g.triggerObj.transform;
+            sear.DisconnectorPusherPoint.transform.position = sear.transform.position + new Vector3(0.15f, 0, 1);
+            sear.SearCockedZone.transform.position = hammer.position + Vector3.forward * 0.5f;
+            sear.SearCockedZone.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
+            sear.KurokZacepPoint.transform.parent = hammer;
+            sear.KurokZacepPoint.transform.localPosition = Vector3.zero;
+            sear.SearSafetyZone.transform.parent = sear.transform;
+            sear.SearSafetyZone.transform.position = hammer.position + Quaternion.Euler(g.hammerObj.SafetyLockedAngle) * Vector3.right;
+            sear.SearSafetyZone.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
+            // the slide's recoil presses the disconnector down: its pusher follows a point on the slide, along the slide's
+            // line (the plain detail that is its pusher is the barrel link's and the trigger springs' too)
             g.disconnectorObj.disconnectorPushPointAssist.transform.parent = slide;
             g.disconnectorObj.disconnectorPushPointAssist.transform.position = battery;
             SetBounds(g.disconnectorObj.disconnectorPushPoint.moveBoundsObj, battery, battery + Vector3.left * 0.2f);
@@ -204,12 +205,12 @@ namespace WeaponFieldStrip.Player
             g.slideStopObj.disconnectPoint.transform.position = g.slideStopObj.DisconnectZone.transform.position;
             // the magazine's way in ends where it seats
             g.magazineObj.predetachedBounds.transform.GetChild(0).position = g.magazineObj.attachedBounds.transform.position;
-        }
 
-        static void SetBounds(GameObject bounds, Vector3 from, Vector3 to)
-        {
-            bounds.transform.position = from;
-            bounds.transform.GetChild(0).position = to;
+            void SetBounds(GameObject bounds, Vector3 from, Vector3 to)
+            {
+                bounds.transform.position = from;
+                bounds.transform.GetChild(0).position = to;
+            }
         }
 
         // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
