@@ -104,20 +104,33 @@ namespace WeaponFieldStrip.Player
             ak.PrujinaObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
         }
 
-        // the AKS-74U's as the AK's, less the case and the ramrod that it has not
+        // the AKS-74U's as the AK's, less the case and the ramrod that it has not; the Kobra sight's stops (down, up)
         static void AKS74U(GameController game)
         {
             AK(game);
-            UnityEngine.Object.Destroy(((AKGameController)game).PenalObj.gameObject);
-            UnityEngine.Object.Destroy(((AKGameController)game).ShompolObj.gameObject);
+            AKS74UGameController g = (AKS74UGameController)game;
+            UnityEngine.Object.Destroy(g.PenalObj.gameObject);
+            UnityEngine.Object.Destroy(g.ShompolObj.gameObject);
+            g.KobraObj.toAngle = new Vector3(0, 90, 0);
         }
 
-        // the AKS-74's as the AK's, less the case that it has not; the GP-30's trigger stops apart
+        // the AKS-74's as the AK's, less the case that it has not; the GP-30's trigger stops apart; the bayonet, the GP-30
+        // and its grenade each slide on along their zone (on the layer that DetailController.isPointCollidesFromCamera
+        // looks at) to where they sit; the sky that the grenade flies through, around the weapon
         static void AKS74(GameController game)
         {
             AK(game);
-            UnityEngine.Object.Destroy(((AKS74GameController)game).PenalObj.gameObject);
-            ((AKS74GameController)game).GP30SpuskObj.toAngle = new Vector3(0, 30, 0);
+            AKS74GameController g = (AKS74GameController)game;
+            UnityEngine.Object.Destroy(g.PenalObj.gameObject);
+            g.GP30SpuskObj.toAngle = new Vector3(0, 30, 0);
+            GameObject[][] slides = { new[] { g.BayonetObj.preattachedBounds, g.BayonetObj.attachedBounds },
+                new[] { g.GP30Obj.preattachedBounds, g.GP30Obj.attachedBounds }, new[] { g.VOG25Obj.preattachedBounds, g.VOG25Obj.attachedBounds } };
+            foreach (GameObject[] slide in slides)
+            {
+                slide[0].layer = 9;
+                slide[1].transform.position = slide[0].transform.GetChild(0).position;
+            }
+            g.VOG25Obj.SkyBounds.GetComponent<BoxCollider>().size = new Vector3(100, 100, 100);
         }
 
         // the PM's parts along one line across the weapon, each bounds end behind its object,

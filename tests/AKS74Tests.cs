@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
@@ -17,21 +19,27 @@ namespace WeaponFieldStrip.Tests
             g = StartAK<AKS74GameController>("aks74", mode);
         }
 
-        // the strip in the order of AKS74_Tutor_dis: the ramrod before the compensator
-        void Strip()
+        // AKS74_Tutor_dis: the ramrod before the compensator
+        Action[] StripSteps()
         {
-            Do(g.MagazinObj.Detach);
-            ControlPull(g);
-            Do(g.ShompolObj.Detach, g.DTKObj.Detach, g.KrishkaObj.Detach);
-            RemoveSpring(g);
-            StripFromCarrier(g);
+            return new Action[] { g.MagazinObj.Detach, () => ControlPull(g), g.ShompolObj.Detach, g.DTKObj.Detach }
+                .Concat(CoverToGasTube(g)).ToArray();
         }
 
-        // the assembly in the order of AKS74_Tutor_ass: the compensator before the ramrod
-        void Assemble()
+        // AKS74_Tutor_ass: the compensator before the ramrod
+        Action[] AssemblySteps()
         {
-            AssembleToSafety(g);
-            Do(g.DTKObj.Attach, g.ShompolObj.Attach, g.MagazinObj.Attach);
+            return GasTubeToSafety(g).Concat(new Action[] { g.DTKObj.Attach, g.ShompolObj.Attach, g.MagazinObj.Attach }).ToArray();
+        }
+
+        // a record past 4000 points, and the main menu entered on the next start of the program
+        void StartWithAccessories(string mode)
+        {
+            NewProcess();
+            Boot();
+            ResultsController.trySetResult(1.4f, Weapon.ak, ResultsController.ResultType.assembling);
+            NewProcess();
+            StartAKS74(mode);
         }
 
         bool AccessoriesShown()
@@ -41,16 +49,12 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void TheStripInTheTutorialsOrderWinsWithARecord()
+        public void TheStripInTheTutorialsOrderWinsWithARecordPointsAndAMedal()
         {
             StartAKS74("detaching");
-            Strip();
+            Do(StripSteps());
 
-            Assert.Equal(GameState.win, g.gameState);
-            Assert.Equal(0, g.getPenalty());
-            Assert.True(g.guiCtrl.txtNewRecord.enabled);
-            Assert.True(g.getRoundTimer() > 0);
-            Assert.Equal(g.getRoundTimer(), ResultsController.getResult(Weapon.aks74).disassembling);
+            AssertStripRecord(g, Weapon.aks74);
         }
 
         [Fact]
@@ -67,7 +71,7 @@ namespace WeaponFieldStrip.Tests
         public void TheAssemblyInOrderWins()
         {
             StartAKS74("attaching");
-            Assemble();
+            Do(AssemblySteps());
 
             Assert.Equal(GameState.win, g.gameState);
             Assert.Equal(0, g.getPenalty());
@@ -78,9 +82,9 @@ namespace WeaponFieldStrip.Tests
         public void StripAndAssembleRecordsTheCombinedTime()
         {
             StartAKS74("detaching_attaching");
-            Strip();
+            Do(StripSteps());
             Assert.Equal(GameController.GameMode.detaching_attaching2, g.gameMode);
-            Assemble();
+            Do(AssemblySteps());
 
             Assert.Equal(GameState.win, g.gameState);
             Assert.Equal(g.getRoundTimer(), ResultsController.getResult(Weapon.aks74).disassembling_assembling);
@@ -90,45 +94,49 @@ namespace WeaponFieldStrip.Tests
         public void FiringFiresARoundFromTheMagazine()
         {
             StartAKS74("firing");
-            g.PredohranitelObj.Single();
-            g.ZatvornayaRamaObj.AttachReload();
-            g.BulletEmmiterObj.OnMagazin();
-            g.ZatvornayaRamaObj.AttachBlock();
-            g.BulletEmmiterObj.OnZatvor();
-            g.ZatvornayaRamaObj.Attach();
-            PullTrigger(g);
+            LoadAndFire(g);
 
             Assert.True(g.BulletEmmiterObj.isBulletFired());
             Assert.Equal(29, g.MagazinObj.ammo_size);
         }
 
         [Fact]
-        public void TheAccessoriesComeOnlyWithTheirAchievementAndOnlyToFiring()
+        public void TheAccessoriesComeOnlyPast4000PointsAndOnlyToFiring()
         {
             StartAKS74("firing");
             Assert.False(g.PsoObj.gameObject.activeSelf || g.SilencerObj.gameObject.activeSelf || g.BayonetObj.gameObject.activeSelf
                 || g.GP30Obj.gameObject.activeSelf || g.VOG25Obj.gameObject.activeSelf);
 
-            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isAKS74Acessory);
-            Host.Press("replay");
+            StartWithAccessories("firing");
             Assert.True(AccessoriesShown());
 
             NewProcess();
             StartAKS74("detaching");
-            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isAKS74Acessory);
-            Host.Press("replay");
             Assert.False(g.GP30Obj.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheBayonetGoesOnAndOffTheMuzzleButNotBesideTheGP30()
+        {
+            StartWithAccessories("firing");
+            Drag(g.BayonetObj, 3);
+            Assert.Equal(AKS74Bayonet.State.attached, g.BayonetObj.state);
+            Drag(g.BayonetObj, -3);
+            Assert.Equal(AKS74Bayonet.State.detached, g.BayonetObj.state);
+
+            Drag(g.GP30Obj, 3);
+            Assert.Equal(AKS74GP30.State.attached, g.GP30Obj.state);
+            Drag(g.BayonetObj, 3);
+            Assert.Equal(AKS74Bayonet.State.detached, g.BayonetObj.state);
         }
 
         [Fact]
         public void TheGP30FiresItsGrenade()
         {
-            StartAKS74("firing");
-            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isAKS74Acessory);
-            Host.Press("replay");
-            // the sky that the grenade flies through, around the weapon as in the saved scene
-            g.VOG25Obj.SkyBounds.GetComponent<BoxCollider>().size = new Vector3(100, 100, 100);
-            Do(g.GP30Obj.Attach, g.VOG25Obj.Attach);
+            StartWithAccessories("firing");
+            Drag(g.GP30Obj, 3);
+            Drag(g.VOG25Obj, 3);
+            Assert.Equal(AKS74GP30VOG25.State.attached, g.VOG25Obj.state);
             Vector3 loaded = g.VOG25Obj.transform.position;
 
             // a finger on the GP-30's trigger pulls it back
@@ -139,26 +147,16 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void TheStripTutorialShowsTheAKS74sStepsAndMovesOn()
+        public void EachTutorialShowsItsStepsTextAndClipToTheClosingText()
         {
             StartAKS74("tutorial_detach");
-            Assert.Equal(i18nController.AKS74_Tutor_dis[0], g.guiCtrl.txtTutorHelp.text);
-            Do(g.MagazinObj.Detach);
-            ControlPull(g);
-            Assert.Equal(i18nController.AKS74_Tutor_dis[2], g.guiCtrl.txtTutorHelp.text);
-            Do(g.ShompolObj.Detach);
-            Assert.Equal(i18nController.AKS74_Tutor_dis[3], g.guiCtrl.txtTutorHelp.text);
-        }
+            RunTutorial(g, StripSteps(), i18nController.AKS74_Tutor_dis, "AKS74_dis",
+                "Magazin KontrolSpusk Shompol DTK Krishka Prujina ZatvornayaRama Zatvor GasTube");
 
-        [Fact]
-        public void TheAssemblyTutorialShowsTheAKS74sStepsAndMovesOn()
-        {
+            NewProcess();
             StartAKS74("tutorial_attach");
-            Assert.Equal(i18nController.AKS74_Tutor_ass[0], g.guiCtrl.txtTutorHelp.text);
-            AssembleToSafety(g);
-            Assert.Equal(i18nController.AKS74_Tutor_ass[6], g.guiCtrl.txtTutorHelp.text);
-            Do(g.DTKObj.Attach);
-            Assert.Equal(i18nController.AKS74_Tutor_ass[7], g.guiCtrl.txtTutorHelp.text);
+            RunTutorial(g, AssemblySteps(), i18nController.AKS74_Tutor_ass, "AKS74_ass",
+                "GasTube Zatvor ZatvornayaRama Prujina Krishka Spusk DTK Shompol Magazin");
         }
     }
 }

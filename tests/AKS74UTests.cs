@@ -1,5 +1,6 @@
+using System;
+using System.Linq;
 using Assets.Scripts;
-using WeaponFieldStrip.Player;
 using Xunit;
 using static WeaponFieldStrip.Tests.AKTests;
 using GameState = Assets.Scripts.GameController.GameState;
@@ -14,31 +15,24 @@ namespace WeaponFieldStrip.Tests
             return StartAK<AKS74UGameController>("aks74u", mode);
         }
 
-        static void Strip(AKS74UGameController ak)
+        // AKS74U_Tutor_dis: no case, no ramrod; the flame arrestor after the control pull
+        static Action[] StripSteps(AKS74UGameController ak)
         {
-            Do(ak.MagazinObj.Detach);
-            ControlPull(ak);
-            Do(ak.ArrestorObj.Detach, ak.KrishkaObj.Detach);
-            RemoveSpring(ak);
-            StripFromCarrier(ak);
+            return new Action[] { ak.MagazinObj.Detach, () => ControlPull(ak), ak.ArrestorObj.Detach }.Concat(CoverToGasTube(ak)).ToArray();
         }
 
-        static void Assemble(AKS74UGameController ak)
+        static Action[] AssemblySteps(AKS74UGameController ak)
         {
-            AssembleToSafety(ak);
-            Do(ak.ArrestorObj.Attach, ak.MagazinObj.Attach);
+            return GasTubeToSafety(ak).Concat(new Action[] { ak.ArrestorObj.Attach, ak.MagazinObj.Attach }).ToArray();
         }
 
         [Fact]
-        public void TheStripInTheTutorialsOrderWinsWithARecord()
+        public void TheStripInTheTutorialsOrderWinsWithARecordPointsAndAMedal()
         {
             AKS74UGameController ak = StartAKS74U("detaching");
-            Strip(ak);
+            Do(StripSteps(ak));
 
-            Assert.Equal(GameState.win, ak.gameState);
-            Assert.Equal(0, ak.getPenalty());
-            Assert.True(ak.guiCtrl.txtNewRecord.enabled);
-            Assert.Equal(ak.getRoundTimer(), ResultsController.getResult(Weapon.aks74u).disassembling);
+            AssertStripRecord(ak, Weapon.aks74u);
         }
 
         [Fact]
@@ -56,7 +50,7 @@ namespace WeaponFieldStrip.Tests
         public void TheAssemblyInOrderWins()
         {
             AKS74UGameController ak = StartAKS74U("attaching");
-            Assemble(ak);
+            Do(AssemblySteps(ak));
 
             Assert.Equal(GameState.win, ak.gameState);
             Assert.Equal(0, ak.getPenalty());
@@ -67,8 +61,8 @@ namespace WeaponFieldStrip.Tests
         public void StripAndAssembleRecordsTheCombinedTime()
         {
             AKS74UGameController ak = StartAKS74U("detaching_attaching");
-            Strip(ak);
-            Assemble(ak);
+            Do(StripSteps(ak));
+            Do(AssemblySteps(ak));
 
             Assert.Equal(GameState.win, ak.gameState);
             Assert.Equal(ak.getRoundTimer(), ResultsController.getResult(Weapon.aks74u).disassembling_assembling);
@@ -76,17 +70,12 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringFiresARoundAndShowsTheAccessoriesOnlyOnceUnlocked()
+        public void FiringFiresARoundAndShowsTheAccessoriesOnlyPast8000Points()
         {
             AKS74UGameController ak = StartAKS74U("firing");
             Assert.False(ak.KobraObj.gameObject.activeSelf);
             Assert.False(ak.SilencerObj.gameObject.activeSelf);
-            ak.PredohranitelObj.Single();
-            ak.ZatvornayaRamaObj.AttachReload();
-            ak.BulletEmmiterObj.OnMagazin();
-            ak.BulletEmmiterObj.OnZatvor();
-            ak.ZatvornayaRamaObj.Attach();
-            PullTrigger(ak);
+            LoadAndFire(ak);
             Assert.True(ak.BulletEmmiterObj.isBulletFired());
             Assert.Equal(29, ak.MagazinObj.ammo_size);
 
@@ -97,29 +86,27 @@ namespace WeaponFieldStrip.Tests
             Assert.True(ak.KobraObj.gameObject.activeSelf);
             Assert.True(ak.SilencerObj.gameObject.activeSelf);
             Assert.Equal(AKS74UDulnik.State.detached, ak.SilencerObj.state);
+
+            // a finger turns the Kobra sight up, where it stays, and down again
+            AKS74UKobraSights kobra = ak.KobraObj;
+            Do(Turn(kobra, kobra.toAngle));
+            Assert.Equal(AKS74UKobraSights.State.opened, kobra.state);
+            Assert.Equal(kobra.toAngle.y, kobra.transform.localEulerAngles.y, 3);
+            Do(Turn(kobra, kobra.fromAngle));
+            Assert.Equal(AKS74UKobraSights.State.closed, kobra.state);
         }
 
         [Fact]
-        public void TheStripTutorialShowsTheAKS74UsTexts()
+        public void EachTutorialShowsItsStepsTextAndClipToTheClosingText()
         {
             AKS74UGameController ak = StartAKS74U("tutorial_detach");
-            Assert.Equal(i18nController.AKS74U_Tutor_dis[0], ak.guiCtrl.txtTutorHelp.text);
-            Do(ak.MagazinObj.Detach);
-            ControlPull(ak);
-            Assert.Equal(i18nController.AKS74U_Tutor_dis[2], ak.guiCtrl.txtTutorHelp.text);
-            Do(ak.ArrestorObj.Detach);
-            Assert.Contains(i18nController.AKS74U_Tutor_dis[3], Host.Describe());
-        }
+            RunTutorial(ak, StripSteps(ak), i18nController.AKS74U_Tutor_dis, "AKS74U_dis",
+                "Magazin KontrolSpusk Dulnik Krishka Prujina ZatvornayaRama Zatvor GasTube");
 
-        [Fact]
-        public void TheAssemblyTutorialShowsTheAKS74UsTexts()
-        {
-            AKS74UGameController ak = StartAKS74U("tutorial_attach");
-            Assert.Equal(i18nController.AKS74U_Tutor_ass[0], ak.guiCtrl.txtTutorHelp.text);
-            AssembleToSafety(ak);
-            Assert.Equal(i18nController.AKS74U_Tutor_ass[6], ak.guiCtrl.txtTutorHelp.text);
-            Do(ak.ArrestorObj.Attach);
-            Assert.Contains(i18nController.AKS74U_Tutor_ass[7], Host.Describe());
+            NewProcess();
+            ak = StartAKS74U("tutorial_attach");
+            RunTutorial(ak, AssemblySteps(ak), i18nController.AKS74U_Tutor_ass, "AKS74U_ass",
+                "GasTube Zatvor ZatvornayaRama Prujina Krishka Spusk Dulnik Magazin");
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
@@ -29,18 +30,55 @@ namespace WeaponFieldStrip.Tests
             }
         }
 
-        internal static void PullTrigger(AKGameController ak)
+        // a finger turns the part to the angle; its own update takes the state from there
+        internal static Action Turn(DetailController part, Vector3 angle)
         {
-            Do(() => ak.KryuchokObj.transform.localEulerAngles = Vector3.zero);
+            return () => part.transform.localEulerAngles = angle;
         }
 
-        // the control trigger pull: safety off, bolt carrier back (the round flies out) and forward, trigger
+        // a finger on the part drags it along the weapon by dx, a frame a step
+        internal static void Drag(DetailController part, float dx)
+        {
+            Vector3 at = part.transform.position;
+            part.onTouchDown(at, at, 1);
+            for (int i = 1; i <= 20; i++)
+            {
+                part.onTouch(at + new Vector3(dx * i / 20, 0, 0));
+                Frames(1);
+            }
+            part.onTouchUp();
+            Frames(5);
+        }
+
+        internal static void PullTrigger(AKGameController ak)
+        {
+            Do(Turn(ak.KryuchokObj, Vector3.zero));
+        }
+
+        // safety to single, the bolt carrier back past its block and forward again, the round in the chamber thrown out
+        // on the way back, a round taken from the magazine and chambered on the way forward (the carrier's CheckState)
+        internal static void PullCarrier(AKGameController ak, Action back, Action forward)
+        {
+            Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.singleAngle));
+            ak.ZatvornayaRamaObj.AttachBlock();
+            ak.ZatvornayaRamaObj.AttachReload();
+            back();
+            ak.ZatvornayaRamaObj.AttachBlock();
+            forward();
+            ak.ZatvornayaRamaObj.Attach();
+        }
+
+        // the control trigger pull: the carrier back (the round flies out) and forward, the trigger
         internal static void ControlPull(AKGameController ak)
         {
-            ak.PredohranitelObj.Single();
-            ak.ZatvornayaRamaObj.AttachReload();
-            ak.BulletEmmiterObj.Emmit();
-            ak.ZatvornayaRamaObj.Attach();
+            PullCarrier(ak, ak.BulletEmmiterObj.Emmit, () => { });
+            PullTrigger(ak);
+        }
+
+        // a round chambered from the magazine and fired
+        internal static void LoadAndFire(AKGameController ak)
+        {
+            PullCarrier(ak, ak.BulletEmmiterObj.OnMagazin, ak.BulletEmmiterObj.OnZatvor);
             PullTrigger(ak);
         }
 
@@ -50,47 +88,78 @@ namespace WeaponFieldStrip.Tests
             Do(() => ak.PrujinaObj.transform.position = ak.PrujinaObj.preattachedBounds.transform.position);
         }
 
-        internal static void StripFromCarrier(AKGameController ak)
+        // the gas tube comes off once the flag is turned open
+        internal static void RemoveGasTube(AKGameController ak)
         {
-            Do(ak.ZatvornayaRamaObj.Detach, ak.ZatvorObj.Detach, ak.FlagObj.FullOpen, ak.GaztubeObj.Detach);
+            Do(Turn(ak.FlagObj, ak.FlagObj.fromAngle), ak.GaztubeObj.Detach);
         }
 
-        // gas tube (flag closed), bolt, bolt carrier, spring, cover, trigger pulled and safety on
-        internal static void AssembleToSafety(AKGameController ak)
+        // the AK's strip steps from the third (the case) on (AK_Tutor_dis)
+        internal static Action[] CoverToGasTube(AKGameController ak)
         {
-            Do(ak.GaztubeObj.Attach, () => ak.FlagObj.transform.localEulerAngles = ak.FlagObj.toAngle, ak.ZatvorObj.Attach);
-            Do(ak.ZatvornayaRamaObj.PreAttachRotate, ak.ZatvornayaRamaObj.AttachReload, ak.ZatvornayaRamaObj.AttachBlock);
-            Do(ak.PrujinaObj.PreAttach, ak.PrujinaObj.Attach, ak.KrishkaObj.Attach);
-            PullTrigger(ak);
-            Do(() => ak.PredohranitelObj.transform.localEulerAngles = ak.PredohranitelObj.holdAngle);
+            return new Action[] { ak.KrishkaObj.Detach, () => RemoveSpring(ak), ak.ZatvornayaRamaObj.Detach, ak.ZatvorObj.Detach,
+                () => RemoveGasTube(ak) };
         }
 
-        static void Strip(AKGameController ak)
+        // the assembly's first six steps (AK_Tutor_ass): gas tube (flag closed), bolt, bolt carrier, spring, cover,
+        // trigger pulled and safety on
+        internal static Action[] GasTubeToSafety(AKGameController ak)
         {
-            Do(ak.MagazinObj.Detach);
-            ControlPull(ak);
-            Do(ak.PenalObj.Detach, ak.ShompolObj.Detach, ak.KrishkaObj.Detach);
-            RemoveSpring(ak);
-            StripFromCarrier(ak);
+            return new Action[] {
+                () => Do(ak.GaztubeObj.Attach, Turn(ak.FlagObj, ak.FlagObj.toAngle)),
+                ak.ZatvorObj.Attach,
+                () => Do(ak.ZatvornayaRamaObj.PreAttachRotate, ak.ZatvornayaRamaObj.AttachReload, ak.ZatvornayaRamaObj.AttachBlock),
+                () => Do(ak.PrujinaObj.PreAttach, ak.PrujinaObj.Attach),
+                ak.KrishkaObj.Attach,
+                () => { PullTrigger(ak); Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.holdAngle)); } };
         }
 
-        static void Assemble(AKGameController ak)
+        static Action[] StripSteps(AKGameController ak)
         {
-            AssembleToSafety(ak);
-            Do(ak.ShompolObj.Attach, ak.PenalObj.Attach, ak.MagazinObj.Attach);
+            return new Action[] { ak.MagazinObj.Detach, () => ControlPull(ak), ak.PenalObj.Detach, ak.ShompolObj.Detach }
+                .Concat(CoverToGasTube(ak)).ToArray();
+        }
+
+        static Action[] AssemblySteps(AKGameController ak)
+        {
+            return GasTubeToSafety(ak).Concat(new Action[] { ak.ShompolObj.Attach, ak.PenalObj.Attach, ak.MagazinObj.Attach }).ToArray();
+        }
+
+        // the tutorial through its steps: each step's text and clip, to the closing text with no clip
+        internal static void RunTutorial(AKGameController ak, Action[] steps, string[] texts, string clipPrefix, string clips)
+        {
+            string[] clip = clips.Split(' ');
+            for (int i = 0; ; i++)
+            {
+                Assert.Equal(texts[i], ak.guiCtrl.txtTutorHelp.text);
+                Assert.Equal(i < clip.Length ? new[] { clipPrefix + clip[i] } : new string[0], ak.tutor_animation.GetComponent<Animation>().queue);
+                if (i == steps.Length) break;
+                Do(steps[i]);
+            }
+            Assert.Equal(texts.Length - 1, steps.Length);
+            Assert.Equal(GameState.win, ak.gameState);
+        }
+
+        // the end menu of a strip won without penalty: the record, its points and the medal
+        internal static void AssertStripRecord(AKGameController ak, Weapon weapon)
+        {
+            Assert.Equal(GameState.win, ak.gameState);
+            Assert.Equal(0, ak.getPenalty());
+            Assert.True(ak.getRoundTimer() > 0);
+            Assert.Equal(ak.getRoundTimer(), ResultsController.getResult(weapon).disassembling);
+            Assert.True(ak.guiCtrl.txtNewRecord.enabled);
+            Assert.Equal(ResultsController.calcPtResult(ak.getRoundTimer(), weapon, ResultsController.ResultType.disassembling)
+                + i18nController.achievePlusPoints, ak.guiCtrl.textPointsBig.text);
+            Assert.Same(ak.guiCtrl.medalGoldBig, ak.guiCtrl.imgMedal.sprite);
         }
 
         [Fact]
-        public void TheStripInTheTutorialsOrderWinsWithARecord()
+        public void TheStripInTheTutorialsOrderWinsWithARecordPointsAndAMedal()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "detaching");
-            Strip(ak);
+            Do(StripSteps(ak));
 
-            Assert.Equal(GameState.win, ak.gameState);
-            Assert.Equal(0, ak.getPenalty());
-            Assert.True(ak.guiCtrl.txtNewRecord.enabled);
-            Assert.True(ak.getRoundTimer() > 0);
-            Assert.Equal(ak.getRoundTimer(), ResultsController.getResult(Weapon.ak).disassembling);
+            AssertStripRecord(ak, Weapon.ak);
         }
 
         [Fact]
@@ -107,7 +176,7 @@ namespace WeaponFieldStrip.Tests
         public void TheAssemblyInOrderWins()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "attaching");
-            Assemble(ak);
+            Do(AssemblySteps(ak));
 
             Assert.Equal(GameState.win, ak.gameState);
             Assert.Equal(0, ak.getPenalty());
@@ -118,9 +187,9 @@ namespace WeaponFieldStrip.Tests
         public void StripAndAssembleRecordsTheCombinedTime()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "detaching_attaching");
-            Strip(ak);
+            Do(StripSteps(ak));
             Assert.Equal(GameController.GameMode.detaching_attaching2, ak.gameMode);
-            Assemble(ak);
+            Do(AssemblySteps(ak));
 
             Assert.Equal(GameState.win, ak.gameState);
             Assert.True(ak.guiCtrl.txtNewRecord.enabled);
@@ -133,13 +202,7 @@ namespace WeaponFieldStrip.Tests
         {
             AKGameController ak = StartAK<AKGameController>("ak", "firing");
             Assert.Equal(30, ak.MagazinObj.ammo_size);
-            ak.PredohranitelObj.Single();
-            ak.ZatvornayaRamaObj.AttachReload();
-            ak.BulletEmmiterObj.OnMagazin();
-            ak.ZatvornayaRamaObj.AttachBlock();
-            ak.BulletEmmiterObj.OnZatvor();
-            ak.ZatvornayaRamaObj.Attach();
-            PullTrigger(ak);
+            LoadAndFire(ak);
 
             Assert.True(ak.BulletEmmiterObj.isBulletFired());
             Assert.Equal(1, ak.KurokObj.FireCount);
@@ -147,21 +210,16 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void TheStripTutorialShowsEachStepsTextAndMovesOn()
+        public void EachTutorialShowsItsStepsTextAndClipToTheClosingText()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "tutorial_detach");
-            Assert.Equal(i18nController.AK_Tutor_dis[0], ak.guiCtrl.txtTutorHelp.text);
-            Do(ak.MagazinObj.Detach);
-            Assert.Equal(i18nController.AK_Tutor_dis[1], ak.guiCtrl.txtTutorHelp.text);
-        }
+            RunTutorial(ak, StripSteps(ak), i18nController.AK_Tutor_dis, "AK_dis",
+                "Magazin KontrolSpusk Penal Shompol Krishka Prujina ZatvornayaRama Zatvor GasTube");
 
-        [Fact]
-        public void TheAssemblyTutorialShowsEachStepsTextAndMovesOn()
-        {
-            AKGameController ak = StartAK<AKGameController>("ak", "tutorial_attach");
-            Assert.Equal(i18nController.AK_Tutor_ass[0], ak.guiCtrl.txtTutorHelp.text);
-            Do(ak.GaztubeObj.Attach, () => ak.FlagObj.transform.localEulerAngles = ak.FlagObj.toAngle);
-            Assert.Contains(i18nController.AK_Tutor_ass[1], Host.Describe());
+            NewProcess();
+            ak = StartAK<AKGameController>("ak", "tutorial_attach");
+            RunTutorial(ak, AssemblySteps(ak), i18nController.AK_Tutor_ass, "AK_ass",
+                "GasTube Zatvor ZatvornayaRama Prujina Krishka Spusk Shompol Penal Magazin");
         }
     }
 }
