@@ -22,14 +22,15 @@ namespace WeaponFieldStrip.Tests
         // AKS74_Tutor_dis: the ramrod before the compensator
         Action[] StripSteps()
         {
-            return new Action[] { g.MagazinObj.Detach, () => ControlPull(g), g.ShompolObj.Detach, g.DTKObj.Detach }
+            return new Action[] { () => TakeOffMagazine(g), () => ControlPull(g), () => TakeOutRamrod(g), () => { g.DTKObj.AttachMove(); g.DTKObj.Detach(); } }
                 .Concat(CoverToGasTube(g)).ToArray();
         }
 
         // AKS74_Tutor_ass: the compensator before the ramrod
         Action[] AssemblySteps()
         {
-            return GasTubeToSafety(g).Concat(new Action[] { g.DTKObj.Attach, g.ShompolObj.Attach, g.MagazinObj.Attach }).ToArray();
+            return GasTubeToSafety(g).Concat(new Action[] { () => { g.DTKObj.AttachMove(); g.DTKObj.Attach(); }, () => PutInRamrod(g),
+                () => PutOnMagazine(g) }).ToArray();
         }
 
         // a record past 4000 points, and the main menu entered on the next start of the program
@@ -61,7 +62,7 @@ namespace WeaponFieldStrip.Tests
         public void TakingOffTheCompensatorBeforeTheMagazineCostsThePenalty()
         {
             StartAKS74("detaching");
-            Do(g.DTKObj.Detach);
+            Do(() => { g.DTKObj.AttachMove(); g.DTKObj.Detach(); });
 
             Assert.Equal(0.5f, g.getPenalty());
             Assert.Equal(GameState.playing, g.gameState);

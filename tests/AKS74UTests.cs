@@ -18,12 +18,14 @@ namespace WeaponFieldStrip.Tests
         // AKS74U_Tutor_dis: no case, no ramrod; the flame arrestor after the control pull
         static Action[] StripSteps(AKS74UGameController ak)
         {
-            return new Action[] { ak.MagazinObj.Detach, () => ControlPull(ak), ak.ArrestorObj.Detach }.Concat(CoverToGasTube(ak)).ToArray();
+            return new Action[] { () => TakeOffMagazine(ak), () => ControlPull(ak), () => { ak.ArrestorObj.AttachMove(); ak.ArrestorObj.Detach(); } }
+                .Concat(CoverToGasTube(ak)).ToArray();
         }
 
         static Action[] AssemblySteps(AKS74UGameController ak)
         {
-            return GasTubeToSafety(ak).Concat(new Action[] { ak.ArrestorObj.Attach, ak.MagazinObj.Attach }).ToArray();
+            return GasTubeToSafety(ak).Concat(new Action[] { () => { ak.ArrestorObj.AttachMove(); ak.ArrestorObj.Attach(); }, () => PutOnMagazine(ak) })
+                .ToArray();
         }
 
         [Fact]
@@ -39,9 +41,9 @@ namespace WeaponFieldStrip.Tests
         public void TakingOffTheCoverBeforeTheFlameArrestorCostsThePenalty()
         {
             AKS74UGameController ak = StartAKS74U("detaching");
-            Do(ak.MagazinObj.Detach);
+            Do(() => TakeOffMagazine(ak));
             ControlPull(ak);
-            Do(ak.KrishkaObj.Detach);
+            Do(CoverToGasTube(ak)[0]);
 
             Assert.Equal(0.5f, ak.getPenalty());
         }

@@ -82,8 +82,26 @@ namespace WeaponFieldStrip.Tests
             PullTrigger(ak);
         }
 
+        // each part through the states that its own CheckState passes it on the way off or on (no frames between:
+        // a part left there unheld would go back); the step's call comes with the last
+        internal static void TakeOffMagazine(AKGameController ak)
+        {
+            ak.MagazinObj.AttachRotate();
+            ak.MagazinObj.AttachMove();
+            ak.MagazinObj.Detach();
+        }
+
+        internal static void TakeOutRamrod(AKGameController ak)
+        {
+            ak.ShompolObj.AttachMove();
+            ak.ShompolObj.Detach();
+        }
+
+        // the return spring unlocked, turned and let go at the end of its guide: the spring pushes it out
         internal static void RemoveSpring(AKGameController ak)
         {
+            ak.PrujinaObj.AttachUnlock();
+            ak.PrujinaObj.PreAttachRotate();
             ak.PrujinaObj.PreAttach();
             Do(() => ak.PrujinaObj.transform.position = ak.PrujinaObj.preattachedBounds.transform.position);
         }
@@ -91,13 +109,24 @@ namespace WeaponFieldStrip.Tests
         // the gas tube comes off once the flag is turned open
         internal static void RemoveGasTube(AKGameController ak)
         {
-            Do(Turn(ak.FlagObj, ak.FlagObj.fromAngle), ak.GaztubeObj.Detach);
+            Do(Turn(ak.FlagObj, ak.FlagObj.fromAngle), () =>
+            {
+                ak.GaztubeObj.AttachRotate();
+                ak.GaztubeObj.AttachMove();
+                ak.GaztubeObj.Detach();
+            });
         }
 
-        // the AK's strip steps from the third (the case) on (AK_Tutor_dis)
+        // the strip's steps from the cover on (AK_Tutor_dis 5-9): cover, spring, bolt carrier, bolt, gas tube
         internal static Action[] CoverToGasTube(AKGameController ak)
         {
-            return new Action[] { ak.KrishkaObj.Detach, () => RemoveSpring(ak), ak.ZatvornayaRamaObj.Detach, ak.ZatvorObj.Detach,
+            Krishka cover = ak.KrishkaObj;
+            ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
+            return new Action[] {
+                () => { cover.AttachRotate(); cover.AttachMove(); cover.Detach(); },
+                () => RemoveSpring(ak),
+                () => { carrier.AttachBlock(); carrier.AttachReload(); carrier.PreAttachRotate(); carrier.PreAttachMove(); carrier.PreDetach(); carrier.Detach(); },
+                () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Detach(); },
                 () => RemoveGasTube(ak) };
         }
 
@@ -105,24 +134,48 @@ namespace WeaponFieldStrip.Tests
         // trigger pulled and safety on
         internal static Action[] GasTubeToSafety(AKGameController ak)
         {
+            Krishka cover = ak.KrishkaObj;
+            ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
+            Prujina spring = ak.PrujinaObj;
             return new Action[] {
-                () => Do(ak.GaztubeObj.Attach, Turn(ak.FlagObj, ak.FlagObj.toAngle)),
-                ak.ZatvorObj.Attach,
-                () => Do(ak.ZatvornayaRamaObj.PreAttachRotate, ak.ZatvornayaRamaObj.AttachReload, ak.ZatvornayaRamaObj.AttachBlock),
-                () => Do(ak.PrujinaObj.PreAttach, ak.PrujinaObj.Attach),
-                ak.KrishkaObj.Attach,
+                () => Do(() => { ak.GaztubeObj.AttachMove(); ak.GaztubeObj.AttachRotate(); ak.GaztubeObj.Attach(); }, Turn(ak.FlagObj, ak.FlagObj.toAngle)),
+                () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Attach(); },
+                () => { carrier.PreDetach(); carrier.PreAttachMove(); carrier.PreAttachRotate(); carrier.AttachReload(); carrier.AttachBlock(); },
+                () => { spring.PreAttach(); spring.PreAttachRotate(); spring.AttachUnlock(); spring.Attach(); },
+                () => { cover.AttachMove(); cover.AttachRotate(); cover.Attach(); },
                 () => { PullTrigger(ak); Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.holdAngle)); } };
+        }
+
+        // the ramrod and the magazine on (the last steps)
+        internal static void PutInRamrod(AKGameController ak)
+        {
+            ak.ShompolObj.AttachMove();
+            ak.ShompolObj.Attach();
+        }
+
+        internal static void PutOnMagazine(AKGameController ak)
+        {
+            ak.MagazinObj.AttachMove();
+            ak.MagazinObj.AttachRotate();
+            ak.MagazinObj.Attach();
+        }
+
+        static void TakeOutCase(AKGameController ak)
+        {
+            ak.PenalObj.Preattach();
+            ak.PenalObj.Detach();
         }
 
         static Action[] StripSteps(AKGameController ak)
         {
-            return new Action[] { ak.MagazinObj.Detach, () => ControlPull(ak), ak.PenalObj.Detach, ak.ShompolObj.Detach }
+            return new Action[] { () => TakeOffMagazine(ak), () => ControlPull(ak), () => TakeOutCase(ak), () => TakeOutRamrod(ak) }
                 .Concat(CoverToGasTube(ak)).ToArray();
         }
 
         static Action[] AssemblySteps(AKGameController ak)
         {
-            return GasTubeToSafety(ak).Concat(new Action[] { ak.ShompolObj.Attach, ak.PenalObj.Attach, ak.MagazinObj.Attach }).ToArray();
+            return GasTubeToSafety(ak).Concat(new Action[] { () => PutInRamrod(ak), () => { ak.PenalObj.Preattach(); ak.PenalObj.Attach(); },
+                () => PutOnMagazine(ak) }).ToArray();
         }
 
         // the tutorial through its steps: each step's text and clip, to the closing text with no clip
@@ -166,7 +219,7 @@ namespace WeaponFieldStrip.Tests
         public void TakingOutTheCaseBeforeTheMagazineCostsThePenalty()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "detaching");
-            Do(ak.PenalObj.Detach);
+            Do(() => TakeOutCase(ak));
 
             Assert.Equal(0.5f, ak.getPenalty());
             Assert.Equal(GameState.playing, ak.gameState);
