@@ -90,7 +90,9 @@ namespace WeaponFieldStrip.Player
         }
     
         // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
-        // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it
+        // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it; the bolt
+        // carrier's travel back from where it rests, to its block's end (the bolt turned free) and on to where it stops,
+        // the round riding on it back past the magazine's lips and then past the ejection point
         static void AK(GameController game)
         {
             AKGameController ak = (AKGameController)game;
@@ -102,6 +104,16 @@ namespace WeaponFieldStrip.Player
             ak.KryuchokObj.toAngle = new Vector3(0, 30, 0);
             ak.KryuchokObj.transform.localEulerAngles = ak.KryuchokObj.toAngle;
             ak.PrujinaObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
+            Vector3 rest = carrier.transform.position;
+            carrier.attachedBlockedBounds.transform.position = rest + Vector3.right * 0.2f;
+            carrier.attachedBlockedBounds.transform.GetChild(0).position = rest;
+            carrier.attachedReloadBounds.transform.position = rest + Vector3.right * 0.5f;
+            carrier.attachedReloadBounds.transform.GetChild(0).position = carrier.attachedBlockedBounds.transform.position;
+            carrier.BulletOutOfMagazinPos.position = rest + Vector3.right * 0.3f;
+            carrier.BulletEmmitPos.position = rest + Vector3.right * 0.4f;
+            carrier.BulletPos.parent = carrier.transform;
+            carrier.BulletPos.localPosition = Vector3.zero;
         }
 
         // the AKS-74U's as the AK's, less the case and the ramrod that it has not; the Kobra sight's stops (down, up)

@@ -22,7 +22,7 @@ namespace WeaponFieldStrip.Tests
         // AKS74_Tutor_dis: the ramrod before the compensator
         Action[] StripSteps()
         {
-            return new Action[] { () => TakeOffMagazine(g), () => ControlPull(g), () => TakeOutRamrod(g), () => { g.DTKObj.AttachMove(); g.DTKObj.Detach(); } }
+            return new Action[] { () => TakeOffMagazine(g), () => PullCarrierAndTrigger(g), () => TakeOutRamrod(g), () => { g.DTKObj.AttachMove(); g.DTKObj.Detach(); } }
                 .Concat(CoverToGasTube(g)).ToArray();
         }
 
@@ -92,13 +92,14 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringFiresARoundFromTheMagazine()
+        public void FiringFiresARoundAndTheNextThatTheRecoilChambers()
         {
             StartAKS74("firing");
-            LoadAndFire(g);
+            PullCarrierAndTrigger(g);
+            PullTriggerAgain(g);
 
-            Assert.True(g.BulletEmmiterObj.isBulletFired());
-            Assert.Equal(29, g.MagazinObj.ammo_size);
+            Assert.Equal(2, g.KurokObj.FireCount);
+            Assert.Equal(27, g.MagazinObj.ammo_size);
         }
 
         [Fact]

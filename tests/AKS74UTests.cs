@@ -18,7 +18,7 @@ namespace WeaponFieldStrip.Tests
         // AKS74U_Tutor_dis: no case, no ramrod; the flame arrestor after the control pull
         static Action[] StripSteps(AKS74UGameController ak)
         {
-            return new Action[] { () => TakeOffMagazine(ak), () => ControlPull(ak), () => { ak.ArrestorObj.AttachMove(); ak.ArrestorObj.Detach(); } }
+            return new Action[] { () => TakeOffMagazine(ak), () => PullCarrierAndTrigger(ak), () => { ak.ArrestorObj.AttachMove(); ak.ArrestorObj.Detach(); } }
                 .Concat(CoverToGasTube(ak)).ToArray();
         }
 
@@ -42,7 +42,7 @@ namespace WeaponFieldStrip.Tests
         {
             AKS74UGameController ak = StartAKS74U("detaching");
             Do(() => TakeOffMagazine(ak));
-            ControlPull(ak);
+            PullCarrierAndTrigger(ak);
             Do(CoverToGasTube(ak)[0]);
 
             Assert.Equal(0.5f, ak.getPenalty());
@@ -72,14 +72,15 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringFiresARoundAndShowsTheAccessoriesOnlyPast8000Points()
+        public void FiringFiresTwoRoundsAndShowsTheAccessoriesOnlyPast8000Points()
         {
             AKS74UGameController ak = StartAKS74U("firing");
             Assert.False(ak.KobraObj.gameObject.activeSelf);
             Assert.False(ak.SilencerObj.gameObject.activeSelf);
-            LoadAndFire(ak);
-            Assert.True(ak.BulletEmmiterObj.isBulletFired());
-            Assert.Equal(29, ak.MagazinObj.ammo_size);
+            PullCarrierAndTrigger(ak);
+            PullTriggerAgain(ak);
+            Assert.Equal(2, ak.KurokObj.FireCount);
+            Assert.Equal(27, ak.MagazinObj.ammo_size);
 
             // past 8000 points the menu unlocks them
             ResultsController.trySetResult(1.4f, Weapon.ak, ResultsController.ResultType.assembling);

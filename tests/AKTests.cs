@@ -55,30 +55,13 @@ namespace WeaponFieldStrip.Tests
             Do(Turn(ak.KryuchokObj, Vector3.zero));
         }
 
-        // safety to single, the bolt carrier back past its block and forward again, the round in the chamber thrown out
-        // on the way back, a round taken from the magazine and chambered on the way forward (the carrier's CheckState)
-        internal static void PullCarrier(AKGameController ak, Action back, Action forward)
+        // safety to single; a finger pulls the bolt carrier back to its stop and lets it go: on the way back it throws
+        // out the round in the chamber and takes the next from the magazine, the spring brings it forward and it
+        // chambers that round (the carrier's own CheckState); then the trigger
+        internal static void PullCarrierAndTrigger(AKGameController ak)
         {
             Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.singleAngle));
-            ak.ZatvornayaRamaObj.AttachBlock();
-            ak.ZatvornayaRamaObj.AttachReload();
-            back();
-            ak.ZatvornayaRamaObj.AttachBlock();
-            forward();
-            ak.ZatvornayaRamaObj.Attach();
-        }
-
-        // the control trigger pull: the carrier back (the round flies out) and forward, the trigger
-        internal static void ControlPull(AKGameController ak)
-        {
-            PullCarrier(ak, ak.BulletEmmiterObj.Emmit, () => { });
-            PullTrigger(ak);
-        }
-
-        // a round chambered from the magazine and fired
-        internal static void LoadAndFire(AKGameController ak)
-        {
-            PullCarrier(ak, ak.BulletEmmiterObj.OnMagazin, ak.BulletEmmiterObj.OnZatvor);
+            Drag(ak.ZatvornayaRamaObj, 2);
             PullTrigger(ak);
         }
 
@@ -168,7 +151,7 @@ namespace WeaponFieldStrip.Tests
 
         static Action[] StripSteps(AKGameController ak)
         {
-            return new Action[] { () => TakeOffMagazine(ak), () => ControlPull(ak), () => TakeOutCase(ak), () => TakeOutRamrod(ak) }
+            return new Action[] { () => TakeOffMagazine(ak), () => PullCarrierAndTrigger(ak), () => TakeOutCase(ak), () => TakeOutRamrod(ak) }
                 .Concat(CoverToGasTube(ak)).ToArray();
         }
 
@@ -250,16 +233,30 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, ResultsController.getResult(Weapon.ak).disassembling);
         }
 
+        // the trigger let go and pulled again
+        internal static void PullTriggerAgain(AKGameController ak)
+        {
+            Do(Turn(ak.KryuchokObj, ak.KryuchokObj.toAngle));
+            PullTrigger(ak);
+        }
+
         [Fact]
-        public void FiringFiresARoundFromTheMagazine()
+        public void FiringFiresARoundTheRecoilChambersTheNextAndTheTriggerFiresThatOnlyOnceLetGo()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "firing");
             Assert.Equal(30, ak.MagazinObj.ammo_size);
-            LoadAndFire(ak);
-
-            Assert.True(ak.BulletEmmiterObj.isBulletFired());
+            PullCarrierAndTrigger(ak);
             Assert.Equal(1, ak.KurokObj.FireCount);
-            Assert.Equal(29, ak.MagazinObj.ammo_size);
+            Assert.Equal(28, ak.MagazinObj.ammo_size);
+            Assert.Equal(BulletEmmiter.State.zatvor, ak.BulletEmmiterObj.state);
+            Assert.False(ak.BulletEmmiterObj.isBulletFired());
+            Assert.Equal(ZatvornayaRama.State.attached, ak.ZatvornayaRamaObj.state);
+
+            Frames(20);
+            Assert.Equal(1, ak.KurokObj.FireCount);
+            PullTriggerAgain(ak);
+            Assert.Equal(2, ak.KurokObj.FireCount);
+            Assert.Equal(27, ak.MagazinObj.ammo_size);
         }
 
         [Fact]
