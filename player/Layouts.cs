@@ -90,9 +90,10 @@ namespace WeaponFieldStrip.Player
         }
     
         // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
-        // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it; the bolt
-        // carrier's travel back from where it rests, to its block's end (the bolt turned free) and on to where it stops,
-        // the round riding on it back past the magazine's lips and then past the ejection point
+        // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it; the magazine's
+        // turn off its latch; the case's way out of the butt, past its lock, then free; the bolt carrier's travel back
+        // from where it rests, to its block's end (the bolt turned free) and on to where it stops, the round riding on
+        // it back past the magazine's lips and then past the ejection point
         static void AK(GameController game)
         {
             AKGameController ak = (AKGameController)game;
@@ -104,6 +105,11 @@ namespace WeaponFieldStrip.Player
             ak.KryuchokObj.toAngle = new Vector3(0, 30, 0);
             ak.KryuchokObj.transform.localEulerAngles = ak.KryuchokObj.toAngle;
             ak.PrujinaObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            ak.MagazinObj.toAngle = new Vector3(0, 30, 0);
+            Transform caseIn = ak.PenalObj.attachedBounds.transform, caseOut = ak.PenalObj.preattachedBounds.transform;
+            caseIn.GetChild(0).localPosition = Vector3.left;
+            caseOut.position = caseIn.position + Vector3.right;
+            caseOut.GetChild(0).position = caseIn.position;
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             Vector3 rest = carrier.transform.position;
             carrier.attachedBlockedBounds.transform.position = rest + Vector3.right * 0.2f;
@@ -116,7 +122,8 @@ namespace WeaponFieldStrip.Player
             carrier.BulletPos.localPosition = Vector3.zero;
         }
 
-        // the AKS-74U's as the AK's, less the case and the ramrod that it has not; the Kobra sight's stops (down, up)
+        // the AKS-74U's as the AK's, less the case and the ramrod that it has not; the Kobra sight's stops (down, up);
+        // the flame arrestor's zone on the layer that DetailController.isPointCollidesFromCamera looks at
         static void AKS74U(GameController game)
         {
             AK(game);
@@ -124,11 +131,13 @@ namespace WeaponFieldStrip.Player
             UnityEngine.Object.Destroy(g.PenalObj.gameObject);
             UnityEngine.Object.Destroy(g.ShompolObj.gameObject);
             g.KobraObj.toAngle = new Vector3(0, 90, 0);
+            g.ArrestorObj.predetachedBounds.layer = 9;
         }
 
-        // the AKS-74's as the AK's, less the case that it has not; the GP-30's trigger stops apart; the bayonet, the GP-30
-        // and its grenade each slide on along their zone (on the layer that DetailController.isPointCollidesFromCamera
-        // looks at) to where they sit; the sky that the grenade flies through, around the weapon
+        // the AKS-74's as the AK's, less the case that it has not; the GP-30's trigger stops apart; the compensator's
+        // zone, and the bayonet, the GP-30 and its grenade each sliding on along their zone to where they sit (the zones
+        // on the layer that DetailController.isPointCollidesFromCamera looks at); the sky that the grenade flies through
+        // around the weapon
         static void AKS74(GameController game)
         {
             AK(game);
@@ -137,6 +146,7 @@ namespace WeaponFieldStrip.Player
             g.GP30SpuskObj.toAngle = new Vector3(0, 30, 0);
             GameObject[][] slides = { new[] { g.BayonetObj.preattachedBounds, g.BayonetObj.attachedBounds },
                 new[] { g.GP30Obj.preattachedBounds, g.GP30Obj.attachedBounds }, new[] { g.VOG25Obj.preattachedBounds, g.VOG25Obj.attachedBounds } };
+            g.DTKObj.predetachedBounds.layer = 9;
             foreach (GameObject[] slide in slides)
             {
                 slide[0].layer = 9;

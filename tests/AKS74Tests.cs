@@ -22,14 +22,14 @@ namespace WeaponFieldStrip.Tests
         // AKS74_Tutor_dis: the ramrod before the compensator
         Action[] StripSteps()
         {
-            return new Action[] { () => TakeOffMagazine(g), () => PullCarrierAndTrigger(g), () => TakeOutRamrod(g), () => { g.DTKObj.AttachMove(); g.DTKObj.Detach(); } }
+            return new Action[] { () => TakeOffMagazine(g), () => PullCarrierAndTrigger(g), () => TakeOutRamrod(g), () => Drag(g.DTKObj, -2) }
                 .Concat(CoverToGasTube(g)).ToArray();
         }
 
         // AKS74_Tutor_ass: the compensator before the ramrod
         Action[] AssemblySteps()
         {
-            return GasTubeToSafety(g).Concat(new Action[] { () => { g.DTKObj.AttachMove(); g.DTKObj.Attach(); }, () => PutInRamrod(g),
+            return GasTubeToSafety(g).Concat(new Action[] { () => Drag(g.DTKObj, 2), () => PutInRamrod(g),
                 () => PutOnMagazine(g) }).ToArray();
         }
 
@@ -62,7 +62,7 @@ namespace WeaponFieldStrip.Tests
         public void TakingOffTheCompensatorBeforeTheMagazineCostsThePenalty()
         {
             StartAKS74("detaching");
-            Do(() => { g.DTKObj.AttachMove(); g.DTKObj.Detach(); });
+            Drag(g.DTKObj, -2);
 
             Assert.Equal(0.5f, g.getPenalty());
             Assert.Equal(GameState.playing, g.gameState);

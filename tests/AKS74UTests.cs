@@ -18,13 +18,13 @@ namespace WeaponFieldStrip.Tests
         // AKS74U_Tutor_dis: no case, no ramrod; the flame arrestor after the control pull
         static Action[] StripSteps(AKS74UGameController ak)
         {
-            return new Action[] { () => TakeOffMagazine(ak), () => PullCarrierAndTrigger(ak), () => { ak.ArrestorObj.AttachMove(); ak.ArrestorObj.Detach(); } }
+            return new Action[] { () => TakeOffMagazine(ak), () => PullCarrierAndTrigger(ak), () => Drag(ak.ArrestorObj, -2) }
                 .Concat(CoverToGasTube(ak)).ToArray();
         }
 
         static Action[] AssemblySteps(AKS74UGameController ak)
         {
-            return GasTubeToSafety(ak).Concat(new Action[] { () => { ak.ArrestorObj.AttachMove(); ak.ArrestorObj.Attach(); }, () => PutOnMagazine(ak) })
+            return GasTubeToSafety(ak).Concat(new Action[] { () => Drag(ak.ArrestorObj, 2), () => PutOnMagazine(ak) })
                 .ToArray();
         }
 

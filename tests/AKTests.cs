@@ -36,11 +36,17 @@ namespace WeaponFieldStrip.Tests
             return () => part.transform.localEulerAngles = angle;
         }
 
-        // a finger on the part drags it along the weapon by dx, a frame a step
-        internal static void Drag(DetailController part, float dx)
+        // a finger on the part (turning it to an angle first, if given) drags it along the weapon by dx, a frame a step,
+        // and lets it go
+        internal static void Drag(DetailController part, float dx, Vector3? turn = null)
         {
             Vector3 at = part.transform.position;
             part.onTouchDown(at, at, 1);
+            if (turn != null)
+            {
+                part.transform.localEulerAngles = turn.Value;
+                Frames(1);
+            }
             for (int i = 1; i <= 20; i++)
             {
                 part.onTouch(at + new Vector3(dx * i / 20, 0, 0));
@@ -65,21 +71,19 @@ namespace WeaponFieldStrip.Tests
             PullTrigger(ak);
         }
 
-        // each part through the states that its own CheckState passes it on the way off or on (no frames between:
-        // a part left there unheld would go back); the step's call comes with the last
+        // the magazine turned off its latch, slid off and let go; the ramrod slid out
         internal static void TakeOffMagazine(AKGameController ak)
         {
-            ak.MagazinObj.AttachRotate();
-            ak.MagazinObj.AttachMove();
-            ak.MagazinObj.Detach();
+            Drag(ak.MagazinObj, -2, ak.MagazinObj.toAngle);
         }
 
         internal static void TakeOutRamrod(AKGameController ak)
         {
-            ak.ShompolObj.AttachMove();
-            ak.ShompolObj.Detach();
+            Drag(ak.ShompolObj, -2);
         }
 
+        // the parts that a finger cannot move here go through the states that their own CheckState passes them on the
+        // way off or on (no frames between: a part left there unheld would go back); the step's call comes with the last
         // the return spring unlocked, turned and let go at the end of its guide: the spring pushes it out
         internal static void RemoveSpring(AKGameController ak)
         {
@@ -145,8 +149,7 @@ namespace WeaponFieldStrip.Tests
 
         static void TakeOutCase(AKGameController ak)
         {
-            ak.PenalObj.Preattach();
-            ak.PenalObj.Detach();
+            Drag(ak.PenalObj, 3);
         }
 
         static Action[] StripSteps(AKGameController ak)
