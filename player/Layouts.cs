@@ -91,9 +91,11 @@ namespace WeaponFieldStrip.Player
     
         // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
         // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it; the magazine's
-        // turn off its latch; the case's way out of the butt, past its lock, then free; the bolt carrier's travel back
-        // from where it rests, to its block's end (the bolt turned free) and on to where it stops, the round riding on
-        // it back past the magazine's lips and then past the ejection point
+        // turn off its latch; the case's way out of the butt, past its lock, then free; the ramrod put down before its
+        // way in; the zones where the case and the ramrod go in (on the layer that
+        // DetailController.isPointCollidesFromCamera looks at); the bolt carrier's travel back from where it rests, to its
+        // block's end (the bolt turned free) and on to where it stops, the round riding on it back past the magazine's
+        // lips and then past the ejection point
         static void AK(GameController game)
         {
             AKGameController ak = (AKGameController)game;
@@ -108,8 +110,13 @@ namespace WeaponFieldStrip.Player
             ak.MagazinObj.toAngle = new Vector3(0, 30, 0);
             Transform caseIn = ak.PenalObj.attachedBounds.transform, caseOut = ak.PenalObj.preattachedBounds.transform;
             caseIn.GetChild(0).localPosition = Vector3.left;
-            caseOut.position = caseIn.position + Vector3.right;
+            caseOut.position = ak.PenalObj.detachedBounds.transform.position = caseIn.position + Vector3.right;
             caseOut.GetChild(0).position = caseIn.position;
+            ak.ShompolObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            foreach (GameObject zone in new[] { caseOut.gameObject, ak.ShompolObj.preattachedBounds })
+            {
+                zone.layer = 9;
+            }
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             Vector3 rest = carrier.transform.position;
             carrier.attachedBlockedBounds.transform.position = rest + Vector3.right * 0.2f;

@@ -133,13 +133,14 @@ namespace WeaponFieldStrip.Tests
                 () => { PullTrigger(ak); Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.holdAngle)); } };
         }
 
-        // the ramrod and the magazine on (the last steps)
+        // the ramrod slid in
         internal static void PutInRamrod(AKGameController ak)
         {
-            ak.ShompolObj.AttachMove();
-            ak.ShompolObj.Attach();
+            Drag(ak.ShompolObj, 2);
         }
 
+        // the magazine through the states of its way on: pushed in, then turned onto its latch (the turn of a finger
+        // across the magazine is not had here)
         internal static void PutOnMagazine(AKGameController ak)
         {
             ak.MagazinObj.AttachMove();
@@ -160,7 +161,7 @@ namespace WeaponFieldStrip.Tests
 
         static Action[] AssemblySteps(AKGameController ak)
         {
-            return GasTubeToSafety(ak).Concat(new Action[] { () => PutInRamrod(ak), () => { ak.PenalObj.Preattach(); ak.PenalObj.Attach(); },
+            return GasTubeToSafety(ak).Concat(new Action[] { () => PutInRamrod(ak), () => Drag(ak.PenalObj, -3),
                 () => PutOnMagazine(ak) }).ToArray();
         }
 
