@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
@@ -29,75 +30,183 @@ namespace WeaponFieldStrip.Tests
             }
         }
 
-        internal static void PullTrigger(AKGameController ak)
+        // a finger turns the part to the angle; its own update takes the state from there
+        internal static Action Turn(DetailController part, Vector3 angle)
         {
-            Do(() => ak.KryuchokObj.transform.localEulerAngles = Vector3.zero);
+            return () => part.transform.localEulerAngles = angle;
         }
 
-        // the control trigger pull: safety off, bolt carrier back (the round flies out) and forward, trigger
-        internal static void ControlPull(AKGameController ak)
+        // a finger on the part (turning it to an angle first, if given) drags it along the weapon by dx, a frame a step,
+        // and lets it go
+        internal static void Drag(DetailController part, float dx, Vector3? turn = null)
         {
-            ak.PredohranitelObj.Single();
-            ak.ZatvornayaRamaObj.AttachReload();
-            ak.BulletEmmiterObj.Emmit();
-            ak.ZatvornayaRamaObj.Attach();
+            Vector3 at = part.transform.position;
+            part.onTouchDown(at, at, 1);
+            if (turn != null)
+            {
+                part.transform.localEulerAngles = turn.Value;
+                Frames(1);
+            }
+            for (int i = 1; i <= 20; i++)
+            {
+                part.onTouch(at + new Vector3(dx * i / 20, 0, 0));
+                Frames(1);
+            }
+            part.onTouchUp();
+            Frames(5);
+        }
+
+        internal static void PullTrigger(AKGameController ak)
+        {
+            Do(Turn(ak.KryuchokObj, Vector3.zero));
+        }
+
+        // safety to single; a finger pulls the bolt carrier back to its stop and lets it go: on the way back it throws
+        // out the round in the chamber and takes the next from the magazine, the spring brings it forward and it
+        // chambers that round (the carrier's own CheckState); then the trigger
+        internal static void PullCarrierAndTrigger(AKGameController ak)
+        {
+            Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.singleAngle));
+            Drag(ak.ZatvornayaRamaObj, 2);
             PullTrigger(ak);
         }
 
+        // the magazine turned off its latch, slid off and let go; the ramrod slid out
+        internal static void TakeOffMagazine(AKGameController ak)
+        {
+            Drag(ak.MagazinObj, -2, ak.MagazinObj.toAngle);
+        }
+
+        internal static void TakeOutRamrod(AKGameController ak)
+        {
+            Drag(ak.ShompolObj, -2);
+        }
+
+        // the parts that a finger cannot move here go through the states that their own CheckState passes them on the
+        // way off or on (no frames between: a part left there unheld would go back); the step's call comes with the last
+        // the return spring unlocked, turned and let go at the end of its guide: the spring pushes it out
         internal static void RemoveSpring(AKGameController ak)
         {
+            ak.PrujinaObj.AttachUnlock();
+            ak.PrujinaObj.PreAttachRotate();
             ak.PrujinaObj.PreAttach();
             Do(() => ak.PrujinaObj.transform.position = ak.PrujinaObj.preattachedBounds.transform.position);
         }
 
-        internal static void StripFromCarrier(AKGameController ak)
+        // the gas tube comes off once the flag is turned open
+        internal static void RemoveGasTube(AKGameController ak)
         {
-            Do(ak.ZatvornayaRamaObj.Detach, ak.ZatvorObj.Detach, ak.FlagObj.FullOpen, ak.GaztubeObj.Detach);
+            Do(Turn(ak.FlagObj, ak.FlagObj.fromAngle), () =>
+            {
+                ak.GaztubeObj.AttachRotate();
+                ak.GaztubeObj.AttachMove();
+                ak.GaztubeObj.Detach();
+            });
         }
 
-        // gas tube (flag closed), bolt, bolt carrier, spring, cover, trigger pulled and safety on
-        internal static void AssembleToSafety(AKGameController ak)
+        // the strip's steps from the cover on (AK_Tutor_dis 5-9): cover, spring, bolt carrier, bolt, gas tube
+        internal static Action[] CoverToGasTube(AKGameController ak)
         {
-            Do(ak.GaztubeObj.Attach, () => ak.FlagObj.transform.localEulerAngles = ak.FlagObj.toAngle, ak.ZatvorObj.Attach);
-            Do(ak.ZatvornayaRamaObj.PreAttachRotate, ak.ZatvornayaRamaObj.AttachReload, ak.ZatvornayaRamaObj.AttachBlock);
-            Do(ak.PrujinaObj.PreAttach, ak.PrujinaObj.Attach, ak.KrishkaObj.Attach);
-            PullTrigger(ak);
-            Do(() => ak.PredohranitelObj.transform.localEulerAngles = ak.PredohranitelObj.holdAngle);
+            Krishka cover = ak.KrishkaObj;
+            ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
+            return new Action[] {
+                () => { cover.AttachRotate(); cover.AttachMove(); cover.Detach(); },
+                () => RemoveSpring(ak),
+                () => { carrier.AttachBlock(); carrier.AttachReload(); carrier.PreAttachRotate(); carrier.PreAttachMove(); carrier.PreDetach(); carrier.Detach(); },
+                () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Detach(); },
+                () => RemoveGasTube(ak) };
         }
 
-        static void Strip(AKGameController ak)
+        // the assembly's first six steps (AK_Tutor_ass): gas tube (flag closed), bolt, bolt carrier, spring, cover,
+        // trigger pulled and safety on
+        internal static Action[] GasTubeToSafety(AKGameController ak)
         {
-            Do(ak.MagazinObj.Detach);
-            ControlPull(ak);
-            Do(ak.PenalObj.Detach, ak.ShompolObj.Detach, ak.KrishkaObj.Detach);
-            RemoveSpring(ak);
-            StripFromCarrier(ak);
+            Krishka cover = ak.KrishkaObj;
+            ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
+            Prujina spring = ak.PrujinaObj;
+            return new Action[] {
+                () => Do(() => { ak.GaztubeObj.AttachMove(); ak.GaztubeObj.AttachRotate(); ak.GaztubeObj.Attach(); }, Turn(ak.FlagObj, ak.FlagObj.toAngle)),
+                () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Attach(); },
+                () => { carrier.PreDetach(); carrier.PreAttachMove(); carrier.PreAttachRotate(); carrier.AttachReload(); carrier.AttachBlock(); },
+                () => { spring.PreAttach(); spring.PreAttachRotate(); spring.AttachUnlock(); spring.Attach(); },
+                () => { cover.AttachMove(); cover.AttachRotate(); cover.Attach(); },
+                () => { PullTrigger(ak); Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.holdAngle)); } };
         }
 
-        static void Assemble(AKGameController ak)
+        // the ramrod slid in
+        internal static void PutInRamrod(AKGameController ak)
         {
-            AssembleToSafety(ak);
-            Do(ak.ShompolObj.Attach, ak.PenalObj.Attach, ak.MagazinObj.Attach);
+            Drag(ak.ShompolObj, 2);
+        }
+
+        // the magazine through the states of its way on: pushed in, then turned onto its latch (the turn of a finger
+        // across the magazine is not had here)
+        internal static void PutOnMagazine(AKGameController ak)
+        {
+            ak.MagazinObj.AttachMove();
+            ak.MagazinObj.AttachRotate();
+            ak.MagazinObj.Attach();
+        }
+
+        static void TakeOutCase(AKGameController ak)
+        {
+            Drag(ak.PenalObj, 3);
+        }
+
+        static Action[] StripSteps(AKGameController ak)
+        {
+            return new Action[] { () => TakeOffMagazine(ak), () => PullCarrierAndTrigger(ak), () => TakeOutCase(ak), () => TakeOutRamrod(ak) }
+                .Concat(CoverToGasTube(ak)).ToArray();
+        }
+
+        static Action[] AssemblySteps(AKGameController ak)
+        {
+            return GasTubeToSafety(ak).Concat(new Action[] { () => PutInRamrod(ak), () => Drag(ak.PenalObj, -3),
+                () => PutOnMagazine(ak) }).ToArray();
+        }
+
+        // the tutorial through its steps: each step's text and clip, to the closing text with no clip
+        internal static void RunTutorial(AKGameController ak, Action[] steps, string[] texts, string clipPrefix, string clips)
+        {
+            string[] clip = clips.Split(' ');
+            for (int i = 0; ; i++)
+            {
+                Assert.Equal(texts[i], ak.guiCtrl.txtTutorHelp.text);
+                Assert.Equal(i < clip.Length ? new[] { clipPrefix + clip[i] } : new string[0], ak.tutor_animation.GetComponent<Animation>().queue);
+                if (i == steps.Length) break;
+                Do(steps[i]);
+            }
+            Assert.Equal(texts.Length - 1, steps.Length);
+            Assert.Equal(GameState.win, ak.gameState);
+        }
+
+        // the end menu of a strip won without penalty: the record, its points and the medal
+        internal static void AssertStripRecord(AKGameController ak, Weapon weapon)
+        {
+            Assert.Equal(GameState.win, ak.gameState);
+            Assert.Equal(0, ak.getPenalty());
+            Assert.True(ak.getRoundTimer() > 0);
+            Assert.Equal(ak.getRoundTimer(), ResultsController.getResult(weapon).disassembling);
+            Assert.True(ak.guiCtrl.txtNewRecord.enabled);
+            Assert.Equal(ResultsController.calcPtResult(ak.getRoundTimer(), weapon, ResultsController.ResultType.disassembling)
+                + i18nController.achievePlusPoints, ak.guiCtrl.textPointsBig.text);
+            Assert.Same(ak.guiCtrl.medalGoldBig, ak.guiCtrl.imgMedal.sprite);
         }
 
         [Fact]
-        public void TheStripInTheTutorialsOrderWinsWithARecord()
+        public void TheStripInTheTutorialsOrderWinsWithARecordPointsAndAMedal()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "detaching");
-            Strip(ak);
+            Do(StripSteps(ak));
 
-            Assert.Equal(GameState.win, ak.gameState);
-            Assert.Equal(0, ak.getPenalty());
-            Assert.True(ak.guiCtrl.txtNewRecord.enabled);
-            Assert.True(ak.getRoundTimer() > 0);
-            Assert.Equal(ak.getRoundTimer(), ResultsController.getResult(Weapon.ak).disassembling);
+            AssertStripRecord(ak, Weapon.ak);
         }
 
         [Fact]
         public void TakingOutTheCaseBeforeTheMagazineCostsThePenalty()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "detaching");
-            Do(ak.PenalObj.Detach);
+            Do(() => TakeOutCase(ak));
 
             Assert.Equal(0.5f, ak.getPenalty());
             Assert.Equal(GameState.playing, ak.gameState);
@@ -107,7 +216,7 @@ namespace WeaponFieldStrip.Tests
         public void TheAssemblyInOrderWins()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "attaching");
-            Assemble(ak);
+            Do(AssemblySteps(ak));
 
             Assert.Equal(GameState.win, ak.gameState);
             Assert.Equal(0, ak.getPenalty());
@@ -118,9 +227,9 @@ namespace WeaponFieldStrip.Tests
         public void StripAndAssembleRecordsTheCombinedTime()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "detaching_attaching");
-            Strip(ak);
+            Do(StripSteps(ak));
             Assert.Equal(GameController.GameMode.detaching_attaching2, ak.gameMode);
-            Assemble(ak);
+            Do(AssemblySteps(ak));
 
             Assert.Equal(GameState.win, ak.gameState);
             Assert.True(ak.guiCtrl.txtNewRecord.enabled);
@@ -128,40 +237,43 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, ResultsController.getResult(Weapon.ak).disassembling);
         }
 
+        // the trigger let go and pulled again
+        internal static void PullTriggerAgain(AKGameController ak)
+        {
+            Do(Turn(ak.KryuchokObj, ak.KryuchokObj.toAngle));
+            PullTrigger(ak);
+        }
+
         [Fact]
-        public void FiringFiresARoundFromTheMagazine()
+        public void FiringFiresARoundTheRecoilChambersTheNextAndTheTriggerFiresThatOnlyOnceLetGo()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "firing");
             Assert.Equal(30, ak.MagazinObj.ammo_size);
-            ak.PredohranitelObj.Single();
-            ak.ZatvornayaRamaObj.AttachReload();
-            ak.BulletEmmiterObj.OnMagazin();
-            ak.ZatvornayaRamaObj.AttachBlock();
-            ak.BulletEmmiterObj.OnZatvor();
-            ak.ZatvornayaRamaObj.Attach();
-            PullTrigger(ak);
-
-            Assert.True(ak.BulletEmmiterObj.isBulletFired());
+            PullCarrierAndTrigger(ak);
             Assert.Equal(1, ak.KurokObj.FireCount);
-            Assert.Equal(29, ak.MagazinObj.ammo_size);
+            Assert.Equal(28, ak.MagazinObj.ammo_size);
+            Assert.Equal(BulletEmmiter.State.zatvor, ak.BulletEmmiterObj.state);
+            Assert.False(ak.BulletEmmiterObj.isBulletFired());
+            Assert.Equal(ZatvornayaRama.State.attached, ak.ZatvornayaRamaObj.state);
+
+            Frames(20);
+            Assert.Equal(1, ak.KurokObj.FireCount);
+            PullTriggerAgain(ak);
+            Assert.Equal(2, ak.KurokObj.FireCount);
+            Assert.Equal(27, ak.MagazinObj.ammo_size);
         }
 
         [Fact]
-        public void TheStripTutorialShowsEachStepsTextAndMovesOn()
+        public void EachTutorialShowsItsStepsTextAndClipToTheClosingText()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "tutorial_detach");
-            Assert.Equal(i18nController.AK_Tutor_dis[0], ak.guiCtrl.txtTutorHelp.text);
-            Do(ak.MagazinObj.Detach);
-            Assert.Equal(i18nController.AK_Tutor_dis[1], ak.guiCtrl.txtTutorHelp.text);
-        }
+            RunTutorial(ak, StripSteps(ak), i18nController.AK_Tutor_dis, "AK_dis",
+                "Magazin KontrolSpusk Penal Shompol Krishka Prujina ZatvornayaRama Zatvor GasTube");
 
-        [Fact]
-        public void TheAssemblyTutorialShowsEachStepsTextAndMovesOn()
-        {
-            AKGameController ak = StartAK<AKGameController>("ak", "tutorial_attach");
-            Assert.Equal(i18nController.AK_Tutor_ass[0], ak.guiCtrl.txtTutorHelp.text);
-            Do(ak.GaztubeObj.Attach, () => ak.FlagObj.transform.localEulerAngles = ak.FlagObj.toAngle);
-            Assert.Contains(i18nController.AK_Tutor_ass[1], Host.Describe());
+            NewProcess();
+            ak = StartAK<AKGameController>("ak", "tutorial_attach");
+            RunTutorial(ak, AssemblySteps(ak), i18nController.AK_Tutor_ass, "AK_ass",
+                "GasTube Zatvor ZatvornayaRama Prujina Krishka Spusk Shompol Penal Magazin");
         }
     }
 }
