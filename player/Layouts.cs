@@ -167,10 +167,53 @@ namespace WeaponFieldStrip.Player
             VSSGameController g = (VSSGameController)game;
             // the magazine holds what StartGame loads into it (the VSS's 20, the SR-3M's 30)
             g.Magazin.max_ammo_size = g is SR3MGameController ? 30 : 20;
-            // the safety's two stops apart
+            // the stops apart: the safety (fire, safe), the magazine and the cover (turned in, turned on),
+            // the trigger (pulled, fired, held by the safety, at rest)
             g.Predohranitel.toAngle = new Vector3(0, 90, 0);
-            // the hammer's travel ends where its spring drives it
+            g.Magazin.toAngle = new Vector3(0, 30, 0);
+            g.Krishka.toAngle = new Vector3(0, 30, 0);
+            g.Kryuchok.unBlockedAngle = new Vector3(0, 10, 0);
+            g.Kryuchok.fireAngle = new Vector3(0, 20, 0);
+            g.Kryuchok.blockedAngle = new Vector3(0, 25, 0);
+            g.Kryuchok.toAngle = new Vector3(0, 30, 0);
+            g.Kryuchok.transform.localEulerAngles = g.Kryuchok.toAngle;
+            // the bounds ends that a part comes off towards lie behind it (the optics, the butt, the gas tube and the
+            // cover come off backwards, the bolt out of the carrier forwards, the SR-3M's forearm downwards); the springs
+            // come out of their seats forwards and off backwards
+            foreach (GameObject bounds in new[] { g.PSO.predetachedBounds, g.Priklad.predetachedBounds, g.GazTube.predetachedBounds,
+                g.Krishka.predetachedBounds, g.Zatvor.attachedBounds, g.PrujinaVozvrat.preattachedBounds, g.PrujinaBoevaya.preattachedBounds })
+            {
+                bounds.transform.GetChild(0).localPosition = Vector3.left;
+            }
+            if (g is SR3MGameController) g.Cevio.predetachedBounds.transform.GetChild(0).localPosition = Vector3.back;
+            g.PrujinaVozvrat.preattachedBounds.transform.position = g.PrujinaBoevaya.preattachedBounds.transform.position = Vector3.right;
+            // the hammer: its spring drives it forward to where it strikes, before the bolt; the cocking point lies
+            // ahead of it, so that drawing the carrier cocks it
+            g.Udarnik.attachedBounds.transform.position = Vector3.right;
             g.Udarnik.attachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            g.Udarnik.attachedVzvodBounds.transform.GetChild(0).localPosition = Vector3.left * 0.25f;
+            // the carrier's travel, each stage ending where the next begins: in battery at -1, held by the bolt stop
+            // back to -0.5, recoiling to 0, lifted off at 0.5 and 1; the chamber rides on it, the case is thrown out and
+            // the next round leaves the magazine on the way back
+            VSSZatvornayaRama rama = g.ZatvornayaRama;
+            GameObject[] travel = { rama.attachedBlockedBounds, rama.attachedReloadBounds, rama.predetachedBounds, rama.preattachedBounds };
+            for (int i = 0; i < travel.Length; i++)
+            {
+                travel[i].transform.position = Vector3.right * 0.5f * (i - 1);
+                travel[i].transform.GetChild(0).localPosition = Vector3.left * 0.5f;
+            }
+            rama.BulletPos.parent = rama.transform;
+            rama.BulletPos.localPosition = Vector3.zero;
+            rama.BulletEmmitPos.position = Vector3.left * 0.25f;
+            rama.BulletOutOfMagazinPos.position = Vector3.left * 0.4f;
+            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at
+            foreach (GameObject zone in new[] { g.Magazin.predetachedBounds, g.PSO.predetachedBounds, g.Glushak.predetachedBounds,
+                g.Cevio.predetachedBounds, g.GazTube.predetachedBounds, g.Priklad.predetachedBounds, g.Krishka.predetachedBounds,
+                g.PrujinaVozvrat.preattachedBounds, g.PrujinaBoevaya.preattachedBounds, g.Zatvor.attachedBounds, rama.preattachedBounds,
+                g.Udarnik.attachedVzvodBounds.transform.GetChild(0).gameObject })
+            {
+                zone.layer = 9;
+            }
         }
     }
 }

@@ -99,7 +99,7 @@ namespace Assets.Scripts {
 					}
 				}
 				
-				if (getLocalMoveDirection().z > 0 && KrishkaObj.state == VSSKrishka.State.attached && attachedBounds.transform.position ==	gameObject.transform.position) {
+				if (getLocalMoveDirection().z > 0 && KrishkaObj.state == VSSKrishka.State.detached && attachedBounds.transform.position ==	gameObject.transform.position) {
 					PreAttachRotate();
 				}
 			}

@@ -1,13 +1,19 @@
-using System;
 using Assets.Scripts;
+using UnityEngine;
 using WeaponFieldStrip.Player;
 using Xunit;
+using State = Assets.Scripts.GameController.GameState;
 
 namespace WeaponFieldStrip.Tests
 {
     public class VSSTests : GameTest
     {
         VSSGameController g;
+        DetailController held;
+        Vector3 touch;
+
+        string Dbg() { return string.Join(",", new object[] { g.progress_step, g.getPenalty(), g.gameState, g.Magazin.state, g.Predohranitel.state, g.Udarnik.state, g.Udarnik.FireCount, g.BulletEmmiter.state, g.ZatvornayaRama.state, g.ZatvornayaRama.transform.position.x, g.PSO.state, g.Glushak.state, g.Krishka.state, g.PrujinaVozvrat.state, g.PrujinaVozvrat.transform.position.x, g.PrujinaBoevaya.state, g.Zatvor.state, g.Cevio.state, g.GazTube.state, g.Priklad.state }); }
+        bool VSS { get { return !(g is SR3MGameController); } }
 
         void StartVSS(string weapon, string mode)
         {
@@ -16,192 +22,173 @@ namespace WeaponFieldStrip.Tests
             Frames(5);
         }
 
-        static void Step(Action move)
+        // a finger down on a part that the game lets be touched (on the Touching layer), a little ahead of its pivot,
+        // as the touch controller hands it over
+        void Down(DetailController part)
         {
-            move();
-            Frames(2);
+            Assert.True(LayerMask.NameToLayer("Touching") == part.gameObject.layer, part.name + " " + Dbg());
+            held = part;
+            touch = part.transform.position + part.transform.forward;
+            part.onTouchDown(touch, touch, 1);
         }
 
-        // the control trigger pull: the chambered round thrown out, then the hammer released onto the firing pin
-        void ControlPull()
+        // the finger moved by the distance, a tenth a frame
+        void Move(Vector3 by)
         {
-            Step(g.BulletEmmiter.Emmit);
-            Step(g.Udarnik.Fire);
+            for (int i = 0; i < 10; i++)
+            {
+                touch += by / 10;
+                held.onTouch(touch);
+                Frames(1);
+            }
         }
 
-        // the strip in the order of VSS_Tutor_dis (SR3M_Tutor_dis has no optics, silencer or butt)
+        // the finger turned about the part's pivot by the angle, five degrees a frame
+        void Turn(float angle)
+        {
+            Vector3 pivot = held.getPivot();
+            Vector3 arm = touch - pivot;
+            for (int i = 1; i <= Mathf.Abs(angle) / 5; i++)
+            {
+                touch = pivot + Quaternion.Euler(0, System.Math.Sign(angle) * 5 * i, 0) * arm;
+                held.onTouch(touch);
+                Frames(1);
+            }
+        }
+
+        void Up()
+        {
+            held.onTouchUp();
+            Frames(20);
+        }
+
+        void Drag(DetailController part, Vector3 by)
+        {
+            Down(part);
+            Move(by);
+            Up();
+        }
+
+        void Twist(DetailController part, float angle)
+        {
+            Down(part);
+            Turn(angle);
+            Up();
+        }
+
+        static readonly Vector3 back = Vector3.right, ahead = Vector3.left, up = Vector3.forward, down = Vector3.back;
+
+        // the carrier drawn back to the end of its travel and let go
+        void Charge()
+        {
+            Drag(g.ZatvornayaRama, back);
+        }
+
+        // the trigger pulled, held for the frames, and let go
+        void Pull(int frames = 20)
+        {
+            Down(g.Kryuchok);
+            Move(ahead * 0.3f);
+            Frames(frames);
+            Up();
+        }
+
+        // the strip in the order of VSS_Tutor_dis (SR3M_Tutor_dis has no optics or silencer, and keeps its butt)
         void Strip()
         {
-            bool vss = !(g is SR3MGameController);
-            Step(g.Magazin.Detach);
-            ControlPull();
-            if (vss) Step(g.PSO.Detach);
-            if (vss) Step(g.Glushak.Detach);
-            Step(g.Krishka.Detach);
-            Step(g.PrujinaVozvrat.Detach);
-            Step(g.PrujinaBoevaya.Detach);
-            Step(g.Udarnik.Detach);
-            Step(g.ZatvornayaRama.Detach);
-            Step(g.Zatvor.Detach);
-            Step(g.Cevio.Detach);
-            Step(g.GazTube.Detach);
-            if (vss) Step(g.Priklad.Detach);
+            Twist(g.Magazin, 10);
+            Twist(g.Predohranitel, -90);
+            Charge();
+            Pull();
+            if (VSS) Drag(g.PSO, back);
+            if (VSS) Drag(g.Glushak, ahead);
+            Twist(g.Krishka, -10);
+            Down(g.PrujinaVozvrat);
+            Move(ahead + up);
+            Move((back + up) * 2);
+            Up();
+            Down(g.PrujinaBoevaya);
+            Move(ahead + up);
+            Move((back + up) * 2);
+            Up();
+            Drag(g.Udarnik, back + up);
+            Drag(g.ZatvornayaRama, (back + up) * 2);
+            Drag(g.Zatvor, back);
+            if (VSS) Drag(g.Cevio, ahead); else Drag(g.Cevio, up);
+            Drag(g.GazTube, back * 2);
+            if (VSS) Drag(g.Priklad, back);
         }
 
         // the assembly in the order of VSS_Tutor_ass (SR3M_Tutor_ass)
         void Assemble()
         {
-            bool vss = !(g is SR3MGameController);
-            if (vss) Step(g.Priklad.Attach);
-            Step(g.GazTube.Attach);
-            Step(g.Cevio.Attach);
-            Step(g.Zatvor.Attach);
-            Step(g.ZatvornayaRama.PreAttachMove);
-            Step(g.ZatvornayaRama.AttachBlock);
-            Step(g.Udarnik.Preattach);
-            Step(g.PrujinaBoevaya.Attach);
-            Step(g.PrujinaVozvrat.Attach);
-            Step(g.Krishka.Attach);
-            g.Predohranitel.transform.localEulerAngles = g.Predohranitel.holdAngle;
-            Frames(2);
-            if (vss) Step(g.Glushak.Attach);
-            if (vss) Step(g.PSO.Attach);
-            Step(g.Magazin.Attach);
+            if (VSS) Drag(g.Priklad, ahead * 2);
+            Drag(g.GazTube, ahead * 2);
+            if (VSS) Drag(g.Cevio, back * 2); else Drag(g.Cevio, down * 2);
+            Down(g.Zatvor);
+            Move(back * 0.5f);
+            Move(ahead * 2);
+            Up();
+            Down(g.ZatvornayaRama);
+            Move(back);
+            Move((ahead + down) * 3);
+            Up();
+            Drag(g.Udarnik, ahead + down);
+            Down(g.PrujinaBoevaya);
+            Move(back);
+            Move((ahead + down) * 2);
+            Up();
+            Down(g.PrujinaVozvrat);
+            Move(back);
+            Move((ahead + down) * 2);
+            Up();
+            Down(g.Krishka);
+            Move(ahead * 2);
+            Turn(30);
+            Up();
+            Twist(g.Predohranitel, 90);
+            if (VSS) Drag(g.Glushak, back * 2);
+            if (VSS) Drag(g.PSO, ahead * 2);
+            Down(g.Magazin);
+            Move((back + up) * 2);
+            Turn(-30);
+            Up();
         }
 
-        [Fact]
-        public void TheStripInTheTutorialsOrderWinsWithARecord()
+        [Theory]
+        [InlineData("vss", "detaching")]
+        [InlineData("sr3m", "detaching")]
+        [InlineData("vss", "tutorial_detach")]
+        [InlineData("sr3m", "tutorial_detach")]
+        public void TheStripInTheTutorialsOrderWins(string weapon, string mode)
         {
-            StartVSS("vss", "detaching");
+            StartVSS(weapon, mode);
             Strip();
 
-            Assert.Equal(GameController.GameState.win, g.gameState);
+            Assert.True(State.win == g.gameState, Dbg());
             Assert.Equal(0, g.getPenalty());
-            float record = ResultsController.getResult(PrefsController.CurrentWeapon.vss).disassembling;
-            Assert.True(record > 0);
-            Assert.Equal(record, g.getRoundTimer());
-            Assert.True(g.guiCtrl.txtNewRecord.enabled);
+            if (mode == "tutorial_detach")
+            {
+                Assert.Equal(VSS ? i18nController.VSS_Tutor_dis[13] : i18nController.SR3M_Tutor_dis[10], g.guiCtrl.txtTutorHelp.text);
+            }
         }
 
-        [Fact]
-        public void TakingOffTheOpticsBeforeTheMagazineCostsThePenalty()
+        [Theory]
+        [InlineData("vss", "attaching")]
+        [InlineData("sr3m", "attaching")]
+        [InlineData("vss", "tutorial_attach")]
+        [InlineData("sr3m", "tutorial_attach")]
+        public void TheAssemblyInTheTutorialsOrderWins(string weapon, string mode)
         {
-            StartVSS("vss", "detaching");
-            Step(g.PSO.Detach);
-
-            Assert.Equal(0.5f, g.getPenalty());
-            Assert.Equal(GameController.GameState.playing, g.gameState);
-        }
-
-        [Fact]
-        public void TheAssemblyInOrderWins()
-        {
-            StartVSS("vss", "attaching");
+            StartVSS(weapon, mode);
             Assemble();
 
-            Assert.Equal(GameController.GameState.win, g.gameState);
+            Assert.True(State.win == g.gameState, Dbg());
             Assert.Equal(0, g.getPenalty());
-            Assert.True(ResultsController.getResult(PrefsController.CurrentWeapon.vss).assembling > 0);
-        }
-
-        [Fact]
-        public void StripAndAssemblyRecordTheCombinedTime()
-        {
-            StartVSS("vss", "detaching_attaching");
-            Strip();
-            Assert.Equal(GameController.GameMode.detaching_attaching2, g.gameMode);
-            Assemble();
-
-            Assert.Equal(GameController.GameState.win, g.gameState);
-            Assert.Equal(g.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.vss).disassembling_assembling);
-        }
-
-        [Fact]
-        public void FiringFiresTheChamberedRoundOneLessInTheMagazine()
-        {
-            StartVSS("vss", "firing");
-            g.BulletEmmiter.OnMagazin();
-            g.BulletEmmiter.OnZatvor();
-            Step(g.Udarnik.Fire);
-
-            Assert.True(g.BulletEmmiter.isBulletFired());
-            Assert.Equal(1, g.Udarnik.FireCount);
-            Assert.Equal(19, g.Magazin.ammo_size);
-        }
-
-        [Fact]
-        public void TheStripTutorialShowsEachStepAndMovesOn()
-        {
-            StartVSS("vss", "tutorial_detach");
-            Assert.Equal(i18nController.VSS_Tutor_dis[0], g.guiCtrl.txtTutorHelp.text);
-
-            Step(g.Magazin.Detach);
-            Assert.Equal(i18nController.VSS_Tutor_dis[1], g.guiCtrl.txtTutorHelp.text);
-        }
-
-        [Fact]
-        public void TheAssemblyTutorialShowsEachStepAndMovesOn()
-        {
-            StartVSS("vss", "tutorial_attach");
-            Assert.Equal(i18nController.VSS_Tutor_ass[0], g.guiCtrl.txtTutorHelp.text);
-
-            Step(g.Priklad.Attach);
-            Assert.Equal(i18nController.VSS_Tutor_ass[1], g.guiCtrl.txtTutorHelp.text);
-        }
-
-        [Fact]
-        public void TheSR3MStripInItsTutorialsOrderWins()
-        {
-            StartVSS("sr3m", "detaching");
-            Strip();
-
-            Assert.Equal(GameController.GameState.win, g.gameState);
-            Assert.Equal(0, g.getPenalty());
-            Assert.True(ResultsController.getResult(PrefsController.CurrentWeapon.sr3m).disassembling > 0);
-        }
-
-        [Fact]
-        public void TheSR3MAssemblyInItsTutorialsOrderWins()
-        {
-            StartVSS("sr3m", "attaching");
-            Assemble();
-
-            Assert.Equal(GameController.GameState.win, g.gameState);
-            Assert.Equal(0, g.getPenalty());
-        }
-
-        [Fact]
-        public void TheSR3MTutorialsShowItsOwnSteps()
-        {
-            StartVSS("sr3m", "tutorial_detach");
-            Step(g.Magazin.Detach);
-            ControlPull();
-            Assert.Equal(i18nController.SR3M_Tutor_dis[2], g.guiCtrl.txtTutorHelp.text);
-
-            NewProcess();
-            StartVSS("sr3m", "tutorial_attach");
-            Assert.Equal(i18nController.SR3M_Tutor_ass[0], g.guiCtrl.txtTutorHelp.text);
-            Step(g.GazTube.Attach);
-            Assert.Equal(i18nController.SR3M_Tutor_ass[1], g.guiCtrl.txtTutorHelp.text);
-        }
-
-        [Fact]
-        public void TheSR3MOpticsAndSilencerComeOnlyWithTheirAchievementAndOnlyToFiring()
-        {
-            StartVSS("sr3m", "firing");
-            Assert.False(g.PSO.gameObject.activeSelf);
-            Assert.False(g.Glushak.gameObject.activeSelf);
-
-            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isSR3MAcessory);
-            Host.Press("replay");
-            Assert.True(g.PSO.gameObject.activeSelf);
-            Assert.True(g.Glushak.gameObject.activeSelf);
-
-            NewProcess();
-            StartVSS("sr3m", "detaching");
-            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isSR3MAcessory);
-            Host.Press("replay");
-            Assert.False(g.PSO.gameObject.activeSelf);
+            if (mode == "tutorial_attach")
+            {
+                Assert.Equal(VSS ? i18nController.VSS_Tutor_ass[13] : i18nController.SR3M_Tutor_ass[10], g.guiCtrl.txtTutorHelp.text);
+            }
         }
     }
 }

@@ -207,7 +207,7 @@ public class VSSZatvornayaRama : DetailController
             {
                 if (getLocalMoveDirection().z > 0)
                     if (predetachedBounds.transform.position == gameObject.transform.position)
-                        if (UdarnikObj.state == VSSUdarnik.State.attached)
+                        if (UdarnikObj.state == VSSUdarnik.State.detached)
                         {
                             PreAttachMove();
                         }

@@ -69,7 +69,7 @@ namespace Assets.Scripts {
 			if (state == State.detached) {
 				//пристегивание
 				if (getLocalMoveDirection().x>0f
-				    && GlushakObj.state == VSSGlushak.State.attached		    
+				    && GlushakObj.state == VSSGlushak.State.detached		    
 				    && isPointCollidesFromCamera(predetachedBounds.GetComponent<Collider>(), gameObject.transform.position)) {
 					if (Mathf.Round(gameObject.transform.localEulerAngles.y)==toAngle.y) {
 						AttachMove ();
