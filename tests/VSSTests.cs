@@ -150,6 +150,7 @@ namespace WeaponFieldStrip.Tests
             if (VSS) Drag(g.Glushak, back * 2);
             if (VSS) Drag(g.PSO, ahead * 2);
             Down(g.Magazin);
+            Move(ahead);
             Move((back + up) * 2);
             Turn(-30);
             Up();
@@ -189,6 +190,100 @@ namespace WeaponFieldStrip.Tests
             {
                 Assert.Equal(VSS ? i18nController.VSS_Tutor_ass[13] : i18nController.SR3M_Tutor_ass[10], g.guiCtrl.txtTutorHelp.text);
             }
+        }
+
+        [Fact]
+        public void StripAndAssemblyRecordTheCombinedTime()
+        {
+            StartVSS("vss", "detaching_attaching");
+            Strip();
+            Assert.Equal(GameController.GameMode.detaching_attaching2, g.gameMode);
+            Assemble();
+
+            Assert.True(State.win == g.gameState, Dbg());
+            Assert.Equal(0, g.getPenalty());
+            Assert.Equal(g.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.vss).disassembling_assembling);
+        }
+
+        [Fact]
+        public void TakingOffTheOpticsBeforeTheMagazineCostsThePenalty()
+        {
+            StartVSS("vss", "detaching");
+            Drag(g.PSO, back);
+
+            Assert.Equal(VSSPSO.State.detached, g.PSO.state);
+            Assert.Equal(0.5f, g.getPenalty());
+            Assert.Equal(State.playing, g.gameState);
+        }
+
+        // untouched nothing moves; then safety off, the carrier drawn, and the trigger pulled twice on single fire:
+        // each shot throws out its case and chambers the next round
+        [Fact]
+        public void FiringThroughTheTriggerChambersAndFiresTheNextRound()
+        {
+            StartVSS("vss", "firing");
+            Frames(100);
+            Assert.Equal(0, g.Udarnik.FireCount);
+            Assert.Equal(BulletEmmiter.State.emmited, g.BulletEmmiter.state);
+            Assert.Equal(20, g.Magazin.ammo_size);
+
+            Pull();
+            Charge();
+            Assert.Equal(0, g.Udarnik.FireCount);
+            Assert.Equal(BulletEmmiter.State.emmited, g.BulletEmmiter.state);
+
+            Twist(g.Predohranitel, -90);
+            Charge();
+            Assert.Equal(VSSUdarnik.State.vzvod, g.Udarnik.state);
+            Assert.Equal(BulletEmmiter.State.zatvor, g.BulletEmmiter.state);
+            Assert.Equal(19, g.Magazin.ammo_size);
+            Frames(100);
+            Assert.Equal(0, g.Udarnik.FireCount);
+
+            Down(g.Perevodchik);
+            Up();
+            Pull();
+            Assert.Equal(1, g.Udarnik.FireCount);
+            Pull();
+            Assert.Equal(2, g.Udarnik.FireCount);
+            Assert.Equal(17, g.Magazin.ammo_size);
+            Assert.Equal(BulletEmmiter.State.zatvor, g.BulletEmmiter.state);
+            Assert.Equal(VSSUdarnik.State.vzvod, g.Udarnik.state);
+            BulletShell[] cases = g.BulletEmmiter.bulletPoolObj.shells;
+            Assert.Same(cases[1].shellMesh, cases[1].GetComponent<MeshFilter>().mesh);
+        }
+
+        [Fact]
+        public void TheSR3MOpticsAndSilencerComeWithTheirAchievementToFiringAndTheSilencerComesOff()
+        {
+            StartVSS("sr3m", "firing");
+            Assert.False(g.PSO.gameObject.activeSelf);
+            Assert.False(g.Glushak.gameObject.activeSelf);
+
+            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isSR3MAcessory);
+            Host.Press("replay");
+            Host.Press("resume");
+            Assert.True(g.PSO.gameObject.activeSelf);
+            Assert.True(g.Glushak.gameObject.activeSelf);
+            SR3MFlameEmmiter flame = (SR3MFlameEmmiter)g.BulletEmmiter.FlameEmmiterObj;
+            Down(g.Perevodchik);
+            Up();
+            Twist(g.Predohranitel, -90);
+            Charge();
+            Pull();
+            Assert.Same(flame.SilentFire, flame.GetComponent<AudioSource>().clip);
+
+            Drag(g.Glushak, ahead);
+            Assert.Equal(VSSGlushak.State.detached, g.Glushak.state);
+            Pull();
+            Assert.Equal(2, g.Udarnik.FireCount);
+            Assert.Same(flame.NoizeFire, flame.GetComponent<AudioSource>().clip);
+
+            NewProcess();
+            StartVSS("sr3m", "detaching");
+            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isSR3MAcessory);
+            Host.Press("replay");
+            Assert.False(g.PSO.gameObject.activeSelf);
         }
     }
 }
