@@ -12,21 +12,30 @@ namespace WeaponFieldStrip.Tests
         DetailController held;
         Vector3 touch;
 
-        string Dbg() { return string.Join(",", new object[] { g.progress_step, g.getPenalty(), g.gameState, g.Magazin.state, g.Predohranitel.state, g.Udarnik.state, g.Udarnik.FireCount, g.BulletEmmiter.state, g.ZatvornayaRama.state, g.ZatvornayaRama.transform.position.x, g.PSO.state, g.Glushak.state, g.Krishka.state, g.PrujinaVozvrat.state, g.PrujinaVozvrat.transform.position.x, g.PrujinaBoevaya.state, g.Zatvor.state, g.Cevio.state, g.GazTube.state, g.Priklad.state }); }
         bool VSS { get { return !(g is SR3MGameController); } }
 
+        static PrefsController.CurrentWeapon Weapon(string name)
+        {
+            return (PrefsController.CurrentWeapon)System.Enum.Parse(typeof(PrefsController.CurrentWeapon), name);
+        }
+
+        // the weapon started in the mode and left alone for two seconds: nothing moves or counts by itself
         void StartVSS(string weapon, string mode)
         {
             g = (VSSGameController)Start(weapon, mode);
             Host.Press("resume");
-            Frames(5);
+            Frames(100);
+            Assert.Equal(0, g.progress_step);
+            Assert.Equal(0, g.getPenalty());
+            Assert.Equal(0, g.Udarnik.FireCount);
         }
 
-        // a finger down on a part that the game lets be touched (on the Touching layer), a little ahead of its pivot,
-        // as the touch controller hands it over
+        // a finger down on a part that the game lets be touched (on the Touching layer), a little ahead of its pivot:
+        // the part's own touch handlers, as MultiTouchController calls them on the part that its ray hits (here the
+        // parts overlap, so the ray cannot tell them apart)
         void Down(DetailController part)
         {
-            Assert.True(LayerMask.NameToLayer("Touching") == part.gameObject.layer, part.name + " " + Dbg());
+            Assert.Equal(LayerMask.NameToLayer("Touching"), part.gameObject.layer);
             held = part;
             touch = part.transform.position + part.transform.forward;
             part.onTouchDown(touch, touch, 1);
@@ -100,8 +109,8 @@ namespace WeaponFieldStrip.Tests
             Twist(g.Predohranitel, -90);
             Charge();
             Pull();
-            if (VSS) Drag(g.PSO, back);
-            if (VSS) Drag(g.Glushak, ahead);
+            if (VSS) Drag(g.PSO, back * 2);
+            if (VSS) Drag(g.Glushak, ahead * 2);
             Twist(g.Krishka, -10);
             Down(g.PrujinaVozvrat);
             Move(ahead + up);
@@ -111,12 +120,12 @@ namespace WeaponFieldStrip.Tests
             Move(ahead + up);
             Move((back + up) * 2);
             Up();
-            Drag(g.Udarnik, back + up);
+            Drag(g.Udarnik, (back + up) * 2);
             Drag(g.ZatvornayaRama, (back + up) * 2);
             Drag(g.Zatvor, back);
-            if (VSS) Drag(g.Cevio, ahead); else Drag(g.Cevio, up);
+            if (VSS) Drag(g.Cevio, ahead * 2); else Drag(g.Cevio, up * 2);
             Drag(g.GazTube, back * 2);
-            if (VSS) Drag(g.Priklad, back);
+            if (VSS) Drag(g.Priklad, back * 2);
         }
 
         // the assembly in the order of VSS_Tutor_ass (SR3M_Tutor_ass)
@@ -166,8 +175,9 @@ namespace WeaponFieldStrip.Tests
             StartVSS(weapon, mode);
             Strip();
 
-            Assert.True(State.win == g.gameState, Dbg());
+            Assert.Equal(State.win, g.gameState);
             Assert.Equal(0, g.getPenalty());
+            Assert.Equal(mode == "detaching" ? g.getRoundTimer() : 0, ResultsController.getResult(Weapon(weapon)).disassembling);
             if (mode == "tutorial_detach")
             {
                 Assert.Equal(VSS ? i18nController.VSS_Tutor_dis[13] : i18nController.SR3M_Tutor_dis[10], g.guiCtrl.txtTutorHelp.text);
@@ -184,7 +194,7 @@ namespace WeaponFieldStrip.Tests
             StartVSS(weapon, mode);
             Assemble();
 
-            Assert.True(State.win == g.gameState, Dbg());
+            Assert.Equal(State.win, g.gameState);
             Assert.Equal(0, g.getPenalty());
             if (mode == "tutorial_attach")
             {
@@ -192,17 +202,19 @@ namespace WeaponFieldStrip.Tests
             }
         }
 
-        [Fact]
-        public void StripAndAssemblyRecordTheCombinedTime()
+        [Theory]
+        [InlineData("vss")]
+        [InlineData("sr3m")]
+        public void StripAndAssemblyRecordTheCombinedTime(string weapon)
         {
-            StartVSS("vss", "detaching_attaching");
+            StartVSS(weapon, "detaching_attaching");
             Strip();
             Assert.Equal(GameController.GameMode.detaching_attaching2, g.gameMode);
             Assemble();
 
-            Assert.True(State.win == g.gameState, Dbg());
+            Assert.Equal(State.win, g.gameState);
             Assert.Equal(0, g.getPenalty());
-            Assert.Equal(g.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.vss).disassembling_assembling);
+            Assert.Equal(g.getRoundTimer(), ResultsController.getResult(Weapon(weapon)).disassembling_assembling);
         }
 
         [Fact]
