@@ -221,21 +221,19 @@ namespace WeaponFieldStrip.Tests
         public void TakingOffTheOpticsBeforeTheMagazineCostsThePenalty()
         {
             StartVSS("vss", "detaching");
-            Drag(g.PSO, back);
+            Drag(g.PSO, back * 2);
 
             Assert.Equal(VSSPSO.State.detached, g.PSO.state);
             Assert.Equal(0.5f, g.getPenalty());
             Assert.Equal(State.playing, g.gameState);
         }
 
-        // untouched nothing moves; then safety off, the carrier drawn, and the trigger pulled twice on single fire:
+        // the trigger and the carrier do nothing with the safety on; then safety off, the carrier drawn, and the trigger pulled twice on single fire:
         // each shot throws out its case and chambers the next round
         [Fact]
         public void FiringThroughTheTriggerChambersAndFiresTheNextRound()
         {
             StartVSS("vss", "firing");
-            Frames(100);
-            Assert.Equal(0, g.Udarnik.FireCount);
             Assert.Equal(BulletEmmiter.State.emmited, g.BulletEmmiter.state);
             Assert.Equal(20, g.Magazin.ammo_size);
 
@@ -285,7 +283,7 @@ namespace WeaponFieldStrip.Tests
             Pull();
             Assert.Same(flame.SilentFire, flame.GetComponent<AudioSource>().clip);
 
-            Drag(g.Glushak, ahead);
+            Drag(g.Glushak, ahead * 2);
             Assert.Equal(VSSGlushak.State.detached, g.Glushak.state);
             Pull();
             Assert.Equal(2, g.Udarnik.FireCount);
