@@ -274,6 +274,8 @@ namespace WeaponFieldStrip.Tests
             // stuck short of closing: the trigger does nothing until the forward assist pushes the carrier home
             g.KryuchokObj.onTouchUp();
             Frames(20);
+            // jammed on a magazine's last round, the carrier first rests on the bolt catch until a reload
+            if (g.ZaderjkaObj.state == m4a1Zaderjka.State.set_on) Reload(g);
             Assert.NotEqual(rama.attachedPoint2Attached.position, rama.transform.position);
             Drag(g.ForwardAssistObj, Vector3.left, 1);
             Assert.False(rama.isJam);
