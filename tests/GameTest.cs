@@ -58,6 +58,19 @@ namespace WeaponFieldStrip.Tests
 
         protected static void Frames(int count) { Host.Frames(count); }
 
+        /// <summary>Records past every points threshold, then a new start of the program, whose main menu unlocks the
+        /// accessories that the points earn.</summary>
+        protected static void EarnTheAccessories()
+        {
+            NewProcess();
+            Boot();
+            foreach (PrefsController.CurrentWeapon w in Enum.GetValues(typeof(PrefsController.CurrentWeapon)))
+            {
+                ResultsController.trySetResult(0.1f, w, ResultsController.ResultType.disassembling_assembling);
+            }
+            NewProcess();
+        }
+
         public void Dispose()
         {
             File.Delete(prefsFile);

@@ -294,8 +294,8 @@ namespace WeaponFieldStrip.Tests
             Assert.False(g.OpticsObj.gameObject.activeSelf);
             Assert.False(g.SilencerObj.gameObject.activeSelf);
 
-            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isM4A1Acessory);
-            Host.Press("replay");
+            EarnTheAccessories();
+            g = Play("firing");
             Assert.True(g.OpticsObj.gameObject.activeSelf);
             Assert.True(g.SilencerObj.gameObject.activeSelf);
         }

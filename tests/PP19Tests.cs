@@ -168,10 +168,8 @@ namespace WeaponFieldStrip.Tests
             StartPP19("firing");
             Assert.False(pp.pp19SilencerObj.gameObject.activeSelf);
             Assert.False(pp.pp19OpticsObj.gameObject.activeSelf);
-            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isPP19Acessory);
-            Host.Press("replay");
-            Host.Press("pause");
-            Host.Press("resume");
+            EarnTheAccessories();
+            StartPP19("firing");
             Assert.True(pp.pp19SilencerObj.gameObject.activeSelf);
 
             // the optics turn from the collimator to the magnifier and back at a touch

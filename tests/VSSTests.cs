@@ -270,9 +270,8 @@ namespace WeaponFieldStrip.Tests
             Assert.False(g.PSO.gameObject.activeSelf);
             Assert.False(g.Glushak.gameObject.activeSelf);
 
-            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isSR3MAcessory);
-            Host.Press("replay");
-            Host.Press("resume");
+            EarnTheAccessories();
+            StartVSS("sr3m", "firing");
             Assert.True(g.PSO.gameObject.activeSelf);
             Assert.True(g.Glushak.gameObject.activeSelf);
             SR3MFlameEmmiter flame = (SR3MFlameEmmiter)g.BulletEmmiter.FlameEmmiterObj;
@@ -291,8 +290,6 @@ namespace WeaponFieldStrip.Tests
 
             NewProcess();
             StartVSS("sr3m", "detaching");
-            AchievementsCtrl.UnlockAchieve(AchievementsCtrl.AchieveTypes.isSR3MAcessory);
-            Host.Press("replay");
             Assert.False(g.PSO.gameObject.activeSelf);
         }
     }
