@@ -216,7 +216,7 @@ namespace WeaponFieldStrip.Player
             if (!own && type.Assembly == typeof(GameController).Assembly)
             {
                 Component existing = made.FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.name == name)
-                    ?? made.FirstOrDefault(c => c.GetType() == kind);
+                    ?? made.FirstOrDefault(c => c.GetType() == kind && kind != typeof(DetailController));
                 List<Component> assignable = made.Where(kind.IsInstanceOfType).ToList();
                 if (existing == null && assignable.Count == 1) existing = assignable[0];
                 if (existing != null) return existing;

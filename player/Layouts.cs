@@ -69,6 +69,8 @@ namespace WeaponFieldStrip.Player
             // the magazine's top round: its rear where the slide takes it, its front where the slide chambers it
             Segment(g.BulletEmmiterObj.magazinBounds, -0.3f, -0.5f);
             g.BulletEmmiterObj.OddMagazinBounds2.transform.position = g.BulletEmmiterObj.EvenMagazinBounds2.transform.position = Vector3.left * 0.5f;
+            // the follower's round slots lie in the magazine, not on the follower that moves to them
+            foreach (GameObject slot in g.objMagazin.objPodavatel.bulletPositions) slot.transform.parent = g.objMagazin.transform;
             // the hammer's stops (furthest back, full cock, where the trigger bar starts, half cock, struck) and the trigger's
             g.objKurok.maxAngle = new Vector3(0, 10, 0);
             g.objKurok.boevoyAngle = new Vector3(0, 20, 0);
@@ -162,6 +164,8 @@ namespace WeaponFieldStrip.Player
         static void PP19(pp19GameCtrl g)
         {
             ak74_USM usm = g.ak74USMObj;
+            // the stock folds from open (0) to folded
+            g.pp19StockObj.toAngle = new Vector3(0, 0, 170);
             // the stops: magazine, receiver cover and trigger turn to 30; the hammer's on its sears at 20, 40, 50 and
             // its end at 60; the selector's multi 20 and hold 40
             g.pp19MagazineObj.toAngle = g.pp19RecieverCloserObj.toAngle = usm.ak74TriggerObj.toAngle = new Vector3(0, 30, 0);
@@ -478,6 +482,8 @@ namespace WeaponFieldStrip.Player
             UnityEngine.Object.Destroy(g.PenalObj.gameObject);
             UnityEngine.Object.Destroy(g.ShompolObj.gameObject);
             g.KobraObj.toAngle = new Vector3(0, 90, 0);
+            // the stock folds from open (0) to folded
+            g.PrikladObj.toAngle = new Vector3(0, 0, 170);
             g.ArrestorObj.predetachedBounds.layer = 9;
         }
 
@@ -491,6 +497,8 @@ namespace WeaponFieldStrip.Player
             AKS74GameController g = (AKS74GameController)game;
             UnityEngine.Object.Destroy(g.PenalObj.gameObject);
             g.GP30SpuskObj.toAngle = new Vector3(0, 30, 0);
+            // the stock folds from open (0) to folded
+            g.PrikladObj.toAngle = new Vector3(0, 0, 170);
             GameObject[][] slides = { new[] { g.BayonetObj.preattachedBounds, g.BayonetObj.attachedBounds },
                 new[] { g.GP30Obj.preattachedBounds, g.GP30Obj.attachedBounds }, new[] { g.VOG25Obj.preattachedBounds, g.VOG25Obj.attachedBounds } };
             g.DTKObj.predetachedBounds.layer = 9;
@@ -573,6 +581,8 @@ namespace WeaponFieldStrip.Player
             Segment(magazine.detachedBounds, grip, grip + back);
             Segment(magazine.predetachedBounds, grip, grip + Vector3.forward * 0.5f);
             Segment(magazine.attachedBounds, grip + Vector3.forward * 0.5f, grip + Vector3.forward * 0.6f);
+            // the follower's round slots lie in the magazine, not on the follower that moves to them
+            foreach (GameObject slot in magazine.objPodavatel.bulletPositions) slot.transform.parent = magazine.transform;
             // the zones where a detached part connects, on the layer that DetailController.isPointCollidesFromCamera looks at
             foreach (GameObject zone in new[] { slide.WithSpringDetachPoint, spring.preattachedBounds, magazine.predetachedBounds }) zone.layer = 9;
 
@@ -593,6 +603,8 @@ namespace WeaponFieldStrip.Player
                 part.GetChild(0).gameObject.layer = 9;
             }
             ttGameCtrl g = (ttGameCtrl)game;
+            // the housing's spring (along its right) holds it down on the frame: it faces back along its way off
+            g.housingObj.toAngle = new Vector3(0, 180, 0);
             // the hammer's stops from back to front: full cock, cocked, the safety notch, held by the sear's safety lock, fired
             g.hammerObj.maxAngle = new Vector3(0, 20, 0);
             g.hammerObj.CockedAngle = new Vector3(0, 30, 0);
@@ -638,6 +650,12 @@ namespace WeaponFieldStrip.Player
             VSSGameController g = (VSSGameController)game;
             // the magazine holds what StartGame loads into it (the VSS's 20, the SR-3M's 30)
             g.Magazin.max_ammo_size = g is SR3MGameController ? 30 : 20;
+            // the SR-3M's stock folds from open (0) to folded, its fore grip turns from folded (0) to open
+            if (g is SR3MGameController sr3m)
+            {
+                sr3m.SR3MPrikladObj.toAngle = new Vector3(0, 0, 170);
+                sr3m.SR3MRuchkaObj.toAngle = new Vector3(0, 90, 0);
+            }
             // the stops apart: the safety (fire, safe), the magazine and the cover (turned in, turned on),
             // the trigger (pulled, fired, held by the safety, at rest)
             g.Predohranitel.toAngle = new Vector3(0, 90, 0);

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
@@ -19,6 +22,33 @@ namespace WeaponFieldStrip.Tests
         {
             Mouse(world, true);
             Mouse(world, false);
+        }
+
+        // every object of the weapon where it stands and how often it has sounded
+        static string Pose()
+        {
+            IEnumerable<Transform> All(Transform t) => new[] { t }.Concat(t.Cast<Transform>().SelectMany(All));
+            return string.Join("\n", All(GameObject.Find("Weapon").transform).Select(t => t.name + t.position + t.rotation
+                + t.GetComponent<AudioSource>()?.played.Count));
+        }
+
+        [Fact]
+        public void UntouchedEveryWeaponStandsStillInEveryModeAndNothingFiresOrCounts()
+        {
+            foreach (string weapon in Host.Weapons.Keys)
+            {
+                foreach (string mode in Enum.GetNames(typeof(MainMenuCtrl.GameStartMode)))
+                {
+                    NewProcess();
+                    GameController game = Start(weapon, mode);
+                    Host.Press("resume");
+                    Frames(10);
+                    string pose = weapon + " " + mode + "\n" + Pose();
+                    Frames(150);
+                    Assert.Equal(pose, weapon + " " + mode + "\n" + Pose());
+                    Assert.Equal(0, game.progress_step + game.getPenalty());
+                }
+            }
         }
 
         [Fact]

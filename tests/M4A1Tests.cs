@@ -183,22 +183,6 @@ namespace WeaponFieldStrip.Tests
             Press(g.ZaderjkaObj);
         }
 
-        // untouched, no part moves, turns, sounds or fires
-        [Theory]
-        [InlineData("firing")]
-        [InlineData("detaching")]
-        [InlineData("attaching")]
-        public void UntouchedTheSceneStandsStill(string mode)
-        {
-            m4a1GameController g = Play(mode);
-            string Pose() => string.Join(";", g.details.ToArray().Cast<DetailController>().Where(d => d).Select(d =>
-                $"{d.transform.position}{d.transform.rotation}{d.GetComponent<AudioSource>().played.Count}"));
-            string before = Pose();
-            Frames(50);
-            Assert.Equal(before, Pose());
-            Assert.Equal(0, g.KurokObj.FireCounter);
-        }
-
         [Fact]
         public void TheHandleChambersARoundTheTriggerFiresItOffSafeAndTheCycleChambersTheNextForASecondShot()
         {

@@ -116,29 +116,6 @@ namespace WeaponFieldStrip.Tests
             Release(magazine);
         }
 
-        static object[] Pose(PMGameController pm)
-        {
-            List<object> pose = new List<object> { pm.objKurok.state, pm.objZatvor.state, pm.BulletEmmiterObj.state, pm.objMagazin.ammo_size };
-            foreach (DetailController part in pm.details)
-            {
-                pose.Add(part.transform.position);
-                pose.Add(part.transform.localRotation);
-            }
-            return pose.ToArray();
-        }
-
-        [Theory]
-        [InlineData("attaching")]
-        [InlineData("detaching")]
-        [InlineData("firing")]
-        public void UntouchedNothingMovesOrFires(string mode)
-        {
-            PMGameController pm = StartPM(mode);
-            object[] pose = Pose(pm);
-            Frames(300);
-            Assert.Equal(pose, Pose(pm));
-        }
-
         [Fact]
         public void TheStripInTheTutorialsOrderWinsWithARecordPointsAndAMedal()
         {
