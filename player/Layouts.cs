@@ -118,6 +118,8 @@ namespace WeaponFieldStrip.Player
 
         static void AUG(augGameCtrl g)
         {
+            // the fired bullet flies forward out of the barrel, past the muzzle where it flashes
+            g.BulletFired.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward;
             // the parts come off forward (-x): each bounds' end before its start
             foreach (GameObject bounds in new[] { g.slideObj.AttachBounds, g.slideObj.PreAttachBounds, g.slideObj.DetachBounds,
                 g.barrelObj.AttachBounds, g.barrelObj.DetachBounds, g.receiverObj.PreAttachBounds, g.receiverObj.DetachBounds,
@@ -287,6 +289,8 @@ namespace WeaponFieldStrip.Player
 
         static void Glock17(Glock17GameController g)
         {
+            // the fired bullet flies forward out of the barrel, past the muzzle where it flashes
+            g.bulletFiredObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward;
             Transform slide = g.slideObj.transform;
             // the slide's travel runs back from where its spring holds it, to where its recoil stops
             g.slideObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.left;
@@ -356,6 +360,8 @@ namespace WeaponFieldStrip.Player
     
         static void M1911(m1911GameCtrl g)
         {
+            // the fired bullet flies forward out of the barrel, past the muzzle where it flashes
+            g.BulletFiredObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward;
             Transform slide = g.slideObj.transform;
             Vector3 battery = slide.position;
             // the slide's travel back from battery: locked to the barrel, with the barrel, without it, to the slide stop,
@@ -603,6 +609,8 @@ namespace WeaponFieldStrip.Player
                 part.GetChild(0).gameObject.layer = 9;
             }
             ttGameCtrl g = (ttGameCtrl)game;
+            // the fired bullet flies forward out of the barrel, past the muzzle where it flashes
+            g.bulletFiredObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward;
             // the housing's spring (along its right) holds it down on the frame: it faces back along its way off
             g.housingObj.toAngle = new Vector3(0, 180, 0);
             // the hammer's stops from back to front: full cock, cocked, the safety notch, held by the sear's safety lock, fired

@@ -147,6 +147,8 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(BulletEmmiter.State.zatvor, aug.BulletEmmiterObj.state);
             Assert.False(aug.BulletEmmiterObj.isBulletFired());
             Assert.Equal(27, rounds.ammo_size);
+            // each shot's bullet passed the muzzle: two flashes and shots heard
+            Assert.Equal(2, aug.BulletFired.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
         }
 
         [Fact]

@@ -165,6 +165,8 @@ namespace WeaponFieldStrip.Tests
             PullTrigger(g);
             Assert.True(round.bulletPoolObj.shells[1].gameObject.activeSelf);
             Assert.Equal(14, g.magazineObj.ammo_size);
+            // each shot's bullet passed the muzzle: two flashes and shots heard
+            Assert.Equal(2, g.bulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
         }
 
         [Fact]

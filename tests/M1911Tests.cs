@@ -201,6 +201,8 @@ namespace WeaponFieldStrip.Tests
             PullTrigger();
             Assert.True(round.bulletPoolObj.shells[1].gameObject.activeSelf);
             Assert.Equal(g.magazineObj.MAX_AMMO - 3, g.magazineObj.ammo_size);
+            // each shot's bullet passed the muzzle: two flashes and shots heard
+            Assert.Equal(2, g.BulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
         }
 
         [Fact]

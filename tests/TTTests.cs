@@ -220,6 +220,8 @@ namespace WeaponFieldStrip.Tests
             Frames(60);
             Assert.Same(shells[1].shellMesh, shells[1].GetComponent<MeshFilter>().mesh);
             Assert.Equal(ammo - 3, g.magazineObj.ammo_size);
+            // each shot's bullet passed the muzzle: two flashes and shots heard
+            Assert.Equal(2, g.bulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
         }
 
         [Fact]
