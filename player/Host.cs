@@ -212,7 +212,8 @@ namespace WeaponFieldStrip.Player
                 return asset;
             }
             Type kind = WeaponsOwn(type);
-            // the game's own parts are shared by those that name them; the engine's (texts, images) are each their own
+            // the game's own parts are shared by those that name them, but a plain DetailController (a point, a zone) is
+            // each field's own, as are the engine's (texts, images)
             if (!own && type.Assembly == typeof(GameController).Assembly)
             {
                 Component existing = made.FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.name == name)
