@@ -310,8 +310,8 @@ namespace WeaponFieldStrip.Player
             GUIController gui = Game.guiCtrl;
             StringBuilder s = new StringBuilder();
             s.AppendLine("scene: " + SceneManager.GetActiveScene().name);
-            s.AppendLine(string.Format("state: {0}, mode: {1}, timer: {2}, penalty: {3}, field strip: {4}, step: {5}",
-                Game.gameState, Game.gameMode, Game.getRoundTimer(), Game.getPenalty(), Game.field_strip_state, Game.progress_step));
+            s.AppendLine(string.Format("state: {0}, mode: {1}, timer: {2}, penalty: {3}, field strip: {4}, step: {5}, time scale: {6}",
+                Game.gameState, Game.gameMode, Game.getRoundTimer(), Game.getPenalty(), Game.field_strip_state, Game.progress_step, Game.TimeScale));
             s.AppendLine("tutorial: " + Shown(gui.txtTutorHelp));
             if (gui.inGameBlackMenu.activeSelf)
             {
