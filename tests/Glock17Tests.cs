@@ -1,6 +1,7 @@
 using Assets.Scripts;
 using UnityEngine;
 using Xunit;
+using static WeaponFieldStrip.Tests.TTTests;
 
 namespace WeaponFieldStrip.Tests
 {
@@ -12,21 +13,6 @@ namespace WeaponFieldStrip.Tests
             g.Resume();
             Frames(25);
             return g;
-        }
-
-        // touches the part and moves the touch by each step for a frame, then lets go
-        static void Drag(DetailController part, params Vector3[] steps)
-        {
-            Vector3 p = part.transform.position;
-            part.onTouchDown(p, p, 1);
-            foreach (Vector3 step in steps)
-            {
-                p += step * 2;
-                part.onTouch(p);
-                Frames(1);
-            }
-            part.onTouchUp();
-            Frames(1);
         }
 
         // the slide pulled back to its end and let go: its spring takes it forward again

@@ -2,6 +2,7 @@ using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
 using Xunit;
+using static WeaponFieldStrip.Tests.TTTests;
 
 namespace WeaponFieldStrip.Tests
 {
@@ -27,22 +28,6 @@ namespace WeaponFieldStrip.Tests
             Frames(5);
         }
 
-        static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
-
-        // touches the part and moves the touch by each step for a frame, then lets go
-        static void Drag(DetailController part, params Vector3[] steps)
-        {
-            Vector3 p = part.transform.position;
-            part.onTouchDown(p, p, 1);
-            foreach (Vector3 step in steps)
-            {
-                p += step * 2;
-                part.onTouch(p);
-                Frames(1);
-            }
-            part.onTouchUp();
-            Frames(1);
-        }
 
         // the magazine catch pressed, the magazine drawn out
         void RemoveMagazine()

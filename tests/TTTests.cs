@@ -16,8 +16,9 @@ namespace WeaponFieldStrip.Tests
             Host.Press("resume");
         }
 
-        // touches the part and moves the touch by each step (x, z: signs or whole moves) for a frame, then lets go
-        static void Drag(DetailController part, params Vector3[] steps)
+        // touches the part and moves the touch by each step (x, z: signs or whole moves) for a frame, then lets go (the
+        // Glock 17 and M1911A1 tests too)
+        internal static void Drag(DetailController part, params Vector3[] steps)
         {
             Vector3 p = part.transform.position;
             part.onTouchDown(p, p, 1);
@@ -74,7 +75,7 @@ namespace WeaponFieldStrip.Tests
             return g.BulletEmmiterObj.isBulletFired();
         }
 
-        static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
+        internal static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
         static Vector3 Small(float x, float z) { return Vector3.Scale(Nudge, new Vector3(x, 0, z)); }
 
         // the strip in the order of TT_Tutor_dis
