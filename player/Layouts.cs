@@ -467,6 +467,13 @@ namespace WeaponFieldStrip.Player
             {
                 zone.layer = 9;
             }
+            // the cover turns up off its catch (0) from where it lies on (30), and slides back off its way; its zone
+            Krishka cover = ak.KrishkaObj;
+            cover.toAngle = new Vector3(0, 30, 0);
+            cover.transform.localEulerAngles = cover.toAngle;
+            cover.predetachedBounds.transform.position = cover.transform.position + Vector3.right;
+            cover.predetachedBounds.transform.GetChild(0).position = cover.transform.position;
+            cover.predetachedBounds.layer = 9;
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             Vector3 rest = carrier.transform.position;
             carrier.attachedBlockedBounds.transform.position = rest + Vector3.right * 0.2f;

@@ -56,6 +56,46 @@ namespace WeaponFieldStrip.Tests
             Frames(5);
         }
 
+        static DetailController held;
+        static Vector3 touch;
+        internal static readonly Vector3 back = Vector3.right, ahead = Vector3.left, up = Vector3.forward, down = Vector3.back;
+
+        // a finger down on the part a little ahead of its pivot (the part's own touch handlers, as MultiTouchController
+        // calls them); moved by a distance, a tenth a frame; turned about the part's pivot, five degrees a frame; let go
+        internal static void Down(DetailController part)
+        {
+            held = part;
+            touch = part.transform.position + part.transform.forward;
+            part.onTouchDown(touch, touch, 1);
+        }
+
+        internal static void Move(Vector3 by)
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                touch += by / 10;
+                held.onTouch(touch);
+                Frames(1);
+            }
+        }
+
+        internal static void Twist(float angle)
+        {
+            Vector3 pivot = held.getPivot(), arm = touch - pivot;
+            for (int i = 1; i <= Mathf.Abs(angle) / 5; i++)
+            {
+                touch = pivot + Quaternion.Euler(0, Math.Sign(angle) * 5 * i, 0) * arm;
+                held.onTouch(touch);
+                Frames(1);
+            }
+        }
+
+        internal static void Up()
+        {
+            held.onTouchUp();
+            Frames(20);
+        }
+
         internal static void PullTrigger(AKGameController ak)
         {
             Do(Turn(ak.KryuchokObj, Vector3.zero));
@@ -110,7 +150,7 @@ namespace WeaponFieldStrip.Tests
             Krishka cover = ak.KrishkaObj;
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             return new Action[] {
-                () => { cover.AttachRotate(); cover.AttachMove(); cover.Detach(); },
+                () => { Down(cover); Twist(-180); Move((back + up) * 3); Up(); },
                 () => RemoveSpring(ak),
                 () => { carrier.AttachBlock(); carrier.AttachReload(); carrier.PreAttachRotate(); carrier.PreAttachMove(); carrier.PreDetach(); carrier.Detach(); },
                 () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Detach(); },
@@ -129,7 +169,7 @@ namespace WeaponFieldStrip.Tests
                 () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Attach(); },
                 () => { carrier.PreDetach(); carrier.PreAttachMove(); carrier.PreAttachRotate(); carrier.AttachReload(); carrier.AttachBlock(); },
                 () => { spring.PreAttach(); spring.PreAttachRotate(); spring.AttachUnlock(); spring.Attach(); },
-                () => { cover.AttachMove(); cover.AttachRotate(); cover.Attach(); },
+                () => { Down(cover); Move(back); Move(ahead * 2); Twist(90); Up(); },
                 () => { PullTrigger(ak); Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.holdAngle)); } };
         }
 
