@@ -471,9 +471,17 @@ namespace WeaponFieldStrip.Player
             Krishka cover = ak.KrishkaObj;
             cover.toAngle = new Vector3(0, 30, 0);
             cover.transform.localEulerAngles = cover.toAngle;
-            cover.predetachedBounds.transform.position = cover.transform.position + Vector3.right;
-            cover.predetachedBounds.transform.GetChild(0).position = cover.transform.position;
-            cover.predetachedBounds.layer = 9;
+            // the gas tube the same, its turn held short of free (25, 5) while the flag is closed or the carrier in
+            Gaztube tube = ak.GaztubeObj;
+            tube.transform.localEulerAngles = tube.attachedAngle = new Vector3(0, 30, 0);
+            tube.blockedAttachAngle = new Vector3(0, 25, 0);
+            tube.blockedDetachAngle = new Vector3(0, 5, 0);
+            foreach ((GameObject way, Transform part) in new[] { (cover.predetachedBounds, cover.transform), (tube.predetachedBounds, tube.transform) })
+            {
+                way.transform.position = part.position + Vector3.right;
+                way.transform.GetChild(0).position = part.position;
+                way.layer = 9;
+            }
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             Vector3 rest = carrier.transform.position;
             carrier.attachedBlockedBounds.transform.position = rest + Vector3.right * 0.2f;

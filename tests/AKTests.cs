@@ -96,6 +96,25 @@ namespace WeaponFieldStrip.Tests
             Frames(20);
         }
 
+        // a part on a turning catch (the cover, the gas tube): turned off it and slid back off its way; or set on the way's
+        // start, slid forward along it and turned onto the catch
+        internal static void TurnAndSlideOff(DetailController part)
+        {
+            Down(part);
+            Twist(-180);
+            Move((back + up) * 3);
+            Up();
+        }
+
+        internal static void SlideOnAndTurn(DetailController part)
+        {
+            Down(part);
+            Move(back);
+            Move(ahead * 2);
+            Twist(90);
+            Up();
+        }
+
         internal static void PullTrigger(AKGameController ak)
         {
             Do(Turn(ak.KryuchokObj, Vector3.zero));
@@ -136,21 +155,15 @@ namespace WeaponFieldStrip.Tests
         // the gas tube comes off once the flag is turned open
         internal static void RemoveGasTube(AKGameController ak)
         {
-            Do(Turn(ak.FlagObj, ak.FlagObj.fromAngle), () =>
-            {
-                ak.GaztubeObj.AttachRotate();
-                ak.GaztubeObj.AttachMove();
-                ak.GaztubeObj.Detach();
-            });
+            Do(Turn(ak.FlagObj, ak.FlagObj.fromAngle), () => TurnAndSlideOff(ak.GaztubeObj));
         }
 
         // the strip's steps from the cover on (AK_Tutor_dis 5-9): cover, spring, bolt carrier, bolt, gas tube
         internal static Action[] CoverToGasTube(AKGameController ak)
         {
-            Krishka cover = ak.KrishkaObj;
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             return new Action[] {
-                () => { Down(cover); Twist(-180); Move((back + up) * 3); Up(); },
+                () => TurnAndSlideOff(ak.KrishkaObj),
                 () => RemoveSpring(ak),
                 () => { carrier.AttachBlock(); carrier.AttachReload(); carrier.PreAttachRotate(); carrier.PreAttachMove(); carrier.PreDetach(); carrier.Detach(); },
                 () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Detach(); },
@@ -161,15 +174,14 @@ namespace WeaponFieldStrip.Tests
         // trigger pulled and safety on
         internal static Action[] GasTubeToSafety(AKGameController ak)
         {
-            Krishka cover = ak.KrishkaObj;
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             Prujina spring = ak.PrujinaObj;
             return new Action[] {
-                () => Do(() => { ak.GaztubeObj.AttachMove(); ak.GaztubeObj.AttachRotate(); ak.GaztubeObj.Attach(); }, Turn(ak.FlagObj, ak.FlagObj.toAngle)),
+                () => Do(() => SlideOnAndTurn(ak.GaztubeObj), Turn(ak.FlagObj, ak.FlagObj.toAngle)),
                 () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Attach(); },
                 () => { carrier.PreDetach(); carrier.PreAttachMove(); carrier.PreAttachRotate(); carrier.AttachReload(); carrier.AttachBlock(); },
                 () => { spring.PreAttach(); spring.PreAttachRotate(); spring.AttachUnlock(); spring.Attach(); },
-                () => { Down(cover); Move(back); Move(ahead * 2); Twist(90); Up(); },
+                () => SlideOnAndTurn(ak.KrishkaObj),
                 () => { PullTrigger(ak); Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.holdAngle)); } };
         }
 
