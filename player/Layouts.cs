@@ -482,6 +482,14 @@ namespace WeaponFieldStrip.Player
                 way.transform.GetChild(0).position = part.position;
                 way.layer = 9;
             }
+            // the bolt comes out of the carrier forwards (its zone there) and goes in backwards; once out it lies free
+            // along the weapon
+            Transform bolt = ak.ZatvorObj.transform, boltWay = ak.ZatvorObj.attachedBounds.transform, boltFree = ak.ZatvorObj.detachedBounds.transform;
+            boltWay.position = bolt.position + Vector3.left;
+            boltWay.GetChild(0).position = bolt.position;
+            boltWay.gameObject.layer = 9;
+            boltFree.position = bolt.position + Vector3.left * 3;
+            boltFree.GetChild(0).position = bolt.position + Vector3.right * 3;
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             Vector3 rest = carrier.transform.position;
             carrier.attachedBlockedBounds.transform.position = rest + Vector3.right * 0.2f;

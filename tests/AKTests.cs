@@ -60,10 +60,11 @@ namespace WeaponFieldStrip.Tests
         static Vector3 touch;
         internal static readonly Vector3 back = Vector3.right, ahead = Vector3.left, up = Vector3.forward, down = Vector3.back;
 
-        // a finger down on the part a little ahead of its pivot (the part's own touch handlers, as MultiTouchController
+        // a finger down on a part that the game lets be touched, a little ahead of its pivot (the part's own touch handlers, as MultiTouchController
         // calls them); moved by a distance, a tenth a frame; turned about the part's pivot, five degrees a frame; let go
         internal static void Down(DetailController part)
         {
+            Assert.Equal(LayerMask.NameToLayer("Touching"), part.gameObject.layer);
             held = part;
             touch = part.transform.position + part.transform.forward;
             part.onTouchDown(touch, touch, 1);
@@ -77,6 +78,12 @@ namespace WeaponFieldStrip.Tests
                 held.onTouch(touch);
                 Frames(1);
             }
+        }
+
+        // the finger moved so that the part (if it follows the finger freely) comes to the point
+        internal static void MoveTo(Vector3 at)
+        {
+            Move(at - held.transform.position);
         }
 
         internal static void Twist(float angle)
@@ -166,7 +173,7 @@ namespace WeaponFieldStrip.Tests
                 () => TurnAndSlideOff(ak.KrishkaObj),
                 () => RemoveSpring(ak),
                 () => { carrier.AttachBlock(); carrier.AttachReload(); carrier.PreAttachRotate(); carrier.PreAttachMove(); carrier.PreDetach(); carrier.Detach(); },
-                () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Detach(); },
+                () => { Down(ak.ZatvorObj); Move((ahead + down) * 3); Up(); },
                 () => RemoveGasTube(ak) };
         }
 
@@ -178,7 +185,7 @@ namespace WeaponFieldStrip.Tests
             Prujina spring = ak.PrujinaObj;
             return new Action[] {
                 () => Do(() => SlideOnAndTurn(ak.GaztubeObj), Turn(ak.FlagObj, ak.FlagObj.toAngle)),
-                () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Attach(); },
+                () => { Down(ak.ZatvorObj); MoveTo(ak.ZatvorObj.attachedBounds.transform.position + ahead * 0.4f); Move(back * 2); Up(); },
                 () => { carrier.PreDetach(); carrier.PreAttachMove(); carrier.PreAttachRotate(); carrier.AttachReload(); carrier.AttachBlock(); },
                 () => { spring.PreAttach(); spring.PreAttachRotate(); spring.AttachUnlock(); spring.Attach(); },
                 () => SlideOnAndTurn(ak.KrishkaObj),
