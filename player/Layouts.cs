@@ -456,7 +456,16 @@ namespace WeaponFieldStrip.Player
             ak.KryuchokObj.fireAngle = new Vector3(0, 20, 0);
             ak.KryuchokObj.toAngle = new Vector3(0, 30, 0);
             ak.KryuchokObj.transform.localEulerAngles = ak.KryuchokObj.toAngle;
-            ak.PrujinaObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            // the return spring lies in at 30 and turns up to 0 to come out; its guide is pushed forward out of its seat,
+            // lifted, and drawn back off its way (its zone at the way's back end)
+            Prujina spring = ak.PrujinaObj;
+            Vector3 seat = spring.transform.position;
+            spring.transform.localEulerAngles = spring.toAngle = new Vector3(0, 30, 0);
+            spring.attachedBounds.transform.position = seat + Vector3.left * 0.5f;
+            spring.attachedBounds.transform.GetChild(0).position = seat;
+            spring.preattachedBounds.transform.position = seat + Vector3.right;
+            spring.preattachedBounds.transform.GetChild(0).position = seat + Vector3.left * 0.5f;
+            spring.preattachedBounds.layer = 9;
             ak.MagazinObj.toAngle = new Vector3(0, 30, 0);
             Transform caseIn = ak.PenalObj.attachedBounds.transform, caseOut = ak.PenalObj.preattachedBounds.transform;
             caseIn.GetChild(0).localPosition = Vector3.left;

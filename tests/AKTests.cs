@@ -148,15 +148,14 @@ namespace WeaponFieldStrip.Tests
             Drag(ak.ShompolObj, -2);
         }
 
-        // the parts that a finger cannot move here go through the states that their own CheckState passes them on the
-        // way off or on (no frames between: a part left there unheld would go back); the step's call comes with the last
-        // the return spring unlocked, turned and let go at the end of its guide: the spring pushes it out
+        // the return spring's guide pushed forward out of its seat, lifted, turned up and drawn back off its way
         internal static void RemoveSpring(AKGameController ak)
         {
-            ak.PrujinaObj.AttachUnlock();
-            ak.PrujinaObj.PreAttachRotate();
-            ak.PrujinaObj.PreAttach();
-            Do(() => ak.PrujinaObj.transform.position = ak.PrujinaObj.preattachedBounds.transform.position);
+            Down(ak.PrujinaObj);
+            Move((ahead + up) * 1.5f);
+            Twist(-180);
+            Move((back + up) * 4);
+            Up();
         }
 
         // the gas tube comes off once the flag is turned open
@@ -182,12 +181,11 @@ namespace WeaponFieldStrip.Tests
         internal static Action[] GasTubeToSafety(AKGameController ak)
         {
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
-            Prujina spring = ak.PrujinaObj;
             return new Action[] {
                 () => Do(() => SlideOnAndTurn(ak.GaztubeObj), Turn(ak.FlagObj, ak.FlagObj.toAngle)),
                 () => { Down(ak.ZatvorObj); MoveTo(ak.ZatvorObj.attachedBounds.transform.position + ahead * 0.4f); Move(back * 2); Up(); },
                 () => { carrier.PreDetach(); carrier.PreAttachMove(); carrier.PreAttachRotate(); carrier.AttachReload(); carrier.AttachBlock(); },
-                () => { spring.PreAttach(); spring.PreAttachRotate(); spring.AttachUnlock(); spring.Attach(); },
+                () => { Down(ak.PrujinaObj); MoveTo(ak.PrujinaObj.preattachedBounds.transform.position + back * 0.3f); Move((ahead + down) * 4); Up(); },
                 () => SlideOnAndTurn(ak.KrishkaObj),
                 () => { PullTrigger(ak); Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.holdAngle)); } };
         }
