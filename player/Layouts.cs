@@ -509,6 +509,15 @@ namespace WeaponFieldStrip.Player
             carrier.BulletEmmitPos.position = rest + Vector3.right * 0.4f;
             carrier.BulletPos.parent = carrier.transform;
             carrier.BulletPos.localPosition = Vector3.zero;
+            // the carrier lies in at 30 and turns up to 0 at its stop to come off; its way off runs on back past where it
+            // frees the gas tube (its zone at the way's back end); once off it lies free along the weapon
+            carrier.transform.localEulerAngles = carrier.toAngle = new Vector3(0, 30, 0);
+            carrier.preattachedBounds.transform.position = rest + Vector3.right * 1.5f;
+            carrier.preattachedBounds.transform.GetChild(0).position = carrier.attachedReloadBounds.transform.position;
+            carrier.preattachedBounds.layer = 9;
+            carrier.ReleaseGazTubePos.position = rest + Vector3.right;
+            carrier.detachedBounds.transform.position = rest + Vector3.left * 3;
+            carrier.detachedBounds.transform.GetChild(0).position = rest + Vector3.right * 3;
         }
 
         // the AKS-74U's as the AK's, less the case and the ramrod that it has not; the Kobra sight's stops (down, up);

@@ -171,7 +171,7 @@ namespace WeaponFieldStrip.Tests
             return new Action[] {
                 () => TurnAndSlideOff(ak.KrishkaObj),
                 () => RemoveSpring(ak),
-                () => { carrier.AttachBlock(); carrier.AttachReload(); carrier.PreAttachRotate(); carrier.PreAttachMove(); carrier.PreDetach(); carrier.Detach(); },
+                () => { Down(carrier); Move((back + up) * 1.5f); Twist(-180); Move((back + up) * 3); Up(); },
                 () => { Down(ak.ZatvorObj); Move((ahead + down) * 3); Up(); },
                 () => RemoveGasTube(ak) };
         }
@@ -184,7 +184,7 @@ namespace WeaponFieldStrip.Tests
             return new Action[] {
                 () => Do(() => SlideOnAndTurn(ak.GaztubeObj), Turn(ak.FlagObj, ak.FlagObj.toAngle)),
                 () => { Down(ak.ZatvorObj); MoveTo(ak.ZatvorObj.attachedBounds.transform.position + ahead * 0.4f); Move(back * 2); Up(); },
-                () => { carrier.PreDetach(); carrier.PreAttachMove(); carrier.PreAttachRotate(); carrier.AttachReload(); carrier.AttachBlock(); },
+                () => { Down(carrier); MoveTo(carrier.preattachedBounds.transform.position + back * 0.3f); Move((ahead + down) * 3); Up(); },
                 () => { Down(ak.PrujinaObj); MoveTo(ak.PrujinaObj.preattachedBounds.transform.position + back * 0.3f); Move((ahead + down) * 4); Up(); },
                 () => SlideOnAndTurn(ak.KrishkaObj),
                 () => { PullTrigger(ak); Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.holdAngle)); } };
