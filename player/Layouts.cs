@@ -472,7 +472,7 @@ namespace WeaponFieldStrip.Player
             caseOut.position = ak.PenalObj.detachedBounds.transform.position = caseIn.position + Vector3.right;
             caseOut.GetChild(0).position = caseIn.position;
             ak.ShompolObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.left;
-            foreach (GameObject zone in new[] { caseOut.gameObject, ak.ShompolObj.preattachedBounds })
+            foreach (GameObject zone in new[] { caseOut.gameObject, ak.ShompolObj.preattachedBounds, ak.MagazinObj.predetachedBounds })
             {
                 zone.layer = 9;
             }

@@ -137,11 +137,25 @@ namespace WeaponFieldStrip.Tests
             PullTrigger(ak);
         }
 
-        // the magazine turned off its latch, slid off and let go; the ramrod slid out
+        // the magazine turned off its latch and slid off forward; set on its way, slid back and turned onto its latch
         internal static void TakeOffMagazine(AKGameController ak)
         {
-            Drag(ak.MagazinObj, -2, ak.MagazinObj.toAngle);
+            Down(ak.MagazinObj);
+            Twist(90);
+            Move((ahead + down) * 3);
+            Up();
         }
+
+        internal static void PutOnMagazine(AKGameController ak)
+        {
+            Down(ak.MagazinObj);
+            MoveTo(ak.MagazinObj.predetachedBounds.transform.position);
+            Move((back + up) * 3);
+            Twist(-90);
+            Up();
+        }
+
+        // the ramrod slid out
 
         internal static void TakeOutRamrod(AKGameController ak)
         {
@@ -194,15 +208,6 @@ namespace WeaponFieldStrip.Tests
         internal static void PutInRamrod(AKGameController ak)
         {
             Drag(ak.ShompolObj, 2);
-        }
-
-        // the magazine through the states of its way on: pushed in, then turned onto its latch (the turn of a finger
-        // across the magazine is not had here)
-        internal static void PutOnMagazine(AKGameController ak)
-        {
-            ak.MagazinObj.AttachMove();
-            ak.MagazinObj.AttachRotate();
-            ak.MagazinObj.Attach();
         }
 
         static void TakeOutCase(AKGameController ak)
