@@ -36,26 +36,6 @@ namespace WeaponFieldStrip.Tests
             return () => part.transform.localEulerAngles = angle;
         }
 
-        // a finger on the part (turning it to an angle first, if given) drags it along the weapon by dx, a frame a step,
-        // and lets it go
-        internal static void Drag(DetailController part, float dx, Vector3? turn = null)
-        {
-            Vector3 at = part.transform.position;
-            part.onTouchDown(at, at, 1);
-            if (turn != null)
-            {
-                part.transform.localEulerAngles = turn.Value;
-                Frames(1);
-            }
-            for (int i = 1; i <= 20; i++)
-            {
-                part.onTouch(at + new Vector3(dx * i / 20, 0, 0));
-                Frames(1);
-            }
-            part.onTouchUp();
-            Frames(5);
-        }
-
         static DetailController held;
         static Vector3 touch;
         internal static readonly Vector3 back = Vector3.right, ahead = Vector3.left, up = Vector3.forward, down = Vector3.back;
@@ -101,6 +81,14 @@ namespace WeaponFieldStrip.Tests
         {
             held.onTouchUp();
             Frames(20);
+        }
+
+        // a finger drags the part along the weapon by dx and lets it go
+        internal static void Drag(DetailController part, float dx)
+        {
+            Down(part);
+            Move(back * dx);
+            Up();
         }
 
         // a part on a turning catch (the cover, the gas tube): turned off it and slid back off its way; or set on the way's
