@@ -262,6 +262,17 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(GameState.playing, ak.gameState);
         }
 
+        // the carrier in (and the flag closed) holds the gas tube's turn short of free: a finger cannot take it off
+        [Fact]
+        public void TheGasTubeStaysOnWhileTheCarrierIsIn()
+        {
+            AKGameController ak = StartAK<AKGameController>("ak", "detaching");
+            TurnAndSlideOff(ak.GaztubeObj);
+
+            Assert.Equal(Gaztube.State.attached, ak.GaztubeObj.state);
+            Assert.Equal(0, ak.getPenalty());
+        }
+
         [Fact]
         public void TheAssemblyInOrderWins()
         {
