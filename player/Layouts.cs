@@ -440,8 +440,8 @@ namespace WeaponFieldStrip.Player
         }
 
         // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
-        // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it; the magazine's
-        // turn off its latch; the case's way out of the butt, past its lock, then free; the ramrod put down before its
+        // pulled, fired, at rest); the magazine's turn off its latch and its zone; the cover's, gas tube's, return
+        // spring's, bolt's and bolt carrier's stops and ways on and off (below); the case's way out of the butt, past its lock, then free; the ramrod put down before its
         // way in; the zones where the case and the ramrod go in (on the layer that
         // DetailController.isPointCollidesFromCamera looks at); the bolt carrier's travel back from where it rests, to its
         // block's end (the bolt turned free) and on to where it stops, the round riding on it back past the magazine's
