@@ -40,8 +40,9 @@ namespace WeaponFieldStrip.Tests
         static Vector3 touch;
         internal static readonly Vector3 back = Vector3.right, ahead = Vector3.left, up = Vector3.forward, down = Vector3.back;
 
-        // a finger down on a part that the game lets be touched, a little ahead of its pivot (the part's own touch handlers, as MultiTouchController
-        // calls them); moved by a distance, a tenth a frame; turned about the part's pivot, five degrees a frame; let go
+        // a finger down on a part that the game lets be touched, a little ahead of its pivot (the part's own touch
+        // handlers, as MultiTouchController calls them); moved by a distance, a tenth a frame; turned about the part's
+        // pivot, five degrees a frame; let go
         internal static void Down(DetailController part)
         {
             Assert.Equal(LayerMask.NameToLayer("Touching"), part.gameObject.layer);
