@@ -440,8 +440,8 @@ namespace WeaponFieldStrip.Player
         }
 
         // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
-        // pulled, fired, at rest), and the return spring's guide coming out the way the spring pushes it; the magazine's
-        // turn off its latch; the case's way out of the butt, past its lock, then free; the ramrod put down before its
+        // pulled, fired, at rest); the magazine's turn off its latch and its zone; the cover's, gas tube's, return
+        // spring's, bolt's and bolt carrier's stops and ways on and off (below); the case's way out of the butt, past its lock, then free; the ramrod put down before its
         // way in; the zones where the case and the ramrod go in (on the layer that
         // DetailController.isPointCollidesFromCamera looks at); the bolt carrier's travel back from where it rests, to its
         // block's end (the bolt turned free) and on to where it stops, the round riding on it back past the magazine's
@@ -456,17 +456,49 @@ namespace WeaponFieldStrip.Player
             ak.KryuchokObj.fireAngle = new Vector3(0, 20, 0);
             ak.KryuchokObj.toAngle = new Vector3(0, 30, 0);
             ak.KryuchokObj.transform.localEulerAngles = ak.KryuchokObj.toAngle;
-            ak.PrujinaObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            // the return spring lies in at 30 and turns up to 0 to come out; its guide is pushed forward out of its seat,
+            // lifted, and drawn back off its way (its zone at the way's back end)
+            Prujina spring = ak.PrujinaObj;
+            Vector3 seat = spring.transform.position;
+            spring.transform.localEulerAngles = spring.toAngle = new Vector3(0, 30, 0);
+            spring.attachedBounds.transform.position = seat + Vector3.left * 0.5f;
+            spring.attachedBounds.transform.GetChild(0).position = seat;
+            spring.preattachedBounds.transform.position = seat + Vector3.right;
+            spring.preattachedBounds.transform.GetChild(0).position = seat + Vector3.left * 0.5f;
+            spring.preattachedBounds.layer = 9;
             ak.MagazinObj.toAngle = new Vector3(0, 30, 0);
             Transform caseIn = ak.PenalObj.attachedBounds.transform, caseOut = ak.PenalObj.preattachedBounds.transform;
             caseIn.GetChild(0).localPosition = Vector3.left;
             caseOut.position = ak.PenalObj.detachedBounds.transform.position = caseIn.position + Vector3.right;
             caseOut.GetChild(0).position = caseIn.position;
             ak.ShompolObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.left;
-            foreach (GameObject zone in new[] { caseOut.gameObject, ak.ShompolObj.preattachedBounds })
+            foreach (GameObject zone in new[] { caseOut.gameObject, ak.ShompolObj.preattachedBounds, ak.MagazinObj.predetachedBounds })
             {
                 zone.layer = 9;
             }
+            // the cover turns up off its catch (0) from where it lies on (30), and slides back off its way; its zone
+            Krishka cover = ak.KrishkaObj;
+            cover.toAngle = new Vector3(0, 30, 0);
+            cover.transform.localEulerAngles = cover.toAngle;
+            // the gas tube the same, its turn held short of free (25, 5) while the flag is closed or the carrier in
+            Gaztube tube = ak.GaztubeObj;
+            tube.transform.localEulerAngles = tube.attachedAngle = new Vector3(0, 30, 0);
+            tube.blockedAttachAngle = new Vector3(0, 25, 0);
+            tube.blockedDetachAngle = new Vector3(0, 5, 0);
+            foreach ((GameObject way, Transform part) in new[] { (cover.predetachedBounds, cover.transform), (tube.predetachedBounds, tube.transform) })
+            {
+                way.transform.position = part.position + Vector3.right;
+                way.transform.GetChild(0).position = part.position;
+                way.layer = 9;
+            }
+            // the bolt comes out of the carrier forwards (its zone there) and goes in backwards; once out it lies free
+            // along the weapon
+            Transform bolt = ak.ZatvorObj.transform, boltWay = ak.ZatvorObj.attachedBounds.transform, boltFree = ak.ZatvorObj.detachedBounds.transform;
+            boltWay.position = bolt.position + Vector3.left;
+            boltWay.GetChild(0).position = bolt.position;
+            boltWay.gameObject.layer = 9;
+            boltFree.position = bolt.position + Vector3.left * 3;
+            boltFree.GetChild(0).position = bolt.position + Vector3.right * 3;
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             Vector3 rest = carrier.transform.position;
             carrier.attachedBlockedBounds.transform.position = rest + Vector3.right * 0.2f;
@@ -477,6 +509,15 @@ namespace WeaponFieldStrip.Player
             carrier.BulletEmmitPos.position = rest + Vector3.right * 0.4f;
             carrier.BulletPos.parent = carrier.transform;
             carrier.BulletPos.localPosition = Vector3.zero;
+            // the carrier lies in at 30 and turns up to 0 at its stop to come off; its way off runs on back past where it
+            // frees the gas tube (its zone at the way's back end); once off it lies free along the weapon
+            carrier.transform.localEulerAngles = carrier.toAngle = new Vector3(0, 30, 0);
+            carrier.preattachedBounds.transform.position = rest + Vector3.right * 1.5f;
+            carrier.preattachedBounds.transform.GetChild(0).position = carrier.attachedReloadBounds.transform.position;
+            carrier.preattachedBounds.layer = 9;
+            carrier.ReleaseGazTubePos.position = rest + Vector3.right;
+            carrier.detachedBounds.transform.position = rest + Vector3.left * 3;
+            carrier.detachedBounds.transform.GetChild(0).position = rest + Vector3.right * 3;
         }
 
         // the AKS-74U's as the AK's, less the case and the ramrod that it has not; the Kobra sight's stops (down, up);

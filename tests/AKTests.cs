@@ -36,24 +36,79 @@ namespace WeaponFieldStrip.Tests
             return () => part.transform.localEulerAngles = angle;
         }
 
-        // a finger on the part (turning it to an angle first, if given) drags it along the weapon by dx, a frame a step,
-        // and lets it go
-        internal static void Drag(DetailController part, float dx, Vector3? turn = null)
+        static DetailController held;
+        static Vector3 touch;
+        internal static readonly Vector3 back = Vector3.right, ahead = Vector3.left, up = Vector3.forward, down = Vector3.back;
+
+        // a finger down on a part that the game lets be touched, a little ahead of its pivot (the part's own touch
+        // handlers, as MultiTouchController calls them); moved by a distance, a tenth a frame; turned about the part's
+        // pivot, five degrees a frame; let go
+        internal static void Down(DetailController part)
         {
-            Vector3 at = part.transform.position;
-            part.onTouchDown(at, at, 1);
-            if (turn != null)
+            Assert.Equal(LayerMask.NameToLayer("Touching"), part.gameObject.layer);
+            held = part;
+            touch = part.transform.position + part.transform.forward;
+            part.onTouchDown(touch, touch, 1);
+        }
+
+        internal static void Move(Vector3 by)
+        {
+            for (int i = 0; i < 10; i++)
             {
-                part.transform.localEulerAngles = turn.Value;
+                touch += by / 10;
+                held.onTouch(touch);
                 Frames(1);
             }
-            for (int i = 1; i <= 20; i++)
+        }
+
+        // the finger moved so that the part (if it follows the finger freely) comes to the point
+        internal static void MoveTo(Vector3 at)
+        {
+            Move(at - held.transform.position);
+        }
+
+        internal static void Twist(float angle)
+        {
+            Vector3 pivot = held.getPivot(), arm = touch - pivot;
+            for (int i = 1; i <= Mathf.Abs(angle) / 5; i++)
             {
-                part.onTouch(at + new Vector3(dx * i / 20, 0, 0));
+                touch = pivot + Quaternion.Euler(0, Math.Sign(angle) * 5 * i, 0) * arm;
+                held.onTouch(touch);
                 Frames(1);
             }
-            part.onTouchUp();
-            Frames(5);
+        }
+
+        internal static void Up()
+        {
+            held.onTouchUp();
+            Frames(20);
+        }
+
+        // a finger drags the part along the weapon by dx and lets it go
+        internal static void Drag(DetailController part, float dx)
+        {
+            Down(part);
+            Move(back * dx);
+            Up();
+        }
+
+        // a part on a turning catch (the cover, the gas tube): turned off it and slid back off its way; or set on the way's
+        // start, slid forward along it and turned onto the catch
+        internal static void TurnAndSlideOff(DetailController part)
+        {
+            Down(part);
+            Twist(-180);
+            Move((back + up) * 3);
+            Up();
+        }
+
+        internal static void SlideOnAndTurn(DetailController part)
+        {
+            Down(part);
+            Move(back);
+            Move(ahead * 2);
+            Twist(90);
+            Up();
         }
 
         internal static void PullTrigger(AKGameController ak)
@@ -71,49 +126,56 @@ namespace WeaponFieldStrip.Tests
             PullTrigger(ak);
         }
 
-        // the magazine turned off its latch, slid off and let go; the ramrod slid out
+        // the magazine turned off its latch and slid off forward; set on its way, slid back and turned onto its latch
         internal static void TakeOffMagazine(AKGameController ak)
         {
-            Drag(ak.MagazinObj, -2, ak.MagazinObj.toAngle);
+            Down(ak.MagazinObj);
+            Twist(90);
+            Move((ahead + down) * 3);
+            Up();
         }
+
+        internal static void PutOnMagazine(AKGameController ak)
+        {
+            Down(ak.MagazinObj);
+            MoveTo(ak.MagazinObj.predetachedBounds.transform.position);
+            Move((back + up) * 3);
+            Twist(-90);
+            Up();
+        }
+
+        // the ramrod slid out
 
         internal static void TakeOutRamrod(AKGameController ak)
         {
             Drag(ak.ShompolObj, -2);
         }
 
-        // the parts that a finger cannot move here go through the states that their own CheckState passes them on the
-        // way off or on (no frames between: a part left there unheld would go back); the step's call comes with the last
-        // the return spring unlocked, turned and let go at the end of its guide: the spring pushes it out
+        // the return spring's guide pushed forward out of its seat, lifted, turned up and drawn back off its way
         internal static void RemoveSpring(AKGameController ak)
         {
-            ak.PrujinaObj.AttachUnlock();
-            ak.PrujinaObj.PreAttachRotate();
-            ak.PrujinaObj.PreAttach();
-            Do(() => ak.PrujinaObj.transform.position = ak.PrujinaObj.preattachedBounds.transform.position);
+            Down(ak.PrujinaObj);
+            Move((ahead + up) * 1.5f);
+            Twist(-180);
+            Move((back + up) * 4);
+            Up();
         }
 
         // the gas tube comes off once the flag is turned open
         internal static void RemoveGasTube(AKGameController ak)
         {
-            Do(Turn(ak.FlagObj, ak.FlagObj.fromAngle), () =>
-            {
-                ak.GaztubeObj.AttachRotate();
-                ak.GaztubeObj.AttachMove();
-                ak.GaztubeObj.Detach();
-            });
+            Do(Turn(ak.FlagObj, ak.FlagObj.fromAngle), () => TurnAndSlideOff(ak.GaztubeObj));
         }
 
         // the strip's steps from the cover on (AK_Tutor_dis 5-9): cover, spring, bolt carrier, bolt, gas tube
         internal static Action[] CoverToGasTube(AKGameController ak)
         {
-            Krishka cover = ak.KrishkaObj;
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
             return new Action[] {
-                () => { cover.AttachRotate(); cover.AttachMove(); cover.Detach(); },
+                () => TurnAndSlideOff(ak.KrishkaObj),
                 () => RemoveSpring(ak),
-                () => { carrier.AttachBlock(); carrier.AttachReload(); carrier.PreAttachRotate(); carrier.PreAttachMove(); carrier.PreDetach(); carrier.Detach(); },
-                () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Detach(); },
+                () => { Down(carrier); Move((back + up) * 1.5f); Twist(-180); Move((back + up) * 3); Up(); },
+                () => { Down(ak.ZatvorObj); Move((ahead + down) * 3); Up(); },
                 () => RemoveGasTube(ak) };
         }
 
@@ -121,15 +183,13 @@ namespace WeaponFieldStrip.Tests
         // trigger pulled and safety on
         internal static Action[] GasTubeToSafety(AKGameController ak)
         {
-            Krishka cover = ak.KrishkaObj;
             ZatvornayaRama carrier = ak.ZatvornayaRamaObj;
-            Prujina spring = ak.PrujinaObj;
             return new Action[] {
-                () => Do(() => { ak.GaztubeObj.AttachMove(); ak.GaztubeObj.AttachRotate(); ak.GaztubeObj.Attach(); }, Turn(ak.FlagObj, ak.FlagObj.toAngle)),
-                () => { ak.ZatvorObj.Preattach(); ak.ZatvorObj.Attach(); },
-                () => { carrier.PreDetach(); carrier.PreAttachMove(); carrier.PreAttachRotate(); carrier.AttachReload(); carrier.AttachBlock(); },
-                () => { spring.PreAttach(); spring.PreAttachRotate(); spring.AttachUnlock(); spring.Attach(); },
-                () => { cover.AttachMove(); cover.AttachRotate(); cover.Attach(); },
+                () => Do(() => SlideOnAndTurn(ak.GaztubeObj), Turn(ak.FlagObj, ak.FlagObj.toAngle)),
+                () => { Down(ak.ZatvorObj); MoveTo(ak.ZatvorObj.attachedBounds.transform.position + ahead * 0.4f); Move(back * 2); Up(); },
+                () => { Down(carrier); MoveTo(carrier.preattachedBounds.transform.position + back * 0.3f); Move((ahead + down) * 3); Up(); },
+                () => { Down(ak.PrujinaObj); MoveTo(ak.PrujinaObj.preattachedBounds.transform.position + back * 0.3f); Move((ahead + down) * 4); Up(); },
+                () => SlideOnAndTurn(ak.KrishkaObj),
                 () => { PullTrigger(ak); Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.holdAngle)); } };
         }
 
@@ -137,15 +197,6 @@ namespace WeaponFieldStrip.Tests
         internal static void PutInRamrod(AKGameController ak)
         {
             Drag(ak.ShompolObj, 2);
-        }
-
-        // the magazine through the states of its way on: pushed in, then turned onto its latch (the turn of a finger
-        // across the magazine is not had here)
-        internal static void PutOnMagazine(AKGameController ak)
-        {
-            ak.MagazinObj.AttachMove();
-            ak.MagazinObj.AttachRotate();
-            ak.MagazinObj.Attach();
         }
 
         static void TakeOutCase(AKGameController ak)
@@ -210,6 +261,17 @@ namespace WeaponFieldStrip.Tests
 
             Assert.Equal(0.5f, ak.getPenalty());
             Assert.Equal(GameState.playing, ak.gameState);
+        }
+
+        // the carrier in (and the flag closed) holds the gas tube's turn short of free: a finger cannot take it off
+        [Fact]
+        public void TheGasTubeStaysOnWhileTheCarrierIsIn()
+        {
+            AKGameController ak = StartAK<AKGameController>("ak", "detaching");
+            TurnAndSlideOff(ak.GaztubeObj);
+
+            Assert.Equal(Gaztube.State.attached, ak.GaztubeObj.state);
+            Assert.Equal(0, ak.getPenalty());
         }
 
         [Fact]
