@@ -74,7 +74,9 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(timer, pm.getRoundTimer());
             Host.Press("escape");
             Assert.Equal(State.playing, pm.gameState);
-            pm.objMagazin.AttachMove();
+            // a finger draws the magazine out: the weapon is no longer whole
+            PMTests.Hold(pm.objMagazin);
+            PMTests.Move(pm.objMagazin, pm.objMagazin.attachedBounds.transform.GetChild(0).position, Vector3.back);
             Frames(1);
             Assert.False(gui.objAssembledIndicator.activeSelf);
         }

@@ -33,7 +33,7 @@ namespace WeaponFieldStrip.Tests
             part.onTouchDown(p, p, 1);
         }
 
-        static void Move(DetailController part, Vector3 at, Vector3 dir)
+        internal static void Move(DetailController part, Vector3 at, Vector3 dir)
         {
             part.transform.position = at;
             part.onTouch(at);
