@@ -111,6 +111,13 @@ namespace WeaponFieldStrip.Player
                 Info = new GameObject("Info", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
                 Info.gameObject.AddComponent<i18nController>().useResource = true;
             }
+            else if (name == "Map")
+            {
+                // the map screen: its image zooms from its own size up to four times it
+                zoomMaps map = new GameObject("Map", typeof(RectTransform)).AddComponent<zoomMaps>();
+                map.minScale = Vector3.one;
+                map.maxScale = Vector3.one * 4;
+            }
             else if (Weapons.TryGetValue(name, out var classes) && GameType(classes.controller) != null)
             {
                 BuildWeapon(GameType(classes.controller), GameType(classes.tutorial));

@@ -124,17 +124,16 @@ namespace WeaponFieldStrip.Tests
         public void TheMapZoomsWithinItsLimitsAndClosesToTheMainMenu()
         {
             Boot();
-            GameObject map = new GameObject("Map", typeof(RectTransform));
-            zoomMaps zoom = map.AddComponent<zoomMaps>();
-            zoom.minScale = Vector3.one;
-            zoom.maxScale = Vector3.one * 3;
-            Input.mouseScrollDelta = new Vector2(0, -1);
+            SceneManager.LoadScene("Map");
             Frames(2);
-            Assert.Equal(2, map.transform.localScale.x);
+            zoomMaps zoom = GameObject.Find("Map").GetComponent<zoomMaps>();
+            Input.mouseScrollDelta = new Vector2(0, -1);
+            Frames(1);
+            Assert.Equal(2, zoom.transform.localScale.x);
             Input.mouseScrollDelta = new Vector2(0, -5);
             Frames(1);
             Input.mouseScrollDelta = Vector2.zero;
-            Assert.Equal(3, map.transform.localScale.y);
+            Assert.Equal(zoom.maxScale.y, zoom.transform.localScale.y);
 
             zoom.CloseMap();
             Frames(1);
