@@ -273,7 +273,8 @@ namespace WeaponFieldStrip.Player
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<CapsuleCollider>();
             obj.AddComponent<BoxCollider>();
-            obj.AddComponent<Rigidbody>();
+            // held by the scripts where they rest: a body falls on what it touches only once a finger lets it go
+            obj.AddComponent<Rigidbody>().isKinematic = true;
             obj.AddComponent<AudioSource>();
             return obj;
         }

@@ -274,6 +274,8 @@ namespace WeaponFieldStrip.Player
             mag.predetachedBounds.transform.GetChild(0).localPosition = Vector3.left;
             mag.respawnPoint.transform.position = mag.detachedBounds.transform.position = new Vector3(1, 0, -2);
             mag.detachedBounds.transform.GetChild(0).localPosition = Vector3.forward * 2;
+            // the box of rounds beside the weapon, at the far end of the magazine's way out, where a finger drops it
+            mag.reloadObject.transform.position = new Vector3(1, 0, -2.5f);
 
             // trigger: pulled free, fires, held by the safety, at rest; hammer: fallen, cocked;
             // selector: safe, safe held by a fallen hammer, single, automatic

@@ -173,8 +173,8 @@ namespace WeaponFieldStrip.Tests
             Press(g.ZashyolkaMagObj);
             Drag(magazine, Vector3.right);
             Assert.Equal(m4a1Magazin.State.detached, magazine.state);
-            // the magazine touches its reload object (the stand-in reports no collisions: the call OnCollisionStay makes)
-            magazine.OnCollision(new Collision { collider = magazine.reloadObject.GetComponent<Collider>() });
+            // dropped on the box of rounds beside the weapon
+            Drag(magazine, Vector3.back * 2);
             Assert.Equal(30, magazine.ammo_size);
             Drag(magazine, Vector3.forward * 2);
             Drag(magazine, Vector3.left);

@@ -248,27 +248,27 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
         }
 
-        static MethodInfo Find(Type type, string name)
+        static MethodInfo Find(Type type, string name, params Type[] parameters)
         {
             if (!methods.TryGetValue((type, name), out MethodInfo m))
             {
                 for (Type t = type; t != null && m == null; t = t.BaseType)
                 {
                     m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                        null, Type.EmptyTypes, null);
+                        null, parameters, null);
                 }
                 methods[(type, name)] = m;
             }
             return m;
         }
 
-        static void Call(MonoBehaviour mb, string name)
+        static void Call(MonoBehaviour mb, string name, params object[] args)
         {
-            MethodInfo m = Find(mb.GetType(), name);
+            MethodInfo m = Find(mb.GetType(), name, args.Select(a => a.GetType()).ToArray());
             if (m == null) return;
             try
             {
-                m.Invoke(mb, null);
+                m.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {
@@ -295,6 +295,7 @@ namespace UnityEngine
                 }
             }
             foreach (MonoBehaviour mb in behaviours) if (mb.started && Runs(mb)) Call(mb, "FixedUpdate");
+            Collide(behaviours);
             foreach (MonoBehaviour mb in behaviours) if (mb.started && Runs(mb)) Call(mb, "Update");
             foreach (Invocation inv in invokes.ToList())
             {
@@ -306,6 +307,29 @@ namespace UnityEngine
             }
             Input.EndFrame();
             SceneManagement.SceneManager.LoadPending();
+        }
+
+        // the physics step, less the simulation: a body let go (not kinematic) and awake (let go or moved since the last step,
+        // as Unity sends no collision to a sleeping body) is told of each enabled collider that overlaps its own
+        static void Collide(List<MonoBehaviour> behaviours)
+        {
+            HashSet<GameObject> awake = new HashSet<GameObject>(objects.Where(o => o.GetComponent<Rigidbody>() is Rigidbody body && body.Awake()));
+            List<MonoBehaviour> told = behaviours.Where(mb => awake.Contains(mb.gameObject) && mb.started && Runs(mb)
+                && Find(mb.GetType(), "OnCollisionStay", typeof(Collision)) != null).ToList();
+            if (told.Count == 0) return;
+            List<(Collider collider, Bounds bounds)> colliders = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Collider>())
+                .Where(c => c.enabled).Select(c => (c, c.bounds)).ToList();
+            foreach (MonoBehaviour mb in told)
+            {
+                List<Bounds> own = colliders.Where(c => c.collider.gameObject == mb.gameObject).Select(c => c.bounds).ToList();
+                foreach ((Collider other, Bounds bounds) in colliders)
+                {
+                    if (other.gameObject != mb.gameObject && Runs(mb) && own.Any(b => b.Intersects(bounds)))
+                    {
+                        Call(mb, "OnCollisionStay", new Collision { collider = other });
+                    }
+                }
+            }
         }
 
         /// <summary>Drops every object and pending call, as a fresh start of the player does.</summary>

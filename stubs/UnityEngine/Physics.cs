@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: colliders, rigidbodies, raycasts and the camera. No simulation: a raycast tests the
-// ray against the enabled colliders (a BoxCollider as its box, the others as their bounds); no collision is reported.
+// ray against the enabled colliders (a BoxCollider as its box, the others as their bounds); the frame loop tells a body
+// that is not kinematic of the colliders that overlap its own (OnCollisionStay), by their bounds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,12 +43,13 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 half = WorldSize * 0.5f;
-                Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+                Vector3 half = WorldSize * 0.5f, mid = transform.TransformPoint(center);
+                Quaternion rotation = transform.rotation;
+                Bounds b = new Bounds(mid, Vector3.zero);
                 for (int i = 0; i < 8; i++)
                 {
                     Vector3 corner = new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
-                    b.Encapsulate(transform.TransformPoint(center) + transform.rotation * corner);
+                    b.Encapsulate(mid + rotation * corner);
                 }
                 return b;
             }
@@ -95,6 +97,19 @@ namespace UnityEngine
         public bool isKinematic;
         public Vector3 velocity;
         public Vector3 angularVelocity;
+        Vector3 lastPosition;
+        Quaternion lastRotation;
+        bool wasKinematic = true;
+
+        // not kinematic, and let go or moved since the last physics step
+        internal bool Awake()
+        {
+            bool awake = !isKinematic && (wasKinematic || transform.position != lastPosition || transform.rotation != lastRotation);
+            wasKinematic = isKinematic;
+            lastPosition = transform.position;
+            lastRotation = transform.rotation;
+            return awake;
+        }
         public void AddForce(Vector3 force) { }
         public void AddForce(Vector3 force, ForceMode mode) { }
         public void AddForceAtPosition(Vector3 force, Vector3 position) { }
