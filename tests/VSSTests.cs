@@ -178,6 +178,8 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(State.win, g.gameState);
             Assert.Equal(0, g.getPenalty());
             Assert.Equal(mode == "detaching" ? g.getRoundTimer() : 0, ResultsController.getResult(Weapon(weapon)).disassembling);
+            // a step reported again by the part let go on the win neither wins again nor hides the notice
+            Assert.Equal(mode == "detaching", g.guiCtrl.txtNewRecord.enabled && g.guiCtrl.txtNewRecord.gameObject.activeInHierarchy);
             if (mode == "tutorial_detach")
             {
                 Assert.Equal(VSS ? i18nController.VSS_Tutor_dis[13] : i18nController.SR3M_Tutor_dis[10], g.guiCtrl.txtTutorHelp.text);

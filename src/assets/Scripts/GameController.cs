@@ -313,7 +313,7 @@ namespace Assets.Scripts
                     setTutors();
                     detachStepSequence[step] = progress_step;
                 }
-                if (CheckAllDetached())
+                if (CheckAllDetached() && gameState != GameState.win)
                 {
                     WinGame();
                 }
@@ -342,7 +342,7 @@ namespace Assets.Scripts
                     setTutors();
                     attachStepSequence[step] = progress_step;
                 }
-                if (CheckAllAttached())
+                if (CheckAllAttached() && gameState != GameState.win)
                 {
                     WinGame();
                 }

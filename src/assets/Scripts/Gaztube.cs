@@ -160,7 +160,7 @@ namespace Assets.Scripts
             {
                 gameObject.GetComponent<Rigidbody>().isKinematic = true;
             }
-            else if (state != State.detached)
+            else
             {
                 Detach();
             }
