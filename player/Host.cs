@@ -158,6 +158,9 @@ namespace WeaponFieldStrip.Player
             {
                 c.transform.parent = gui.ResultPanel.transform;
             }
+            // resume is on the black menu, the transparency and time scale buttons on the in-game menu
+            gui.btnResume.transform.parent = gui.inGameBlackMenu.transform;
+            gui.btnTransparent.transform.parent = gui.btnTimeScale.transform.parent = gui.inGameTransparentMenu.transform;
         }
 
         // every public field that holds a GameObject, a Transform, a component or an asset gets its own
@@ -279,10 +282,14 @@ namespace WeaponFieldStrip.Player
             return obj;
         }
 
-        /// <summary>Presses a HUD button (GUIController's action* methods) or Escape.</summary>
-        public static void Press(string action)
+        /// <summary>Presses a HUD button (GUIController's action* methods) or Escape; false, and nothing done, when the
+        /// button is not shown.</summary>
+        public static bool Press(string action)
         {
             GUIController gui = Game.guiCtrl;
+            GameObject button = action == "resume" ? gui.btnResume : action == "transparent" ? gui.btnTransparent
+                : action == "timescale" ? gui.btnTimeScale : null;
+            if (button && !button.activeInHierarchy) return false;
             switch (action)
             {
                 case "pause": gui.actionPause(); break;
@@ -299,6 +306,7 @@ namespace WeaponFieldStrip.Player
                     break;
                 default: throw new ArgumentException("no action " + action);
             }
+            return true;
         }
 
         static bool Visible(Text text)

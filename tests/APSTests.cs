@@ -14,6 +14,7 @@ namespace WeaponFieldStrip.Tests
         void StartGun(string weapon, string mode)
         {
             g = (APSGameController)Start(weapon, mode);
+            Host.Press("pause");
             Host.Press("resume");
         }
 

@@ -41,7 +41,6 @@ namespace WeaponFieldStrip.Tests
                 {
                     NewProcess();
                     GameController game = Start(weapon, mode);
-                    Host.Press("resume");
                     Frames(10);
                     string pose = weapon + " " + mode + "\n" + Pose();
                     Frames(150);
@@ -56,6 +55,9 @@ namespace WeaponFieldStrip.Tests
         {
             PMGameController pm = (PMGameController)Start("pm", "detaching");
             GUIController gui = pm.guiCtrl;
+            // resume is not shown before a pause: the player refuses it and the clock waits
+            Assert.False(Host.Press("resume"));
+            Assert.Equal(State.waiting_start, pm.gameState);
             Host.Press("escape");
             Assert.Equal(State.paused, pm.gameState);
             Assert.True(gui.inGameBlackMenu.activeSelf && gui.txtPause.enabled && gui.btnResume.activeSelf);
@@ -123,8 +125,7 @@ namespace WeaponFieldStrip.Tests
             PMGameController pm = (PMGameController)Start("pm", "attaching");
             MultiTouchController touch = pm.mtCtrl;
             PM_magazin magazine = pm.objMagazin;
-            Vector3 apart = new Vector3(2, 0, 0);
-            magazine.transform.position = apart;
+            Vector3 apart = magazine.transform.position;
 
             Mouse(apart, true);
             Assert.Same(magazine.gameObject, touch.touchedDetail_1);

@@ -13,6 +13,7 @@ namespace WeaponFieldStrip.Tests
         void StartM1911(string mode)
         {
             g = (m1911GameCtrl)Start("m1911a1", mode);
+            Host.Press("pause");
             Host.Press("resume");
         }
 

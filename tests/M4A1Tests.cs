@@ -69,6 +69,7 @@ namespace WeaponFieldStrip.Tests
         static m4a1GameController Play(string mode)
         {
             m4a1GameController g = (m4a1GameController)Start("m4a1", mode);
+            Host.Press("pause");
             Host.Press("resume");
             Frames(25);
             return g;

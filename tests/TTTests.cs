@@ -13,6 +13,7 @@ namespace WeaponFieldStrip.Tests
         void StartTT(string mode)
         {
             g = (ttGameCtrl)Start("tt", mode);
+            Host.Press("pause");
             Host.Press("resume");
         }
 

@@ -23,6 +23,7 @@ namespace WeaponFieldStrip.Tests
         void StartVSS(string weapon, string mode)
         {
             g = (VSSGameController)Start(weapon, mode);
+            Host.Press("pause");
             Host.Press("resume");
             Frames(100);
             Assert.Equal(0, g.progress_step);
