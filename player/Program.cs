@@ -37,7 +37,7 @@ namespace WeaponFieldStrip.Player
             if (leaderboards)
             {
                 // the main menu's leaderboards button: signs in, then reports the records
-                ResultsController.showLeaderBoards();
+                Host.Menu.ShowLeaderBoards();
                 Console.WriteLine("leaderboards: " + (Social.localUser.authenticated
                     ? "signed in as " + Social.localUser.userName + ", " + Social.reportedScores.Count + " scores reported"
                     : "sign-in refused"));
@@ -70,8 +70,7 @@ namespace WeaponFieldStrip.Player
             Console.WriteLine(Host.Describe());
             for (int i = 2; i < args.Length; i++)
             {
-                Console.WriteLine("> " + args[i]);
-                Host.Press(args[i]);
+                Console.WriteLine("> " + args[i] + (Host.Press(args[i]) ? "" : ": the button is not shown"));
                 Host.Frames(10);
                 Console.WriteLine(Host.Game ? Host.Describe() : Host.DescribeMenu());
             }

@@ -81,5 +81,11 @@ namespace Assets.Scripts
             gameStartMode = (GameStartMode)mode;
             SceneManager.LoadScene(PrefsController.currentWeapon.ToString());
         }
+
+        // кнопка таблиц рекордов
+        public void ShowLeaderBoards()
+        {
+            ResultsController.showLeaderBoards();
+        }
     }
 }
