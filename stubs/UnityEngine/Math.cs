@@ -401,7 +401,6 @@ namespace UnityEngine
             distance = (float)Math.Max(tmin, 0);
             return tmax >= Math.Max(tmin, 0);
         }
-        public bool IntersectRay(Ray ray) { return IntersectRay(ray, out _); }
     }
 
     public struct Color

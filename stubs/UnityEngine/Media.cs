@@ -15,7 +15,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) { played.Add(clip); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
         public void Play() { played.Add(clip); }
-        public void Stop() { }
     }
 
     public class Animation : Behaviour
@@ -36,10 +35,7 @@ namespace UnityEngine
         public void Play(int stateNameHash) { playing = stateNameHash; }
     }
 
-    public class Material : Object
-    {
-        public Color color = Color.white;
-    }
+    public class Material : Object { }
 
     public class Renderer : Component
     {

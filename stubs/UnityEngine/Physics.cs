@@ -110,11 +110,8 @@ namespace UnityEngine
             lastRotation = transform.rotation;
             return awake;
         }
-        public void AddForce(Vector3 force) { }
         public void AddForce(Vector3 force, ForceMode mode) { }
         public void AddForceAtPosition(Vector3 force, Vector3 position) { }
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { }
-        public void AddRelativeForce(Vector3 force) { }
         public void AddRelativeForce(Vector3 force, ForceMode mode) { }
     }
 
@@ -135,8 +132,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-
         static IEnumerable<RaycastHit> Hits(Ray ray, float maxDistance, int layerMask)
         {
             foreach (GameObject o in Engine.objects.ToList())
@@ -153,19 +148,12 @@ namespace UnityEngine
         {
             return Hits(ray, maxDistance, layerMask).OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
             return hits.Length > 0;
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
     }
 

@@ -67,7 +67,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; } = 0.02f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; internal set; }
     }
 
@@ -193,7 +192,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine("Debug.Log: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 

@@ -1,10 +1,7 @@
 // Stand-in for Unity's UI (UnityEngine.UI): the widgets hold their values; nothing is drawn.
 namespace UnityEngine.UI
 {
-    public class Graphic : MonoBehaviour
-    {
-        public Color color = Color.white;
-    }
+    public class Graphic : MonoBehaviour { }
 
     public class Text : Graphic
     {
