@@ -26,6 +26,7 @@ namespace WeaponFieldStrip.Tests
         protected static void NewProcess()
         {
             Init.isInited = false;
+            typeof(Init).GetField("ads_str", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, string.Empty);
             ChooseLang.isStartFromLangChoose = false;
             foreach (Type t in new[] { typeof(ResultsController), typeof(AchievementsCtrl) })
             {
@@ -41,7 +42,7 @@ namespace WeaponFieldStrip.Tests
             PrefsController.showShadows = PrefsController.useAccelCamera = PrefsController.invertCameraMove = PrefsController.oneFingerCameraMove = true;
             m4a1GameController.wasJamed = false;
             AdsController.InterstitialCounter = 0;
-            GoogleMobileAdsController.wasOpened = false;
+            GoogleMobileAdsController.wasOpened = GoogleMobileAdsController.initiated = false;
             GoogleMobileAdsController.interstitialsShown = 0;
             Application.productName = "Weapon Field Strip 3D";
             Social.Reset();

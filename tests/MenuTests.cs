@@ -58,20 +58,32 @@ namespace WeaponFieldStrip.Tests
         [Fact]
         public void AClickedAdOrThePaidBuildUnlocksTheAdsAchievement()
         {
+            // the paid build, first on fresh prefs: the achievement, and no interstitial however often a firing game is left
+            Application.productName = "Weapon Field Strip 3D NoAds";
             Boot();
+            Assert.True(AdsController.noAds);
+            Assert.EndsWith("noAds", Init.version);
+            Assert.True(Unlocked(Achieve.isAds));
+            for (int i = 0; i < 6; i++)
+            {
+                Host.StartWeapon("pm", "firing");
+                Host.Press("menu");
+                Frames(1);
+            }
+            Assert.Equal(0, GoogleMobileAdsController.interstitialsShown);
+
+            // the ads build on prefs of its own
+            Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefsFile + ".ads");
+            Restart();
             Assert.False(AdsController.noAds);
+            Assert.False(Init.version.EndsWith("noAds"));
             Assert.False(Unlocked(Achieve.isAds));
 
             NewProcess();
             GoogleMobileAdsController.wasOpened = true;
             Boot();
             Assert.True(Unlocked(Achieve.isAds));
-
-            NewProcess();
-            Application.productName = "Weapon Field Strip 3D NoAds";
-            Boot();
-            Assert.True(AdsController.noAds);
-            Assert.EndsWith("noAds", Init.version);
+            System.IO.File.Delete(prefsFile + ".ads");
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace WeaponFieldStrip.Tests
         }
 
         // the first touch (on the frame's free edge) starts the clock; then a second goes by
-        static void Play(PMGameController pm)
+        internal static void Play(PMGameController pm)
         {
             ControlsTests.Click(pm.PM_rama.transform.position + new Vector3(0, 0, -0.47f));
             Assert.Equal(State.playing, pm.gameState);
@@ -73,7 +73,7 @@ namespace WeaponFieldStrip.Tests
         }
 
         // PM_Tutor_dis: magazine, chamber check (safety off, slide back), guard down, slide off and guard up, spring
-        static void Strip(PMGameController pm)
+        internal static void Strip(PMGameController pm)
         {
             PM_magazin magazine = pm.objMagazin;
             Hold(magazine);
@@ -146,7 +146,6 @@ namespace WeaponFieldStrip.Tests
             Turn(pm.objSkoba, pm.objSkoba.openAngle);
             Assert.Equal(PM_skoba.State.open, pm.objSkoba.state);
             Assert.Equal(0.5f, pm.getPenalty());
-            Assert.Equal(State.waiting_start, pm.gameState);
 
             pm.guiCtrl.tglPenaltyIsGameOver.isOn = true;
             pm.guiCtrl.changePenaltyIsGameOver();

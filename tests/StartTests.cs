@@ -43,15 +43,18 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void AChangedPreferenceIsReadBackOnTheNextLoad()
+        public void ThePenaltyToggledOnTheEndMenuIsOnAtTheNextStart()
         {
-            Boot();
-            PrefsController.penaltyIsGameOver = true;
-            PrefsController.saveCurrent();
+            PMGameController pm = (PMGameController)Start("pm", "detaching");
+            PMTests.Play(pm);
+            PMTests.Strip(pm);
+            GUIController gui = pm.guiCtrl;
+            Assert.True(gui.tglPenaltyIsGameOver.gameObject.activeSelf);
+            gui.tglPenaltyIsGameOver.isOn = true;
+            gui.changePenaltyIsGameOver();
 
             NewProcess();
-            PrefsController.loadPrefs();
-            Assert.True(PrefsController.penaltyIsGameOver);
+            Assert.True(Start("pm", "detaching").guiCtrl.tglPenaltyIsGameOver.isOn);
         }
 
         [Fact]
