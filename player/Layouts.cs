@@ -701,6 +701,8 @@ namespace WeaponFieldStrip.Player
             VSSGameController g = (VSSGameController)game;
             // the magazine holds what StartGame loads into it (the VSS's 20, the SR-3M's 30)
             g.Magazin.max_ammo_size = g is SR3MGameController ? 30 : 20;
+            // the box of rounds beside the weapon, past the end of the magazine's way off, where a finger drops it
+            g.Magazin.reloadObject.transform.position = Vector3.right * 1.8f;
             // the SR-3M's stock folds from open (0) to folded, its fore grip turns from folded (0) to open
             if (g is SR3MGameController sr3m)
             {

@@ -264,6 +264,25 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(VSSUdarnik.State.vzvod, g.Udarnik.state);
             BulletShell[] cases = g.BulletEmmiter.bulletPoolObj.shells;
             Assert.Same(cases[1].shellMesh, cases[1].GetComponent<MeshFilter>().mesh);
+
+            // fired dry, the magazine off and dropped on the box of rounds, back on: charged, it fires again
+            for (int i = 0; i < 18; i++) Pull();
+            Assert.Equal(20, g.Udarnik.FireCount);
+            Assert.Equal(0, g.Magazin.ammo_size);
+            Assert.Equal(BulletEmmiter.State.emmited, g.BulletEmmiter.state);
+            Twist(g.Magazin, 10);
+            Drag(g.Magazin, back);
+            Assert.Equal(20, g.Magazin.ammo_size);
+            Down(g.Magazin);
+            Move(ahead);
+            Move((back + up) * 2);
+            Turn(-30);
+            Up();
+            Charge();
+            Assert.Equal(BulletEmmiter.State.zatvor, g.BulletEmmiter.state);
+            Pull();
+            Assert.Equal(21, g.Udarnik.FireCount);
+            Assert.Equal(18, g.Magazin.ammo_size);
         }
 
         [Fact]
