@@ -694,6 +694,35 @@ namespace WeaponFieldStrip.Player
             g.slideObj.BulletExtractPos.position = Vector3.left * 0.3f;
             g.BulletEmmiterObj.magazinBounds.transform.position = Vector3.left * 0.05f;
             g.BulletEmmiterObj.magazinBounds.transform.GetChild(0).localPosition = Vector3.left * 0.35f;
+            // the slide stop: its spring holds it up in the frame, and drawn out (the stop's spring open) it goes down along
+            // its -up to where it comes off; it rests turned down (toAngle 0), the slide holds it at 10 (released) and its
+            // notch lets it rise to 30; the notch rides on the slide, over the stop's zone while the slide is back on its
+            // stoper bounds, and lets the stop rise the further the slide comes forward onto it (to 30 where it holds it)
+            g.slideStopObj.attachBounds.transform.GetChild(0).localPosition = Vector3.down * 0.02f;
+            g.slideStopObj.offStopAngle = new Vector3(0, 10, 0);
+            g.slideStopObj.onStopAngle = new Vector3(0, 30, 0);
+            ((BoxCollider)g.slideStopObj.slideStopZone).size = new Vector3(0.3f, 0.02f, 0.02f);
+            g.slideStopObj.SlideStopPoint.parent = g.slideObj.transform;
+            g.slideStopObj.SlideStopPoint.localPosition = Vector3.right * 0.55f;
+            // the recoil guide comes back (-x) off its rest, on back in the slide to where it tilts, and out; it goes in
+            // again where it came out; it, the barrel and the slide carry their connect points
+            ttRecoilGuide guide = g.recoilGuideObj;
+            guide.AttachedOnSlideBounds.transform.GetChild(0).localPosition = Vector3.left * 0.1f;
+            guide.PreAttachedBounds.transform.GetChild(0).localPosition = Vector3.left * 0.2f;
+            guide.PreDetachedBounds.transform.position = Vector3.left * 0.2f;
+            guide.PreDetachedBounds.transform.GetChild(0).localPosition = Vector3.left * 0.2f;
+            guide.ConnectZone.transform.position = guide.PreDetachedBounds.transform.GetChild(0).position;
+            guide.ConnectPoint.transform.parent = guide.transform;
+            g.barrelObj.BarrelConnectPoint.transform.parent = g.barrelObj.transform;
+            g.slideObj.connectPoint.transform.parent = g.slideObj.transform;
+            // the magazine, out of the grip, goes on along -z; the box of rounds lies beside the weapon at the far end of
+            // that way, where a finger drops it
+            g.magazineObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.back * 2;
+            g.magazineObj.reloadObject.transform.position = new Vector3(0, 0, -2.5f);
+            // the slide's recoil presses the disconnector down: its pusher follows a point on the slide, and the slide
+            // 0.02 out of battery holds the sear on the hammer
+            g.disconnectorObj.disconnectorPushPointAssist.transform.parent = g.slideObj.transform;
+            g.disconnectorObj.disconnectorPushPoint.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.left * 0.02f;
         }
 
         static void VSS(GameController game)

@@ -10,10 +10,12 @@ namespace WeaponFieldStrip.Tests
         ttGameCtrl g;
         static readonly Vector3 Nudge = new Vector3(1e-6f, 0, 1e-6f);
 
+        // the first touch (on the frame) starts the clock
         void StartTT(string mode)
         {
             g = (ttGameCtrl)Start("tt", mode);
-            Host.Press("resume");
+            ControlsTests.Click(g.TT_frame.transform.position);
+            Assert.Equal(GameController.GameState.playing, g.gameState);
         }
 
         // touches the part and moves the touch by each step (x, z: signs or whole moves) for a frame, then lets go (the
@@ -84,37 +86,31 @@ namespace WeaponFieldStrip.Tests
             Drag(g.magazineObj, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
             CockAndPullTheSlide();
             Drag(g.slideStopSpringObj, new Vector3(1, 0, 0));
+            // the stop, its spring open, drawn out: its own spring drives it down out of the frame, and then it comes off
             Drag(g.slideStopObj, Small(1, -1));
-            g.slideStopObj.transform.position = End(g.slideStopObj.attachBounds);
+            Frames(10);
             Drag(g.slideStopObj, Small(1, -1));
             Drag(g.slideObj, Small(1, 1));
-            g.recoilGuideObj.transform.position = g.recoilGuideObj.AttachedOnSlideBounds.transform.position + Vector3.right / 2;
-            Drag(g.recoilGuideObj, Small(-1, -1), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            g.recoilGuideObj.transform.position = End(g.recoilGuideObj.PreDetachedBounds);
-            Drag(g.recoilGuideObj, Small(-1, -1));
+            Drag(g.recoilGuideObj, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
             Drag(g.bushingObj, Vector3.right, Vector3.right, Vector3.right);
             Drag(g.barrelObj, Small(1, -1), Vector3.right, Vector3.right);
             Drag(g.housingObj, new Vector3(1, 0, 1), new Vector3(1, 0, 1));
         }
 
-        // the assembly in the order of TT_Tutor_ass
+        // the assembly in the order of TT_Tutor_ass, each part taken from where it lies over the zone where it goes in
         void Assemble()
         {
-            g.housingObj.transform.position = End(g.housingObj.PreAttachedBounds);
-            Drag(g.housingObj, Small(0, -1), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            g.barrelObj.transform.position = g.barrelObj.BarrelConnectPoint.transform.position = End(g.barrelObj.PreAttachBounds);
-            Drag(g.barrelObj, Small(-1, 1), new Vector3(-1, 0, 1), new Vector3(-1, 0, 1));
+            Drag(g.housingObj, Vector3.right, Vector3.right, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            Drag(g.barrelObj, Vector3.right, Small(-1, 1), new Vector3(-1, 0, 1));
             Drag(g.bushingObj, Vector3.left, Vector3.left, Vector3.left);
-            g.recoilGuideObj.transform.position = g.recoilGuideObj.PreDetachedBounds.transform.position;
-            Drag(g.recoilGuideObj, Small(1, 1), Small(1, 1), Small(1, 1));
+            Drag(g.recoilGuideObj, Small(1, 1), new Vector3(1, 0, 1), new Vector3(1, 0, 1));
             Drag(g.slideObj, Small(-1, -1));
-            g.slideStopObj.transform.position = End(g.slideStopObj.attachBounds);
+            // the stop put in through the slide and the barrel link: its spring drives it down, and it is pushed home
             Drag(g.slideStopObj, Small(-1, 1));
-            g.slideStopObj.transform.position = End(g.slideStopObj.attachBounds);
+            Frames(10);
             Drag(g.slideStopObj, Small(0, 1));
             Drag(g.slideStopSpringObj, Vector3.left, Vector3.left);
-            g.magazineObj.transform.position = g.magazineObj.attachedBounds.transform.position;
-            Drag(g.magazineObj, Small(0, 1), Small(0, 1));
+            Drag(g.magazineObj, Vector3.forward, Vector3.forward, Small(0, 1));
         }
 
         [Fact]
@@ -189,7 +185,7 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringThroughTheTriggerCyclesUntilTheSecondShot()
+        public void FiringThroughTheTriggerCyclesShotByShotUntilTheEmptyMagazineHoldsTheSlideOpenForTheReload()
         {
             StartTT("firing");
             ttBulletEmmiter round = g.BulletEmmiterObj;
@@ -221,8 +217,82 @@ namespace WeaponFieldStrip.Tests
             Frames(60);
             Assert.Same(shells[1].shellMesh, shells[1].GetComponent<MeshFilter>().mesh);
             Assert.Equal(ammo - 3, g.magazineObj.ammo_size);
-            // each shot's bullet passed the muzzle: two flashes and shots heard
-            Assert.Equal(2, g.bulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
+
+            // and so on until the magazine is dry: after the last shot the slide stop, pushed up by the empty magazine,
+            // holds the slide open on an empty chamber, the hammer cocked
+            for (int shot = 3; shot <= ammo; shot++)
+            {
+                g.triggerObj.onTouchUp();
+                Frames(10);
+                Squeeze();
+                Assert.True(Shot());
+                Frames(60);
+            }
+            g.triggerObj.onTouchUp();
+            Frames(10);
+            Assert.Equal(0, g.magazineObj.ammo_size);
+            Assert.Equal(ttSlideStop.State.pushed_by_mag, g.slideStopObj.state);
+            Assert.Equal(ttSlide.State.attached_stoper, g.slideObj.state);
+            Assert.Equal(g.slideObj.attachedStoperBounds.transform.position, g.slideObj.transform.position);
+            Assert.Equal(BulletEmmiter.State.emmited, round.state);
+            Assert.Equal(ttHammer.State.cocked, g.hammerObj.state);
+
+            // the empty magazine drawn out and dropped on the box of rounds, the full one put back: the slide stays open
+            // and the top round rises before the breech face
+            Drag(g.magazineObj, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            Assert.Equal(ammo, g.magazineObj.ammo_size);
+            Drag(g.magazineObj, Small(0, 1), Small(0, 1));
+            Assert.Equal(ttMagazine.State.attached, g.magazineObj.state);
+            Assert.Equal(ttSlide.State.attached_stoper, g.slideObj.state);
+            Assert.Equal(BulletEmmiter.State.magazin, round.state);
+
+            // the slide stop turned down by a finger: the slide closes on the next round, which the next pull fires
+            Turn(g.slideStopObj, -5, 10);
+            Frames(30);
+            Assert.Equal(ttSlide.State.attached_with_barrel, g.slideObj.state);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.Equal(ammo - 1, g.magazineObj.ammo_size);
+            Squeeze();
+            Assert.True(Shot());
+            Frames(60);
+            // each shot's bullet passed the muzzle: every shot flashed and was heard
+            Assert.Equal(ammo + 1, g.bulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
+        }
+
+        [Fact]
+        public void OutOfBatteryTheDisconnectorHoldsTheSearSoThatAPullFiresNothing()
+        {
+            StartTT("firing");
+            ttBulletEmmiter round = g.BulletEmmiterObj;
+            CockAndPullTheSlide();
+
+            // a finger draws the slide back a little and holds it there while the trigger is pulled through
+            Vector3 p = g.slideObj.transform.position;
+            g.slideObj.onTouchDown(p, p, 1);
+            foreach (float back in new[] { 0.02f, 0.02f, 0 })
+            {
+                p += Vector3.left * back;
+                g.slideObj.onTouch(p);
+                Frames(1);
+            }
+            Assert.True(g.slideObj.transform.position == Vector3.left * 0.03f);
+            Squeeze();
+            Frames(60);
+            Assert.Equal(ttHammer.State.cocked, g.hammerObj.state);
+
+            // let go, the slide closes and nothing fires
+            g.slideObj.onTouchUp();
+            Frames(30);
+            Assert.Equal(ttHammer.State.cocked, g.hammerObj.state);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.False(round.isBulletFired());
+            Assert.Equal(g.magazineObj.MAX_AMMO - 1, g.magazineObj.ammo_size);
+
+            // in battery, the trigger let go and pulled again fires
+            g.triggerObj.onTouchUp();
+            Frames(10);
+            Squeeze();
+            Assert.True(Shot());
         }
 
         [Fact]
