@@ -601,6 +601,9 @@ namespace WeaponFieldStrip.Player
             Segment(slide.preDetachedBounds, battery + back * 1.4f, battery - back * 0.5f);
             Segment(slide.detachedBounds, battery - back * 0.5f, battery - back * 1.5f);
             slide.WithSpringDetachPoint.transform.position = battery - back * 0.5f;
+            // the slide stop rests down (toAngle), clear of the slide; put up by an empty magazine it holds the slide back
+            pm.objZaderjka.toAngle = new Vector3(0, 10, 0);
+            pm.objZaderjka.transform.localEulerAngles = pm.objZaderjka.toAngle;
             // on the slide ride the breech face, its pusher of the magazine's rounds and its pusher of the hammer; the
             // round leaves the chamber halfway along the recoil, is taken from the magazine's lips and chambered just behind
             // battery; the slide pushes the hammer once past its safety notch, and cocks it before the slide stop
@@ -630,6 +633,8 @@ namespace WeaponFieldStrip.Player
             Segment(magazine.detachedBounds, grip, grip + back);
             Segment(magazine.predetachedBounds, grip, grip + Vector3.forward * 0.5f);
             Segment(magazine.attachedBounds, grip + Vector3.forward * 0.5f, grip + Vector3.forward * 0.6f);
+            // the box of rounds beside the weapon, past the far end of the magazine's way out, where a finger drops it
+            magazine.reloadObject.transform.position = grip + back * 1.5f;
             // the follower's round slots lie in the magazine, not on the follower that moves to them
             foreach (GameObject slot in magazine.objPodavatel.bulletPositions) slot.transform.parent = magazine.transform;
             // the zones where a detached part connects, on the layer that DetailController.isPointCollidesFromCamera looks at

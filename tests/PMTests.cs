@@ -190,44 +190,81 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, record.disassembling);
         }
 
+        // the trigger pulled as far as it goes and held while the slide cycles, then let go
+        static void PullTrigger(PM_spusk trigger)
+        {
+            Hold(trigger);
+            trigger.transform.localEulerAngles = trigger.maxAngle;
+            Frames(60);
+            Release(trigger);
+        }
+
         [Fact]
-        public void FiringThroughTheTriggerCyclesTheSlideAndFiresTheNextRound()
+        public void FiringThroughTheTriggerCyclesTheSlideFiresTheMagazineDryAndAReloadFiresOn()
         {
             PMGameController pm = StartPM("firing");
             PM_BulletEmmiter round = pm.BulletEmmiterObj;
             BulletShell[] shells = round.bulletPoolObj.shells;
-            PM_spusk trigger = pm.objSpusk;
+            PM_zatvor slide = pm.objZatvor;
+            PM_magazin magazine = pm.objMagazin;
 
             // the safety on blocks the trigger and the hammer
-            Hold(trigger);
-            trigger.transform.localEulerAngles = trigger.maxAngle;
-            Frames(50);
-            Release(trigger);
+            PullTrigger(pm.objSpusk);
             Assert.Equal(PM_kurok.State.blocked, pm.objKurok.state);
             Assert.Equal(BulletEmmiter.State.emmited, round.state);
 
             // safety off; the slide pulled back and let go chambers a round and leaves the hammer cocked
             Turn(pm.objPredohr, pm.objPredohr.singleAngle);
-            PullSlide(pm.objZatvor);
+            PullSlide(slide);
             Assert.Equal(BulletEmmiter.State.zatvor, round.state);
-            Assert.Equal(7, pm.objMagazin.ammo_size);
+            Assert.Equal(7, magazine.ammo_size);
             Assert.Equal(PM_kurok.State.boevoy_vzvod, pm.objKurok.state);
+            // the safety on lets the hammer down; off again, the first pull cocks and lets it go (double action)
+            Turn(pm.objPredohr, pm.objPredohr.holdAngle);
+            Assert.Equal(PM_kurok.State.blocked, pm.objKurok.state);
+            Turn(pm.objPredohr, pm.objPredohr.singleAngle);
 
-            for (int shot = 0; shot < 2; shot++)
+            for (int shot = 0; shot < 8; shot++)
             {
-                Hold(trigger);
-                trigger.transform.localEulerAngles = trigger.maxAngle;
-                Frames(60);
-                // the case is thrown out, the slide has come back, chambered the next round and cocked the hammer
+                PullTrigger(pm.objSpusk);
+                // the case is thrown out; the slide has come back, chambered the next round and cocked the hammer
                 Assert.Same(shells[shot].shellMesh, shells[shot].GetComponent<MeshFilter>().mesh);
+                Assert.Equal(PM_kurok.State.boevoy_vzvod, pm.objKurok.state);
+                if (shot == 7) break;
                 Assert.Equal(BulletEmmiter.State.zatvor, round.state);
                 Assert.False(round.isBulletFired());
-                Assert.Equal(6 - shot, pm.objMagazin.ammo_size);
-                Assert.True(pm.objZatvor.onFirePosition);
-                Assert.Equal(PM_kurok.State.boevoy_vzvod, pm.objKurok.state);
-                Release(trigger);
+                Assert.Equal(6 - shot, magazine.ammo_size);
+                Assert.True(slide.onFirePosition);
             }
-            Assert.NotSame(shells[2].shellMesh, shells[2].GetComponent<MeshFilter>().mesh);
+            // fired dry: the slide stop holds the slide back on the empty chamber, and the trigger does nothing
+            Assert.Equal(PM_zatvor.State.attached_zaderzka, slide.state);
+            Assert.Equal(At(slide.attachedZaderzkaBounds), slide.transform.position);
+            PullTrigger(pm.objSpusk);
+            Assert.Equal(BulletEmmiter.State.emmited, round.state);
+            Assert.NotSame(shells[8].shellMesh, shells[8].GetComponent<MeshFilter>().mesh);
+
+            // the magazine out, dropped on the box of rounds, and back in: the slide stays held
+            Hold(magazine);
+            Move(magazine, End(magazine.attachedBounds), Vector3.back);
+            Move(magazine, At(magazine.predetachedBounds), Vector3.back);
+            Move(magazine, End(magazine.detachedBounds), Vector3.left);
+            Release(magazine);
+            Assert.Equal(8, magazine.ammo_size);
+            Hold(magazine);
+            Move(magazine, At(magazine.predetachedBounds), Vector3.forward);
+            Move(magazine, At(magazine.attachedBounds), Vector3.forward);
+            Release(magazine);
+            Assert.Equal(PM_magazin.State.attached, magazine.state);
+            Assert.Equal(PM_zatvor.State.attached_zaderzka, slide.state);
+
+            // the slide stop pressed down lets the slide go: it chambers a round, which the trigger fires
+            Turn(pm.objZaderjka, pm.objZaderjka.toAngle);
+            Assert.True(slide.onFirePosition);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.Equal(7, magazine.ammo_size);
+            PullTrigger(pm.objSpusk);
+            Assert.Same(shells[8].shellMesh, shells[8].GetComponent<MeshFilter>().mesh);
+            Assert.Equal(6, magazine.ammo_size);
         }
 
         [Fact]

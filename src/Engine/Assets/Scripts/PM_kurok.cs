@@ -135,7 +135,7 @@ namespace Assets.Scripts
 				}
 			}
 			if(state == State.predohr_vzvod) {
-				if (this.transform.localEulerAngles.y <= boevoyAngle.y) {
+				if (Mathf.Round(this.transform.localEulerAngles.y) <= boevoyAngle.y) {
 					this.BoevoyVzvod ();
 					this.GetComponent<AudioSource>().PlayOneShot(this.soundVzvod);
 				}
