@@ -11,10 +11,12 @@ namespace WeaponFieldStrip.Tests
         APSGameController g;
         APBGameController apb { get { return (APBGameController)g; } }
 
+        // the first touch (on the frame) starts the clock
         void StartGun(string weapon, string mode)
         {
             g = (APSGameController)Start(weapon, mode);
-            Host.Press("resume");
+            ControlsTests.Click(g.APS_rama.transform.position);
+            Assert.Equal(GameController.GameState.playing, g.gameState);
         }
 
         // takes the part where its step puts it and moves it a touch along its parent's x and z, for a frame
