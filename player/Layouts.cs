@@ -61,6 +61,9 @@ namespace WeaponFieldStrip.Player
             slide.WithSpringDetachPoint.transform.position = Vector3.right * 0.4f;
             slide.middleAngle = new Vector3(0, 10, 0);
             slide.toAngle = new Vector3(0, 20, 0);
+            // the slide stop rests down (toAngle), clear of the slide; put up by an empty magazine it holds the slide back
+            g.objZaderjka.toAngle = new Vector3(0, 10, 0);
+            g.objZaderjka.transform.localEulerAngles = g.objZaderjka.toAngle;
             // the breech face, the pusher of the magazine's top round and the hammer's cocking cam ride on the slide
             Ride(slide.BulletPos, slide, Vector3.zero);
             Ride(g.objMagazin.ZatvorBulletPusherPoint.transform, slide, Vector3.zero);
@@ -71,6 +74,12 @@ namespace WeaponFieldStrip.Player
             g.BulletEmmiterObj.OddMagazinBounds2.transform.position = g.BulletEmmiterObj.EvenMagazinBounds2.transform.position = Vector3.left * 0.5f;
             // the follower's round slots lie in the magazine, not on the follower that moves to them
             foreach (GameObject slot in g.objMagazin.objPodavatel.bulletPositions) slot.transform.parent = g.objMagazin.transform;
+            // the magazine drawn out comes down out of the grip (-z); the box of rounds lies beside the weapon past the end
+            // of that way, where a finger drops it
+            Vector3 grip = g.objMagazin.predetachedBounds.transform.position;
+            g.objMagazin.detachedBounds.transform.position = grip;
+            g.objMagazin.detachedBounds.transform.GetChild(0).position = grip + Vector3.back;
+            g.objMagazin.reloadObject.transform.position = grip + Vector3.back * 1.5f;
             // the hammer's stops (furthest back, full cock, where the trigger bar starts, half cock, struck) and the trigger's
             g.objKurok.maxAngle = new Vector3(0, 10, 0);
             g.objKurok.boevoyAngle = new Vector3(0, 20, 0);
@@ -81,9 +90,26 @@ namespace WeaponFieldStrip.Player
             g.objSpusk.blockedAngle = new Vector3(0, 15, 0);
             g.objSpusk.poluvzvodAngle = new Vector3(0, 40, 0);
             g.objSpusk.maxAngle = new Vector3(0, 70, 0);
-            // the trigger bar turns the sear with the trigger; the sear holds the cocked hammer until the pull turns it off
-            Ride(g.objSheptalo.RazobshitelPusherPoint.transform, g.objSpusk, Vector3.forward);
+            // the trigger bar hangs on the trigger and looks back to its rest point, and its rear turns the sear with the
+            // pull; the sear holds the cocked hammer until the pull turns it off
+            APS_spusk trigger = g.objSpusk;
+            Ride(trigger.objTiaga.transform, trigger, Vector3.forward);
+            Ride(g.objSheptalo.RazobshitelPusherPoint.transform, trigger.objTiaga.transform, Vector3.forward * 0.9f);
             g.objSheptalo.KurokOnVzvodZone.transform.position = new Vector3(-0.15f, 0, 0.8f);
+            // the disconnector, put on by the recoil, pushes the bar's rear aside (and a little down, -z) with the pull, off
+            // the sear; the rate reducer (its way between its stops is its bounds) carries a push point that comes up to the
+            // bar's rest at the automatic stop, pushing the bar back, and stays below the bar at the single stop and struck down
+            Vector3 rest = trigger.objTiagaLookToPoint.transform.position;
+            trigger.tiagaBounds.transform.position = rest;
+            trigger.tiagaBounds.transform.GetChild(0).position = rest + new Vector3(-1, 0, -0.1f);
+            APS_zamedlitel reducer = g.objZamedlitel;
+            reducer.moveBoundsObj = reducer.Bounds;
+            Ride(trigger.zamedlitelPushPoint.transform, reducer, Vector3.zero);
+            reducer.AutoPosition.transform.position = rest;
+            reducer.SinglePosition.transform.position = rest + Vector3.back * 0.3f;
+            reducer.DownHalfBound.transform.position = rest + Vector3.back * 0.5f;
+            reducer.Bounds.transform.position = reducer.DownFullBound.transform.position = rest + Vector3.back * 0.7f;
+            reducer.Bounds.transform.GetChild(0).position = reducer.transform.position = reducer.SinglePosition.transform.position;
             // the bullet flies forward out past the muzzle
             g.objBullet.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward;
             g.objBullet.flamePosition.transform.position = Vector3.forward * 0.5f;

@@ -68,13 +68,14 @@ namespace WeaponFieldStrip.Tests
             Frames(5);
         }
 
-        // the trigger pulled until the hammer fires the round, then let go while the slide cycles
-        void PullTrigger()
+        // the trigger pulled until the hammer fires the round, held the frames more, then let go while the slide cycles
+        void PullTrigger(int held = 0)
         {
             Vector3 pivot = g.objSpusk.getPivot();
             g.objSpusk.onTouchDown(pivot + Vector3.forward, pivot, 1);
             g.objSpusk.onTouch(pivot + Vector3.right);
             for (int i = 0; i < 10 && !g.BulletEmmiterObj.isBulletFired(); i++) Frames(1);
+            Frames(held);
             g.objSpusk.onTouchUp();
             Frames(10);
         }
@@ -267,27 +268,58 @@ namespace WeaponFieldStrip.Tests
         [Theory]
         [InlineData("aps")]
         [InlineData("apb")]
-        public void FiringThroughTheSelectorAndTriggerCyclesTheSlideAndFiresTheNextRound(string weapon)
+        public void SingleFiresAShotAPullAutomaticFiresTheMagazineDryAndAReloadFiresOn(string weapon)
         {
             StartGun(weapon, "firing");
             APS_BulletEmmiter round = g.BulletEmmiterObj;
+            APS_magazin magazine = g.objMagazin;
+            AudioSource flame = g.objBullet.FlameEmmiterObj.GetComponent<AudioSource>();
             CheckChamber();
             Assert.Equal(BulletEmmiter.State.zatvor, round.state);
-            Assert.Equal(19, g.objMagazin.ammo_size);
+            Assert.Equal(19, magazine.ammo_size);
 
-            PullTrigger();
+            // on single the trigger held fires one shot, and the next pull one more
+            PullTrigger(60);
+            Assert.Single(flame.played);
             PullTrigger();
 
             // each shot's recoil threw out its case and chambered the next round, which waits for the trigger
+            Assert.Equal(2, flame.played.Count);
             Assert.Equal(BulletEmmiter.State.zatvor, round.state);
             Assert.False(round.isBulletFired());
-            Assert.Equal(17, g.objMagazin.ammo_size);
+            Assert.Equal(17, magazine.ammo_size);
             Assert.All(round.bulletPoolObj.shells[..2], s => Assert.Same(s.shellMesh, s.GetComponent<MeshFilter>().mesh));
             Assert.Equal(APS_kurok.State.boevoy_vzvod, g.objKurok.state);
-            // the muzzle flashed twice; the APB's silencer made both shots the quiet ones
-            AudioSource flame = g.objBullet.FlameEmmiterObj.GetComponent<AudioSource>();
-            Assert.Equal(2, flame.played.Count);
+            // the APB's silencer made both shots the quiet ones
             if (g is APBGameController) Assert.All(flame.played, c => Assert.Same(((APBFlameEmmiter)g.objBullet.FlameEmmiterObj).SilentFire, c));
+
+            // on automatic the trigger held fires on until the magazine is dry: the slide stop holds the slide back
+            Select(g.objPerevodchik.toAngle);
+            PullTrigger(150);
+            Assert.Equal(20, flame.played.Count);
+            Assert.Equal(0, magazine.ammo_size);
+            Assert.Equal(BulletEmmiter.State.emmited, round.state);
+            Assert.Equal(APS_zatvor.State.attached_zaderzka, g.objZatvor.state);
+            Assert.Equal(At(g.objZatvor.attachedZaderzkaBounds), g.objZatvor.transform.position);
+
+            // the magazine out (let go under the grip it stays empty), dropped on the box of rounds and back in: the slide
+            // stays held
+            RemoveMagazine();
+            Assert.Equal(0, magazine.ammo_size);
+            Touch(magazine, End(magazine.detachedBounds), 0, -1);
+            Assert.Equal(20, magazine.ammo_size);
+            AttachMagazine();
+            Assert.Equal(APS_magazin.State.attached, magazine.state);
+            Assert.Equal(APS_zatvor.State.attached_zaderzka, g.objZatvor.state);
+
+            // the slide stop pressed down lets the slide go: it chambers a round, which the trigger fires
+            Turn(g.objZaderjka, g.objZaderjka.toAngle.y);
+            Assert.True(g.objZatvor.onFirePosition);
+            Assert.Equal(BulletEmmiter.State.zatvor, round.state);
+            Assert.Equal(19, magazine.ammo_size);
+            PullTrigger();
+            Assert.Equal(21, flame.played.Count);
+            Assert.Equal(18, magazine.ammo_size);
         }
 
         [Fact]
