@@ -441,10 +441,11 @@ namespace WeaponFieldStrip.Player
             }
         }
 
-        // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, hold; trigger
-        // pulled, fired, at rest); the magazine's turn off its latch and its zone; the cover's, gas tube's, return
-        // spring's, bolt's and bolt carrier's stops and ways on and off (below); the case's way out of the butt, past its lock, then free; the ramrod put down before its
-        // way in; the zones where the case and the ramrod go in (on the layer that
+        // the AK's selectors with their stops apart (flag open, half, closed; safety single, multi, held short of hold
+        // while the carrier is back, hold; trigger pulled free, fired, held by the safety, at rest); the magazine's turn
+        // off its latch, its zone, its way free and its box of rounds; the cover's, gas tube's, return spring's, bolt's
+        // and bolt carrier's stops and ways on and off (below); the case's way out of the butt, past its lock, then free;
+        // the ramrod put down before its way in; the zones where the case and the ramrod go in (on the layer that
         // DetailController.isPointCollidesFromCamera looks at); the bolt carrier's travel back from where it rests, to its
         // block's end (the bolt turned free) and on to where it stops, the round riding on it back past the magazine's
         // lips and then past the ejection point
@@ -454,8 +455,11 @@ namespace WeaponFieldStrip.Player
             ak.FlagObj.middleAngle = new Vector3(0, 45, 0);
             ak.FlagObj.toAngle = new Vector3(0, 90, 0);
             ak.PredohranitelObj.multiAngle = new Vector3(0, 20, 0);
-            ak.PredohranitelObj.toAngle = ak.PredohranitelObj.preholdAngle = new Vector3(0, 40, 0);
+            ak.PredohranitelObj.toAngle = new Vector3(0, 40, 0);
+            ak.PredohranitelObj.preholdAngle = new Vector3(0, 25, 0);
+            ak.KryuchokObj.unBlockedAngle = new Vector3(0, 10, 0);
             ak.KryuchokObj.fireAngle = new Vector3(0, 20, 0);
+            ak.KryuchokObj.blockedAngle = new Vector3(0, 25, 0);
             ak.KryuchokObj.toAngle = new Vector3(0, 30, 0);
             ak.KryuchokObj.transform.localEulerAngles = ak.KryuchokObj.toAngle;
             // the return spring lies in at 30 and turns up to 0 to come out; its guide is pushed forward out of its seat,
@@ -469,6 +473,13 @@ namespace WeaponFieldStrip.Player
             spring.preattachedBounds.transform.GetChild(0).position = seat + Vector3.left * 0.5f;
             spring.preattachedBounds.layer = 9;
             ak.MagazinObj.toAngle = new Vector3(0, 30, 0);
+            // the magazine, once off its way, lies free along a way back from there under the weapon; the box of rounds
+            // beside the weapon at that way's far end, clear of where the magazine comes off, where a finger drops it
+            Magazin mag = ak.MagazinObj;
+            Vector3 off = mag.predetachedBounds.transform.position;
+            mag.detachedBounds.transform.position = off;
+            mag.detachedBounds.transform.GetChild(0).position = off + Vector3.right * 2;
+            mag.reloadObject.transform.position = off + Vector3.right * 2.5f;
             Transform caseIn = ak.PenalObj.attachedBounds.transform, caseOut = ak.PenalObj.preattachedBounds.transform;
             caseIn.GetChild(0).localPosition = Vector3.left;
             caseOut.position = ak.PenalObj.detachedBounds.transform.position = caseIn.position + Vector3.right;
@@ -523,7 +534,7 @@ namespace WeaponFieldStrip.Player
         }
 
         // the AKS-74U's as the AK's, less the case and the ramrod that it has not; the Kobra sight's stops (down, up);
-        // the flame arrestor's zone on the layer that DetailController.isPointCollidesFromCamera looks at
+        // the flame arrestor's and the silencer's zones on the layer that DetailController.isPointCollidesFromCamera looks at
         static void AKS74U(GameController game)
         {
             AK(game);
@@ -533,30 +544,35 @@ namespace WeaponFieldStrip.Player
             g.KobraObj.toAngle = new Vector3(0, 90, 0);
             // the stock folds from open (0) to folded
             g.PrikladObj.toAngle = new Vector3(0, 0, 170);
-            g.ArrestorObj.predetachedBounds.layer = 9;
+            g.ArrestorObj.predetachedBounds.layer = g.SilencerObj.predetachedBounds.layer = 9;
         }
 
-        // the AKS-74's as the AK's, less the case that it has not; the GP-30's trigger stops apart; the compensator's
-        // zone, and the bayonet, the GP-30 and its grenade each sliding on along their zone to where they sit (the zones
-        // on the layer that DetailController.isPointCollidesFromCamera looks at); the sky that the grenade flies through
-        // around the weapon
+        // the AKS-74's as the AK's, less the case that it has not; the GP-30's trigger stops apart (pulled, at rest); the
+        // compensator's and the silencer's zones, and the bayonet, the GP-30 and its grenade each sliding on along their
+        // zone to where they sit (the zones on the layer that DetailController.isPointCollidesFromCamera looks at); the sky
+        // that the grenade flies through around the weapon, its way running out past the sky's edge, where the grenade bursts
         static void AKS74(GameController game)
         {
             AK(game);
             AKS74GameController g = (AKS74GameController)game;
             UnityEngine.Object.Destroy(g.PenalObj.gameObject);
+            g.GP30SpuskObj.fromAngle = new Vector3(0, 5, 0);
             g.GP30SpuskObj.toAngle = new Vector3(0, 30, 0);
             // the stock folds from open (0) to folded
             g.PrikladObj.toAngle = new Vector3(0, 0, 170);
             GameObject[][] slides = { new[] { g.BayonetObj.preattachedBounds, g.BayonetObj.attachedBounds },
                 new[] { g.GP30Obj.preattachedBounds, g.GP30Obj.attachedBounds }, new[] { g.VOG25Obj.preattachedBounds, g.VOG25Obj.attachedBounds } };
-            g.DTKObj.predetachedBounds.layer = 9;
+            g.DTKObj.predetachedBounds.layer = g.SilencerObj.predetachedBounds.layer = 9;
+            // the optics come off backwards along their way, to its start (as the VSS's), and go on there
+            g.PsoObj.predetachedBounds.transform.GetChild(0).localPosition = Vector3.left;
+            g.PsoObj.predetachedBounds.layer = 9;
             foreach (GameObject[] slide in slides)
             {
                 slide[0].layer = 9;
                 slide[1].transform.position = slide[0].transform.GetChild(0).position;
             }
             g.VOG25Obj.SkyBounds.GetComponent<BoxCollider>().size = new Vector3(100, 100, 100);
+            g.VOG25Obj.SkyBounds.transform.GetChild(0).localPosition = Vector3.left * 100;
         }
 
         // the PM's parts along one line across the weapon, each bounds end behind its object; then what the PM's jobs need

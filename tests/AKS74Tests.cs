@@ -95,11 +95,12 @@ namespace WeaponFieldStrip.Tests
         public void FiringFiresARoundAndTheNextThatTheRecoilChambers()
         {
             StartAKS74("firing");
-            PullCarrierAndTrigger(g);
-            PullTriggerAgain(g);
+            Assert.True(PullCarrierAndTrigger(g));
+            PullTrigger(g);
 
             Assert.Equal(2, g.KurokObj.FireCount);
             Assert.Equal(27, g.MagazinObj.ammo_size);
+            FireDryAndReload(g);
         }
 
         [Fact]
@@ -132,20 +133,60 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(AKS74Bayonet.State.detached, g.BayonetObj.state);
         }
 
+        // each grenade loaded, fired by a finger's pull of the GP-30's trigger, flies out of the sky, bursts and comes
+        // back to be loaded again
         [Fact]
-        public void TheGP30FiresItsGrenade()
+        public void TheGP30FiresItsGrenadeThatBurstsOutOfSightAndComesBackForTheNext()
         {
             StartWithAccessories("firing");
             Drag(g.GP30Obj, 3);
-            Drag(g.VOG25Obj, 3);
-            Assert.Equal(AKS74GP30VOG25.State.attached, g.VOG25Obj.state);
-            Vector3 loaded = g.VOG25Obj.transform.position;
+            AKS74GP30VOG25 grenade = g.VOG25Obj;
+            for (int shot = 1; shot <= 2; shot++)
+            {
+                Drag(grenade, 3);
+                Assert.Equal(AKS74GP30VOG25.State.attached, grenade.state);
+                Down(g.GP30SpuskObj);
+                Twist(-30);
+                Up();
+                Assert.Equal(AKS74GP30VOG25.State.firing, grenade.state);
+                Frames(150);
+                Assert.Equal(AKS74GP30VOG25.State.detached, grenade.state);
+                Assert.Equal(grenade.RestartPos.position, grenade.transform.position);
+                Assert.Equal(shot, grenade.GetComponent<AudioSource>().played.Count(clip => clip == grenade.soundExplosion));
+            }
+        }
 
-            // a finger on the GP-30's trigger pulls it back
-            Do(() => g.GP30SpuskObj.onTouchDown(g.GP30SpuskObj.transform.position, g.GP30SpuskObj.transform.position, 1));
+        // the silencer goes on in place of the compensator; the shot through it is silent and without flash
+        [Fact]
+        public void TheSilencerGoesOnInPlaceOfTheCompensatorAndSilencesTheShot()
+        {
+            StartWithAccessories("firing");
+            Drag(g.DTKObj, -2);
+            Drag(g.SilencerObj, 2);
+            Assert.Equal(AKS74DTK.State.attached, g.SilencerObj.state);
 
-            Assert.Equal(AKS74GP30VOG25.State.firing, g.VOG25Obj.state);
-            Assert.NotEqual(loaded, g.VOG25Obj.transform.position);
+            AKS74FlameEmmiter flame = (AKS74FlameEmmiter)g.BulletEmmiterObj.FlameEmmiterObj;
+            Assert.False(PullCarrierAndTrigger(g));
+            Assert.Equal(new[] { flame.SilentFire }, flame.GetComponent<AudioSource>().played);
+        }
+
+        // the stock (seen from its folding side) stays open under the optics, and folds once a finger takes them off
+        [Fact]
+        public void TheStockFoldsOnlyOnceTheOpticsAreOff()
+        {
+            StartWithAccessories("firing");
+            Host.Press("flip");
+            Down(g.PrikladObj);
+            Move(ahead * 2);
+            Up();
+            Assert.Equal(AKS74Priklad.State.opened, g.PrikladObj.state);
+
+            Drag(g.PsoObj, 2);
+            Assert.Equal(AKS74PSO.State.detached, g.PsoObj.state);
+            Down(g.PrikladObj);
+            Move(ahead * 2);
+            Up();
+            Assert.Equal(AKS74Priklad.State.closed, g.PrikladObj.state);
         }
 
         [Fact]

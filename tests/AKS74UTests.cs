@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Assets.Scripts;
+using UnityEngine;
 using Xunit;
 using static WeaponFieldStrip.Tests.AKTests;
 using GameState = Assets.Scripts.GameController.GameState;
@@ -72,15 +73,16 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void FiringFiresTwoRoundsAndShowsTheAccessoriesOnlyPast8000Points()
+        public void FiringFiresTheMagazineDryAndShowsTheAccessoriesOnlyPast8000Points()
         {
             AKS74UGameController ak = StartAKS74U("firing");
             Assert.False(ak.KobraObj.gameObject.activeSelf);
             Assert.False(ak.SilencerObj.gameObject.activeSelf);
-            PullCarrierAndTrigger(ak);
-            PullTriggerAgain(ak);
+            Assert.True(PullCarrierAndTrigger(ak));
+            PullTrigger(ak);
             Assert.Equal(2, ak.KurokObj.FireCount);
             Assert.Equal(27, ak.MagazinObj.ammo_size);
+            FireDryAndReload(ak);
 
             // past 8000 points the menu unlocks them
             ResultsController.trySetResult(1.4f, Weapon.ak, ResultsController.ResultType.assembling);
@@ -97,6 +99,14 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(kobra.toAngle.y, kobra.transform.localEulerAngles.y, 3);
             Do(Turn(kobra, kobra.fromAngle));
             Assert.Equal(AKS74UKobraSights.State.closed, kobra.state);
+
+            // the silencer goes on in place of the flame arrestor; the shot through it is silent and without flash
+            Drag(ak.ArrestorObj, -2);
+            Drag(ak.SilencerObj, 2);
+            Assert.Equal(AKS74UDulnik.State.attached, ak.SilencerObj.state);
+            AKS74UFlameEmmiter flame = (AKS74UFlameEmmiter)ak.BulletEmmiterObj.FlameEmmiterObj;
+            Assert.False(PullCarrierAndTrigger(ak));
+            Assert.Equal(new[] { flame.SilentFire }, flame.GetComponent<AudioSource>().played);
         }
 
         [Fact]

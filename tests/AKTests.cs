@@ -11,12 +11,12 @@ namespace WeaponFieldStrip.Tests
 {
     public class AKTests : GameTest
     {
-        // the weapon started in the mode, its clock running (pause, resume)
+        // the weapon started in the mode, its clock set running by a finger's click on the weapon's body
         internal static T StartAK<T>(string weapon, string mode) where T : AKGameController
         {
             T ak = (T)Start(weapon, mode);
-            Host.Press("pause");
-            Host.Press("resume");
+            ControlsTests.Click(ak.AKDummy.transform.position);
+            Assert.Equal(GameState.playing, ak.gameState);
             return ak;
         }
 
@@ -78,10 +78,10 @@ namespace WeaponFieldStrip.Tests
             }
         }
 
-        internal static void Up()
+        internal static void Up(int frames = 20)
         {
             held.onTouchUp();
-            Frames(20);
+            Frames(frames);
         }
 
         // a finger drags the part along the weapon by dx and lets it go
@@ -111,19 +111,51 @@ namespace WeaponFieldStrip.Tests
             Up();
         }
 
-        internal static void PullTrigger(AKGameController ak)
+        // a finger pulls the trigger back towards its stop, five degrees a frame, until the hammer falls, and lets it go;
+        // returns whether the muzzle flashed as it fell
+        internal static bool PullTrigger(AKGameController ak)
         {
-            Do(Turn(ak.KryuchokObj, Vector3.zero));
+            int falls = ak.KurokObj.FireCount;
+            Down(ak.KryuchokObj);
+            for (int i = 0; i < 5 && ak.KurokObj.FireCount == falls; i++) Twist(-5);
+            bool flash = ak.BulletEmmiterObj.FlameEmmiterObj.LightObj.activeSelf;
+            Up(5);
+            return flash;
         }
 
         // safety to single; a finger pulls the bolt carrier back to its stop and lets it go: on the way back it throws
         // out the round in the chamber and takes the next from the magazine, the spring brings it forward and it
         // chambers that round (the carrier's own CheckState); then the trigger
-        internal static void PullCarrierAndTrigger(AKGameController ak)
+        internal static bool PullCarrierAndTrigger(AKGameController ak)
         {
             Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.singleAngle));
             Drag(ak.ZatvornayaRamaObj, 2);
-            PullTrigger(ak);
+            return PullTrigger(ak);
+        }
+
+        // safety to automatic and the trigger held until the magazine's 30 rounds are fired; the magazine taken off (it
+        // lies where it came off, empty), dragged onto its box of rounds beside the weapon and put back full; the
+        // carrier pulled and the trigger: the new magazine's first round fired
+        internal static void FireDryAndReload(AKGameController ak)
+        {
+            Magazin mag = ak.MagazinObj;
+            Do(Turn(ak.PredohranitelObj, ak.PredohranitelObj.multiAngle));
+            Down(ak.KryuchokObj);
+            Twist(-25);
+            Frames(200);
+            Up();
+            Assert.Equal(30, ak.BulletEmmiterObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
+            Assert.Equal(0, mag.ammo_size);
+            Assert.Equal(BulletEmmiter.State.emmited, ak.BulletEmmiterObj.state);
+            TakeOffMagazine(ak);
+            Assert.Equal(0, mag.ammo_size);
+            Drag(mag, 2);
+            Assert.Equal(30, mag.ammo_size);
+            PutOnMagazine(ak);
+            Assert.Equal(Magazin.State.attached, mag.state);
+            PullCarrierAndTrigger(ak);
+            Assert.Equal(31, ak.BulletEmmiterObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
+            Assert.Equal(28, mag.ammo_size);
         }
 
         // the magazine turned off its latch and slid off forward; set on its way, slid back and turned onto its latch
@@ -299,19 +331,22 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, ResultsController.getResult(Weapon.ak).disassembling);
         }
 
-        // the trigger let go and pulled again
-        internal static void PullTriggerAgain(AKGameController ak)
-        {
-            Do(Turn(ak.KryuchokObj, ak.KryuchokObj.toAngle));
-            PullTrigger(ak);
-        }
-
         [Fact]
         public void FiringFiresARoundTheRecoilChambersTheNextAndTheTriggerFiresThatOnlyOnceLetGo()
         {
             AKGameController ak = StartAK<AKGameController>("ak", "firing");
             Assert.Equal(30, ak.MagazinObj.ammo_size);
-            PullCarrierAndTrigger(ak);
+            // on safe the pull stops at the trigger's block, with the one click of it
+            Kryuchok trigger = ak.KryuchokObj;
+            Down(trigger);
+            Twist(-25);
+            Assert.Equal(trigger.blockedAngle.y, trigger.transform.localEulerAngles.y, 3);
+            Up();
+            Assert.Single(trigger.GetComponent<AudioSource>().played);
+            Assert.Equal(0, ak.KurokObj.FireCount);
+
+            // off safe, charged: the shot, with its flash
+            Assert.True(PullCarrierAndTrigger(ak));
             Assert.Equal(1, ak.KurokObj.FireCount);
             Assert.Equal(28, ak.MagazinObj.ammo_size);
             Assert.Equal(BulletEmmiter.State.zatvor, ak.BulletEmmiterObj.state);
@@ -320,9 +355,10 @@ namespace WeaponFieldStrip.Tests
 
             Frames(20);
             Assert.Equal(1, ak.KurokObj.FireCount);
-            PullTriggerAgain(ak);
+            PullTrigger(ak);
             Assert.Equal(2, ak.KurokObj.FireCount);
             Assert.Equal(27, ak.MagazinObj.ammo_size);
+            FireDryAndReload(ak);
         }
 
         [Fact]
