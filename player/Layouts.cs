@@ -168,32 +168,49 @@ namespace WeaponFieldStrip.Player
             ak74_USM usm = g.ak74USMObj;
             // the stock folds from open (0) to folded
             g.pp19StockObj.toAngle = new Vector3(0, 0, 170);
-            // the stops: magazine, receiver cover and trigger turn to 30; the hammer's on its sears at 20, 40, 50 and
-            // its end at 60; the selector's multi 20 and hold 40
+            // the stops: magazine, receiver cover and trigger turn to 30; the selector's multi 20 and hold 40
             g.pp19MagazineObj.toAngle = g.pp19RecieverCloserObj.toAngle = usm.ak74TriggerObj.toAngle = new Vector3(0, 30, 0);
-            usm.ak74HammerObj.frontSearAngle = new Vector3(0, 20, 0);
-            usm.ak74HammerObj.backSearAngle = new Vector3(0, 40, 0);
-            usm.ak74HammerObj.autoSearAngle = new Vector3(0, 50, 0);
-            usm.ak74HammerObj.toAngle = new Vector3(0, 60, 0);
             usm.ak74SelectorObj.toAngle = new Vector3(0, 40, 0);
             usm.ak74SelectorObj.multiAngle = new Vector3(0, 20, 0);
-            // the trigger's hitch in its cocked zone when the trigger rests; the sears' zones away from the hammer
+            // the hammer's stops where it bears on the sears (ak74_hammer's influence ranges): caught by the trigger's front
+            // sear at 56 (pushing the trigger to 28.5), by the back sear at 85, past the auto sear at 85.5 to its end at 85.8
+            ak74_hammer hammer = usm.ak74HammerObj;
+            hammer.frontSearAngle = new Vector3(0, 56, 0);
+            hammer.backSearAngle = new Vector3(0, 85, 0);
+            hammer.autoSearAngle = new Vector3(0, 85.5f, 0);
+            hammer.toAngle = new Vector3(0, 85.8f, 0);
+            // the trigger's hitch in its cocked zone from 24 to 30: pulled further, its sear lets the hammer go
             usm.ak74TriggerObj.HitchPoint.transform.parent = usm.ak74TriggerObj.transform;
             usm.ak74TriggerObj.HitchPoint.transform.localPosition = Vector3.forward;
             usm.ak74TriggerObj.CockedZoneObj.transform.position = new Vector3(0.5f, 0, 0.866f);
             usm.ak74TriggerObj.CockedZoneObj.size = Vector3.one * 0.2f;
-            usm.ak74AutoSearObj.SearCockedZoneObj.transform.position = usm.ak74BackSearObj.CockedZoneObj.transform.position = Vector3.up * 5;
-            // the slide's stops back along +x: reload 1, off its guide 2, free 3; the bolt's face (the round, the hammer's
-            // pusher) rides on it, and draws the round from the magazine's top (0.5) over its lips (1.5) into the chamber (0.4)
+            // on single the back sear (0 to 30) holds the hammer with its hitch in its cocked zone from 3 on: the hammer back
+            // turns it in (27 at 85) while the trigger is held, the trigger let go draws it out near its rest (past 24); on
+            // automatic it turns to its blocked point, out of the zone. The auto sear's zone lies away: the slide's pusher
+            // holds the hammer back until the slide is home
+            usm.ak74TriggerObj.onBackSearAngle = usm.ak74TriggerObj.toAngle;
+            ak74_backSear back = usm.ak74BackSearObj;
+            back.toAngle = new Vector3(0, 30, 0);
+            back.HitchPoint.transform.parent = back.transform;
+            back.HitchPoint.transform.localPosition = Vector3.forward;
+            back.CockedZoneObj.transform.position = new Vector3(0.28f, 0, 0.93f);
+            back.CockedZoneObj.size = new Vector3(0.45f, 0.2f, 0.15f);
+            back.ak74BackSearLookToBlockedPoint.transform.position = Vector3.forward;
+            usm.ak74AutoSearObj.SearCockedZoneObj.transform.position = Vector3.up * 5;
+            // the slide's stops back along +x: the end of its travel on safe and the reload stop 1, off its guide 2, free 3.
+            // The bolt's face (the round) and the hammer's pusher (0.1 across from the hammer's pivot, turning it past the
+            // back sear from 1.14) ride on it; behind the travel on safe it takes the magazine's top round (1.5), which goes into the chamber as
+            // the face passes 1.4 forward, and throws the case out at 1.8
             pp19Slider slider = g.pp19SliderObj;
             slider.reloadBounds.transform.position = Vector3.right;
             slider.predetachedBounds.transform.position = Vector3.right * 2;
             slider.detachedBounds.transform.GetChild(0).localPosition = Vector3.right * 3;
             g.pp19BulletEmmiterObj.ZatvorBulletPos.parent = slider.transform;
             g.pp19BulletEmmiterObj.ZatvorBulletPos.localPosition = Vector3.zero;
-            usm.ak74HammerObj.objSlidePusherPoint.transform.parent = slider.transform;
-            usm.ak74HammerObj.objSlidePusherPoint.transform.localPosition = Vector3.forward;
-            g.pp19BulletEmmiterObj.magazinBounds.transform.position = Vector3.right * 0.5f;
+            hammer.objSlidePusherPoint.transform.parent = slider.transform;
+            hammer.objSlidePusherPoint.transform.localPosition = Vector3.forward * 0.1f;
+            g.pp19BulletEmmiterObj.magazinBounds.transform.position = Vector3.right * 1.5f;
+            g.pp19BulletEmmiterObj.zatvorBounds.transform.GetChild(0).localPosition = Vector3.right * 1.8f;
             Transform feed = new GameObject("feed").transform;
             feed.parent = g.pp19BulletEmmiterObj.magazinBounds.transform.GetChild(0);
             feed.localPosition = Vector3.left * 1.1f;
@@ -204,6 +221,10 @@ namespace WeaponFieldStrip.Player
             g.pp19RecoilObj.preattachedBounds.transform.GetChild(0).localPosition = Vector3.left;
             g.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 1);
             g.pp19HandGuardObj.detachedBounds.transform.GetChild(0).localPosition = new Vector3(-1, 0, 1);
+            // the magazine, off where it comes out of the well, is carried away along -z to its box of rounds beside the
+            // weapon
+            g.pp19MagazineObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.back * 2;
+            g.pp19MagazineObj.reloadObject.transform.position = Vector3.back * 2.5f;
             // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at
             foreach (GameObject zone in new[] { g.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).gameObject,
                 slider.predetachedBounds.transform.GetChild(0).gameObject, g.pp19RecoilObj.ConnectZone,

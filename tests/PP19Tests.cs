@@ -10,13 +10,13 @@ namespace WeaponFieldStrip.Tests
         pp19GameCtrl pp;
         ak74_USM usm;
 
-        // the PP-19's scene as the player lays it out; the HUD's pause and resume start the clock
+        // the PP-19's scene as the player lays it out; a finger's click on the frame starts the clock
         void StartPP19(string mode)
         {
             pp = (pp19GameCtrl)Start("pp19", mode);
             usm = pp.ak74USMObj;
-            Host.Press("pause");
-            Host.Press("resume");
+            ControlsTests.Click(pp.pp19Rama.transform.position);
+            Assert.Equal(GameController.GameState.playing, pp.gameState);
         }
 
         // a finger put on the part at its position + from, moved by each move a frame, then lifted
@@ -39,13 +39,27 @@ namespace WeaponFieldStrip.Tests
             Touch(part, Vector3.zero, moves);
         }
 
+        const float Single = 0, Automatic = 20, Safe = 40;
+
+        // the selector turned by a finger to the setting's angle
+        void Select(float angle)
+        {
+            Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(Mathf.Sin(angle * Mathf.Deg2Rad), 0, Mathf.Cos(angle * Mathf.Deg2Rad)), Vector3.zero);
+        }
+
+        // the slide pulled back as far as it goes and let go
+        void Pull()
+        {
+            Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
+            Frames(3);
+        }
+
         // the selector off safety, the slide pulled back and let go: the chambered round thrown out or the next
         // one chambered, the hammer cocked
         void Charge()
         {
-            Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(Mathf.Sin(20 * Mathf.Deg2Rad), 0, Mathf.Cos(20 * Mathf.Deg2Rad)), Vector3.zero);
-            Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 0));
-            Frames(3);
+            Select(Automatic);
+            Pull();
         }
 
         // PP19_Tutor_dis: the magazine, the chamber check and the control click, the flash arrestor, the cover, the
@@ -141,25 +155,66 @@ namespace WeaponFieldStrip.Tests
             return flash;
         }
 
+        // the trigger pulled and held for the frames, then let go; returns the shots heard
+        int Hold(int frames)
+        {
+            AudioSource sound = pp.pp19BulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>();
+            int shots = sound.played.Count;
+            ak74_trigger trigger = usm.ak74TriggerObj;
+            trigger.onTouchDown(trigger.transform.position + new Vector3(1, 0, 0), trigger.transform.position, 1);
+            trigger.onTouch(trigger.transform.position + new Vector3(0, 0, 1));
+            Frames(frames);
+            trigger.onTouchUp();
+            Frames(20);
+            return sound.played.Count - shots;
+        }
+
         [Fact]
-        public void FiringGoesOnRoundByRoundLoudAndFlashingWithTheFlashArrestor()
+        public void SafeHoldsSingleFiresOnceAPullAutomaticFiresTheMagazineDryAndTheReloadedMagazineFiresOn()
         {
             StartPP19("firing");
-            Assert.Equal(64, pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size);
+            pp19MagazineBullets rounds = pp.pp19MagazineObj.pp19MagazineBulletsObj;
+            Assert.Equal(64, rounds.ammo_size);
             Charge();
             Assert.Equal(BulletEmmiter.State.zatvor, pp.pp19BulletEmmiterObj.state);
-            Assert.Equal(63, pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size);
+            Assert.Equal(63, rounds.ammo_size);
 
+            // on safe the slide stops short of the magazine's top round: the chambered round stays, the trigger is blocked
+            Select(Safe);
+            Pull();
+            Assert.Equal(BulletEmmiter.State.zatvor, pp.pp19BulletEmmiterObj.state);
+            Assert.Equal(63, rounds.ammo_size);
+            Assert.Equal(0, Hold(50));
+
+            // single: the held trigger fires once, a second pull once more
+            Select(Single);
+            Assert.Equal(1, Hold(100));
+            Assert.Equal(1, Hold(100));
+
+            // automatic: the held trigger fires on until the magazine is dry, each shot loud and its case thrown out
+            Select(Automatic);
+            Assert.Equal(62, Hold(400));
+            Assert.Equal(0, rounds.ammo_size);
+            Assert.Equal(BulletEmmiter.State.emmited, pp.pp19BulletEmmiterObj.state);
             pp19FlameEmmiter flame = (pp19FlameEmmiter)pp.pp19BulletFiredObj.FlameEmmiterObj;
-            Assert.True(Shoot());
-            Assert.True(Shoot());
-            AudioSource sound = flame.GetComponent<AudioSource>();
-            Assert.Equal(new[] { flame.NoizeFire, flame.NoizeFire }, sound.played);
+            Assert.All(flame.GetComponent<AudioSource>().played, clip => Assert.Same(flame.NoizeFire, clip));
             BulletShell[] shells = pp.pp19BulletEmmiterObj.bulletPoolObj.shells;
             Assert.True(shells[0].gameObject.activeSelf && shells[1].gameObject.activeSelf);
             Assert.Same(shells[1].shellMesh, shells[1].GetComponent<MeshFilter>().mesh);
-            Assert.Equal(BulletEmmiter.State.zatvor, pp.pp19BulletEmmiterObj.state);
-            Assert.Equal(61, pp.pp19MagazineObj.pp19MagazineBulletsObj.ammo_size);
+
+            // the empty magazine turned off (let go by the weapon, it stays empty), dropped by a finger on its box of rounds
+            // beside the weapon, and put back
+            Touch(pp.pp19MagazineObj, new Vector3(1, 0, 0), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            Frames(1);
+            Assert.Equal(0, rounds.ammo_size);
+            Touch(pp.pp19MagazineObj, Vector3.zero, new Vector3(0, 0, -1), new Vector3(0, 0, -1), Vector3.zero);
+            Frames(1);
+            Assert.Equal(64, rounds.ammo_size);
+            Touch(pp.pp19MagazineObj, Vector3.zero, new Vector3(1, 0, 1), new Vector3(1, 0, -2), new Vector3(0, 0, 2));
+            Assert.Equal(pp19Magazine.State.attached, pp.pp19MagazineObj.state);
+            Charge();
+            Assert.Equal(63, rounds.ammo_size);
+            Assert.True(Shoot());
         }
 
         [Fact]
@@ -171,6 +226,7 @@ namespace WeaponFieldStrip.Tests
             EarnTheAccessories();
             StartPP19("firing");
             Assert.True(pp.pp19SilencerObj.gameObject.activeSelf);
+            Assert.True(pp.pp19OpticsObj.gameObject.activeSelf);
 
             // the optics turn from the collimator to the magnifier and back at a touch
             Touch(pp.pp19OpticsObj, Vector3.zero);
