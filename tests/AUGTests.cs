@@ -1,6 +1,5 @@
 using Assets.Scripts;
 using UnityEngine;
-using WeaponFieldStrip.Player;
 using Xunit;
 
 namespace WeaponFieldStrip.Tests
@@ -9,12 +8,12 @@ namespace WeaponFieldStrip.Tests
     {
         augGameCtrl aug;
 
-        // the AUG's scene as the player lays it out; the HUD's pause and resume start the clock
+        // the AUG's scene as the player lays it out; a finger's click on the weapon's body starts the clock
         void StartAug(string mode)
         {
             aug = (augGameCtrl)Start("aug", mode);
-            Host.Press("pause");
-            Host.Press("resume");
+            ControlsTests.Click(aug.augRoot.transform.position);
+            Assert.Equal(GameController.GameState.playing, aug.gameState);
         }
 
         // a finger on the part moving it by delta each frame
@@ -24,6 +23,25 @@ namespace WeaponFieldStrip.Tests
             part.onTouchDown(p, p, 1);
             part.onTouch(p + delta);
             Frames(frames);
+            part.onTouchUp();
+        }
+
+        // a finger pressed on the part and lifted
+        static void Press(DetailController part)
+        {
+            part.onTouchDown(part.transform.position, part.transform.position, 1);
+            Frames(1);
+            part.onTouchUp();
+        }
+
+        // a finger carries the part by the offset and lets it go there
+        static void Carry(DetailController part, Vector3 offset)
+        {
+            Vector3 p = part.transform.position;
+            part.onTouchDown(p, p, 1);
+            part.onTouch(p + offset);
+            part.onTouch(p + offset);
+            Frames(1);
             part.onTouchUp();
         }
 
@@ -45,9 +63,7 @@ namespace WeaponFieldStrip.Tests
         {
             Drag(aug.magazineObj, new Vector3(1, 0, -1), 3);
             Charge();
-            aug.barrelLockObj.onTouchDown(aug.barrelLockObj.transform.position, aug.barrelLockObj.transform.position, 1);
-            Frames(1);
-            aug.barrelLockObj.onTouchUp();
+            Press(aug.barrelLockObj);
             Drag(aug.barrelObj, new Vector3(-1, 0, 0), 15);
             Drag(aug.reloaderObj, new Vector3(1, 0, 0));
             Drag(aug.reloaderObj, new Vector3(0, 0, 1), 12);
@@ -88,8 +104,7 @@ namespace WeaponFieldStrip.Tests
         public void AStepOutOfOrderCostsThePenalty()
         {
             StartAug("detaching");
-            aug.barrelLockObj.onTouchDown(aug.barrelLockObj.transform.position, aug.barrelLockObj.transform.position, 1);
-            Frames(1);
+            Press(aug.barrelLockObj);
             Drag(aug.barrelObj, new Vector3(-1, 0, 0), 15);
 
             Assert.Equal(augBarrel.State.detached, aug.barrelObj.state);
@@ -121,8 +136,27 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, ResultsController.getResult(PrefsController.CurrentWeapon.aug).disassembling);
         }
 
+        // the trigger pulled by a finger through the angle (its stop at 30) and held for the frames, then let go; returns
+        // the shots heard
+        int Hold(float angle, int frames)
+        {
+            AudioSource sound = aug.BulletFired.FlameEmmiterObj.GetComponent<AudioSource>();
+            int shots = sound.played.Count;
+            augUSM_Trigger trigger = aug.triggerObj;
+            Vector3 p = trigger.transform.position;
+            Vector3 pulled = p + new Vector3(Mathf.Sin(angle * Mathf.Deg2Rad), 0, Mathf.Cos(angle * Mathf.Deg2Rad));
+            trigger.onTouchDown(p + Vector3.forward, p, 1);
+            trigger.onTouch(pulled);
+            Frames(1);
+            trigger.onTouch(pulled);
+            Frames(frames);
+            trigger.onTouchUp();
+            Frames(20);
+            return sound.played.Count - shots;
+        }
+
         [Fact]
-        public void FiringGoesOnRoundByRoundWhileTheTriggerIsHeld()
+        public void SafeHoldsAPartPullFiresOnceAFullPullFiresTheMagazineDryAndTheReloadedMagazineFiresOn()
         {
             StartAug("firing");
             augMagazineBullets rounds = aug.magazineObj.MagazineBulletsObj;
@@ -132,23 +166,37 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(29, rounds.ammo_size);
             Assert.Equal(augUSM_Hammer.State.onFrontSear, aug.usmHammerObj.state);
 
-            // the trigger pulled to its stop: the hammer fires, the slide's recoil throws the case out and chambers the
-            // next round, which the hammer fires as long as the trigger is held
-            BulletShell[] shells = aug.BulletEmmiterObj.bulletPoolObj.shells;
-            aug.triggerObj.onTouchDown(new Vector3(0, 0, 1), new Vector3(0, 0, 1), 1);
-            aug.triggerObj.onTouch(new Vector3(1, 0, 0));
-            for (int i = 0; i < 100 && shells[1].GetComponent<MeshFilter>().mesh != shells[1].shellMesh; i++) Frames(1);
-            aug.triggerObj.onTouchUp();
-            Frames(20);
+            // on safe the trigger does not turn: nothing fires
+            Press(aug.safetyObj);
+            Assert.Equal(0, Hold(30, 50));
+            Press(aug.safetyObj);
 
+            // a part pull fires once (the back sear holds the hammer until the trigger is let go), a second one once more
+            Assert.Equal(1, Hold(20, 100));
+            Assert.Equal(1, Hold(20, 100));
+
+            // a full pull: the slide's recoil throws each case out and chambers the next round, which the hammer fires, until
+            // the magazine is dry
+            Assert.Equal(28, Hold(30, 400));
+            Assert.Equal(0, rounds.ammo_size);
+            Assert.Equal(BulletEmmiter.State.emmited, aug.BulletEmmiterObj.state);
+            BulletShell[] shells = aug.BulletEmmiterObj.bulletPoolObj.shells;
             Assert.Same(shells[0].shellMesh, shells[0].GetComponent<MeshFilter>().mesh);
-            Assert.Same(shells[1].shellMesh, shells[1].GetComponent<MeshFilter>().mesh);
-            Assert.NotSame(shells[2].shellMesh, shells[2].GetComponent<MeshFilter>().mesh);
-            Assert.Equal(BulletEmmiter.State.zatvor, aug.BulletEmmiterObj.state);
-            Assert.False(aug.BulletEmmiterObj.isBulletFired());
-            Assert.Equal(27, rounds.ammo_size);
-            // each shot's bullet passed the muzzle: two flashes and shots heard
-            Assert.Equal(2, aug.BulletFired.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
+            Assert.Same(shells[29].shellMesh, shells[29].GetComponent<MeshFilter>().mesh);
+
+            // the empty magazine off (let go by the weapon, it stays empty), carried by a finger onto its box of rounds
+            // beside the weapon and let go, put back; charged, the weapon fires again
+            Drag(aug.magazineObj, new Vector3(1, 0, -1), 3);
+            Frames(1);
+            Assert.Equal(0, rounds.ammo_size);
+            Carry(aug.magazineObj, Vector3.back * 2);
+            Frames(1);
+            Assert.Equal(30, rounds.ammo_size);
+            Drag(aug.magazineObj, new Vector3(-1, 0, 1), 3);
+            Assert.Equal(augMagazine.State.attached, aug.magazineObj.state);
+            Charge();
+            Assert.Equal(29, rounds.ammo_size);
+            Assert.Equal(1, Hold(20, 100));
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using Assets.Scripts;
 using UnityEngine;
-using WeaponFieldStrip.Player;
 using Xunit;
 
 namespace WeaponFieldStrip.Tests
