@@ -294,9 +294,18 @@ namespace WeaponFieldStrip.Player
             // the fired bullet flies forward out of the barrel, past the muzzle where it flashes
             g.bulletFiredObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.forward;
             Transform slide = g.slideObj.transform;
-            // the slide's travel runs back from where its spring holds it, to where its recoil stops
-            g.slideObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.left;
-            g.slideObj.attachedZaderzkaBounds.transform.GetChild(0).localPosition = Vector3.left;
+            // the slide's travel runs back from where its spring holds it to the slide stop's notch, and on from there to
+            // where its recoil stops
+            g.slideObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.left * 0.8f;
+            g.slideObj.attachedZaderzkaBounds.transform.position = Vector3.left * 0.8f;
+            g.slideObj.attachedZaderzkaBounds.transform.GetChild(0).position = Vector3.left;
+            // the slide stop rests down, rides up on the slide's side (offStopAngle, 1 past down), and rises into the notch
+            // (toAngle) when the notch, riding on the slide, is over it: from the notch back to the recoil's end
+            Glock17_slideStoper stop = g.slideStoperObj;
+            stop.toAngle = new Vector3(0, 10, 0);
+            stop.zaderjkaPoint.parent = slide;
+            stop.zaderjkaZone.transform.position = Vector3.left * 0.9f;
+            ((BoxCollider)stop.zaderjkaZone).size = new Vector3(0.25f, 1, 1);
             // the breech face and the firing pin with its travel ride on the slide; the trigger bar's sear that holds the
             // firing pin stays on the frame, so the slide's recoil takes the pin behind it
             g.slideObj.BulletPusherPos.parent = slide;
@@ -330,6 +339,8 @@ namespace WeaponFieldStrip.Player
             g.slideObj.ConnectToFramePoint.transform.parent = slide;
             g.slideObj.ConnectToFramePoint.transform.localPosition = new Vector3(-1, 0, 0.6f);
             // the recoil spring comes off back and goes on at the barrel's zone; the barrel comes off down and out
+            // the spring rides on the slide, its travel and the zone where it goes on with it
+            g.recoilSpringObj.attachedBounds.transform.parent = slide;
             g.recoilSpringObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.left * 0.3f;
             g.barrelObj.preAttachedBounds.transform.GetChild(0).localPosition = Vector3.back * 0.1f;
             g.barrelObj.preDetachedBounds.transform.position = g.barrelObj.preAttachedBounds.transform.GetChild(0).position;
@@ -350,6 +361,10 @@ namespace WeaponFieldStrip.Player
             g.bulletEmmiterObj.magazinBounds.transform.GetChild(0).localPosition = Vector3.left * 0.2f;
             g.uncouplerObj.sliderUncouplerZone.transform.parent = slide;
             g.uncouplerObj.sliderUncouplerZone.transform.position = g.uncouplerObj.transform.position + Vector3.right;
+            // out of the grip the magazine falls down (-z) along its way, to the box of rounds beside the weapon, where a
+            // finger drops it
+            g.magazineObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.back * 2;
+            g.magazineObj.reloadObject.transform.position = Vector3.back * 2.5f;
             // the rounds' places in the magazine, each under the one above it, the top one at the lips
             Glock17_bulletInMagazine[] rounds = g.magazineObj.objPodavatel.bullets;
             rounds[0].startPosition.name = "buletPosFinish";

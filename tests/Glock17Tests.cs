@@ -10,7 +10,9 @@ namespace WeaponFieldStrip.Tests
         static Glock17GameController Glock(string mode)
         {
             Glock17GameController g = (Glock17GameController)Start("glock17", mode);
-            g.Resume();
+            // the first touch (on the frame) starts the clock
+            ControlsTests.Click(g.Glock17_rama.transform.position);
+            Assert.Equal(GameController.GameState.playing, g.gameState);
             Frames(25);
             return g;
         }
@@ -37,6 +39,25 @@ namespace WeaponFieldStrip.Tests
             Frames(5);
         }
 
+        // the magazine out, dropped on the box of rounds beside the weapon, and back in; then the slide stop pressed down
+        static void Reload(Glock17GameController g)
+        {
+            Drag(g.magazineLockObj, Vector3.up);
+            Drag(g.magazineObj, Vector3.back);
+            Assert.Equal(Glock17_magazine.State.detached, g.magazineObj.state);
+            Drag(g.magazineObj, Vector3.back, Vector3.back);
+            Assert.Equal(17, g.magazineObj.ammo_size);
+            Drag(g.magazineObj, Vector3.forward, Vector3.forward);
+            Assert.Equal(Glock17_magazine.State.attached, g.magazineObj.state);
+            Assert.Equal(Glock17_slide.State.attached_zaderzka, g.slideObj.state);
+            Vector3 p = g.slideStoperObj.transform.position;
+            g.slideStoperObj.onTouchDown(p + Vector3.right, p, 1);
+            g.slideStoperObj.onTouch(p + Quaternion.Euler(0, -30, 0) * Vector3.right);
+            Frames(5);
+            g.slideStoperObj.onTouchUp();
+            Frames(25);
+        }
+
         // the slide lock pushed down, and the slide drawn off forward
         static void RemoveSlide(Glock17GameController g)
         {
@@ -53,6 +74,10 @@ namespace WeaponFieldStrip.Tests
             PullTrigger(g);
             ReleaseTrigger(g);
             RemoveSlide(g);
+            // the slide laid aside takes its spring with it
+            Drag(g.slideObj, Vector3.back * 0.4f, Vector3.back * 0.4f);
+            Assert.NotEqual(Vector3.zero, g.slideObj.transform.position);
+            Assert.Equal(g.slideObj.transform.position, g.recoilSpringObj.transform.position);
             Drag(g.recoilSpringObj, Vector3.left, Vector3.left);
             Drag(g.barrelObj, Vector3.back, Vector3.back, Vector3.back);
         }
@@ -125,7 +150,8 @@ namespace WeaponFieldStrip.Tests
         }
 
         // the slide racked chambers a round; each pull of the trigger fires once, the slide's recoil throws the case out and
-        // chambers the next, and the trigger fires again only once let go
+        // chambers the next, and the trigger fires again only once let go; the last shot leaves the slide held open on its
+        // stop, until a reloaded magazine is in and the stop is pressed down
         [Fact]
         public void TheTriggerFiresShotAfterShotAsTheSlideCycles()
         {
@@ -153,6 +179,23 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(14, g.magazineObj.ammo_size);
             // each shot's bullet passed the muzzle: two flashes and shots heard
             Assert.Equal(2, g.bulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
+
+            for (int shot = 3; shot <= 17; shot++)
+            {
+                ReleaseTrigger(g);
+                Assert.Equal(Glock17_slide.State.attached, g.slideObj.state);
+                PullTrigger(g);
+            }
+            Assert.Equal(17, g.bulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
+            Assert.Equal(Glock17_slide.State.attached_zaderzka, g.slideObj.state);
+            Assert.Equal(g.slideObj.attachedZaderzkaBounds.transform.position, g.slideObj.transform.position);
+            ReleaseTrigger(g);
+            Reload(g);
+            Assert.True(g.slideObj.isSlideOnFirePosition());
+            Assert.Equal(16, g.magazineObj.ammo_size);
+            PullTrigger(g);
+            Assert.Equal(18, g.bulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
+            Assert.Equal(15, g.magazineObj.ammo_size);
         }
 
         [Fact]
