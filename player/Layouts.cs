@@ -361,8 +361,9 @@ namespace WeaponFieldStrip.Player
             g.bulletEmmiterObj.magazinBounds.transform.GetChild(0).localPosition = Vector3.left * 0.2f;
             g.uncouplerObj.sliderUncouplerZone.transform.parent = slide;
             g.uncouplerObj.sliderUncouplerZone.transform.position = g.uncouplerObj.transform.position + Vector3.right;
-            // out of the grip the magazine falls down (-z) along its way, to the box of rounds beside the weapon, where a
-            // finger drops it
+            // the magazine as the scene holds it, loaded (an empty one raises the slide stop); out of the grip it falls
+            // down (-z) along its way, to the box of rounds beside the weapon, where a finger drops it
+            g.magazineObj.ammo_size = g.magazineObj.MAX_AMMO;
             g.magazineObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.back * 2;
             g.magazineObj.reloadObject.transform.position = Vector3.back * 2.5f;
             // the rounds' places in the magazine, each under the one above it, the top one at the lips
@@ -427,12 +428,34 @@ namespace WeaponFieldStrip.Player
             g.disconnectorObj.disconnectorPushPointAssist.transform.parent = slide;
             g.disconnectorObj.disconnectorPushPointAssist.transform.position = battery;
             SetBounds(g.disconnectorObj.disconnectorPushPoint.moveBoundsObj, battery, battery + Vector3.left * 0.2f);
-            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at,
-            // each where its part goes on; the parts carry their connect points; the slide's connect point over its zone,
-            // the slide stop's over its own
+            // the slide comes off forward along the rails to where it leaves the frame, the zone where it goes on
+            // again; its connect point rides on it
+            SetBounds(g.slideObj.preDetachedBounds, battery + Vector3.right * 0.8f, battery);
+            g.slideObj.connectZone.transform.position = battery + Vector3.right * 0.8f;
+            g.slideObj.connectPoint.transform.parent = slide;
+            // going on, the slide's connect point passes the safety's start halfway: the slide pushes the safety off
+            g.slideObj.safetyStartPosition.transform.position = battery + Vector3.right * 0.4f;
+            // in the slide ride the ways and zones of the parts that go into it, each from its seat: the barrel
+            // (seated, and out forward and down; its link's place as it goes in), the bushing (out forward), the recoil
+            // plug (out forward) and the guide (out back); the spring's way and zone ride on the guide (off forward)
+            g.barrelObj.AttachedBounds.transform.GetChild(0).localPosition = Vector3.zero;
+            g.barrelObj.PreAttachBounds.transform.GetChild(0).localPosition = new Vector3(0.3f, 0, -0.3f);
+            g.barrelBushingObj.AttachBounds.transform.GetChild(0).localPosition = Vector3.right * 0.3f;
+            g.recoilPlugObj.AttachedBounds.transform.GetChild(0).localPosition = Vector3.right * 0.3f;
+            g.recoilGuideObj.PreDetachedBounds.transform.GetChild(0).localPosition = Vector3.left * 0.5f;
+            g.recoilSpringObj.AttachedBounds.transform.GetChild(0).localPosition = Vector3.right * 0.3f;
             g.recoilSpringObj.ConnectZone.transform.position = g.recoilSpringObj.AttachedBounds.transform.position;
             g.recoilGuideObj.ConnectZone.transform.position = g.recoilGuideObj.PreDetachedBounds.transform.position;
             g.recoilPlugObj.ConnectZone.transform.position = g.recoilPlugObj.AttachedBounds.transform.position;
+            foreach (GameObject onSlide in new[] { g.barrelObj.AttachedBounds, g.barrelObj.PreAttachBounds, g.barrelObj.BarrelLinkUnmovePoint,
+                g.barrelBushingObj.AttachBounds, g.recoilPlugObj.AttachedBounds, g.recoilPlugObj.ConnectZone.gameObject,
+                g.recoilGuideObj.AttachedOnSlideBounds, g.recoilGuideObj.PreDetachedBounds, g.recoilGuideObj.ConnectZone.gameObject })
+            {
+                onSlide.transform.parent = slide;
+            }
+            g.recoilSpringObj.AttachedBounds.transform.parent = g.recoilSpringObj.ConnectZone.transform.parent = g.recoilGuideObj.transform;
+            // the zones where the parts connect, on the layer that DetailController.isPointCollidesFromCamera looks at,
+            // each where its part goes on; the parts carry their connect points
             foreach (GameObject zone in new[] { g.slideObj.connectZone.gameObject, g.barrelObj.PreAttachBounds.transform.GetChild(0).gameObject,
                 g.barrelBushingObj.AttachBounds, g.recoilSpringObj.ConnectZone.gameObject, g.recoilGuideObj.ConnectZone.gameObject,
                 g.recoilPlugObj.ConnectZone.gameObject, g.slideStopObj.attachBounds.transform.GetChild(0).gameObject, g.magazineObj.predetachedBounds })
@@ -444,10 +467,37 @@ namespace WeaponFieldStrip.Player
             g.recoilSpringObj.ConnectPoint.transform.parent = g.recoilSpringObj.transform;
             g.recoilGuideObj.ConnectPoint.transform.parent = g.recoilGuideObj.transform;
             g.recoilPlugObj.ConnectPoint.transform.parent = g.recoilPlugObj.transform;
-            g.slideObj.connectPoint.transform.position = g.slideObj.connectZone.transform.position;
-            g.slideStopObj.disconnectPoint.transform.position = g.slideStopObj.DisconnectZone.transform.position;
-            // the magazine's way in ends where it seats
-            g.magazineObj.predetachedBounds.transform.GetChild(0).position = g.magazineObj.attachedBounds.transform.position;
+            // the bushing turns from where it locks the recoil plug to where it lets the plug out
+            g.barrelBushingObj.RemovingSpringAngle = new Vector3(30, 0, 0);
+
+            // the slide stop rests down (toAngle, as it goes on), rides up on the slide's side (offStopAngle) and rises
+            // into the slide's hold-open notch (toward onStopAngle); taken off it turns further down (toDetachAngle),
+            // after its pin has come out a little along its -up
+            m1911SlideStop stop = g.slideStopObj;
+            stop.toAngle = stop.toAttachAngle = new Vector3(0, 10, 0);
+            stop.offStopAngle = new Vector3(0, 15, 0);
+            stop.onStopAngle = new Vector3(0, 25, 0);
+            stop.attachBounds.transform.GetChild(0).localPosition = Vector3.down * 0.05f;
+            // its lug lies under the slide once the slide is out of battery; the hold-open notch rides on the slide and
+            // comes over the lug from where the slide meets the stop (0.8 back) to its full recoil
+            stop.SlideStopPoint.position = battery + Vector3.left * 0.6f;
+            stop.slideStopZone.transform.position = battery + Vector3.right * 0.3f;
+            ((BoxCollider)stop.slideStopZone).size = new Vector3(0.3f, 0.1f, 0.1f);
+            stop.slideStopZone.transform.parent = slide;
+            // the disassembly notch rides on the slide and meets the stop's ledge 0.2 back from battery, where the stop
+            // comes out or goes in and holds the slide
+            stop.disconnectPoint.transform.parent = slide;
+            stop.DisconnectZone.transform.position = battery + Vector3.left * 0.2f;
+            ((BoxCollider)stop.DisconnectZone).size = new Vector3(0.1f, 1, 1);
+            g.slideObj.slideStopConnectPosition.transform.position = battery + Vector3.left * 0.2f;
+
+            // the magazine as the scene holds it, loaded (an empty one raises the slide stop); its way in ends where it
+            // seats, and out of the grip it falls down (-z) along its way to the box of rounds, where a finger drops it
+            m1911Magazine magazine = g.magazineObj;
+            magazine.ammo_size = magazine.MAX_AMMO;
+            magazine.predetachedBounds.transform.GetChild(0).position = magazine.attachedBounds.transform.position;
+            magazine.detachedBounds.transform.GetChild(0).localPosition = Vector3.back * 2;
+            magazine.reloadObject.transform.position = Vector3.back * 2.5f;
 
             void SetBounds(GameObject bounds, Vector3 from, Vector3 to)
             {

@@ -1,6 +1,5 @@
 using Assets.Scripts;
 using UnityEngine;
-using WeaponFieldStrip.Player;
 using Xunit;
 using static WeaponFieldStrip.Tests.TTTests;
 
@@ -13,21 +12,23 @@ namespace WeaponFieldStrip.Tests
         void StartM1911(string mode)
         {
             g = (m1911GameCtrl)Start("m1911a1", mode);
-            Host.Press("resume");
+            // the first touch (on the frame) starts the clock
+            ControlsTests.Click(g.M1911A1_frame.transform.position);
+            Assert.Equal(GameController.GameState.playing, g.gameState);
         }
 
-        // takes the part where its step puts it and moves it a touch along its parent's x and z, for a frame
-        static void Touch(DetailController part, Vector3 at, float x, float z)
+        static readonly Vector3 Forward = Vector3.right * 0.5f, Back = Vector3.left * 0.5f;
+
+        // a finger put on the part at the offset from it, moved to the other offset, held for the frames, and let go
+        static void Swipe(DetailController part, Vector3 from, Vector3 to, int frames)
         {
-            part.transform.position = at;
-            Transform p = part.transform.parent;
-            part.onTouchDown(at, at, 1);
-            part.onTouch(at + (p.right * x + p.forward * z) * 2e-6f);
-            Frames(1);
+            Vector3 p = part.transform.position;
+            part.onTouchDown(p + from, p, 1);
+            part.onTouch(p + to);
+            Frames(frames);
             part.onTouchUp();
-            Frames(5);
+            Frames(1);
         }
-
 
         // the magazine catch pressed, the magazine drawn out
         void RemoveMagazine()
@@ -64,45 +65,58 @@ namespace WeaponFieldStrip.Tests
             Frames(30);
         }
 
-        // the strip in the order of M1911A1_Tutor_dis; with the recoil plug out, the slide stop's lever is pushed out of
-        // its zone first
+        // the strip in the order of M1911A1_Tutor_dis
         void Strip()
         {
             RemoveMagazine();
             RackSlide();
-            Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, 1, 0);
-            Touch(g.recoilPlugObj, End(g.recoilPlugObj.AttachedBounds), 1, 0);
-            Touch(g.slideStopObj, g.slideStopObj.transform.position, 0, -1);
-            Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), 1, -1);
-            Touch(g.slideObj, g.slideObj.attachedBlockedBounds.transform.position, 1, 1);
-            Touch(g.slideObj, g.slideObj.preDetachedBounds.transform.position, 1, 1);
-            Touch(g.recoilGuideObj, End(g.recoilGuideObj.PreDetachedBounds), -1, 0);
-            Touch(g.recoilSpringObj, End(g.recoilSpringObj.AttachedBounds), 1, 0);
-            Touch(g.barrelBushingObj, End(g.barrelBushingObj.AttachBounds), 1, 0);
-            Touch(g.barrelObj, g.barrelObj.PreAttachBounds.transform.position, 1, -1);
-            Touch(g.barrelObj, End(g.barrelObj.PreAttachBounds), 1, 0);
+            // the bushing turned part way still locks the recoil plug; turned all the way, it lets the plug out forward
+            Drag(g.barrelBushingObj, Vector3.right * 0.1f);
+            Assert.Equal(m1911BarrelBushing.State.attached, g.barrelBushingObj.state);
+            Drag(g.barrelBushingObj, Vector3.right * 0.1f, Vector3.right * 0.1f, Vector3.right * 0.1f);
+            Drag(g.recoilPlugObj, Vector3.right * 0.2f, Vector3.right * 0.2f);
+            // the slide stop pushed out: with the slide in battery it stays in; with the slide drawn back until its
+            // notch meets the stop's ledge the stop's pin comes out, and the stop turned down comes off
+            Drag(g.slideStopObj, Vector3.back * 0.1f);
+            Assert.Equal(m1911SlideStop.State.not_pushed_by_mag, g.slideStopObj.state);
+            Drag(g.slideObj, Vector3.left * 0.1f);
+            Drag(g.slideStopObj, Vector3.back * 0.1f);
+            Frames(20);
+            Swipe(g.slideStopObj, Vector3.back, new Vector3(0.5f, 0, -1.5f), 1);
+            // the slide off forward along the rails and up; out of it the guide back, the spring off the guide forward,
+            // the bushing forward, the barrel forward and down
+            Vector3 off = new Vector3(0.5f, 0, 0.5f);
+            Drag(g.slideObj, off, off, off);
+            Drag(g.recoilGuideObj, Back, Back);
+            Drag(g.recoilSpringObj, Vector3.right * 0.3f, Vector3.right * 0.3f);
+            Drag(g.barrelBushingObj, Vector3.right * 0.3f, Vector3.right * 0.3f);
+            Drag(g.barrelObj, new Vector3(0.3f, 0, -0.3f), new Vector3(0.3f, 0, -0.3f));
         }
 
-        // the assembly in the order of M1911A1_Tutor_ass: where a part goes on, a first touch brings its connect point onto
-        // its zone and a second seats it
+        // the assembly in the order of M1911A1_Tutor_ass; the slide is laid at the frame's front, where the parts go
+        // into it (each taken to it along its own way, then pushed in), and from where it goes on the frame
         void Assemble()
         {
-            Touch(g.barrelObj, End(g.barrelObj.PreAttachBounds), -1, 0);
-            Touch(g.barrelObj, g.barrelObj.PreAttachBounds.transform.position, -1, 1);
-            Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, -1, 0);
-            Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, -1, 0);
-            Touch(g.recoilSpringObj, g.recoilSpringObj.AttachedBounds.transform.position, -1, 0);
-            Touch(g.recoilSpringObj, g.recoilSpringObj.AttachedBounds.transform.position, -1, 0);
-            Touch(g.recoilGuideObj, g.recoilGuideObj.PreDetachedBounds.transform.position, 1, 0);
-            Touch(g.recoilGuideObj, g.recoilGuideObj.PreDetachedBounds.transform.position, 1, 0);
-            Touch(g.slideObj, g.slideObj.connectPoint.transform.position, -1, -1);
-            Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), -1, 1);
-            Touch(g.slideStopObj, End(g.slideStopObj.attachBounds), 0, 1);
-            Touch(g.recoilPlugObj, g.recoilPlugObj.AttachedBounds.transform.position, -1, 0);
-            Touch(g.recoilPlugObj, g.recoilPlugObj.AttachedBounds.transform.position, -1, 0);
-            Touch(g.barrelBushingObj, g.barrelBushingObj.AttachBounds.transform.position, -1, 0);
-            Touch(g.magazineObj, g.magazineObj.predetachedBounds.transform.position, 0, 1);
-            Touch(g.magazineObj, g.magazineObj.attachedBounds.transform.position, 0, 1);
+            Drag(g.slideObj, Forward, Forward, Forward);
+            Drag(g.barrelObj, Forward, Forward, new Vector3(-0.05f, 0, 0.05f));
+            Drag(g.barrelBushingObj, Forward, Forward, Vector3.left * 0.05f);
+            Drag(g.recoilSpringObj, Back, Back, Vector3.left * 0.05f);
+            Drag(g.recoilGuideObj, Forward, Forward, Vector3.right * 0.05f);
+            // the slide goes on only from the frame's front: pushed on from behind it, it stays off
+            Vector3 on = new Vector3(-0.5f, 0, -0.5f);
+            Drag(g.slideObj, Back, Back, on);
+            Assert.Equal(m1911Slide.State.detached, g.slideObj.state);
+            Drag(g.slideObj, Forward, Forward, on, on, on);
+            // the slide stop put in through the barrel link; the slide drawn back until its notch meets the stop's
+            // ledge, and the stop turned up and pushed home
+            Drag(g.slideStopObj, new Vector3(-0.1f, 0, 0.1f));
+            Frames(15);
+            Drag(g.slideObj, Vector3.left * 0.1f);
+            Swipe(g.slideStopObj, Vector3.left, Quaternion.Euler(0, 30, 0) * Vector3.left, 1);
+            // the recoil plug pushed in, and the bushing turned over it; the magazine
+            Drag(g.recoilPlugObj, Vector3.left * 0.3f, Vector3.left * 0.3f, Vector3.left * 0.3f);
+            Drag(g.barrelBushingObj, Vector3.left * 0.1f, Vector3.left * 0.1f, Vector3.left * 0.1f);
+            Drag(g.magazineObj, Vector3.forward, Vector3.forward);
         }
 
         [Fact]
@@ -155,9 +169,10 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, ResultsController.getResult(PrefsController.CurrentWeapon.m1911a1).disassembling);
         }
 
-        // the slide racked chambers a round and cocks the hammer; the trigger lets the sear off the hammer, which drives the
-        // firing pin; the slide's recoil throws the case out, cocks the hammer, and chambers the next round, while the
-        // disconnector holds the sear on the hammer until the trigger is let go
+        // the slide racked chambers a round and cocks the hammer; the trigger lets the sear off the hammer, which
+        // drives the firing pin; the slide's recoil throws the case out, cocks the hammer, and chambers the next round,
+        // while the disconnector holds the sear on the hammer until the trigger is let go; the last shot leaves the
+        // slide held open on its stop, until a reloaded magazine is in and the stop is pressed down
         [Fact]
         public void TheTriggerFiresShotAfterShotAsTheSlideCycles()
         {
@@ -187,7 +202,35 @@ namespace WeaponFieldStrip.Tests
             Assert.True(round.bulletPoolObj.shells[1].gameObject.activeSelf);
             Assert.Equal(g.magazineObj.MAX_AMMO - 3, g.magazineObj.ammo_size);
             // each shot's bullet passed the muzzle: two flashes and shots heard
-            Assert.Equal(2, g.BulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);
+            AudioSource shots = g.BulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>();
+            Assert.Equal(2, shots.played.Count);
+
+            for (int shot = 3; shot <= 7; shot++)
+            {
+                ReleaseTrigger();
+                Assert.Equal(m1911Slide.State.attached_with_barrel, g.slideObj.state);
+                PullTrigger();
+            }
+            Assert.Equal(7, shots.played.Count);
+            Assert.Equal(m1911Slide.State.attached_stoper, g.slideObj.state);
+            Assert.Equal(g.slideObj.attachedStoperBounds.transform.position, g.slideObj.transform.position);
+            ReleaseTrigger();
+            // the magazine out, dropped on the box of rounds beside the weapon, and back in: the slide stays open
+            RemoveMagazine();
+            Assert.Equal(m1911Magazine.State.detached, g.magazineObj.state);
+            Drag(g.magazineObj, Vector3.back, Vector3.back);
+            Assert.Equal(7, g.magazineObj.ammo_size);
+            Drag(g.magazineObj, Vector3.forward, Vector3.forward);
+            Assert.Equal(m1911Magazine.State.attached, g.magazineObj.state);
+            Assert.Equal(m1911Slide.State.attached_stoper, g.slideObj.state);
+            // the slide stop pressed down: the slide goes forward and chambers a round, which the trigger fires
+            Swipe(g.slideStopObj, Vector3.right, Quaternion.Euler(0, -30, 0) * Vector3.right, 5);
+            Frames(25);
+            Assert.True(g.slideObj.isOnFirePosition());
+            Assert.Equal(6, g.magazineObj.ammo_size);
+            PullTrigger();
+            Assert.Equal(8, shots.played.Count);
+            Assert.Equal(5, g.magazineObj.ammo_size);
         }
 
         [Fact]
