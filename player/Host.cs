@@ -283,9 +283,10 @@ namespace WeaponFieldStrip.Player
         }
 
         /// <summary>Presses a HUD button (GUIController's action* methods) or Escape; false, and nothing done, when the
-        /// button is not shown.</summary>
+        /// button is not shown (none is once the weapon's scene is left).</summary>
         public static bool Press(string action)
         {
+            if (!Game) return false;
             GUIController gui = Game.guiCtrl;
             GameObject button = action == "resume" ? gui.btnResume : action == "transparent" ? gui.btnTransparent
                 : action == "timescale" ? gui.btnTimeScale : null;

@@ -105,6 +105,8 @@ namespace WeaponFieldStrip.Tests
             Frames(1);
             Assert.Equal(1, GoogleMobileAdsController.interstitialsShown);
             Assert.NotNull(Host.Menu);
+            // back on the menu the HUD's buttons are gone
+            Assert.False(Host.Press("timescale"));
         }
 
         [Fact]
