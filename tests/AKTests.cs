@@ -30,10 +30,16 @@ namespace WeaponFieldStrip.Tests
             }
         }
 
-        // a finger turns the part to the angle; its own update takes the state from there
+        // a finger turns the lever by an arc about its pivot, five degrees a frame, the way to the angle (or to the
+        // lever's stop short of it), and lets it go; its own update takes the state from there
         internal static Action Turn(DetailController part, Vector3 angle)
         {
-            return () => part.transform.localEulerAngles = angle;
+            return () =>
+            {
+                Down(part);
+                Twist(angle.y - part.transform.localEulerAngles.y);
+                Up(0);
+            };
         }
 
         static DetailController held;
@@ -78,7 +84,7 @@ namespace WeaponFieldStrip.Tests
             }
         }
 
-        internal static void Up(int frames = 20)
+        internal static void Up(int frames = 15)
         {
             held.onTouchUp();
             Frames(frames);

@@ -201,22 +201,21 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(rest, rama.transform.position);
             Assert.Equal(m4a1Kurok.State.trigged, g.KurokObj.state);
 
-            // on safe the trigger stops short of firing
-            g.PerevodchicObj.transform.localEulerAngles = g.PerevodchicObj.holdAngle;
-            Frames(5);
+            // a finger turns the selector to safe: the trigger stops short of firing; then on to single
+            AKTests.Do(AKTests.Turn(g.PerevodchicObj, g.PerevodchicObj.holdAngle));
             PullTrigger(g.KryuchokObj);
             g.KryuchokObj.onTouchUp();
             Frames(30);
             Assert.Equal(0, rama.firecounter);
-            g.PerevodchicObj.transform.localEulerAngles = g.PerevodchicObj.singleAngle;
-            Frames(5);
+            AKTests.Do(AKTests.Turn(g.PerevodchicObj, g.PerevodchicObj.singleAngle));
             Assert.Equal(m4a1Perevodchic.State.single, g.PerevodchicObj.state);
 
-            // single, held: one shot; the case out, the next round chambered, the carrier closed
+            // single, held: one shot; the case thrown out, the next round chambered, the carrier closed
             PullTrigger(g.KryuchokObj);
             Frames(30);
             Assert.Equal(1, rama.firecounter);
-            Assert.True(round.bulletPoolObj.shells[0].gameObject.activeSelf);
+            BulletShell thrown = round.bulletPoolObj.shells[0];
+            Assert.Same(thrown.shellMesh, thrown.GetComponent<MeshFilter>().mesh);
             Assert.Equal(BulletEmmiter.State.zatvor, round.state);
             Assert.False(round.isBulletFired());
             Assert.Equal(28, g.MagazinObj.ammo_size);
