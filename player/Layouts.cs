@@ -824,6 +824,10 @@ namespace WeaponFieldStrip.Player
             g.slideObj.attachedWithoutBarrelBounds.transform.GetChild(0).localPosition = Vector3.left * 0.4f;
             g.slideObj.attachedStoperBounds.transform.position = Vector3.left * 0.5f;
             g.slideObj.attachedStoperBounds.transform.GetChild(0).localPosition = Vector3.left * 0.1f;
+            // with the slide stop out, the slide comes off the frame where it stands in battery, and the barrel out of the
+            // slide where it stands in it: a finger's step on along +x (and +z, -z) takes each off
+            g.slideObj.preDetachedBounds.transform.GetChild(0).localPosition = Vector3.zero;
+            g.barrelObj.AttachedBounds.transform.GetChild(0).localPosition = Vector3.zero;
             // on the slide ride the breech face and, beside the hammer, the point that cocks it
             g.slideObj.BulletPusherPos.parent = g.slideObj.transform;
             g.hammerObj.objSlidePusherPoint.transform.position = Vector3.forward * 0.2f;

@@ -1,3 +1,4 @@
+using System.Linq;
 using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
@@ -8,7 +9,8 @@ namespace WeaponFieldStrip.Tests
     public class TTTests : GameTest
     {
         ttGameCtrl g;
-        static readonly Vector3 Nudge = new Vector3(1e-6f, 0, 1e-6f);
+        // a finger's step: Drag moves the touch by twice it, a tenth of a unit a frame along x and z
+        static readonly Vector3 Nudge = new Vector3(0.05f, 0, 0.05f);
 
         // the first touch (on the frame) starts the clock
         void StartTT(string mode)
@@ -53,7 +55,7 @@ namespace WeaponFieldStrip.Tests
         void CockAndPullTheSlide()
         {
             Turn(g.hammerObj, -5, 10);
-            Drag(g.slideObj, Vector3.left * 0.2f, Vector3.left * 0.2f);
+            Drag(g.slideObj, Steps(8, -1, 0));
             Frames(20);
         }
 
@@ -79,38 +81,39 @@ namespace WeaponFieldStrip.Tests
 
         internal static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
         static Vector3 Small(float x, float z) { return Vector3.Scale(Nudge, new Vector3(x, 0, z)); }
+        static Vector3[] Steps(int n, float x, float z) { return Enumerable.Repeat(Small(x, z), n).ToArray(); }
 
         // the strip in the order of TT_Tutor_dis
         void Strip()
         {
-            Drag(g.magazineObj, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            Drag(g.magazineObj, Steps(12, -1, -1));
             CockAndPullTheSlide();
-            Drag(g.slideStopSpringObj, new Vector3(1, 0, 0));
+            Drag(g.slideStopSpringObj, Steps(6, 1, 0));
             // the stop, its spring open, drawn out: its own spring drives it down out of the frame, and then it comes off
             Drag(g.slideStopObj, Small(1, -1));
             Frames(10);
             Drag(g.slideStopObj, Small(1, -1));
             Drag(g.slideObj, Small(1, 1));
-            Drag(g.recoilGuideObj, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            Drag(g.bushingObj, Vector3.right, Vector3.right, Vector3.right);
-            Drag(g.barrelObj, Small(1, -1), Vector3.right, Vector3.right);
-            Drag(g.housingObj, new Vector3(1, 0, 1), new Vector3(1, 0, 1));
+            Drag(g.recoilGuideObj, Steps(6, -1, -1));
+            Drag(g.bushingObj, Steps(12, 1, 0));
+            Drag(g.barrelObj, [Small(1, -1), .. Steps(12, 1, 0)]);
+            Drag(g.housingObj, Steps(12, 1, 1));
         }
 
         // the assembly in the order of TT_Tutor_ass, each part taken from where it lies over the zone where it goes in
         void Assemble()
         {
-            Drag(g.housingObj, Vector3.right, Vector3.right, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            Drag(g.barrelObj, Vector3.right, Small(-1, 1), new Vector3(-1, 0, 1));
-            Drag(g.bushingObj, Vector3.left, Vector3.left, Vector3.left);
-            Drag(g.recoilGuideObj, Small(1, 1), new Vector3(1, 0, 1), new Vector3(1, 0, 1));
+            Drag(g.housingObj, [.. Steps(12, 1, 0), .. Steps(12, -1, -1)]);
+            Drag(g.barrelObj, [.. Steps(12, 1, 0), Small(-1, 1), .. Steps(12, -1, 1)]);
+            Drag(g.bushingObj, Steps(12, -1, 0));
+            Drag(g.recoilGuideObj, Steps(6, 1, 1));
             Drag(g.slideObj, Small(-1, -1));
             // the stop put in through the slide and the barrel link: its spring drives it down, and it is pushed home
             Drag(g.slideStopObj, Small(-1, 1));
             Frames(10);
             Drag(g.slideStopObj, Small(0, 1));
-            Drag(g.slideStopSpringObj, Vector3.left, Vector3.left);
-            Drag(g.magazineObj, Vector3.forward, Vector3.forward, Small(0, 1));
+            Drag(g.slideStopSpringObj, Steps(6, -1, 0));
+            Drag(g.magazineObj, Steps(20, 0, 1));
         }
 
         [Fact]
@@ -172,7 +175,7 @@ namespace WeaponFieldStrip.Tests
         public void OnItsSafetyNotchTheHammerHoldsTheSlideShutAndDoesNotFall()
         {
             StartTT("detaching");
-            Drag(g.slideObj, Vector3.left * 0.2f, Vector3.left * 0.2f);
+            Drag(g.slideObj, Steps(8, -1, 0));
             Squeeze();
             g.triggerObj.onTouchUp();
             Frames(60);
@@ -239,9 +242,9 @@ namespace WeaponFieldStrip.Tests
 
             // the empty magazine drawn out and dropped on the box of rounds, the full one put back: the slide stays open
             // and the top round rises before the breech face
-            Drag(g.magazineObj, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            Drag(g.magazineObj, Steps(20, -1, -1));
             Assert.Equal(ammo, g.magazineObj.ammo_size);
-            Drag(g.magazineObj, Small(0, 1), Small(0, 1));
+            Drag(g.magazineObj, Steps(2, 0, 1));
             Assert.Equal(ttMagazine.State.attached, g.magazineObj.state);
             Assert.Equal(ttSlide.State.attached_stoper, g.slideObj.state);
             Assert.Equal(BulletEmmiter.State.magazin, round.state);
