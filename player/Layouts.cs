@@ -488,6 +488,11 @@ namespace WeaponFieldStrip.Player
             g.slideObj.connectPoint.transform.parent = slide;
             // going on, the slide's connect point passes the safety's start halfway: the slide pushes the safety off
             g.slideObj.safetyStartPosition.transform.position = battery + Vector3.right * 0.4f;
+            // the safety's notch rides on the slide and holds the safety's start only in battery: out of it the safety
+            // does not go on
+            g.slideObj.onSafetyZone.transform.parent = slide;
+            g.slideObj.onSafetyZone.transform.position = battery + Vector3.right * 0.4f;
+            ((BoxCollider)g.slideObj.onSafetyZone).size = new Vector3(0.02f, 1, 1);
             // in the slide ride the ways and zones of the parts that go into it, each from its seat: the barrel
             // (seated, and out forward and down; its link's place as it goes in), the bushing (out forward), the recoil
             // plug (out forward) and the guide (out back); the spring's way and zone ride on the guide (off forward)
@@ -869,8 +874,12 @@ namespace WeaponFieldStrip.Player
             VSSGameController g = (VSSGameController)game;
             // the magazine holds what StartGame loads into it (the VSS's 20, the SR-3M's 30)
             g.Magazin.max_ammo_size = g is SR3MGameController ? 30 : 20;
-            // the box of rounds beside the weapon, past the end of the magazine's way off, where a finger drops it
-            g.Magazin.reloadObject.transform.position = Vector3.right * 1.8f;
+            // the magazine, once off, lies free along a way back from where it goes on, past its seat; the box of rounds
+            // beside the weapon at that way's far end, clear of the seat, where a finger drops it
+            Vector3 on = g.Magazin.predetachedBounds.transform.position;
+            g.Magazin.detachedBounds.transform.position = on;
+            g.Magazin.detachedBounds.transform.GetChild(0).position = on + Vector3.right * 2;
+            g.Magazin.reloadObject.transform.position = on + Vector3.right * 2.5f;
             // the SR-3M's stock folds from open (0) to folded, its fore grip turns from folded (0) to open
             if (g is SR3MGameController sr3m)
             {

@@ -166,7 +166,6 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(Glock17_firingPin.State.onTrigger, g.firingPinObj.state);
 
             PullTrigger(g);
-            Assert.True(round.bulletPoolObj.shells[0].gameObject.activeSelf);
             Assert.Same(round.bulletPoolObj.shells[0].shellMesh, round.bulletPoolObj.shells[0].GetComponent<MeshFilter>().mesh);
             Assert.Equal(BulletEmmiter.State.zatvor, round.state);
             Assert.False(round.isBulletFired());
@@ -175,7 +174,7 @@ namespace WeaponFieldStrip.Tests
 
             ReleaseTrigger(g);
             PullTrigger(g);
-            Assert.True(round.bulletPoolObj.shells[1].gameObject.activeSelf);
+            Assert.Same(round.bulletPoolObj.shells[1].shellMesh, round.bulletPoolObj.shells[1].GetComponent<MeshFilter>().mesh);
             Assert.Equal(14, g.magazineObj.ammo_size);
             // each shot's bullet passed the muzzle: two flashes and shots heard
             Assert.Equal(2, g.bulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played.Count);

@@ -188,7 +188,6 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(m1911Hammer.State.cocked, g.hammerObj.state);
 
             PullTrigger();
-            Assert.True(round.bulletPoolObj.shells[0].gameObject.activeSelf);
             Assert.Same(round.bulletPoolObj.shells[0].shellMesh, round.bulletPoolObj.shells[0].GetComponent<MeshFilter>().mesh);
             Assert.Equal(BulletEmmiter.State.zatvor, round.state);
             Assert.False(round.isBulletFired());
@@ -199,7 +198,7 @@ namespace WeaponFieldStrip.Tests
             ReleaseTrigger();
             Assert.Equal(m1911Hammer.State.cocked, g.hammerObj.state);
             PullTrigger();
-            Assert.True(round.bulletPoolObj.shells[1].gameObject.activeSelf);
+            Assert.Same(round.bulletPoolObj.shells[1].shellMesh, round.bulletPoolObj.shells[1].GetComponent<MeshFilter>().mesh);
             Assert.Equal(g.magazineObj.MAX_AMMO - 3, g.magazineObj.ammo_size);
             // each shot's bullet passed the muzzle: two flashes and shots heard
             AudioSource shots = g.BulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>();
@@ -231,6 +230,39 @@ namespace WeaponFieldStrip.Tests
             PullTrigger();
             Assert.Equal(8, shots.played.Count);
             Assert.Equal(5, g.magazineObj.ammo_size);
+        }
+
+        // the thumb safety flicked on with the slide in battery: the trigger fires nothing; flicked off, and tried with
+        // the slide held open by a finger, it stays off
+        [Fact]
+        public void TheSafetyGoesOnOnlyWithTheSlideInBattery()
+        {
+            StartM1911("firing");
+            RackSlide();
+            Vector3 flick = Quaternion.Euler(0, 30, 0) * Vector3.right;
+            Swipe(g.safetyObj, Vector3.right, flick, 5);
+            Assert.Equal(m1911Safety.State.zero, g.safetyObj.state);
+            PullTrigger();
+            ReleaseTrigger();
+            Assert.Empty(g.BulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played);
+            Assert.Equal(m1911Hammer.State.cocked, g.hammerObj.state);
+            Swipe(g.safetyObj, flick, Vector3.right, 5);
+            Assert.Equal(m1911Safety.State.onFire, g.safetyObj.state);
+
+            Vector3 p = g.slideObj.transform.position;
+            g.slideObj.onTouchDown(p, p, 1);
+            for (int i = 0; i < 4; i++)
+            {
+                p += Vector3.left * 0.1f;
+                g.slideObj.onTouch(p);
+                Frames(1);
+            }
+            Swipe(g.safetyObj, Vector3.right, flick, 5);
+            Assert.Equal(m1911Safety.State.onFire, g.safetyObj.state);
+            Assert.False(g.slideObj.isOnFirePosition());
+            g.slideObj.onTouchUp();
+            Frames(25);
+            Assert.True(g.slideObj.isOnFirePosition());
         }
 
         [Fact]

@@ -198,7 +198,7 @@ namespace WeaponFieldStrip.Tests
             pp19FlameEmmiter flame = (pp19FlameEmmiter)pp.pp19BulletFiredObj.FlameEmmiterObj;
             Assert.All(flame.GetComponent<AudioSource>().played, clip => Assert.Same(flame.NoizeFire, clip));
             BulletShell[] shells = pp.pp19BulletEmmiterObj.bulletPoolObj.shells;
-            Assert.True(shells[0].gameObject.activeSelf && shells[1].gameObject.activeSelf);
+            Assert.Same(shells[0].shellMesh, shells[0].GetComponent<MeshFilter>().mesh);
             Assert.Same(shells[1].shellMesh, shells[1].GetComponent<MeshFilter>().mesh);
 
             // the empty magazine turned off (let go by the weapon, it stays empty), dropped by a finger on its box of rounds

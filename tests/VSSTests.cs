@@ -265,12 +265,15 @@ namespace WeaponFieldStrip.Tests
             BulletShell[] cases = g.BulletEmmiter.bulletPoolObj.shells;
             Assert.Same(cases[1].shellMesh, cases[1].GetComponent<MeshFilter>().mesh);
 
-            // fired dry, the magazine off and dropped on the box of rounds, back on: charged, it fires again
+            // fired dry, the magazine off (let go by its seat, it lies there empty) and dropped on the box of rounds,
+            // back on: charged, it fires again
             for (int i = 0; i < 18; i++) Pull();
             Assert.Equal(20, g.Udarnik.FireCount);
             Assert.Equal(0, g.Magazin.ammo_size);
             Assert.Equal(BulletEmmiter.State.emmited, g.BulletEmmiter.state);
             Twist(g.Magazin, 10);
+            Assert.Equal(VSSMagazin.State.detached, g.Magazin.state);
+            Assert.Equal(0, g.Magazin.ammo_size);
             Drag(g.Magazin, back);
             Assert.Equal(20, g.Magazin.ammo_size);
             Down(g.Magazin);
