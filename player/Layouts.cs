@@ -59,6 +59,10 @@ namespace WeaponFieldStrip.Player
             Segment(slide.preAttachedBounds, -1.4f, -1.6f);
             Segment(slide.preDetachedBounds, -1.6f, 0.4f);
             slide.WithSpringDetachPoint.transform.position = Vector3.right * 0.4f;
+            // the recoil spring comes off forward along the barrel, its two ways end to end: drawn from where it rests to
+            // the barrel's muzzle end, and on off it; its free way runs through the zone where it goes back on
+            Segment(g.objVozvrat.attachedBounds, 0.5f, 0);
+            Segment(g.objVozvrat.preattachedBounds, 1, 0.5f);
             slide.middleAngle = new Vector3(0, 10, 0);
             slide.toAngle = new Vector3(0, 20, 0);
             // the slide stop rests down (toAngle), clear of the slide; put up by an empty magazine it holds the slide back
@@ -74,11 +78,12 @@ namespace WeaponFieldStrip.Player
             g.BulletEmmiterObj.OddMagazinBounds2.transform.position = g.BulletEmmiterObj.EvenMagazinBounds2.transform.position = Vector3.left * 0.5f;
             // the follower's round slots lie in the magazine, not on the follower that moves to them
             foreach (GameObject slot in g.objMagazin.objPodavatel.bulletPositions) slot.transform.parent = g.objMagazin.transform;
-            // the magazine drawn out comes down out of the grip (-z); the box of rounds lies beside the weapon past the end
-            // of that way, where a finger drops it
+            // the magazine drawn out comes down out of the grip (-z): out of its seat, down its way and free below it; the
+            // box of rounds lies beside the weapon past the end of that way, where a finger drops it
             Vector3 grip = g.objMagazin.predetachedBounds.transform.position;
-            g.objMagazin.detachedBounds.transform.position = grip;
-            g.objMagazin.detachedBounds.transform.GetChild(0).position = grip + Vector3.back;
+            Way(g.objMagazin.attachedBounds, grip + Vector3.forward * 0.5f, grip + Vector3.forward * 0.6f);
+            Way(g.objMagazin.predetachedBounds, grip, grip + Vector3.forward * 0.5f);
+            Way(g.objMagazin.detachedBounds, grip, grip + Vector3.back);
             g.objMagazin.reloadObject.transform.position = grip + Vector3.back * 1.5f;
             // the hammer's stops (furthest back, full cock, where the trigger bar starts, half cock, struck) and the trigger's
             g.objKurok.maxAngle = new Vector3(0, 10, 0);
@@ -122,6 +127,10 @@ namespace WeaponFieldStrip.Player
                 zones.Add(apb.objPriklad.preAttachedBounds.transform.GetChild(0).gameObject);
                 zones.Add(apb.objGlushak.preAttachedBounds.transform.GetChild(0).gameObject);
                 zones.Add(apb.objGlushak.prikladBounds);
+                // the stock comes off the grip's rear downward (-z) and lies free on below
+                Vector3 stock = apb.objPriklad.preAttachedBounds.transform.position;
+                Way(apb.objPriklad.preAttachedBounds, stock, stock + Vector3.back * 0.5f);
+                Way(apb.objPriklad.detachedBounds, stock + Vector3.back * 0.5f, stock + Vector3.back * 1.5f);
                 // with the silencer off (or loose) the slide's forward stop is where it comes off the frame
                 apb.objGlushak.ZatvorStoporPoint.transform.position = slide.WithSpringDetachPoint.transform.position;
             }
@@ -132,6 +141,13 @@ namespace WeaponFieldStrip.Player
             {
                 bounds.transform.position = Vector3.right * from;
                 bounds.transform.GetChild(0).position = Vector3.right * to;
+            }
+
+            // a bounds object's two ends elsewhere
+            static void Way(GameObject bounds, Vector3 from, Vector3 to)
+            {
+                bounds.transform.position = from;
+                bounds.transform.GetChild(0).position = to;
             }
 
             // a point that rides on a part, where it is on it

@@ -3,6 +3,7 @@ using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
 using Xunit;
+using static WeaponFieldStrip.Tests.AKTests;
 
 namespace WeaponFieldStrip.Tests
 {
@@ -19,74 +20,52 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(GameController.GameState.playing, g.gameState);
         }
 
-        // takes the part where its step puts it and moves it a touch along its parent's x and z, for a frame
-        static void Touch(DetailController part, Vector3 at, float x, float z)
-        {
-            part.transform.position = at;
-            Transform p = part.transform.parent;
-            part.onTouchDown(at, at, 1);
-            part.onTouch(at + (p.right * x + p.forward * z) * 2e-6f);
-            Frames(1);
-            part.onTouchUp();
-            Frames(5);
-        }
-
         static Vector3 At(GameObject bounds) { return bounds.transform.position; }
-        static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
 
-        // a finger on the part drags it by `by` every half frame for the frames, and lets go
-        static void Drag(DetailController part, Vector3 by, int frames)
+        // a finger down on the part, moved along each way in turn (a tenth a frame), and let go
+        static void Drag(DetailController part, params Vector3[] ways)
         {
-            Vector3 at = part.getPivot();
-            part.onTouchDown(at, at, 1);
-            part.onTouch(at + by * 2);
-            Frames(frames);
-            part.onTouchUp();
-            Frames(10);
+            Down(part);
+            foreach (Vector3 way in ways) Move(way);
+            Up();
         }
 
-        // a finger a step out from the part's pivot turns it about the pivot by the degrees every half frame, for a frame
+        // a finger turns the part about its pivot by the degrees (five a frame) and lets go
         static void Turn(DetailController part, float degrees)
         {
-            Vector3 pivot = part.getPivot();
-            part.onTouchDown(pivot + Vector3.forward, pivot, 1);
-            part.onTouch(pivot + Quaternion.Euler(0, 2 * degrees, 0) * Vector3.forward);
-            Frames(1);
-            part.onTouchUp();
-            Frames(10);
+            Down(part);
+            Twist(degrees);
+            Up();
         }
 
-        // a finger points the fire selector to the angle
+        // a finger turns the fire selector from where it stands toward the angle's stop; past halfway it snaps there and
+        // lets go
         void Select(Vector3 angle)
         {
-            Vector3 pivot = g.objPerevodchik.getPivot(), to = pivot + Quaternion.Euler(angle) * Vector3.forward;
-            g.objPerevodchik.onTouchDown(pivot, pivot, 1);
-            g.objPerevodchik.onTouch(to);
-            g.objPerevodchik.onTouch(to);
-            Frames(1);
-            g.objPerevodchik.onTouchUp();
-            Frames(5);
+            Turn(g.objPerevodchik, Mathf.Round(angle.y - g.objPerevodchik.transform.localEulerAngles.y));
         }
 
         // the trigger pulled until the hammer fires the round, held the frames more, then let go while the slide cycles
         void PullTrigger(int held = 0)
         {
-            Vector3 pivot = g.objSpusk.getPivot();
-            g.objSpusk.onTouchDown(pivot + Vector3.forward, pivot, 1);
-            g.objSpusk.onTouch(pivot + Vector3.right);
-            for (int i = 0; i < 10 && !g.BulletEmmiterObj.isBulletFired(); i++) Frames(1);
+            APS_spusk trigger = g.objSpusk;
+            Down(trigger);
+            for (float pulled = 0; pulled < trigger.maxAngle.y - trigger.releasedAngle.y && !g.BulletEmmiterObj.isBulletFired(); pulled += 5)
+            {
+                Twist(5);
+            }
             Frames(held);
-            g.objSpusk.onTouchUp();
-            Frames(10);
+            Up(10);
         }
 
-        void RemoveMagazine() { Touch(g.objMagazin, At(g.objMagazin.predetachedBounds), 0, -1); }
+        // the magazine drawn down out of the grip (+z is up the grip, along the weapon's height)
+        void RemoveMagazine() { Drag(g.objMagazin, Vector3.back * 0.8f); }
 
         // safety off, the slide pulled back and let go: it throws out the chambered round and cocks the hammer
         void CheckChamber()
         {
             Select(g.objPerevodchik.singleAngle);
-            Drag(g.objZatvor, Vector3.left * 2, 2);
+            Drag(g.objZatvor, Vector3.left * 1.5f);
         }
 
         // the guard turned down (the hammer is cocked); the slide pulled back past its hold-open stop to the rear,
@@ -94,88 +73,54 @@ namespace WeaponFieldStrip.Tests
         void RemoveSlide()
         {
             Turn(g.objSkoba, g.objSkoba.openAngle.y);
-            APS_zatvor slide = g.objZatvor;
-            Vector3 at = slide.getPivot();
-            slide.onTouchDown(at, at, 1);
-            slide.onTouch(at + Vector3.left * 4);
-            Frames(2);
-            slide.onTouch(at + new Vector3(-4, 0, 2));
-            Frames(1);
-            slide.onTouchUp();
-            Frames(10);
+            Down(g.objZatvor);
+            Move(Vector3.left * 2);
+            Move(Vector3.forward * 0.2f);
+            Twist(15);
+            Up();
         }
 
-        void RemoveSpring()
-        {
-            Touch(g.objVozvrat, At(g.objVozvrat.attachedBounds), 1, 0);
-            Touch(g.objVozvrat, At(g.objVozvrat.preattachedBounds), 1, 0);
-        }
+        // the spring drawn forward off the barrel
+        void RemoveSpring() { Drag(g.objVozvrat, Vector3.right * 1.2f); }
 
-        void AttachSpring()
-        {
-            Touch(g.objVozvrat, At(g.objVozvrat.preattachedBounds), -1, 0);
-            Touch(g.objVozvrat, At(g.objVozvrat.attachedBounds), -1, 0);
-        }
+        // the spring taken to the barrel's end and pushed back on along it
+        void AttachSpring() { Drag(g.objVozvrat, Vector3.right, Vector3.left * 1.2f); }
 
-        // the slide set on the frame's front (taking the spring), drawn back and down onto the rails at the rear,
-        // turned down and pushed forward past the hold-open stop; then the guard turned up
+        // the slide set on the frame's front (taking the spring), drawn back to the rear and down onto the rails,
+        // turned down and let go: its spring pushes it forward past the hold-open stop; then the guard turned up
         void AttachSlideAndGuard()
         {
-            APS_zatvor slide = g.objZatvor;
-            Vector3 at = slide.getPivot(), rear = at + new Vector3(-4, 0, -0.2f);
-            slide.onTouchDown(at, at, 1);
-            slide.onTouch(rear);
-            Frames(2);
-            slide.onTouch(slide.getPivot() + Quaternion.Euler(0, -60, 0) * (rear - slide.getPivot()));
-            Frames(2);
-            slide.onTouchUp();
-            Frames(10);
+            Down(g.objZatvor);
+            Move(Vector3.left * 0.6f);
+            Move(Vector3.left * 1.6f);
+            Move(new Vector3(-0.1f, 0, -0.1f));
+            Twist(-20);
+            Up();
             Turn(g.objSkoba, -g.objSkoba.openAngle.y);
         }
 
         void SafetyOn() { Select(g.objPerevodchik.fromAngle); }
 
-        void AttachMagazine()
-        {
-            Touch(g.objMagazin, At(g.objMagazin.predetachedBounds), 0, 1);
-            Touch(g.objMagazin, At(g.objMagazin.attachedBounds), 0, 1);
-        }
+        // the magazine pushed up into the grip
+        void AttachMagazine() { Drag(g.objMagazin, Vector3.forward * 0.8f); }
 
-        void RemoveSilencer()
-        {
-            Touch(apb.objGlushak, End(apb.objGlushak.attachedBounds), 1, 0);
-            Touch(apb.objGlushak, End(apb.objGlushak.preAttachedBounds), 1, 0);
-        }
+        // the silencer drawn forward off the barrel
+        void RemoveSilencer() { Drag(apb.objGlushak, Vector3.right * 1.2f); }
 
-        void RemoveStock()
-        {
-            Touch(apb.objPriklad, At(apb.objPriklad.preAttachedBounds), 0, -1);
-            Touch(apb.objPriklad, End(apb.objPriklad.preAttachedBounds), 0, -1);
-        }
+        // the stock drawn down off the grip's rear
+        void RemoveStock() { Drag(apb.objPriklad, Vector3.back * 0.7f); }
 
-        void RemoveTube()
-        {
-            Touch(apb.objTrubka, At(apb.objTrubka.attachedBounds), 1, 0);
-            Touch(apb.objTrubka, End(apb.objTrubka.attachedBounds), 1, 0);
-        }
+        // the tube drawn forward off
+        void RemoveTube() { Drag(apb.objTrubka, Vector3.right * 1.2f); }
 
-        void AttachTube()
-        {
-            Touch(apb.objTrubka, End(apb.objTrubka.attachedBounds), -1, 0);
-            Touch(apb.objTrubka, At(apb.objTrubka.attachedBounds), -1, 0);
-        }
+        // the tube taken to its way's front end and pushed back on along it
+        void AttachTube() { Drag(apb.objTrubka, Vector3.right, Vector3.left * 1.2f); }
 
-        void AttachStock()
-        {
-            Touch(apb.objPriklad, End(apb.objPriklad.preAttachedBounds), 0, 1);
-            Touch(apb.objPriklad, At(apb.objPriklad.preAttachedBounds), 0, 1);
-        }
+        // the stock pushed up from below onto the grip's rear
+        void AttachStock() { Drag(apb.objPriklad, Vector3.forward * 1.5f); }
 
-        void AttachSilencer()
-        {
-            Touch(apb.objGlushak, End(apb.objGlushak.preAttachedBounds), -1, 0);
-            Touch(apb.objGlushak, At(apb.objGlushak.preAttachedBounds), -1, 0);
-        }
+        // the silencer taken to the muzzle and pushed back on
+        void AttachSilencer() { Drag(apb.objGlushak, Vector3.right, Vector3.left * 1.2f); }
 
         // the steps in the order of APS_Tutor_dis / APB_Tutor_dis
         Action[] StripSteps()
@@ -306,7 +251,7 @@ namespace WeaponFieldStrip.Tests
             // stays held
             RemoveMagazine();
             Assert.Equal(0, magazine.ammo_size);
-            Touch(magazine, End(magazine.detachedBounds), 0, -1);
+            Drag(magazine, Vector3.back);
             Assert.Equal(20, magazine.ammo_size);
             AttachMagazine();
             Assert.Equal(APS_magazin.State.attached, magazine.state);
@@ -326,7 +271,7 @@ namespace WeaponFieldStrip.Tests
         public void OnSafeTheSlideDoesNotComeBackAndTheTriggerDoesNotFire()
         {
             StartGun("aps", "firing");
-            Drag(g.objZatvor, Vector3.left * 2, 2);
+            Drag(g.objZatvor, Vector3.left * 1.5f);
             PullTrigger();
 
             Assert.Equal(BulletEmmiter.State.emmited, g.BulletEmmiterObj.state);
