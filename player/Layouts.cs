@@ -716,8 +716,9 @@ namespace WeaponFieldStrip.Player
             pm.objSpusk.poluvzvodAngle = new Vector3(0, 20, 0);
             pm.objSpusk.maxAngleBlockedByRychagVzvoda = new Vector3(0, 30, 0);
             pm.objSpusk.maxAngle = new Vector3(0, 40, 0);
-            pm.objPredohr.holdAngle = new Vector3(0, 10, 0);
-            pm.objPredohr.singleAngle = new Vector3(0, 40, 0);
+            // the safety turns by a finger (RotateToDirection) from its hold to its single stop
+            pm.objPredohr.fromAngle = pm.objPredohr.holdAngle = new Vector3(0, 10, 0);
+            pm.objPredohr.toAngle = pm.objPredohr.singleAngle = new Vector3(0, 40, 0);
             pm.objSkoba.openAngle = new Vector3(0, 25, 0);
             pm.objSkoba.stateChangeAngle = new Vector3(0, 15, 0);
             // the slide lifts its rear end off the frame (toAngle), past the middle where its spring takes it up

@@ -77,9 +77,7 @@ namespace WeaponFieldStrip.Tests
             Host.Press("escape");
             Assert.Equal(State.playing, pm.gameState);
             // a finger draws the magazine out: the weapon is no longer whole
-            PMTests.Hold(pm.objMagazin);
-            PMTests.Move(pm.objMagazin, pm.objMagazin.attachedBounds.transform.GetChild(0).position, Vector3.back);
-            Frames(1);
+            PMTests.Drag(pm.objMagazin, Vector3.back * 0.2f);
             Assert.False(gui.objAssembledIndicator.activeSelf);
         }
 
@@ -103,12 +101,9 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0.5f, pm.TimeScale);
             Assert.Same(gui.spriteLevel[1], gui.imgTimeScaleLevel.sprite);
             // slower, the weapon still fires and its slide cycles: the case out, the next round chambered
-            PMTests.Turn(pm.objPredohr, pm.objPredohr.singleAngle);
+            PMTests.Turn(pm.objPredohr, 30);
             PMTests.PullSlide(pm.objZatvor);
-            PMTests.Hold(pm.objSpusk);
-            pm.objSpusk.transform.localEulerAngles = pm.objSpusk.maxAngle;
-            Frames(120);
-            PMTests.Release(pm.objSpusk);
+            PMTests.PullTrigger(pm.objSpusk, 120);
             BulletShell shell = pm.BulletEmmiterObj.bulletPoolObj.shells[0];
             Assert.Same(shell.shellMesh, shell.GetComponent<MeshFilter>().mesh);
             Assert.Equal(6, pm.objMagazin.ammo_size);

@@ -3,6 +3,7 @@ using Assets.Scripts;
 using UnityEngine;
 using WeaponFieldStrip.Player;
 using Xunit;
+using static WeaponFieldStrip.Tests.AKTests;
 using Mode = Assets.Scripts.GameController.GameMode;
 using State = Assets.Scripts.GameController.GameState;
 
@@ -24,96 +25,63 @@ namespace WeaponFieldStrip.Tests
         }
 
         static Vector3 At(GameObject bounds) { return bounds.transform.position; }
-        static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
 
-        // a finger on the part: each Move takes it where the step puts it, moving along dir for a frame
-        internal static void Hold(DetailController part)
+        // a finger (AKTests' Down/Move/Twist/Up) on the part: moved by each step in turn, a tenth a frame, and let go
+        internal static void Drag(DetailController part, params Vector3[] steps)
         {
-            Vector3 p = part.transform.position;
-            part.onTouchDown(p, p, 1);
+            Down(part);
+            foreach (Vector3 step in steps) Move(step);
+            Up();
         }
 
-        internal static void Move(DetailController part, Vector3 at, Vector3 dir)
+        // a finger turns the part about its pivot by the degrees (towards its y angle's greater stops when positive)
+        internal static void Turn(DetailController part, float degrees)
         {
-            part.transform.position = at;
-            part.onTouch(at);
-            part.onTouch(at + dir * 0.001f);
-            Frames(1);
+            Down(part);
+            Twist(degrees);
+            Up();
         }
 
-        internal static void Release(DetailController part)
-        {
-            part.onTouchUp();
-            Frames(30);
-        }
-
-        // the finger turns the part to the angle and lets go
-        internal static void Turn(DetailController part, Vector3 angle)
-        {
-            Hold(part);
-            part.transform.localEulerAngles = angle;
-            Frames(1);
-            Release(part);
-        }
-
-        // the slide pulled back along the frame to the slide stop (and the guard open: off the rails, lifted)
+        // the slide pulled back along the frame as far as it goes: to the slide stop, or with the guard open on off the
+        // rails, then lifted at its rear and let go (its spring sends it forward off the barrel)
         internal static void PullSlide(PM_zatvor slide, bool off = false)
         {
-            Hold(slide);
-            Move(slide, At(slide.attachedBounds), Vector3.left);
-            Move(slide, End(slide.attachedBounds), Vector3.left);
+            Down(slide);
+            Move(Vector3.left * 1.5f);
             if (off)
             {
-                Move(slide, End(slide.attachedZaderzkaBounds), Vector3.left);
-                Move(slide, End(slide.preAttachedBounds), Vector3.forward);
-                slide.transform.localEulerAngles = slide.toAngle;
-                Frames(1);
+                Move(Vector3.forward * 0.2f);
+                Twist(30);
             }
-            Release(slide);
+            Up();
         }
 
-        // PM_Tutor_dis: magazine, chamber check (safety off, slide back), guard down, slide off and guard up, spring
+        // PM_Tutor_dis: magazine (down the grip), chamber check (safety off, slide back), guard down, slide off and guard up,
+        // spring (forward off the barrel)
         internal static void Strip(PMGameController pm)
         {
-            PM_magazin magazine = pm.objMagazin;
-            Hold(magazine);
-            Move(magazine, End(magazine.attachedBounds), Vector3.back);
-            Move(magazine, At(magazine.predetachedBounds), Vector3.back);
-            Release(magazine);
-            Turn(pm.objPredohr, pm.objPredohr.singleAngle);
+            Drag(pm.objMagazin, Vector3.back * 0.8f);
+            Turn(pm.objPredohr, 30);
             PullSlide(pm.objZatvor);
-            Turn(pm.objSkoba, pm.objSkoba.openAngle);
+            Turn(pm.objSkoba, 30);
             PullSlide(pm.objZatvor, true);
-            Turn(pm.objSkoba, pm.objSkoba.closeAngle);
-            PM_vozvrat spring = pm.objVozvrat;
-            Hold(spring);
-            Move(spring, At(spring.attachedBounds), Vector3.right);
-            Move(spring, At(spring.preattachedBounds), Vector3.right);
-            Release(spring);
+            Turn(pm.objSkoba, -30);
+            Drag(pm.objVozvrat, Vector3.right * 1.2f, Vector3.right * 1.2f);
         }
 
-        // PM_Tutor_ass: spring; slide onto the barrel, back, lowered onto the rails and let go, guard up; safety on; magazine
+        // PM_Tutor_ass: spring (back onto the barrel); slide onto the barrel and back along it to the rails' end, its rear
+        // turned down onto them and let go, guard up; safety on; magazine (over the grip and up it)
         static void Assemble(PMGameController pm)
         {
-            PM_vozvrat spring = pm.objVozvrat;
-            Hold(spring);
-            Move(spring, At(spring.preattachedBounds), Vector3.left);
-            Move(spring, At(spring.attachedBounds), Vector3.left);
-            Release(spring);
-            PM_zatvor slide = pm.objZatvor;
-            Hold(slide);
-            Move(slide, slide.WithSpringDetachPoint.transform.position, Vector3.left);
-            Move(slide, At(slide.preDetachedBounds), Vector3.left + Vector3.back);
-            slide.transform.localEulerAngles = slide.fromAngle + Vector3.up;
-            Frames(1);
-            Release(slide);
-            Turn(pm.objSkoba, pm.objSkoba.closeAngle);
-            Turn(pm.objPredohr, pm.objPredohr.holdAngle);
-            PM_magazin magazine = pm.objMagazin;
-            Hold(magazine);
-            Move(magazine, At(magazine.predetachedBounds), Vector3.forward);
-            Move(magazine, At(magazine.attachedBounds), Vector3.forward);
-            Release(magazine);
+            Drag(pm.objVozvrat, Vector3.left * 1.2f);
+            Down(pm.objZatvor);
+            Move(Vector3.left * 1.8f);
+            Move((Vector3.left + Vector3.back) * 0.4f);
+            Twist(-30);
+            Up();
+            Turn(pm.objSkoba, -30);
+            Turn(pm.objPredohr, -30);
+            Drag(pm.objMagazin, Vector3.right * 0.5f, Vector3.forward * 0.8f);
         }
 
         [Fact]
@@ -143,7 +111,7 @@ namespace WeaponFieldStrip.Tests
         public void AStepOutOfOrderCostsThePenaltyOrEndsTheGameWhenPenaltyIsGameOver()
         {
             PMGameController pm = StartPM("detaching");
-            Turn(pm.objSkoba, pm.objSkoba.openAngle);
+            Turn(pm.objSkoba, 30);
             Assert.Equal(PM_skoba.State.open, pm.objSkoba.state);
             Assert.Equal(0.5f, pm.getPenalty());
 
@@ -151,7 +119,7 @@ namespace WeaponFieldStrip.Tests
             pm.guiCtrl.changePenaltyIsGameOver();
             pm.guiCtrl.actionReplay();
             Assert.Equal(0, pm.getPenalty());
-            Turn(pm.objSkoba, pm.objSkoba.openAngle);
+            Turn(pm.objSkoba, 30);
             Assert.Equal(State.game_over, pm.gameState);
             Assert.True(pm.guiCtrl.txtGameOver.enabled);
         }
@@ -190,12 +158,12 @@ namespace WeaponFieldStrip.Tests
         }
 
         // the trigger pulled as far as it goes and held while the slide cycles, then let go
-        static void PullTrigger(PM_spusk trigger)
+        internal static void PullTrigger(PM_spusk trigger, int held = 60)
         {
-            Hold(trigger);
-            trigger.transform.localEulerAngles = trigger.maxAngle;
-            Frames(60);
-            Release(trigger);
+            Down(trigger);
+            Twist(40);
+            Frames(held);
+            Up();
         }
 
         [Fact]
@@ -213,15 +181,15 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(BulletEmmiter.State.emmited, round.state);
 
             // safety off; the slide pulled back and let go chambers a round and leaves the hammer cocked
-            Turn(pm.objPredohr, pm.objPredohr.singleAngle);
+            Turn(pm.objPredohr, 30);
             PullSlide(slide);
             Assert.Equal(BulletEmmiter.State.zatvor, round.state);
             Assert.Equal(7, magazine.ammo_size);
             Assert.Equal(PM_kurok.State.boevoy_vzvod, pm.objKurok.state);
             // the safety on lets the hammer down; off again, the first pull cocks and lets it go (double action)
-            Turn(pm.objPredohr, pm.objPredohr.holdAngle);
+            Turn(pm.objPredohr, -30);
             Assert.Equal(PM_kurok.State.blocked, pm.objKurok.state);
-            Turn(pm.objPredohr, pm.objPredohr.singleAngle);
+            Turn(pm.objPredohr, 30);
 
             for (int shot = 0; shot < 8; shot++)
             {
@@ -243,21 +211,14 @@ namespace WeaponFieldStrip.Tests
             Assert.NotSame(shells[8].shellMesh, shells[8].GetComponent<MeshFilter>().mesh);
 
             // the magazine out, dropped on the box of rounds, and back in: the slide stays held
-            Hold(magazine);
-            Move(magazine, End(magazine.attachedBounds), Vector3.back);
-            Move(magazine, At(magazine.predetachedBounds), Vector3.back);
-            Move(magazine, End(magazine.detachedBounds), Vector3.left);
-            Release(magazine);
+            Drag(magazine, Vector3.back * 0.8f, Vector3.left * 1.2f);
             Assert.Equal(8, magazine.ammo_size);
-            Hold(magazine);
-            Move(magazine, At(magazine.predetachedBounds), Vector3.forward);
-            Move(magazine, At(magazine.attachedBounds), Vector3.forward);
-            Release(magazine);
+            Drag(magazine, Vector3.right * 0.5f, Vector3.forward * 0.8f);
             Assert.Equal(PM_magazin.State.attached, magazine.state);
             Assert.Equal(PM_zatvor.State.attached_zaderzka, slide.state);
 
             // the slide stop pressed down lets the slide go: it chambers a round, which the trigger fires
-            Turn(pm.objZaderjka, pm.objZaderjka.toAngle);
+            Turn(pm.objZaderjka, 20);
             Assert.True(slide.onFirePosition);
             Assert.Equal(BulletEmmiter.State.zatvor, round.state);
             Assert.Equal(7, magazine.ammo_size);
