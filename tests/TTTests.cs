@@ -81,7 +81,8 @@ namespace WeaponFieldStrip.Tests
 
         internal static Vector3 End(GameObject bounds) { return bounds.transform.GetChild(0).position; }
         static Vector3 Small(float x, float z) { return Vector3.Scale(Nudge, new Vector3(x, 0, z)); }
-        static Vector3[] Steps(int n, float x, float z) { return Enumerable.Repeat(Small(x, z), n).ToArray(); }
+        // n finger steps along x and z (signs), a tenth of a unit a frame with Drag (the Glock 17 and M1911A1 tests too)
+        internal static Vector3[] Steps(int n, float x, float z) { return Enumerable.Repeat(Small(x, z), n).ToArray(); }
 
         // the strip in the order of TT_Tutor_dis
         void Strip()
