@@ -156,14 +156,11 @@ namespace WeaponFieldStrip.Tests
             Frames(1);
         }
 
-        // the finger on the trigger's face pulls it back as far as it goes, and holds it
+        // the finger on the trigger's face pulls it back along its arc as far as it goes, and holds it
         static void PullTrigger(m4a1Kryuchok trigger)
         {
-            Vector3 face = trigger.transform.position + trigger.transform.forward;
-            trigger.onTouchDown(face, face, 1);
-            Vector3 pulled = trigger.transform.position + Quaternion.Euler(trigger.unBlockedAngle) * Vector3.forward;
-            trigger.onTouch(pulled);
-            trigger.onTouch(pulled);
+            AKTests.Down(trigger);
+            AKTests.Twist(trigger.unBlockedAngle.y - trigger.transform.localEulerAngles.y);
             Frames(5);
         }
 
@@ -261,7 +258,12 @@ namespace WeaponFieldStrip.Tests
             // jammed on a magazine's last round, the carrier first rests on the bolt catch until a reload
             if (g.ZaderjkaObj.state == m4a1Zaderjka.State.set_on) Reload(g);
             Assert.NotEqual(rama.attachedPoint2Attached.position, rama.transform.position);
-            Drag(g.ForwardAssistObj, Vector3.left, 1);
+            // each push of the forward assist by a finger carries the carrier on by the finger's step, until it closes
+            for (int i = 0; i < 10 && rama.isJam; i++)
+            {
+                Drag(g.ForwardAssistObj, Vector3.left);
+                Frames(10);
+            }
             Assert.False(rama.isJam);
             Assert.Equal(rama.attachedPoint2Attached.position, rama.transform.position);
 
