@@ -17,15 +17,18 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(GameController.GameState.playing, g.gameState);
         }
 
-        static readonly Vector3 Forward = Vector3.right * 0.5f, Back = Vector3.left * 0.5f;
-
-        // a finger put on the part at the offset from it, moved to the other offset, held for the frames, and let go
-        static void Swipe(DetailController part, Vector3 from, Vector3 to, int frames)
+        // a finger put on the lever at the offset from its pivot and turned along an arc about it by the degrees, five
+        // a frame, then let go
+        static void Swipe(DetailController part, Vector3 from, float degrees)
         {
-            Vector3 p = part.transform.position;
-            part.onTouchDown(p + from, p, 1);
-            part.onTouch(p + to);
-            Frames(frames);
+            Vector3 pivot = part.getPivot(), p = pivot + from;
+            part.onTouchDown(p, p, 1);
+            for (int i = 1; i <= Mathf.Abs(degrees) / 5; i++)
+            {
+                p = pivot + Quaternion.Euler(0, System.Math.Sign(degrees) * 5 * i, 0) * from;
+                part.onTouch(p);
+                Frames(1);
+            }
             part.onTouchUp();
             Frames(1);
         }
@@ -33,15 +36,14 @@ namespace WeaponFieldStrip.Tests
         // the magazine catch pressed, the magazine drawn out
         void RemoveMagazine()
         {
-            Drag(g.magazineCatchObj, Vector3.up);
-            Drag(g.magazineObj, Vector3.back);
+            Drag(g.magazineCatchObj, Steps(1, 0, 0));
+            Drag(g.magazineObj, Steps(20, 0, -1));
         }
 
         // the slide pulled back to its end and let go: its spring takes it forward again
         void RackSlide()
         {
-            Vector3 back = Vector3.left * 0.2f;
-            Drag(g.slideObj, back, back, back, back, back);
+            Drag(g.slideObj, Steps(20, -1, 0));
             Frames(25);
         }
 
@@ -71,52 +73,50 @@ namespace WeaponFieldStrip.Tests
             RemoveMagazine();
             RackSlide();
             // the bushing turned part way still locks the recoil plug; turned all the way, it lets the plug out forward
-            Drag(g.barrelBushingObj, Vector3.right * 0.1f);
+            Drag(g.barrelBushingObj, Steps(1, 1, 0));
             Assert.Equal(m1911BarrelBushing.State.attached, g.barrelBushingObj.state);
-            Drag(g.barrelBushingObj, Vector3.right * 0.1f, Vector3.right * 0.1f, Vector3.right * 0.1f);
-            Drag(g.recoilPlugObj, Vector3.right * 0.2f, Vector3.right * 0.2f);
+            Drag(g.barrelBushingObj, Steps(3, 1, 0));
+            Drag(g.recoilPlugObj, Steps(8, 1, 0));
             // the slide stop pushed out: with the slide in battery it stays in; with the slide drawn back until its
             // notch meets the stop's ledge the stop's pin comes out, and the stop turned down comes off
-            Drag(g.slideStopObj, Vector3.back * 0.1f);
+            Drag(g.slideStopObj, Steps(2, 0, -1));
             Assert.Equal(m1911SlideStop.State.not_pushed_by_mag, g.slideStopObj.state);
-            Drag(g.slideObj, Vector3.left * 0.1f);
-            Drag(g.slideStopObj, Vector3.back * 0.1f);
+            Drag(g.slideObj, Steps(2, -1, 0));
+            Drag(g.slideStopObj, Steps(2, 0, -1));
             Frames(20);
-            Swipe(g.slideStopObj, Vector3.back, new Vector3(0.5f, 0, -1.5f), 1);
+            Swipe(g.slideStopObj, new Vector3(-0.5f, 0, -1), -30);
             // the slide off forward along the rails and up; out of it the guide back, the spring off the guide forward,
             // the bushing forward, the barrel forward and down
-            Vector3 off = new Vector3(0.5f, 0, 0.5f);
-            Drag(g.slideObj, off, off, off);
-            Drag(g.recoilGuideObj, Back, Back);
-            Drag(g.recoilSpringObj, Vector3.right * 0.3f, Vector3.right * 0.3f);
-            Drag(g.barrelBushingObj, Vector3.right * 0.3f, Vector3.right * 0.3f);
-            Drag(g.barrelObj, new Vector3(0.3f, 0, -0.3f), new Vector3(0.3f, 0, -0.3f));
+            Drag(g.slideObj, Steps(20, 1, 1));
+            Drag(g.recoilGuideObj, Steps(12, -1, 0));
+            Drag(g.recoilSpringObj, Steps(14, 1, 0));
+            Drag(g.barrelBushingObj, Steps(14, 1, 0));
+            Drag(g.barrelObj, Steps(14, 1, -1));
         }
 
         // the assembly in the order of M1911A1_Tutor_ass; the slide is laid at the frame's front, where the parts go
         // into it (each taken to it along its own way, then pushed in), and from where it goes on the frame
         void Assemble()
         {
-            Drag(g.slideObj, Forward, Forward, Forward);
-            Drag(g.barrelObj, Forward, Forward, new Vector3(-0.05f, 0, 0.05f));
-            Drag(g.barrelBushingObj, Forward, Forward, Vector3.left * 0.05f);
-            Drag(g.recoilSpringObj, Back, Back, Vector3.left * 0.05f);
-            Drag(g.recoilGuideObj, Forward, Forward, Vector3.right * 0.05f);
+            Drag(g.slideObj, Steps(20, 1, 0));
+            Drag(g.barrelObj, [.. Steps(20, 1, 0), .. Steps(8, -1, 1)]);
+            Drag(g.barrelBushingObj, [.. Steps(20, 1, 0), .. Steps(8, -1, 0)]);
+            Drag(g.recoilSpringObj, Steps(28, -1, 0));
+            Drag(g.recoilGuideObj, Steps(28, 1, 0));
             // the slide goes on only from the frame's front: pushed on from behind it, it stays off
-            Vector3 on = new Vector3(-0.5f, 0, -0.5f);
-            Drag(g.slideObj, Back, Back, on);
+            Drag(g.slideObj, [.. Steps(20, -1, 0), .. Steps(6, -1, -1)]);
             Assert.Equal(m1911Slide.State.detached, g.slideObj.state);
-            Drag(g.slideObj, Forward, Forward, on, on, on);
+            Drag(g.slideObj, [.. Steps(20, 1, 0), .. Steps(30, -1, -1)]);
             // the slide stop put in through the barrel link; the slide drawn back until its notch meets the stop's
             // ledge, and the stop turned up and pushed home
-            Drag(g.slideStopObj, new Vector3(-0.1f, 0, 0.1f));
+            Drag(g.slideStopObj, Steps(2, -1, 1));
             Frames(15);
-            Drag(g.slideObj, Vector3.left * 0.1f);
-            Swipe(g.slideStopObj, Vector3.left, Quaternion.Euler(0, 30, 0) * Vector3.left, 1);
+            Drag(g.slideObj, Steps(2, -1, 0));
+            Swipe(g.slideStopObj, Vector3.left, 30);
             // the recoil plug pushed in, and the bushing turned over it; the magazine
-            Drag(g.recoilPlugObj, Vector3.left * 0.3f, Vector3.left * 0.3f, Vector3.left * 0.3f);
-            Drag(g.barrelBushingObj, Vector3.left * 0.1f, Vector3.left * 0.1f, Vector3.left * 0.1f);
-            Drag(g.magazineObj, Vector3.forward, Vector3.forward);
+            Drag(g.recoilPlugObj, Steps(20, -1, 0));
+            Drag(g.barrelBushingObj, Steps(3, -1, 0));
+            Drag(g.magazineObj, Steps(20, 0, 1));
         }
 
         [Fact]
@@ -217,13 +217,13 @@ namespace WeaponFieldStrip.Tests
             // the magazine out, dropped on the box of rounds beside the weapon, and back in: the slide stays open
             RemoveMagazine();
             Assert.Equal(m1911Magazine.State.detached, g.magazineObj.state);
-            Drag(g.magazineObj, Vector3.back, Vector3.back);
+            Drag(g.magazineObj, Steps(30, 0, -1));
             Assert.Equal(7, g.magazineObj.ammo_size);
-            Drag(g.magazineObj, Vector3.forward, Vector3.forward);
+            Drag(g.magazineObj, Steps(40, 0, 1));
             Assert.Equal(m1911Magazine.State.attached, g.magazineObj.state);
             Assert.Equal(m1911Slide.State.attached_stoper, g.slideObj.state);
             // the slide stop pressed down: the slide goes forward and chambers a round, which the trigger fires
-            Swipe(g.slideStopObj, Vector3.right, Quaternion.Euler(0, -30, 0) * Vector3.right, 5);
+            Swipe(g.slideStopObj, Vector3.right, -30);
             Frames(25);
             Assert.True(g.slideObj.isOnFirePosition());
             Assert.Equal(6, g.magazineObj.ammo_size);
@@ -240,13 +240,13 @@ namespace WeaponFieldStrip.Tests
             StartM1911("firing");
             RackSlide();
             Vector3 flick = Quaternion.Euler(0, 30, 0) * Vector3.right;
-            Swipe(g.safetyObj, Vector3.right, flick, 5);
+            Swipe(g.safetyObj, Vector3.right, 30);
             Assert.Equal(m1911Safety.State.zero, g.safetyObj.state);
             PullTrigger();
             ReleaseTrigger();
             Assert.Empty(g.BulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>().played);
             Assert.Equal(m1911Hammer.State.cocked, g.hammerObj.state);
-            Swipe(g.safetyObj, flick, Vector3.right, 5);
+            Swipe(g.safetyObj, flick, -30);
             Assert.Equal(m1911Safety.State.onFire, g.safetyObj.state);
 
             Vector3 p = g.slideObj.transform.position;
@@ -257,7 +257,7 @@ namespace WeaponFieldStrip.Tests
                 g.slideObj.onTouch(p);
                 Frames(1);
             }
-            Swipe(g.safetyObj, Vector3.right, flick, 5);
+            Swipe(g.safetyObj, Vector3.right, 30);
             Assert.Equal(m1911Safety.State.onFire, g.safetyObj.state);
             Assert.False(g.slideObj.isOnFirePosition());
             g.slideObj.onTouchUp();
