@@ -203,9 +203,10 @@ namespace WeaponFieldStrip.Player
             UnityEngine.Object.Destroy(rounds.transform.GetChild(0).gameObject);
             foreach (GameObject position in rounds.positions1) UnityEngine.Object.Destroy(position);
             foreach (GameObject position in rounds.positions2) UnityEngine.Object.Destroy(position);
-            // the magazine comes off at its well's end, where a reloaded one comes back, and is carried away along -z to its
-            // box of rounds beside the weapon
+            // the magazine comes off down (-z) its well, as its checks read the move, at the well's end, where a reloaded one
+            // comes back, and is carried on down to its box of rounds beside the weapon
             augMagazine mag = g.magazineObj;
+            mag.AttachBounds.transform.GetChild(0).localPosition = Vector3.back;
             mag.respawnPoint.transform.position = mag.DetachBounds.transform.position = mag.AttachBounds.transform.GetChild(0).position;
             mag.DetachBounds.transform.GetChild(0).localPosition = Vector3.back * 2;
             mag.reloadObject.transform.position = mag.DetachBounds.transform.GetChild(0).position + Vector3.back * 0.5f;

@@ -1,6 +1,8 @@
 using Assets.Scripts;
 using UnityEngine;
 using Xunit;
+using static WeaponFieldStrip.Tests.AKTests;
+using static WeaponFieldStrip.Tests.TTTests;
 
 namespace WeaponFieldStrip.Tests
 {
@@ -16,75 +18,65 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(GameController.GameState.playing, aug.gameState);
         }
 
-        // a finger on the part moving it by delta each frame
-        static void Drag(DetailController part, Vector3 delta, int frames = 2)
-        {
-            Vector3 p = part.transform.position;
-            part.onTouchDown(p, p, 1);
-            part.onTouch(p + delta);
-            Frames(frames);
-            part.onTouchUp();
-        }
+        // a finger (AKTests' Down/Move/Up) on the part: moved by each step in turn, a tenth a frame, and let go
+        static void Drag(DetailController part, params Vector3[] steps) { PMTests.Drag(part, steps); }
 
-        // a finger pressed on the part and lifted
+        // a finger pressed on the part for a frame and lifted
         static void Press(DetailController part)
         {
-            part.onTouchDown(part.transform.position, part.transform.position, 1);
+            Down(part);
             Frames(1);
-            part.onTouchUp();
+            Up();
         }
 
-        // a finger carries the part by the offset and lets it go there
-        static void Carry(DetailController part, Vector3 offset)
+        // a finger carries the loose part from where it lies to the point (a zone where it connects: a bounds' end), moves
+        // it on by the steps and lets it go
+        static void Carry(DetailController part, Vector3 to, params Vector3[] on)
         {
-            Vector3 p = part.transform.position;
-            part.onTouchDown(p, p, 1);
-            part.onTouch(p + offset);
-            part.onTouch(p + offset);
-            Frames(1);
-            part.onTouchUp();
+            Down(part);
+            MoveTo(to);
+            foreach (Vector3 step in on) Move(step);
+            Up();
         }
 
-        // a detached part brought to where it connects, moving in
-        static void Bring(DetailController part, GameObject connect, Vector3 delta, int frames = 2)
-        {
-            part.transform.position = connect.transform.position;
-            Drag(part, delta, frames);
-        }
-
-        // the charging handle pulled back to its stop and let go: the slide goes back with it and forward again
+        // the charging handle pulled back to its stop (and on, off its slide way onto its turn) and let go: the slide goes
+        // back with it and forward again
         void Charge()
         {
-            Drag(aug.reloaderObj, new Vector3(1, 0, 0));
+            Drag(aug.reloaderObj, back * 2, back * 0.4f);
             Frames(20);
         }
 
+        // AUG_Tutor_dis: the magazine down out of its well; the chamber checked (charged); the barrel's lock pressed, the
+        // barrel turned and drawn forward off; the charging handle back and turned up, the receiver's lock pressed, the
+        // receiver forward off; the slide forward off; the USM's lock pushed, the butt and the USM back off
         void Strip()
         {
-            Drag(aug.magazineObj, new Vector3(1, 0, -1), 3);
+            Drag(aug.magazineObj, down * 1.6f);
             Charge();
             Press(aug.barrelLockObj);
-            Drag(aug.barrelObj, new Vector3(-1, 0, 0), 15);
-            Drag(aug.reloaderObj, new Vector3(1, 0, 0));
-            Drag(aug.reloaderObj, new Vector3(0, 0, 1), 12);
-            Drag(aug.receiverLockObj, Vector3.zero);
-            Drag(aug.receiverObj, new Vector3(-1, 0, 0));
-            Drag(aug.slideObj, new Vector3(-1, 0, 0));
-            aug.usmLockObj.onTouchDown(Vector3.zero, Vector3.zero, 1);
-            Drag(aug.buttObj, new Vector3(1, 0, 0));
-            Drag(aug.usmObj, new Vector3(1, 0, 0));
+            Drag(aug.barrelObj, ahead * 2, ahead * 2, ahead);
+            Drag(aug.reloaderObj, back * 2, back * 0.4f, up, up);
+            Press(aug.receiverLockObj);
+            Drag(aug.receiverObj, ahead * 2);
+            Drag(aug.slideObj, ahead * 2, ahead);
+            Press(aug.usmLockObj);
+            Drag(aug.buttObj, back * 2, back);
+            Drag(aug.usmObj, back * 2, back);
         }
 
+        // AUG_Tutor_ass: each loose part carried from where it lies to its zone and on into it: the USM and the butt forward,
+        // the USM's lock pushed; the slide and the receiver back, the barrel back and turned down onto its lock; the
+        // magazine up into its well
         void Assemble()
         {
-            Bring(aug.usmObj, aug.usmObj.AttachBounds.transform.GetChild(0).gameObject, new Vector3(-1, 0, 0));
-            Drag(aug.buttObj, Vector3.zero, 1);
-            Bring(aug.buttObj, aug.buttObj.AttachBounds.transform.GetChild(0).gameObject, new Vector3(-1, 0, 0));
-            aug.usmLockObj.onTouchDown(Vector3.zero, Vector3.zero, 1);
-            Bring(aug.slideObj, aug.slideObj.PreAttachBounds.transform.GetChild(0).gameObject, new Vector3(1, 0, 0));
-            Bring(aug.receiverObj, aug.receiverObj.ConnectPoint, new Vector3(1, 0, 0));
-            Bring(aug.barrelObj, aug.barrelObj.AttachBounds.transform.GetChild(0).gameObject, new Vector3(1, 0, 0), 15);
-            Bring(aug.magazineObj, aug.magazineObj.AttachBounds.transform.GetChild(0).gameObject, new Vector3(-1, 0, 1), 3);
+            Carry(aug.usmObj, End(aug.usmObj.AttachBounds), ahead * 0.4f);
+            Carry(aug.buttObj, End(aug.buttObj.AttachBounds), ahead * 0.4f);
+            Press(aug.usmLockObj);
+            Carry(aug.slideObj, End(aug.slideObj.PreAttachBounds), back * 2, back);
+            Carry(aug.receiverObj, aug.receiverObj.ConnectPoint.transform.position + ahead * 0.4f, back * 2);
+            Carry(aug.barrelObj, End(aug.barrelObj.AttachBounds), back * 2, back * 2, back * 2);
+            Drag(aug.magazineObj, up * 2);
         }
 
         [Fact]
@@ -105,7 +97,7 @@ namespace WeaponFieldStrip.Tests
         {
             StartAug("detaching");
             Press(aug.barrelLockObj);
-            Drag(aug.barrelObj, new Vector3(-1, 0, 0), 15);
+            Drag(aug.barrelObj, ahead * 2, ahead * 2, ahead);
 
             Assert.Equal(augBarrel.State.detached, aug.barrelObj.state);
             Assert.Equal(0.5f, aug.getPenalty());
@@ -136,22 +128,18 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(0, ResultsController.getResult(PrefsController.CurrentWeapon.aug).disassembling);
         }
 
-        // the trigger pulled by a finger through the angle (its stop at 30) and held for the frames, then let go; returns
-        // the shots heard
+        // the trigger pulled by a finger turning it about its pivot, five degrees a frame, through the angle (its stop at
+        // 30), held still there (touching the same point each frame) and then for the frames, and let go; returns the
+        // shots heard
         int Hold(float angle, int frames)
         {
             AudioSource sound = aug.BulletFired.FlameEmmiterObj.GetComponent<AudioSource>();
             int shots = sound.played.Count;
-            augUSM_Trigger trigger = aug.triggerObj;
-            Vector3 p = trigger.transform.position;
-            Vector3 pulled = p + new Vector3(Mathf.Sin(angle * Mathf.Deg2Rad), 0, Mathf.Cos(angle * Mathf.Deg2Rad));
-            trigger.onTouchDown(p + Vector3.forward, p, 1);
-            trigger.onTouch(pulled);
-            Frames(1);
-            trigger.onTouch(pulled);
+            Down(aug.triggerObj);
+            Twist(angle);
+            Move(Vector3.zero);
             Frames(frames);
-            trigger.onTouchUp();
-            Frames(20);
+            Up(20);
             return sound.played.Count - shots;
         }
 
@@ -184,15 +172,13 @@ namespace WeaponFieldStrip.Tests
             Assert.Same(shells[0].shellMesh, shells[0].GetComponent<MeshFilter>().mesh);
             Assert.Same(shells[29].shellMesh, shells[29].GetComponent<MeshFilter>().mesh);
 
-            // the empty magazine off (let go by the weapon, it stays empty), carried by a finger onto its box of rounds
-            // beside the weapon and let go, put back; charged, the weapon fires again
-            Drag(aug.magazineObj, new Vector3(1, 0, -1), 3);
-            Frames(1);
+            // the empty magazine off (let go by the weapon, it stays empty), carried by a finger down to its way's end on its
+            // box of rounds beside the weapon and let go, put back; charged, the weapon fires again
+            Drag(aug.magazineObj, down * 1.6f);
             Assert.Equal(0, rounds.ammo_size);
-            Carry(aug.magazineObj, Vector3.back * 2);
-            Frames(1);
+            Carry(aug.magazineObj, End(aug.magazineObj.DetachBounds));
             Assert.Equal(30, rounds.ammo_size);
-            Drag(aug.magazineObj, new Vector3(-1, 0, 1), 3);
+            Drag(aug.magazineObj, up * 2);
             Assert.Equal(augMagazine.State.attached, aug.magazineObj.state);
             Charge();
             Assert.Equal(29, rounds.ammo_size);
