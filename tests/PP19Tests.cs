@@ -1,6 +1,7 @@
 using Assets.Scripts;
 using UnityEngine;
 using Xunit;
+using static WeaponFieldStrip.Tests.AKTests;
 
 namespace WeaponFieldStrip.Tests
 {
@@ -18,39 +19,20 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(GameController.GameState.playing, pp.gameState);
         }
 
-        // a finger put on the part at its position + from, moved by each move a frame, then lifted
-        static void Touch(DetailController part, Vector3 from, params Vector3[] moves)
-        {
-            Vector3 t = part.transform.position + from;
-            part.onTouchDown(t, part.transform.position, 1);
-            foreach (Vector3 m in moves)
-            {
-                t += m;
-                part.onTouch(t);
-                Frames(1);
-            }
-            part.onTouchUp();
-        }
-
-        static void Put(DetailController part, Vector3 position, params Vector3[] moves)
-        {
-            part.transform.position = position;
-            Touch(part, Vector3.zero, moves);
-        }
-
         const float Single = 0, Automatic = 20, Safe = 40;
 
-        // the selector turned by a finger to the setting's angle
+        // a finger turns the selector from where it stands to the setting's angle, an arc about its pivot
         void Select(float angle)
         {
-            Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(Mathf.Sin(angle * Mathf.Deg2Rad), 0, Mathf.Cos(angle * Mathf.Deg2Rad)), Vector3.zero);
+            Do(Turn(usm.ak74SelectorObj, new Vector3(0, angle, 0)));
         }
 
         // the slide pulled back as far as it goes and let go
         void Pull()
         {
-            Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
-            Frames(3);
+            Down(pp.pp19SliderObj);
+            Move(back * 2);
+            Up();
         }
 
         // the selector off safety, the slide pulled back and let go: the chambered round thrown out or the next
@@ -61,18 +43,75 @@ namespace WeaponFieldStrip.Tests
             Pull();
         }
 
-        // PP19_Tutor_dis: the magazine, the chamber check and the control click, the flash arrestor, the cover, the
-        // spring, the slide, the hand guard
+        // PP19_Tutor_dis, each step by a finger: the magazine, the chamber check and the control click (the trigger pulled
+        // back to its stop), the flash arrestor, the cover, the spring, the slide, the hand guard
         void Strip()
         {
-            Touch(pp.pp19MagazineObj, new Vector3(1, 0, 0), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
+            TakeOffMagazine();
             Charge();
-            Touch(usm.ak74TriggerObj, new Vector3(1, 0, 0), new Vector3(-1, 0, 1), Vector3.zero);
-            Touch(pp.pp19MuzzleObj, Vector3.zero, new Vector3(-1, 0, 0), new Vector3(-1, 0, 0));
-            Touch(pp.pp19RecieverCloserObj, new Vector3(0, 0, -1), new Vector3(1, 0, 1));
-            Touch(pp.pp19RecoilObj, Vector3.zero, new Vector3(-1, 0, 0), new Vector3(0, 0, 1), new Vector3(1, 0, 1), new Vector3(1, 0, 0));
-            Touch(pp.pp19SliderObj, Vector3.zero, new Vector3(1, 0, 1), new Vector3(1, 0, 1), new Vector3(1, 0, 1), new Vector3(1, 0, 1));
-            Touch(pp.pp19HandGuardObj, Vector3.zero, new Vector3(-1, 0, 1), new Vector3(-1, 0, 1));
+            Down(usm.ak74TriggerObj);
+            Twist(-30);
+            Up();
+            PullOffMuzzle(pp.pp19MuzzleObj);
+            // the cover turned up off its latch to its stop (the finger on round past it), drawn down and back off its seat
+            Down(pp.pp19RecieverCloserObj);
+            Twist(-60);
+            Move(down * 1.2f);
+            Move(back);
+            Up();
+            // the spring pushed forward out of its seat, lifted and drawn back off its way
+            Down(pp.pp19RecoilObj);
+            Move(ahead * 1.5f);
+            Move(up * 0.4f);
+            Move((back + up) * 1.4f);
+            Up();
+            // the slide drawn back to its guide's end and lifted off back
+            Down(pp.pp19SliderObj);
+            Move(back * 2);
+            Move((back + up) * 1.4f);
+            Up();
+            // the hand guard drawn forward and aside
+            Down(pp.pp19HandGuardObj);
+            Move((ahead + up) * 1.4f);
+            Up();
+        }
+
+        // the magazine turned forward off its latch (the finger on past its stop) and drawn out down; carried from where it
+        // lies to the well, pushed in and turned back onto its latch
+        void TakeOffMagazine()
+        {
+            Down(pp.pp19MagazineObj);
+            Twist(60);
+            Move((ahead + down) * 1.1f);
+            Up();
+        }
+
+        void PutOnMagazine()
+        {
+            Down(pp.pp19MagazineObj);
+            MoveTo(pp.pp19MagazineObj.predetachedBounds.transform.position);
+            Move((back + up) * 1.4f);
+            Twist(-30);
+            Up();
+        }
+
+        // the flash arrestor (or the silencer) drawn forward off the muzzle
+        static void PullOffMuzzle(pp19Muzzle muzzle)
+        {
+            Down(muzzle);
+            Move(ahead * 1.5f);
+            Up();
+        }
+
+        // a finger carries the loose part to the point (in two halves: steps of a fifth at most) and moves it along each way
+        // in turn
+        static void PutOn(DetailController part, Vector3 at, params Vector3[] ways)
+        {
+            Down(part);
+            MoveTo(Vector3.Lerp(part.transform.position, at, 0.5f));
+            MoveTo(at);
+            foreach (Vector3 way in ways) Move(way);
+            Up();
         }
 
         [Fact]
@@ -88,26 +127,33 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(pp.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.pp19).disassembling);
         }
 
+        // PP19_Tutor_ass, each loose part carried by a finger from where it lies: the hand guard to its way's forward end and
+        // pushed back on; the slide to its guide's end and pushed forward on; the spring to its way's start and pushed in
+        // (let go, it springs home); the cover to its seat, pushed forward and turned down onto its latch; the control
+        // click and safe; the flash arrestor; the magazine
         void Assemble()
         {
-            Put(pp.pp19HandGuardObj, pp.pp19HandGuardObj.predetachedBounds.transform.GetChild(0).position, new Vector3(1, 0, -1), new Vector3(1, 0, -1));
-            Put(pp.pp19SliderObj, pp.pp19SliderObj.predetachedBounds.transform.GetChild(0).position, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            Touch(pp.pp19RecoilObj, Vector3.zero, new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            Frames(4);
-            Put(pp.pp19RecieverCloserObj, pp.pp19RecieverCloserObj.predetachedBounds.transform.position, new Vector3(-1, 0, 0));
-            Touch(pp.pp19RecieverCloserObj, new Vector3(0, 0, 1), new Vector3(1, 0, -1));
-            Touch(usm.ak74TriggerObj, new Vector3(1, 0, 0), new Vector3(-1, 0, 1), Vector3.zero);
-            Frames(3);
-            Touch(usm.ak74SelectorObj, Vector3.zero, new Vector3(1, 0, 0), Vector3.zero);
-            Put(pp.pp19MuzzleObj, pp.pp19MuzzleObj.predetachedBounds.transform.position, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
-            Put(pp.pp19MagazineObj, pp.pp19MagazineObj.predetachedBounds.transform.position, Vector3.zero, Vector3.zero, Vector3.zero, new Vector3(1, 0, 1), new Vector3(1, 0, -2), new Vector3(0, 0, 2));
+            PutOn(pp.pp19HandGuardObj, TTTests.End(pp.pp19HandGuardObj.predetachedBounds), (back + down) * 1.1f);
+            PutOn(pp.pp19SliderObj, TTTests.End(pp.pp19SliderObj.predetachedBounds), ahead * 2, (ahead + down) * 1.2f);
+            PutOn(pp.pp19RecoilObj, pp.pp19RecoilObj.preattachedBounds.transform.position, (ahead + down) * 1.4f);
+            Down(pp.pp19RecieverCloserObj);
+            MoveTo(pp.pp19RecieverCloserObj.predetachedBounds.transform.position);
+            Move(ahead * 0.4f);
+            Twist(60);
+            Up();
+            Down(usm.ak74TriggerObj);
+            Twist(-30);
+            Up();
+            Select(Safe);
+            PutOn(pp.pp19MuzzleObj, pp.pp19MuzzleObj.predetachedBounds.transform.position, back * 1.5f);
+            PutOnMagazine();
         }
 
         [Fact]
         public void AStepOutOfOrderCostsThePenalty()
         {
             StartPP19("detaching");
-            Touch(pp.pp19MuzzleObj, Vector3.zero, new Vector3(-1, 0, 0), new Vector3(-1, 0, 0));
+            PullOffMuzzle(pp.pp19MuzzleObj);
 
             Assert.Equal(pp19Muzzle.State.detached, pp.pp19MuzzleObj.state);
             Assert.Equal(0.5f, pp.getPenalty());
@@ -137,34 +183,30 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(pp.getRoundTimer(), ResultsController.getResult(PrefsController.CurrentWeapon.pp19).disassembling_assembling);
         }
 
-        // the trigger pulled until the shot is heard, then let go; returns whether the muzzle flashed
+        // the trigger pulled back, five degrees a frame, until the shot is heard, then let go; returns whether the muzzle flashed
         bool Shoot()
         {
             FlameEmmiter flame = pp.pp19BulletFiredObj.FlameEmmiterObj;
             AudioSource sound = flame.GetComponent<AudioSource>();
             int shots = sound.played.Count;
-            ak74_trigger trigger = usm.ak74TriggerObj;
-            trigger.onTouchDown(trigger.transform.position + new Vector3(1, 0, 0), trigger.transform.position, 1);
-            trigger.onTouch(trigger.transform.position + new Vector3(0, 0, 1));
+            Down(usm.ak74TriggerObj);
+            for (int i = 0; i < 6 && sound.played.Count == shots; i++) Twist(-5);
             for (int i = 0; i < 20 && sound.played.Count == shots; i++) Frames(1);
             bool flash = flame.LightObj.activeSelf;
-            trigger.onTouchUp();
-            Frames(20);
+            Up(20);
             Assert.Equal(shots + 1, sound.played.Count);
             return flash;
         }
 
-        // the trigger pulled and held for the frames, then let go; returns the shots heard
+        // the trigger pulled back to its stop and held for the frames, then let go; returns the shots heard
         int Hold(int frames)
         {
             AudioSource sound = pp.pp19BulletFiredObj.FlameEmmiterObj.GetComponent<AudioSource>();
             int shots = sound.played.Count;
-            ak74_trigger trigger = usm.ak74TriggerObj;
-            trigger.onTouchDown(trigger.transform.position + new Vector3(1, 0, 0), trigger.transform.position, 1);
-            trigger.onTouch(trigger.transform.position + new Vector3(0, 0, 1));
+            Down(usm.ak74TriggerObj);
+            Twist(-30);
             Frames(frames);
-            trigger.onTouchUp();
-            Frames(20);
+            Up(20);
             return sound.played.Count - shots;
         }
 
@@ -203,13 +245,13 @@ namespace WeaponFieldStrip.Tests
 
             // the empty magazine turned off (let go by the weapon, it stays empty), dropped by a finger on its box of rounds
             // beside the weapon, and put back
-            Touch(pp.pp19MagazineObj, new Vector3(1, 0, 0), new Vector3(-1, 0, -1), new Vector3(-1, 0, -1));
-            Frames(1);
+            TakeOffMagazine();
             Assert.Equal(0, rounds.ammo_size);
-            Touch(pp.pp19MagazineObj, Vector3.zero, new Vector3(0, 0, -1), new Vector3(0, 0, -1), Vector3.zero);
-            Frames(1);
+            Down(pp.pp19MagazineObj);
+            Move(down * 2);
+            Up();
             Assert.Equal(64, rounds.ammo_size);
-            Touch(pp.pp19MagazineObj, Vector3.zero, new Vector3(1, 0, 1), new Vector3(1, 0, -2), new Vector3(0, 0, 2));
+            PutOnMagazine();
             Assert.Equal(pp19Magazine.State.attached, pp.pp19MagazineObj.state);
             Charge();
             Assert.Equal(63, rounds.ammo_size);
@@ -228,20 +270,22 @@ namespace WeaponFieldStrip.Tests
             Assert.True(pp.pp19OpticsObj.gameObject.activeSelf);
 
             // the optics turn from the collimator to the magnifier and back at a touch
-            Touch(pp.pp19OpticsObj, Vector3.zero);
+            Down(pp.pp19OpticsObj);
+            Up();
             Assert.Equal(pp19Optics.State.magnifier, pp.pp19OpticsObj.state);
-            Touch(pp.pp19OpticsObj, Vector3.zero);
+            Down(pp.pp19OpticsObj);
+            Up();
             Assert.Equal(pp19Optics.State.collimator, pp.pp19OpticsObj.state);
 
             // the silencer does not go on over the flash arrestor; once that is off, it does
             Vector3 muzzle = pp.pp19SilencerObj.predetachedBounds.transform.position;
-            Put(pp.pp19SilencerObj, muzzle, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
+            PutOn(pp.pp19SilencerObj, muzzle, back * 1.5f);
             Assert.Equal(pp19Muzzle.State.detached, pp.pp19SilencerObj.state);
-            Touch(pp.pp19MuzzleObj, Vector3.zero, new Vector3(-1, 0, 0), new Vector3(-1, 0, 0));
+            PullOffMuzzle(pp.pp19MuzzleObj);
             Assert.Equal(pp19Muzzle.State.detached, pp.pp19MuzzleObj.state);
-            Put(pp.pp19SilencerObj, muzzle, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
+            PutOn(pp.pp19SilencerObj, muzzle, back * 1.5f);
             Assert.Equal(pp19Muzzle.State.attached, pp.pp19SilencerObj.state);
-            Put(pp.pp19MuzzleObj, pp.pp19MuzzleObj.predetachedBounds.transform.position, new Vector3(1, 0, 0), new Vector3(1, 0, 0));
+            PutOn(pp.pp19MuzzleObj, pp.pp19MuzzleObj.predetachedBounds.transform.position, back * 1.5f);
             Assert.Equal(pp19Muzzle.State.detached, pp.pp19MuzzleObj.state);
 
             Charge();
