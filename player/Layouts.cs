@@ -433,6 +433,13 @@ namespace WeaponFieldStrip.Player
             // the magazine as the scene holds it, loaded (an empty one raises the slide stop); out of the grip it falls
             // down (-z) along its way, to the box of rounds beside the weapon, where a finger drops it
             g.magazineObj.ammo_size = g.magazineObj.MAX_AMMO;
+            // it rests up in the grip; the catch pressed (along its short way up) lets it drop to the top of its way out,
+            // down which it comes off, and up which it goes in again once over the grip's opening
+            g.magazineObj.attachedBounds.transform.GetChild(0).localPosition = Vector3.forward * 0.05f;
+            g.magazineObj.predetachedBounds.transform.position = Vector3.back * 0.1f;
+            g.magazineObj.predetachedBounds.transform.GetChild(0).position = Vector3.zero;
+            ((BoxCollider)g.magazineObj.predetachedBounds.GetComponent<Collider>()).size = new Vector3(1, 1, 0.2f);
+            g.magazineLockObj.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.up * 0.05f;
             g.magazineObj.detachedBounds.transform.GetChild(0).localPosition = Vector3.back * 2;
             g.magazineObj.reloadObject.transform.position = Vector3.back * 2.5f;
             // the rounds' places in the magazine, each under the one above it, the top one at the lips

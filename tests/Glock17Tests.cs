@@ -2,6 +2,7 @@ using Assets.Scripts;
 using UnityEngine;
 using Xunit;
 using static WeaponFieldStrip.Tests.TTTests;
+using static WeaponFieldStrip.Tests.AKTests;
 
 namespace WeaponFieldStrip.Tests
 {
@@ -20,17 +21,22 @@ namespace WeaponFieldStrip.Tests
         // the slide pulled back to its end and let go: its spring takes it forward again
         static void RackSlide(Glock17GameController g)
         {
-            Drag(g.slideObj, Vector3.left);
+            Drag(g.slideObj, Steps(20, -1, 0));
             Frames(25);
         }
 
-        // the trigger pulled through by its safety lever, and held
+        // the trigger pulled through by its safety lever, a finger on it a unit ahead of its pivot turned back about the
+        // pivot five degrees a frame, and held
         static void PullTrigger(Glock17GameController g)
         {
-            Vector3 p = g.triggerObj.transform.position;
-            g.triggerObj.onTouchDown(p + Vector3.right, p, 0);
-            g.triggerObj.onTouch(p + Quaternion.Euler(0, 30, 0) * Vector3.right);
-            Frames(30);
+            Vector3 pivot = g.triggerObj.getPivot();
+            g.triggerObj.onTouchDown(pivot + Vector3.right, pivot, 0);
+            for (int i = 1; i <= 6; i++)
+            {
+                g.triggerObj.onTouch(pivot + Quaternion.Euler(0, 5 * i, 0) * Vector3.right);
+                Frames(1);
+            }
+            Frames(24);
         }
 
         static void ReleaseTrigger(Glock17GameController g)
@@ -42,55 +48,55 @@ namespace WeaponFieldStrip.Tests
         // the magazine out, dropped on the box of rounds beside the weapon, and back in; then the slide stop pressed down
         static void Reload(Glock17GameController g)
         {
-            Drag(g.magazineLockObj, Vector3.up);
-            Drag(g.magazineObj, Vector3.back);
+            TakeOutMagazine(g);
             Assert.Equal(Glock17_magazine.State.detached, g.magazineObj.state);
-            Drag(g.magazineObj, Vector3.back, Vector3.back);
+            Drag(g.magazineObj, Steps(25, 0, -1));
             Assert.Equal(17, g.magazineObj.ammo_size);
-            Drag(g.magazineObj, Vector3.forward, Vector3.forward);
+            Drag(g.magazineObj, Steps(30, 0, 1));
             Assert.Equal(Glock17_magazine.State.attached, g.magazineObj.state);
             Assert.Equal(Glock17_slide.State.attached_zaderzka, g.slideObj.state);
-            Vector3 p = g.slideStoperObj.transform.position;
-            g.slideStoperObj.onTouchDown(p + Vector3.right, p, 1);
-            g.slideStoperObj.onTouch(p + Quaternion.Euler(0, -30, 0) * Vector3.right);
-            Frames(5);
-            g.slideStoperObj.onTouchUp();
-            Frames(25);
+            Down(g.slideStoperObj);
+            Twist(-30);
+            Up(25);
+        }
+
+        // the magazine catch pressed, and the magazine drawn down out of the grip
+        static void TakeOutMagazine(Glock17GameController g)
+        {
+            Drag(g.magazineLockObj, Steps(2, 0, 1));
+            Drag(g.magazineObj, Steps(6, 0, -1));
         }
 
         // the slide lock pushed down, and the slide drawn off forward
         static void RemoveSlide(Glock17GameController g)
         {
-            Drag(g.slideLockObj, Vector3.back);
-            Drag(g.slideObj, Vector3.right, Vector3.right, Vector3.right);
+            Drag(g.slideLockObj, Steps(4, 0, -1));
+            Drag(g.slideObj, Steps(16, 1, 0));
         }
 
         // in the order of Glock17_Tutor_dis: magazine, chamber check, striker released, slide, spring, barrel
         static void Strip(Glock17GameController g)
         {
-            Drag(g.magazineLockObj, Vector3.up);
-            Drag(g.magazineObj, Vector3.back);
+            TakeOutMagazine(g);
             RackSlide(g);
             PullTrigger(g);
             ReleaseTrigger(g);
             RemoveSlide(g);
             // the slide laid aside takes its spring with it
-            Drag(g.slideObj, Vector3.back * 0.4f, Vector3.back * 0.4f);
+            Drag(g.slideObj, Steps(8, 0, -1));
             Assert.NotEqual(Vector3.zero, g.slideObj.transform.position);
             Assert.Equal(g.slideObj.transform.position, g.recoilSpringObj.transform.position);
-            Drag(g.recoilSpringObj, Vector3.left, Vector3.left);
-            Drag(g.barrelObj, Vector3.back, Vector3.back, Vector3.back);
+            Drag(g.recoilSpringObj, Steps(10, -1, 0));
+            Drag(g.barrelObj, Steps(10, 0, -1));
         }
 
         // in the order of Glock17_Tutor_ass: barrel, spring, slide (back and down onto the frame, then back), magazine
         static void Assemble(Glock17GameController g)
         {
-            Vector3 inward = new Vector3(1, 0, 1);
-            Drag(g.barrelObj, inward, inward, inward);
-            Drag(g.recoilSpringObj, Vector3.right / 2, Vector3.right / 2);
-            Vector3 down = new Vector3(-0.01f, 0, -0.25f);
-            Drag(g.slideObj, down, down, Vector3.left, Vector3.left);
-            Drag(g.magazineObj, Vector3.forward, Vector3.forward);
+            Drag(g.barrelObj, Steps(20, 1, 1));
+            Drag(g.recoilSpringObj, Steps(10, 1, 0));
+            Drag(g.slideObj, [.. Steps(5, -0.2f, -1), .. Steps(20, -1, 0)]);
+            Drag(g.magazineObj, Steps(30, 0, 1));
         }
 
         [Fact]
@@ -109,8 +115,7 @@ namespace WeaponFieldStrip.Tests
         public void TheSlideStaysOnWhileTheStrikerIsHeldAndComesOffBeforeTheMagazineWithThePenalty()
         {
             Glock17GameController g = Glock("detaching");
-            Drag(g.magazineLockObj, Vector3.up);
-            Drag(g.magazineObj, Vector3.back);
+            TakeOutMagazine(g);
             RackSlide(g);
             RemoveSlide(g);
             Frames(25);
