@@ -249,19 +249,13 @@ namespace WeaponFieldStrip.Tests
             Swipe(g.safetyObj, flick, -30);
             Assert.Equal(m1911Safety.State.onFire, g.safetyObj.state);
 
-            Vector3 p = g.slideObj.transform.position;
-            g.slideObj.onTouchDown(p, p, 1);
-            for (int i = 0; i < 4; i++)
-            {
-                p += Vector3.left * 0.1f;
-                g.slideObj.onTouch(p);
-                Frames(1);
-            }
+            // a second finger holds the slide back
+            AKTests.Down(g.slideObj);
+            AKTests.Move(Vector3.left * 0.4f);
             Swipe(g.safetyObj, Vector3.right, 30);
             Assert.Equal(m1911Safety.State.onFire, g.safetyObj.state);
             Assert.False(g.slideObj.isOnFirePosition());
-            g.slideObj.onTouchUp();
-            Frames(25);
+            AKTests.Up(25);
             Assert.True(g.slideObj.isOnFirePosition());
         }
 
