@@ -4,6 +4,7 @@ using UnityEngine;
 using WeaponFieldStrip.Player;
 using Xunit;
 using static WeaponFieldStrip.Tests.AKTests;
+using static WeaponFieldStrip.Tests.PMTests;
 
 namespace WeaponFieldStrip.Tests
 {
@@ -21,22 +22,6 @@ namespace WeaponFieldStrip.Tests
         }
 
         static Vector3 At(GameObject bounds) { return bounds.transform.position; }
-
-        // a finger down on the part, moved along each way in turn (a tenth a frame), and let go
-        static void Drag(DetailController part, params Vector3[] ways)
-        {
-            Down(part);
-            foreach (Vector3 way in ways) Move(way);
-            Up();
-        }
-
-        // a finger turns the part about its pivot by the degrees (five a frame) and lets go
-        static void Turn(DetailController part, float degrees)
-        {
-            Down(part);
-            Twist(degrees);
-            Up();
-        }
 
         // a finger turns the fire selector from where it stands toward the angle's stop; past halfway it snaps there and
         // lets go

@@ -26,7 +26,8 @@ namespace WeaponFieldStrip.Tests
 
         static Vector3 At(GameObject bounds) { return bounds.transform.position; }
 
-        // a finger (AKTests' Down/Move/Twist/Up) on the part: moved by each step in turn, a tenth a frame, and let go
+        // a finger (AKTests' Down/Move/Twist/Up) on the part: moved by each step in turn, a tenth a frame, and let go (the
+        // APS/APB and AUG tests too)
         internal static void Drag(DetailController part, params Vector3[] steps)
         {
             Down(part);
