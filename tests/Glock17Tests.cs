@@ -194,6 +194,9 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(Glock17_slide.State.attached_zaderzka, g.slideObj.state);
             Assert.Equal(g.slideObj.attachedZaderzkaBounds.transform.position, g.slideObj.transform.position);
             ReleaseTrigger(g);
+            // held open, the slide keeps the trigger bar uncoupled from the let go trigger
+            Assert.Equal(Glock17_trigger.State.blocked, g.triggerObj.state);
+            Assert.Equal(Glock17_uncoupler.State.uncoupled, g.uncouplerObj.state);
             Reload(g);
             Assert.True(g.slideObj.isSlideOnFirePosition());
             Assert.Equal(16, g.magazineObj.ammo_size);

@@ -155,19 +155,23 @@ namespace WeaponFieldStrip.Tests
         }
 
         [Fact]
-        public void APanelWakesWhenShownAndPlaysItsShowAndHideAnimations()
+        public void APanelWakesWhenShownAndHidesOnceItsHideAnimationHasPlayed()
         {
             GameObject panel = new GameObject("Panel", typeof(RectTransform));
             panel.SetActive(false);
             GUIPanelAniCtrl ctrl = panel.AddComponent<GUIPanelAniCtrl>();
             ctrl.ShowAnimName = "show";
             ctrl.HideAnimName = "hide";
+            ctrl.aniCtrl = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "hide", length = 0.5f } } };
             ctrl.ShowPanel();
             Assert.True(panel.activeSelf);
             Assert.Equal(Animator.StringToHash("show"), panel.GetComponent<Animator>().playing);
             ctrl.HidePanel();
-            Assert.False(panel.activeSelf);
             Assert.Equal(Animator.StringToHash("hide"), panel.GetComponent<Animator>().playing);
+            Frames(20);
+            Assert.True(panel.activeSelf);
+            Frames(20);
+            Assert.False(panel.activeSelf);
         }
 
         [Fact]

@@ -38,11 +38,22 @@ namespace Assets.Scripts {
         public void HidePanel()
         {
             animator.Play(HideAnimHash);
+            float hideTime = 0;
+            foreach (AnimationClip clip in aniCtrl.animationClips)
+            {
+                if (clip.name == HideAnimName) hideTime = clip.length;
+            }
+            Invoke("Deactivate", hideTime);
+        }
+
+        void Deactivate()
+        {
             gameObject.SetActive(false);
         }
 
         public void ShowPanel()
         {
+            CancelInvoke("Deactivate");
             gameObject.SetActive(true);
             animator.Play(ShowAnimHash);
         }

@@ -25,7 +25,15 @@ namespace UnityEngine
         public void Stop() { queue.Clear(); }
     }
 
-    public class RuntimeAnimatorController : Object { }
+    public class AnimationClip : Object
+    {
+        public float length;
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+    }
 
     public class Animator : Behaviour
     {

@@ -53,7 +53,7 @@ namespace Assets.Scripts
         {
             base.onUpdate();
 
-            if (sliderUncouplerZone.bounds.Contains(transform.position)&&(state!=State.uncoupled))
+            if (sliderUncouplerZone.bounds.Contains(transform.position))
             {
                 UnCouple();
             }
