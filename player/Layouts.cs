@@ -896,6 +896,8 @@ namespace WeaponFieldStrip.Player
             // 0.02 out of battery holds the sear on the hammer
             g.disconnectorObj.disconnectorPushPointAssist.transform.parent = g.slideObj.transform;
             g.disconnectorObj.disconnectorPushPoint.moveBoundsObj.transform.GetChild(0).localPosition = Vector3.left * 0.02f;
+            // the recoil spring's end, let go by the bushing turned with the guide in, springs out forward to its released place
+            g.recoilSpringObj.SpringEndAttachedReleasedPos.transform.position = Vector3.right * 0.3f;
         }
 
         static void VSS(GameController game)

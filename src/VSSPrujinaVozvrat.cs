@@ -83,7 +83,7 @@ namespace Assets.Scripts {
 		void CheckState(){
 			
 			if (state == State.attached) {
-				if (getLocalMoveDirection().x < 0 && attachedBounds.transform.position != attachedBounds.transform.GetChild(0).transform.position ) {					
+				if (getLocalMoveDirection().x < 0 && gameObject.transform.position != attachedBounds.transform.GetChild(0).transform.position ) {					
 					AttachUnlock ();
 					GetComponent<AudioSource> ().PlayOneShot (soundDisconnect);
 					return;

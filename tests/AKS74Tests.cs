@@ -118,10 +118,14 @@ namespace WeaponFieldStrip.Tests
             Assert.False(g.GP30Obj.gameObject.activeSelf);
         }
 
+        // the weapon comes with the GP-30 on, beside which the bayonet does not go on; with the GP-30 off it does
         [Fact]
         public void TheBayonetGoesOnAndOffTheMuzzleButNotBesideTheGP30()
         {
             StartWithAccessories("firing");
+            Assert.Equal(AKS74GP30.State.attached, g.GP30Obj.state);
+            Drag(g.GP30Obj, -3);
+            Assert.Equal(AKS74GP30.State.detached, g.GP30Obj.state);
             Drag(g.BayonetObj, 3);
             Assert.Equal(AKS74Bayonet.State.attached, g.BayonetObj.state);
             Drag(g.BayonetObj, -3);
@@ -139,7 +143,6 @@ namespace WeaponFieldStrip.Tests
         public void TheGP30FiresItsGrenadeThatBurstsOutOfSightAndComesBackForTheNext()
         {
             StartWithAccessories("firing");
-            Drag(g.GP30Obj, 3);
             AKS74GP30VOG25 grenade = g.VOG25Obj;
             for (int shot = 1; shot <= 2; shot++)
             {

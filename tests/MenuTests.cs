@@ -144,6 +144,8 @@ namespace WeaponFieldStrip.Tests
             Input.mouseScrollDelta = new Vector2(0, -1);
             Frames(1);
             Assert.Equal(2, zoom.transform.localScale.x);
+            // it zooms from its own scale: its depth stays as it was
+            Assert.Equal(1, zoom.transform.localScale.z);
             Input.mouseScrollDelta = new Vector2(0, -5);
             Frames(1);
             Input.mouseScrollDelta = Vector2.zero;

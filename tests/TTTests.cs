@@ -131,6 +131,18 @@ namespace WeaponFieldStrip.Tests
             Assert.Equal(record, g.getRoundTimer());
         }
 
+        // the bushing turned with the recoil guide still in lets the spring's end out, forward to its released place
+        [Fact]
+        public void TurningTheBushingWithTheGuideInLetsTheSpringOut()
+        {
+            StartTT("detaching");
+            ttRecoilSpring spring = g.recoilSpringObj;
+            Assert.Equal(spring.SpringEndAttachedFixedPos.transform.position, spring.SpringEndPoint.transform.position);
+            Drag(g.bushingObj, Small(1, 0));
+            Frames(10);
+            Assert.Equal(spring.SpringEndAttachedReleasedPos.transform.position, spring.SpringEndPoint.transform.position);
+        }
+
         [Fact]
         public void CheckingTheChamberBeforeTakingOutTheMagazineCostsThePenalty()
         {

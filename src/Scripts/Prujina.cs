@@ -121,7 +121,7 @@ namespace Assets.Scripts
             if (state == State.attached)
             {
                 if (getLocalMoveDirection().x < 0
-                    && attachedBounds.transform.position != attachedBounds.transform.GetChild(0).transform.position)
+                    && gameObject.transform.position != attachedBounds.transform.GetChild(0).transform.position)
                 {
 
                     AttachUnlock();

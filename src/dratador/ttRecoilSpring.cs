@@ -55,8 +55,8 @@ namespace Assets.Scripts
 
         public void onRecoilGuideAttach()
         {
-            this.SpringEndPoint.moveBoundsObj = this.SpringEndDetachedBounds;
-            this.SpringEndPoint.transform.position = this.SpringEndDetachedBounds.transform.position;
+            this.SpringEndPoint.moveBoundsObj = this.SpringEndAttachedBounds;
+            this.SpringEndPoint.transform.position = this.SpringEndAttachedBounds.transform.position;
             this.SpringEndPoint.transform.localEulerAngles = this.SpringEndPoint.toAngle;
 
             this.SpringStartPoint.transform.position = this.SpringEndDetachedBounds.transform.GetChild(0).transform.position;

@@ -201,7 +201,7 @@ public class MultiTouchController : MonoBehaviour {
 			}
 
 			// Second Touch Up
-			if (Input.touchCount > 0) {
+			if (Input.touchCount == 1) {
 				if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled) {
 					if (touchedDetail_2) {
 						touchedDetail_2.GetComponent<DetailController> ().onTouchUp ();

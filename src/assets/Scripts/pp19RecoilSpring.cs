@@ -90,7 +90,7 @@ namespace Assets.Scripts
         {
             if (state == State.attached)
             {
-                if (getLocalMoveDirection().x < 0 && attachedBounds.transform.position != this.attachedBounds.transform.GetChild(0).transform.position)
+                if (getLocalMoveDirection().x < 0 && gameObject.transform.position != this.attachedBounds.transform.GetChild(0).transform.position)
                 {
                     AttachUnlock();
                     GetComponent<AudioSource>().PlayOneShot(soundDisconnect);

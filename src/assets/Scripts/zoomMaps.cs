@@ -16,6 +16,7 @@ public class zoomMaps : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		rectTransf = GetComponent<RectTransform>() as RectTransform;
+		newScale = rectTransf.localScale;
 
 		this.gameObject.AddComponent<AudioSource> ();
 		this.gameObject.GetComponent<AudioSource> ().playOnAwake = false;

@@ -82,7 +82,7 @@ namespace Assets.Scripts
         }
 
         public bool isCocked() {
-            onUpdate();
+            onUpdate1();
             r.origin = this.transform.position;
             r.direction = this.transform.forward;
             return SearCockedZoneObj.GetComponent<BoxCollider>().Raycast(r, out hit, 1);

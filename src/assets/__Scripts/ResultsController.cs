@@ -175,15 +175,15 @@ namespace Assets.Scripts {
             int ret = 0;
             if (result > 0) {
                 if (resultType == ResultType.assembling) {
-                    ret = (int)(1000.0f * normatives[weapon].assToGoldTime / result * Normative.ScreenSizeCoeff);
+                    ret = (int)Math.Round(1000.0f * normatives[weapon].assToGoldTime / result * Normative.ScreenSizeCoeff, 0);
                     ret = Mathf.Min(ret, 1000 * (int)normatives[weapon].assToGoldTime);
                 }
                 if (resultType == ResultType.disassembling) {
-                    ret = (int)(1000.0f * normatives[weapon].disToGoldTime / result * Normative.ScreenSizeCoeff);
+                    ret = (int)Math.Round(1000.0f * normatives[weapon].disToGoldTime / result * Normative.ScreenSizeCoeff, 0);
                     ret = Mathf.Min(ret, 1000 * (int)normatives[weapon].disToGoldTime);
                 }
                 if (resultType == ResultType.disassembling_assembling) {
-                    ret = (int)(1000.0f * normatives[weapon].dis_assToGoldTime / result * Normative.ScreenSizeCoeff);
+                    ret = (int)Math.Round(1000.0f * normatives[weapon].dis_assToGoldTime / result * Normative.ScreenSizeCoeff, 0);
                     ret = Mathf.Min(ret, 1000 * (int)normatives[weapon].dis_assToGoldTime);
                 }
             }

@@ -29,8 +29,8 @@ namespace Assets.Scripts {
 
 
         public override void onAllAttach() {
-            Detach();
-            gameObject.GetComponent<Rigidbody>().isKinematic = false;
+            Attach();
+            gameObject.GetComponent<Rigidbody>().isKinematic = true;
             base.onAllAttach();
         }
         public void Detach() {
