@@ -16,9 +16,9 @@ namespace Assets.Scripts {
 		}
 
 		//изменение активности деталек в сцене
-		protected void SetRendersActivity(bool isDisable) {
+		protected void SetRendersActivity(bool isActive) {
 			foreach (GameObject detail in details) {
-				detail.SetActive (isDisable);
+				detail.SetActive (isActive);
 			}
 		}
 
