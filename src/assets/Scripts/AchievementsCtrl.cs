@@ -41,8 +41,7 @@ namespace Assets.Scripts
 
         public static bool UnlockAchieve(AchieveTypes type)
         {
-          bool isNew = achieves_dict[type].Unlock();
-          return isNew;
+          return achieves_dict[type].Unlock();
         }
 
         public static Achievement getAchieve(AchieveTypes type)

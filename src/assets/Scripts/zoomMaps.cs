@@ -15,7 +15,7 @@ public class zoomMaps : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		rectTransf = GetComponent<RectTransform>() as RectTransform;
+		rectTransf = GetComponent<RectTransform>();
 		newScale = rectTransf.localScale;
 
 		this.gameObject.AddComponent<AudioSource> ();
