@@ -81,11 +81,10 @@ namespace WeaponFieldStrip.Player
         }
 
         /// <summary>Does what the menu's buttons do: chooses the weapon, starts it in the mode; returns the weapon's
-        /// game controller, or null when its classes are not in the build yet.</summary>
+        /// game controller.</summary>
         public static GameController StartWeapon(string weapon, string mode)
         {
-            if (!Weapons.TryGetValue(weapon, out var classes)) throw new ArgumentException("no weapon " + weapon);
-            if (GameType(classes.controller) == null) return null;
+            if (!Weapons.ContainsKey(weapon)) throw new ArgumentException("no weapon " + weapon);
             Menu.ChooseWeapon((int)Enum.Parse(typeof(PrefsController.CurrentWeapon), weapon));
             Menu.StartGame((int)Enum.Parse(typeof(MainMenuCtrl.GameStartMode), mode));
             Frames(2);
@@ -118,7 +117,7 @@ namespace WeaponFieldStrip.Player
                 map.minScale = Vector3.one;
                 map.maxScale = Vector3.one * 4;
             }
-            else if (Weapons.TryGetValue(name, out var classes) && GameType(classes.controller) != null)
+            else if (Weapons.TryGetValue(name, out var classes))
             {
                 BuildWeapon(GameType(classes.controller), GameType(classes.tutorial));
             }
@@ -354,10 +353,9 @@ namespace WeaponFieldStrip.Player
                 ResultsController.Result r = ResultsController.getResult(w);
                 ResultsController.PtResult p = ResultsController.getPtResult(w);
                 ResultsController.MedalResult m = ResultsController.getMedalResult(w);
-                s.AppendLine(string.Format("{0,-8}{1} {2} {3} | {4} {5} {6} | {7} {8} {9}{10}", w,
+                s.AppendLine(string.Format("{0,-8}{1} {2} {3} | {4} {5} {6} | {7} {8} {9}", w,
                     r.assembling, p.assembling, m.assembling, r.disassembling, p.disassembling, m.disassembling,
-                    r.disassembling_assembling, p.disassembling_assembling, m.disassembling_assembling,
-                    GameType(Weapons[w.ToString()].controller) == null ? "  (not in the build yet)" : ""));
+                    r.disassembling_assembling, p.disassembling_assembling, m.disassembling_assembling));
             }
             s.AppendLine("points: " + (ResultsController.getOverallPtResults() + AchievementsCtrl.getUnlockedPoints()));
             s.AppendLine("achievements:");

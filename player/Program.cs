@@ -61,11 +61,7 @@ namespace WeaponFieldStrip.Player
                 Console.WriteLine("> close: scene " + SceneManager.GetActiveScene().name);
                 return 0;
             }
-            if (Host.StartWeapon(args[0], args[1]) == null)
-            {
-                Console.WriteLine(args[0] + ": not in the build yet");
-                return 1;
-            }
+            Host.StartWeapon(args[0], args[1]);
             Host.Frames(10);
             Console.WriteLine(Host.Describe());
             for (int i = 2; i < args.Length; i++)
