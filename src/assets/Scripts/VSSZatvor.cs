@@ -130,9 +130,9 @@ public class VSSZatvor : DetailController
         base.onTouchUp();
         if (state == State.preattached)
         {
-            float a=(gameObject.transform.position - attachedBounds.transform.GetChild(0).transform.position).magnitude;
-            float b = (gameObject.transform.position - attachedBounds.transform.position).magnitude;
-            if (a > b)
+            float distanceToAttached = (gameObject.transform.position - attachedBounds.transform.GetChild(0).transform.position).magnitude;
+            float distanceToDetached = (gameObject.transform.position - attachedBounds.transform.position).magnitude;
+            if (distanceToAttached > distanceToDetached)
             {
                 Detach();
             }

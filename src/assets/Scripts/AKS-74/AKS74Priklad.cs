@@ -44,15 +44,15 @@ namespace Assets.Scripts {
         }
 
         void CheckState() {
-            float sqrDeltaOpen = Mathf.Abs(gameObject.transform.localEulerAngles.z - fromAngle.z);
-            float sqrDeltaClosed = Mathf.Abs(gameObject.transform.localEulerAngles.z - toAngle.z);
-            float sqrMinDelta = Mathf.Min(sqrDeltaOpen, sqrDeltaClosed);
-            if ((sqrMinDelta == sqrDeltaOpen) && (state != State.opened)) {
+            float deltaFrom = Mathf.Abs(gameObject.transform.localEulerAngles.z - fromAngle.z);
+            float deltaTo = Mathf.Abs(gameObject.transform.localEulerAngles.z - toAngle.z);
+            float deltaMin = Mathf.Min(deltaFrom, deltaTo);
+            if ((deltaMin == deltaFrom) && (state != State.opened)) {
                 state = State.opened;
                 GetComponent<AudioSource>().PlayOneShot(soundDisconnect);
             }
             else {
-                if ((sqrMinDelta == sqrDeltaClosed) && (state != State.closed)) {
+                if ((deltaMin == deltaTo) && (state != State.closed)) {
                     if ((!PsoObj.gameObject.activeSelf) || (PsoObj.state == AKS74PSO.State.detached)) {
                         state = State.closed;
                         GetComponent<AudioSource>().PlayOneShot(soundConnect);
