@@ -155,10 +155,10 @@ namespace Assets.Scripts
 			if ( state == State.preattached )
 			{
 				// определения близости к позиции
-				float tempLen = (gameObject.transform.position - attachedBounds.transform.GetChild(0).transform.position).magnitude; 
-				float tempLen2 = (gameObject.transform.position - attachedBounds.transform.position).magnitude;
+				float distanceToAttached = (gameObject.transform.position - attachedBounds.transform.GetChild(0).transform.position).magnitude; 
+				float distanceToDetached = (gameObject.transform.position - attachedBounds.transform.position).magnitude;
 				
-				if ( tempLen > tempLen2 )
+				if ( distanceToAttached > distanceToDetached )
 				{
 					Detach();
 				}

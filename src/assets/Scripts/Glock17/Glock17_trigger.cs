@@ -16,7 +16,7 @@ namespace Assets.Scripts
 
         public State state = State.blocked;
 
-        private Vector3 tmp_v = Vector3.zero;
+        private Vector3 firingPinAngle = Vector3.zero;
 
         public Vector3 MinAngle;
         public Vector3 blockedMaxAngle;
@@ -104,9 +104,9 @@ namespace Assets.Scripts
 
         public void RotateByFiringPin(float percent)
         {
-            tmp_v.y = MinAngle.y + (openedMaxAngle.y - MinAngle.y)* Mathf.Acos(percent)/Mathf.PI*2;
+            firingPinAngle.y = MinAngle.y + (openedMaxAngle.y - MinAngle.y)* Mathf.Acos(percent)/Mathf.PI*2;
 
-            transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, tmp_v, Time.deltaTime * 60);
+            transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, firingPinAngle, Time.deltaTime * 60);
             onUpdate();
         }
 

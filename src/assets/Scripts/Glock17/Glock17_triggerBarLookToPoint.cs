@@ -19,7 +19,7 @@ namespace Assets.Scripts
         private float TriggerBarZacepWidth;
         private float TriggerBarZacepHight;
 
-        private Vector3 tmp_v=Vector3.zero;
+        private Vector3 firingPinOffset=Vector3.zero;
 
         public override void onStart()
         {
@@ -74,9 +74,9 @@ namespace Assets.Scripts
             if ((triggerBarObj.GetComponent<BoxCollider>().bounds.Contains(firingPinObj.transform.position))&&(firingPinObj.state==Glock17_firingPin.State.released))
             {
                 float a = (firingPinObj.getLocalRelativePosition(firingPinObj.transform.position, firingPinObj.firingPinHoldPoint.transform.position).x)/ TriggerBarZacepWidth;
-                tmp_v.z = TriggerBarZacepHight * (1 - a);
+                firingPinOffset.z = TriggerBarZacepHight * (1 - a);
 
-                transform.position += tmp_v;
+                transform.position += firingPinOffset;
             }
         }
 

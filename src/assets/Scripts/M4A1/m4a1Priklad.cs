@@ -43,18 +43,18 @@ namespace Assets.Scripts
             {
                 toPosMagnitudes[i] = (this.transform.position - fixedPositions[i].position).sqrMagnitude;
             }
-            int maginfestNumber = 0;
-            float magintfestMag = toPosMagnitudes[0];
+            int nearestIndex = 0;
+            float nearestSqrMagnitude = toPosMagnitudes[0];
             for (int i = 1; i < fixedPositions.Length; i++)
             {
-                if (toPosMagnitudes[i] < magintfestMag)
+                if (toPosMagnitudes[i] < nearestSqrMagnitude)
                 {
-                    magintfestMag = toPosMagnitudes[i];
-                    maginfestNumber = i;
+                    nearestSqrMagnitude = toPosMagnitudes[i];
+                    nearestIndex = i;
                 }
             }
 
-            this.transform.position = fixedPositions[maginfestNumber].position;
+            this.transform.position = fixedPositions[nearestIndex].position;
             Lever.transform.localEulerAngles = LeverReleasedAngle;
             GetComponent<AudioSource>().PlayOneShot(soundRelease);
         }
