@@ -54,7 +54,7 @@ namespace Assets.Scripts {
             base.StartGame(mode);
             if (gameMode == GameMode.firing) {
                 objMagazin.isReloadOnDetach = true;
-                objMagazin.reloadBullets(20);
+                objMagazin.reloadBullets(objMagazin.MAX_AMMO);
             } else {
                 if (gameMode != GameMode.attaching && gameMode != GameMode.tutorial_attach) {
                     BulletEmmiterObj.OnZatvor();

@@ -62,7 +62,7 @@ namespace Assets.Scripts
             {
                 //Firing game
                 objMagazin.isReloadOnDetach = true;
-                objMagazin.reloadBullets(8);
+                objMagazin.reloadBullets(objMagazin.MAX_AMMO);
             }
             else
             {
